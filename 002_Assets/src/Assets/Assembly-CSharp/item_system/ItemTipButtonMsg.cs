@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class ItemTipButtonMsg : MonoBehaviour
+{
+	public  ItemTipPanel TipPanel;
+	
+	public string FunctionName=string.Empty;
+	
+	private void OnClick()
+	{
+		TipPanel.ButtonClickHander(FunctionName);
+	}
+	
+}

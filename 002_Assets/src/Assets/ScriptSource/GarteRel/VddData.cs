@@ -1,0 +1,6 @@
+public class VddData
+{
+	public int id;
+	public string url;
+	public bool saveFlag;
+}

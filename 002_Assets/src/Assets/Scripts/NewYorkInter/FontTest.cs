@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class FontTest : MonoBehaviour {
+    public List<UILabel> mLabelList;
+    // Use this for initialization
+    void Start() {
+        if (mLabelList.Count > 0)
+        {
+            foreach (UILabel mLabel in mLabelList)
+            {
+                if (mLabel != null)
+                { 
+                    mLabel.font= Global.mFont14;
+                }
+            }
+        }
+    }
+
+}
