@@ -1,0 +1,87 @@
+// Stands in for the game's missing art and prefabs: blank objects and assets made as the prefab would have held them.
+using System;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    internal static class Placeholders
+    {
+        // How deep filled-in fields go (a component field's child gets its own fields filled, and so on).
+        const int MaxDepth = 3;
+        static int sDepth;
+
+        // A prefab asset standing for a missing one: not in the scene, and a placeholder tree.
+        internal static GameObject Prefab(string name)
+        {
+            GameObject go = new GameObject(name, true);
+            go.mPrefabLike = true;
+            return go;
+        }
+
+        internal static Object Asset(Type type, string name)
+        {
+            Object asset = (Object)Cloner.Create(type);
+            asset.name = name;
+            return asset;
+        }
+
+        internal static Transform BlankChild(Transform parent, string name)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.SetParent(parent, false);
+            return go.transform;
+        }
+
+        // Fills a new component's empty serialized fields of Unity-object types: GameObject/Transform fields with a
+        // blank child named after the field, component fields with such a child carrying the component, assets blank.
+        internal static void FillFields(Component c)
+        {
+            if (sDepth >= MaxDepth)
+                return;
+            sDepth++;
+            try
+            {
+                foreach (FieldInfo f in Cloner.SerializedFields(c.GetType()))
+                {
+                    if (!typeof(Object).IsAssignableFrom(f.FieldType) || f.GetValue(c) != null)
+                        continue;
+                    Object value = Make(c, f.FieldType, f.Name);
+                    if (value != null)
+                        f.SetValue(c, value);
+                }
+            }
+            finally
+            {
+                sDepth--;
+            }
+        }
+
+        static Object Make(Component owner, Type type, string name)
+        {
+            if (type == typeof(GameObject))
+                return Child(owner, name).gameObject;
+            if (type == typeof(Transform))
+                return Child(owner, name);
+            if (type.IsAbstract || type == typeof(Object))
+                return null;
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                GameObject go = Child(owner, name).gameObject;
+                foreach (Component existing in go.mComponents)
+                    if (type.IsInstanceOfType(existing))
+                        return existing;
+                return go.AddComponent(type);
+            }
+            return Asset(type, name);
+        }
+
+        static Transform Child(Component owner, string name)
+        {
+            Transform t = owner.transform;
+            for (int i = 0; i < t.childCount; i++)
+                if (t.GetChild(i).name == name)
+                    return t.GetChild(i);
+            return BlankChild(t, name);
+        }
+    }
+}
