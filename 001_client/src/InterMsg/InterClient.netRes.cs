@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Timers;
-using BRAMEVIA.Collections;
 
 namespace InterMsg
 {

@@ -132,7 +132,7 @@ namespace InterMsg
             {
                 lock (_mKingGuild)
                 {
-                    _mKingGuild = mKingGuild;
+                    _mKingGuild = value;
                 }
             }
 
@@ -153,7 +153,7 @@ namespace InterMsg
             {
                 lock (_mGuildCondition)
                 {
-                    _mGuildCondition = mGuildCondition;
+                    _mGuildCondition = value;
                 }
             }
 
@@ -174,7 +174,7 @@ namespace InterMsg
             {
                 lock (_mRegURL)
                 {
-                    _mRegURL = mRegURL;
+                    _mRegURL = value;
                 }
             }
 
@@ -195,7 +195,7 @@ namespace InterMsg
             {
                 lock (_mLoginURL)
                 {
-                    _mLoginURL = mLoginURL;
+                    _mLoginURL = value;
                 }
             }
 
@@ -216,7 +216,7 @@ namespace InterMsg
             {
                 lock (_mPayURL)
                 {
-                    _mPayURL = mPayURL;
+                    _mPayURL = value;
                 }
             }
 
@@ -237,7 +237,7 @@ namespace InterMsg
             {
                 lock (_mWebhomeURL)
                 {
-                    _mWebhomeURL = mWebhomeURL;
+                    _mWebhomeURL = value;
                 }
             }
 
@@ -258,7 +258,7 @@ namespace InterMsg
             {
                 lock (_mBBSURL)
                 {
-                    _mBBSURL = mBBSURL;
+                    _mBBSURL = value;
                 }
             }
 
@@ -279,7 +279,7 @@ namespace InterMsg
             {
                 lock (_mDownloadURL)
                 {
-                    _mDownloadURL = mDownloadURL;
+                    _mDownloadURL = value;
                 }
             }
 
@@ -300,7 +300,7 @@ namespace InterMsg
             {
                 lock (_mKefuURL)
                 {
-                    _mKefuURL = mKefuURL;
+                    _mKefuURL = value;
                 }
             }
 
@@ -321,7 +321,7 @@ namespace InterMsg
             {
                 lock (_mFangchmURL)
                 {
-                    _mFangchmURL = mFangchmURL;
+                    _mFangchmURL = value;
                 }
             }
 
@@ -342,7 +342,7 @@ namespace InterMsg
             {
                 lock (_mInfoItemExchangeMsg)
                 {
-                    _mInfoItemExchangeMsg = mInfoItemExchangeMsg;
+                    _mInfoItemExchangeMsg = value;
                 }
             }
 
@@ -363,7 +363,7 @@ namespace InterMsg
             {
                 lock (_mBlackBoardTitle)
                 {
-                    _mBlackBoardTitle = mBlackBoardTitle;
+                    _mBlackBoardTitle = value;
                 }
             }
 
@@ -405,7 +405,7 @@ namespace InterMsg
             {
                 lock (_mResPath)
                 {
-                    _mResPath = mResPath;
+                    _mResPath = value;
                 }
             }
 
@@ -427,7 +427,7 @@ namespace InterMsg
             {
                 lock (_mCharList)
                 {
-                    _mCharList = mCharList;
+                    _mCharList = value;
                 }
             }
         }
@@ -447,7 +447,7 @@ namespace InterMsg
             {
                 lock (_mMainCharacter)
                 {
-                    _mMainCharacter = mMainCharacter;
+                    _mMainCharacter = value;
                 }
             }
         }
@@ -467,7 +467,7 @@ namespace InterMsg
             {
                 lock (_mMountDesp)
                 {
-                    _mMountDesp = mMountDesp;
+                    _mMountDesp = value;
                 }
             }
         }
@@ -487,7 +487,7 @@ namespace InterMsg
             {
                 lock (_mItemDesp2)
                 {
-                    _mItemDesp2 = mItemDesp2;
+                    _mItemDesp2 = value;
                 }
             }
         }
@@ -507,7 +507,7 @@ namespace InterMsg
             {
                 lock (_mEnable_Window)
                 {
-                    _mEnable_Window = mEnable_Window;
+                    _mEnable_Window = value;
                 }
             }
         }
@@ -526,7 +526,7 @@ namespace InterMsg
             {
                 lock (_mCountDownTime)
                 {
-                    _mCountDownTime = mCountDownTime;
+                    _mCountDownTime = value;
                 }
             }
         }
@@ -546,7 +546,7 @@ namespace InterMsg
             {
                 lock (_mGemList)
                 {
-                    _mGemList = mGemList;
+                    _mGemList = value;
                 }
             }
         }
@@ -566,7 +566,7 @@ namespace InterMsg
             {
                 lock (_mEquipWindow)
                 {
-                    _mEquipWindow = mEquipWindow;
+                    _mEquipWindow = value;
                 }
             }
         }
@@ -586,7 +586,7 @@ namespace InterMsg
             {
                 lock (_mTargetEquipWindow)
                 {
-                    _mTargetEquipWindow = mTargetEquipWindow;
+                    _mTargetEquipWindow = value;
                 }
             }
         }
@@ -606,7 +606,7 @@ namespace InterMsg
             {
                 lock (_mSkillDesp)
                 {
-                    _mSkillDesp = mSkillDesp;
+                    _mSkillDesp = value;
                 }
             }
         }
@@ -626,7 +626,7 @@ namespace InterMsg
             {
                 lock (_mSuitSetDesp)
                 {
-                    _mSuitSetDesp = mSuitSetDesp;
+                    _mSuitSetDesp = value;
                 }
             }
         }
@@ -646,7 +646,7 @@ namespace InterMsg
             {
                 lock (_mVcoinShopItemList)
                 {
-                    _mVcoinShopItemList = mVcoinShopItemList;
+                    _mVcoinShopItemList = value;
                 }
             }
         }
@@ -666,7 +666,7 @@ namespace InterMsg
             {
                 lock (_mTreasureList)
                 {
-                    _mTreasureList = mTreasureList;
+                    _mTreasureList = value;
                 }
             }
         }
@@ -686,7 +686,7 @@ namespace InterMsg
             {
                 lock (_mTreasureRecentList)
                 {
-                    _mTreasureRecentList = mTreasureRecentList;
+                    _mTreasureRecentList = value;
                 }
             }
         }
@@ -706,7 +706,7 @@ namespace InterMsg
             {
                 lock (_mTreasureFindResult)
                 {
-                    _mTreasureFindResult = mTreasureFindResult;
+                    _mTreasureFindResult = value;
                 }
             }
         }
@@ -726,7 +726,7 @@ namespace InterMsg
             {
                 lock (_mTreasureFindNews)
                 {
-                    _mTreasureFindNews = mTreasureFindNews;
+                    _mTreasureFindNews = value;
                 }
             }
         }
@@ -746,7 +746,7 @@ namespace InterMsg
             {
                 lock (_mGuildList)
                 {
-                    _mGuildList = mGuildList;
+                    _mGuildList = value;
                 }
             }
         }
@@ -766,7 +766,7 @@ namespace InterMsg
             {
                 lock (_mVcoinShopNpc)
                 {
-                    _mVcoinShopNpc = mVcoinShopNpc;
+                    _mVcoinShopNpc = value;
                 }
             }
         }
@@ -786,7 +786,7 @@ namespace InterMsg
             {
                 lock (_mMiniMapConn)
                 {
-                    _mMiniMapConn = mMiniMapConn;
+                    _mMiniMapConn = value;
                 }
             }
         }
@@ -806,7 +806,7 @@ namespace InterMsg
             {
                 lock (_mChatHistroy)
                 {
-                    _mChatHistroy = mChatHistroy;
+                    _mChatHistroy = value;
                 }
             }
         }
@@ -827,7 +827,7 @@ namespace InterMsg
             {
                 lock (_mDelayMsg)
                 {
-                    _mDelayMsg = mDelayMsg;
+                    _mDelayMsg = value;
                 }
             }
         }
@@ -847,7 +847,7 @@ namespace InterMsg
             {
                 lock (_mChartData)
                 {
-                    _mChartData = mChartData;
+                    _mChartData = value;
                 }
             }
         }
@@ -867,7 +867,7 @@ namespace InterMsg
             {
                 lock (_mConsignBuyData)
                 {
-                    _mConsignBuyData = mConsignBuyData;
+                    _mConsignBuyData = value;
                 }
             }
         }
@@ -887,7 +887,7 @@ namespace InterMsg
             {
                 lock (_mHuntLifeDesp)
                 {
-                    _mHuntLifeDesp = mHuntLifeDesp;
+                    _mHuntLifeDesp = value;
                 }
             }
         }
@@ -907,7 +907,7 @@ namespace InterMsg
             {
                 lock (_mHuntData)
                 {
-                    _mHuntData = mHuntData;
+                    _mHuntData = value;
                 }
             }
         }

@@ -6,9 +6,6 @@ namespace InterMsg
     public partial class InterClient
     {
 
-        public string mResPath { get; set;}
-        public InterCharacter mMainCharacter { get; set;}
-        public Dictionary<object	, InterItemDef>	mItemDesp2	{ get; set;}
 
         //首行信息。返回文本
         private string tip_make_name(InterItem item, InterItemDef item_define)

@@ -5,6 +5,8 @@ namespace InterMsg
 		public const int ITEM_FLAG_BIND = 1;
 		public const int ITEM_FLAG_USE_BIND = 2;
 		public const int ITEM_FLAG_JIPING = 4;
+		// IF_IDDED (鉴定): no code fixes its bit; the next one after ITEM_FLAG_* 1/2/4
+		public enum ItemFlags { IF_IDDED = 8 }
 
 		public const int ITEM_WEAPON_POSITION = -4;
 		public const int ITEM_CLOTH_POSITION = -6;

@@ -1,0 +1,11 @@
+namespace InterMsg
+{
+	// 寄售物品的状态
+	public enum InterConsignItemStatus
+	{
+		CONSIGNSELL_ITEM_SELLING_NORMAL = 1,
+		CONSIGNSELL_ITEM_SELLING_PAIMAIING,
+		CONSIGNSELL_ITEM_SELLING_YIJIA,
+		CONSIGNSELL_ITEM_SELLED
+	};
+}
