@@ -28,8 +28,10 @@ namespace UnityEngine
         internal object mWait;
         internal int mWaitFrame;
         internal float mResumeAt;
+        internal Coroutine mWaiter;
 
-        // Runs the routine to its next yield; what it yields decides when it runs again.
+        // Runs the routine to its next yield; what it yields decides when it runs again (a coroutine it waits
+        // for resumes it as soon as it ends).
         internal void Step()
         {
             bool more;
@@ -45,12 +47,22 @@ namespace UnityEngine
             if (!more)
             {
                 mDone = true;
+                if (mWaiter != null && !mWaiter.mDone)
+                    mWaiter.Step();
                 return;
             }
             object wait = mRoutine.Current;
             IEnumerator nested = wait as IEnumerator;
             if (nested != null)
                 wait = Coroutines.Start(mOwner, nested, null);
+            Coroutine inner = wait as Coroutine;
+            if (inner != null)
+            {
+                if (inner.mDone)
+                    wait = null;
+                else
+                    inner.mWaiter = this;
+            }
             mWait = wait;
             mWaitFrame = Time.frameCount;
             WaitForSeconds seconds = wait as WaitForSeconds;
