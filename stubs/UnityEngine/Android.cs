@@ -113,10 +113,10 @@ namespace UnityEngine
         }
 
         // UnityPlayer.currentActivity: the game's activity.
-        public T GetStatic<T>(string fieldName) where T : class
+        public T GetStatic<T>(string fieldName)
         {
             if (mClassName == "com.unity3d.player.UnityPlayer" && fieldName == "currentActivity")
-                return new AndroidJavaObject() as T;
+                return (T)(object)new AndroidJavaObject();
             throw new InvalidOperationException("java.lang.NoSuchFieldError: " + mClassName + "." + fieldName);
         }
     }

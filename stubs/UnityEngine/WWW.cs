@@ -128,7 +128,7 @@ namespace UnityEngine
                     return null;
                 if (mAssetBundle == null)
                 {
-                    string name = Path.GetFileNameWithoutExtension(new Uri(mUrl).AbsolutePath);
+                    string name = Path.GetFileNameWithoutExtension(new Uri(mUrl).LocalPath);
                     Texture2D image = Image(name);
                     mAssetBundle = new AssetBundle(name, image != null ? image : (Object)Placeholders.Prefab(name));
                 }
@@ -141,7 +141,7 @@ namespace UnityEngine
             get
             {
                 Ready();
-                Texture2D t = Image(Path.GetFileNameWithoutExtension(new Uri(mUrl).AbsolutePath));
+                Texture2D t = Image(Path.GetFileNameWithoutExtension(new Uri(mUrl).LocalPath));
                 if (t == null)
                 {
                     t = new Texture2D();
