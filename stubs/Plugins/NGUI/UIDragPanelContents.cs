@@ -1,0 +1,22 @@
+// Replaces NGUI 2.x UIDragPanelContents: presses and drags on an item go to its draggable panel.
+using UnityEngine;
+
+public class UIDragPanelContents : MonoBehaviour
+{
+	public UIDraggablePanel draggablePanel;
+
+	void Start()
+	{
+		if (draggablePanel == null) draggablePanel = NGUITools.FindInParents<UIDraggablePanel>(gameObject);
+	}
+
+	public void OnPress(bool pressed)
+	{
+		if (enabled && gameObject.activeInHierarchy && draggablePanel != null) draggablePanel.Press(pressed);
+	}
+
+	public void OnDrag(Vector2 delta)
+	{
+		if (enabled && gameObject.activeInHierarchy && draggablePanel != null) draggablePanel.Drag(delta);
+	}
+}

@@ -1,0 +1,29 @@
+// Replaces NGUI 2.x UITexture: a widget drawing one texture with its own material and shader.
+using UnityEngine;
+
+public class UITexture : UIWidget
+{
+	[SerializeField] Shader mShader;
+
+	public Shader shader
+	{
+		get
+		{
+			if (mShader == null && material != null) mShader = material.shader;
+			return mShader;
+		}
+		set
+		{
+			mShader = value;
+			if (material != null && value != null) material.shader = value;
+		}
+	}
+
+	// The scale becomes the texture's size in pixels.
+	public override void MakePixelPerfect()
+	{
+		Texture tex = mainTexture;
+		if (tex != null) transform.localScale = new Vector3(tex.width, tex.height, 1f);
+		base.MakePixelPerfect();
+	}
+}
