@@ -20,7 +20,7 @@ public class RechargeActivityItem : MonoBehaviour
 
     public void Init_ItemNum(string num)
     {
-        mNum.text = num == "1" || num == "0" ? string.Empty : num;
+        mNum.text = num == "0" ? string.Empty : num;
     }
 
     void Update()
