@@ -8,12 +8,10 @@ public class UICamera : MonoBehaviour
 	public class MouseOrTouch
 	{
 		public Vector2 pos;
-		public Vector2 delta;
 	}
 
 	static List<UICamera> mList = new List<UICamera>();
 	static Dictionary<int, MouseOrTouch> mTouches = new Dictionary<int, MouseOrTouch>();
-	static Camera mCurrentCamera;
 
 	// Where the last touch or mouse event happened, in screen pixels.
 	static public Vector2 lastTouchPosition = Vector2.zero;
@@ -24,11 +22,10 @@ public class UICamera : MonoBehaviour
 		get { return mList.Count > 0 ? mList[0].GetComponent<Camera>() : null; }
 	}
 
-	// The camera that handled the current event; the main UI camera between events.
+	// The camera that handled the current event: with one UI camera, the main one.
 	static public Camera currentCamera
 	{
-		get { return mCurrentCamera != null ? mCurrentCamera : mainCamera; }
-		set { mCurrentCamera = value; }
+		get { return mainCamera; }
 	}
 
 	static public MouseOrTouch GetTouch(int id)
@@ -68,7 +65,6 @@ public class UICamera : MonoBehaviour
 
 	static void Track(MouseOrTouch touch, Vector2 pos)
 	{
-		touch.delta = pos - touch.pos;
 		touch.pos = pos;
 		lastTouchPosition = pos;
 	}

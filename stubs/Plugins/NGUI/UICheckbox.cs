@@ -3,8 +3,6 @@ using UnityEngine;
 
 public class UICheckbox : MonoBehaviour
 {
-	static public UICheckbox current;
-
 	public UISprite checkSprite;
 	public bool startsChecked = true;
 	public GameObject eventReceiver;
@@ -49,10 +47,8 @@ public class UICheckbox : MonoBehaviour
 		{
 			mChecked = state;
 			if (checkSprite != null) checkSprite.alpha = state ? 1f : 0f;
-			current = this;
 			if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
 				eventReceiver.SendMessage(functionName, mChecked, SendMessageOptions.DontRequireReceiver);
-			current = null;
 		}
 	}
 }

@@ -11,8 +11,6 @@ public class UIDragObject : MonoBehaviour
 
 	bool mPressed = false;
 
-	public bool isPressed { get { return mPressed; } }
-
 	public void OnPress(bool pressed)
 	{
 		if (!enabled || !gameObject.activeInHierarchy || target == null) return;

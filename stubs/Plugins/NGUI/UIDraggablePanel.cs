@@ -8,8 +8,6 @@ public class UIDraggablePanel : MonoBehaviour
 
 	bool mPressed = false;
 
-	public bool isPressed { get { return mPressed; } }
-
 	// A press stops the panel's spring; the drag follows until release.
 	public void Press(bool pressed)
 	{

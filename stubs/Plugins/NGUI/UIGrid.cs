@@ -16,7 +16,6 @@ public class UIGrid : MonoBehaviour
 	public float cellHeight = 200f;
 	public bool repositionNow = false;
 	public bool sorted = false;
-	public bool hideInactive = true;
 
 	bool mStarted = false;
 
@@ -48,7 +47,7 @@ public class UIGrid : MonoBehaviour
 		for (int i = 0; i < myTrans.childCount; ++i)
 		{
 			Transform t = myTrans.GetChild(i);
-			if (t != null && (!hideInactive || t.gameObject.activeSelf)) list.Add(t);
+			if (t != null && t.gameObject.activeSelf) list.Add(t);
 		}
 		if (sorted) list.Sort(delegate(Transform a, Transform b) { return string.Compare(a.name, b.name); });
 

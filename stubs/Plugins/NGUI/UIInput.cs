@@ -3,8 +3,6 @@ using UnityEngine;
 
 public class UIInput : MonoBehaviour
 {
-	static public UIInput current;
-
 	public UILabel label;
 	public int maxChars = 0;
 	public GameObject eventReceiver;
@@ -51,9 +49,7 @@ public class UIInput : MonoBehaviour
 
 	void Submit()
 	{
-		current = this;
 		if (eventReceiver == null) eventReceiver = gameObject;
 		eventReceiver.SendMessage(functionName, text, SendMessageOptions.DontRequireReceiver);
-		current = null;
 	}
 }

@@ -14,7 +14,6 @@ public class UIScrollBar : MonoBehaviour
 	public UISprite background;
 	public UISprite foreground;
 	public Direction direction = Direction.Horizontal;
-	public bool inverted = false;
 	public bool Karl_IsChange = false;
 	public bool Velvovan_IsChange = false;
 
@@ -60,7 +59,7 @@ public class UIScrollBar : MonoBehaviour
 		if (background == null || foreground == null) return;
 		Transform bg = background.transform;
 		Transform fg = foreground.transform;
-		float val = inverted ? 1f - mScroll : mScroll;
+		float val = mScroll;
 		bool keepSize = Karl_IsChange || Velvovan_IsChange;
 
 		if (direction == Direction.Horizontal)

@@ -9,25 +9,17 @@ public class UISlider : MonoBehaviour
 		Vertical,
 	}
 
-	static public UISlider current;
-
 	public Transform foreground;
 	public Direction direction = Direction.Horizontal;
 	public GameObject eventReceiver;
 	public string functionName = "OnSliderChange";
-	public int numberOfSteps = 0;
 
 	[SerializeField] float rawValue = 1f;
 	[SerializeField] Vector2 mSize = Vector2.zero;
 
 	public float sliderValue
 	{
-		get
-		{
-			float val = rawValue;
-			if (numberOfSteps > 1) val = Mathf.RoundToInt(val * (numberOfSteps - 1)) / (float)(numberOfSteps - 1);
-			return val;
-		}
+		get { return rawValue; }
 		set { Set(value, false); }
 	}
 
@@ -67,9 +59,7 @@ public class UISlider : MonoBehaviour
 			}
 			if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
 			{
-				current = this;
 				eventReceiver.SendMessage(functionName, nextStep, SendMessageOptions.DontRequireReceiver);
-				current = null;
 			}
 		}
 	}

@@ -12,26 +12,12 @@ public abstract class UITweener : MonoBehaviour
 
 	public Style style = Style.Once;
 	public float duration = 1f;
-	public float delay = 0f;
-	public GameObject eventReceiver;
-	public string callWhenFinished;
 
 	float mDirection = 1f;
 	float mFactor = 0f;
-	float mDelayLeft = -1f;
-
-	void OnEnable()
-	{
-		mDelayLeft = delay;
-	}
 
 	void Update()
 	{
-		if (mDelayLeft > 0f)
-		{
-			mDelayLeft -= Time.deltaTime;
-			return;
-		}
 		mFactor += (duration > 0f ? mDirection / duration : mDirection * 1000f) * Time.deltaTime;
 
 		if (style == Style.Loop)
@@ -57,8 +43,6 @@ public abstract class UITweener : MonoBehaviour
 		{
 			mFactor = Mathf.Clamp01(mFactor);
 			OnUpdate(mFactor);
-			if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
-				eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
 			mFactor = 0f;
 			enabled = false;
 		}

@@ -18,7 +18,6 @@ public abstract class UIWidget : MonoBehaviour
 
 	[SerializeField] Color mColor = Color.white;
 	[SerializeField] Pivot mPivot = Pivot.Center;
-	[SerializeField] int mDepth = 0;
 	[SerializeField] Material mMat;
 	[SerializeField] Texture mTex;
 
@@ -31,8 +30,6 @@ public abstract class UIWidget : MonoBehaviour
 	}
 
 	public Pivot pivot { get { return mPivot; } set { mPivot = value; } }
-
-	public int depth { get { return mDepth; } set { mDepth = value; } }
 
 	public virtual Material material { get { return mMat; } set { mMat = value; } }
 
