@@ -1,4 +1,4 @@
-// Replaces NGUI 2.x UIWidget: the base of labels, sprites and textures (colour, alpha, pivot, depth, material).
+// Replaces NGUI 2.x UIWidget: the base of labels, sprites and textures (colour, alpha, pivot, material).
 using UnityEngine;
 
 public abstract class UIWidget : MonoBehaviour
