@@ -5,7 +5,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using GarteRel;
-using SSpirit;
 using InterMsg;
 
 public class DisplayWorld : MonoBehaviour 

@@ -433,6 +433,7 @@ public class friendsData : MonoBehaviour
 		mtarget.SendMessage("FriendsName_Click",dofriend);
 	}
 }
+#if UNUSED_DUPLICATE // Getnameandpos is built from Assets/Script/Guild/4_GuildList.cs (the fuller copy)
 public class Getnameandpos
 {
 	public string name;
@@ -440,6 +441,7 @@ public class Getnameandpos
 	public float xpos;
 	public float ypos;
 }
+#endif
 
 #endregion
 #region 福利活动界面数据

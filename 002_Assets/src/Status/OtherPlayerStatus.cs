@@ -10,6 +10,9 @@ public class OtherPlayerStatus : MonoBehaviour
 		In,         //进入
 		Out         //弹出
 	}
+	// LittleMap and HookController hide their buttons while the player panel is in: both names stand for In
+	public static class MyEnum { public const OtherPlayerStatEnum Normal = OtherPlayerStatEnum.In; }
+	public static class OtherPlayerStat_Enum { public const OtherPlayerStatEnum Disable = OtherPlayerStatEnum.In; }
 	
 	public static OtherPlayerStatEnum OtherPlayerStat = OtherPlayerStatEnum.Out;
     public GameObject Res_Item;

@@ -7,6 +7,8 @@ using System.Text.RegularExpressions;
 
 public class DisplayMap
 {
+    // FightState.NormalAutoFight is set where the smelter guide stops the hero (StopMove, no cross-map walk): AUTO_NONE
+    public static class FightState { public const int NormalAutoFight = AutoFightState.AUTO_NONE; }
     public const int mNPCLastClothID = 3005;
     public const int mPlayerLastWomanClothID = 1008;
     public const int mPlayerLastManClothID = 8;
@@ -1228,7 +1230,7 @@ public class DisplayMap
                             find_map[map_id] = map_id;
                             if (Global.mInterClient.mMiniMapConn[map_id] != null)
                             {
-                                foreach (String next_map_id in (String[])(Global.mInterClient.mMiniMapConn[map_id]))
+                                foreach (String next_map_id in (Global.mInterClient.mMiniMapConn[map_id]).ToArray())
                                 {
                                     if (next_map_id == map_name)
                                     {

@@ -6,7 +6,7 @@ using System.IO;
 using System.Xml;
 using UnityEngine;
 
-public class Global
+public partial class Global
 {
 	public static class TmzcState
 	{

@@ -641,7 +641,7 @@ public class GemStoneInlay : MonoBehaviour {
 	                    }
 	                    else
 	                    {
-		                    GameObject gem = Instantiate(gemPref) as GameObject;
+		                    gem = Instantiate(gemPref) as GameObject;
 		                    gem.transform.parent = KeXiangqianBs.transform;
 		                    gem.transform.localScale = Vector3.one;
 		                    gem.transform.localPosition = new Vector3 (109 * (n % 5), -90 * (n / 5), -1);

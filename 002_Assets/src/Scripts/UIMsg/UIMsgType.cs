@@ -299,5 +299,12 @@ public class UIMsgType
     public const int SHOWSEVENDAYCZ = 15616;
     public const int QUITSEVENDAYCZ = 15617;
     public const int ZHUANSHENG_ICONLOAD = 15872;
+    //好友面板和充值按钮用的别名
+    public const int SHOW_FRIENDS_PROFILE = OPEN_OTHER_EQUIP;
+    public const int SEND_PRIVATE_MSG_PANEL = SHOWPERSONALCHATPANEL;
+    public const int RESET_FRIEND_SCROLL_BAR = CHANGEUIDEPTH;
+    public const int CLOSE_FRIEND_PANEL = QUITFRIENDSPANEL;
+    public const int FU_LI_AND_DUI_HUAN = QUITFULIPANEL;
+    public const int VIPCZ = OPENCHONGZHIPANEL;
  
 }

@@ -1,14 +1,11 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using InterMessage;
-using InterNetwork;
 using System;
 using System.IO;
-using InterSDK;
 public partial class UIMsgReceive : MonoBehaviour
 {
-    public void loadAssetBundle(string objname, loadAssetBundleComplete cbfunc, object param)
+    public void loadAssetBundle(string objname, loadAssetBundleComplete cbfunc, object param = null)
     {
         //智慧的控制，避免弹出界面被挡住和很多的不必要操作
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 
-using com.app.net;
 
 public partial class UIMsgReceive:MonoBehaviour
 {

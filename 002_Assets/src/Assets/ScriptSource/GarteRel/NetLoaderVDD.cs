@@ -121,7 +121,7 @@ namespace GarteRel
 			mLoaded++;
 		}
 
-		public VDD LoadAF(string url,bool add_pre)
+		public VDD LoadAF(string url,bool add_pre = false)
 		{
 			if(mVDDMap == null)
 			{
@@ -247,7 +247,7 @@ namespace GarteRel
 			}
 		}
 
-		public VDD LoadVDDLocal(string url,bool add_pre)
+		public VDD LoadVDDLocal(string url,bool add_pre = false)
 		{
 			if(mVDDMap == null)
 			{

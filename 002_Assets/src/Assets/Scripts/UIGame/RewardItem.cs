@@ -127,7 +127,7 @@ public class RewardItem : MonoBehaviour
         bool isShowEffect = false;
         bool mFind = false;
         lock(Global.mInterClient.mItemDesp2)
-        foreach (KeyValuePair<GInt, InterMsg.InterItemDef> tmp in Global.mInterClient.mItemDesp2)
+        foreach (KeyValuePair<object, InterMsg.InterItemDef> tmp in Global.mInterClient.mItemDesp2)
         {
             if (tmp.Value.mName == name)
             {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using GarteRel;
-using XMainClient;
 
 /// <summary>
 /// VIP,提示充值界面

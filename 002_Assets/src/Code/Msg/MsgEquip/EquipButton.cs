@@ -1,7 +1,5 @@
 using UnityEngine;
  
-using Mk;
-using ResData;
 
 //========================
 //动态信息的数据类

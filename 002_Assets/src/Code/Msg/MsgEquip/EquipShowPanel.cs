@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
  
-using Mk;
-using ResData;
 
 public class EquipShowPanel : MonoBehaviour {
 	public UIMsgReceive _UiMsgReceive;
@@ -132,7 +130,7 @@ public class EquipShowPanel : MonoBehaviour {
 			Label_name.transform.localScale = new Vector3(26, 26, 1);
 		}
 	}
-	public void InitPos(int linCon, Texture2D ePanelIcon, Texture2D mPanelIcon, Texture2D mPanelIcon2)
+	public void InitPos(int linCon, Texture2D ePanelIcon, Texture2D mPanelIcon = null, Texture2D mPanelIcon2 = null)
 	{
 		if(mPanelBG!=null && ePanelIcon==null) mPanelBG.ItemIcon.material = null;
 		if(ePanelBG!=null && mPanelIcon==null) ePanelBG.ItemIcon.material = null;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Mk;
-using ResData;
 
 public class EquipSpr : MonoBehaviour {
 	

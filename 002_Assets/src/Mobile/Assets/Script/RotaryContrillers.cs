@@ -433,7 +433,7 @@ public class RotaryContrillers : MonoBehaviour {
 	/// <param name='pos'>
 	/// Position.
 	/// </param>
-	public bool checkTrans(Vector3 position,int _id,int type,int pos){
+	public bool checkTrans(Vector3 position,int _id,int type,int pos = -1){
 		
 		bool isdrag=false;
 		//非技能或者active的不能拖
@@ -506,7 +506,7 @@ public class RotaryContrillers : MonoBehaviour {
 	/// <summary>
 	/// 如果已存在，就擦掉
 	/// </summary>
-	public void helper_removeButton(int removeID, int notIncludeIndex)
+	public void helper_removeButton(int removeID, int notIncludeIndex = -1)
 	{
 		for(int i=0;i<ButtonTrans.Count;i++){
 			if(i!=notIncludeIndex && ButtonTrans[i].ButtonID==removeID){

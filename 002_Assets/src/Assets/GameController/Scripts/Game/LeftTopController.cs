@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using InterMsg;
 using GarteRel;
-using Game.UI;
 using System.Timers;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;

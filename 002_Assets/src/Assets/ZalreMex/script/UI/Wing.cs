@@ -124,7 +124,7 @@ public class Wing : MonoBehaviour {
 
 		Global.mInterClient.GetItemDesp(19057,string.Empty);
 		
-		mLoader = GarteRel.DisplayMap.mAnimLoader;
+		mLoader = DisplayMap.mAnimLoader;
 		InitWing();
 		InitFeather();
 		WingActivating();

@@ -41,7 +41,7 @@ public class NetLoadData
 			}
 		}
 	}
-	public byte[] LoadData(string url, int type)
+	public byte[] LoadData(string url, int type = UIMsgType.SKILLPANEL_ICONLOAD)
 	{
 		NetData netData = new NetData();
 		netData.url = url;

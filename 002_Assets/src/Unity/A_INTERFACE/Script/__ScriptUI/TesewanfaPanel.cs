@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Xml;
-using InterData;
 using GarteRel;
 using System.Text;
 using InterMsg;

@@ -7,7 +7,6 @@ using System.Text.RegularExpressions;
 
 using System.Xml.Linq;
 using System.Xml;
-using ProtoBuf;
 
 /// <summary>
 /// 登录界面控制脚本

@@ -110,7 +110,7 @@ public class NpcMap : MonoBehaviour
 			npcNameData.transform.localScale = Vector3.one;
 			num++;
 		}
-		foreach (InterMapConn item2 in (System.Collections.Generic.List<InterMapConn>)Global.mInterClient.mMap.mConn)
+		foreach (InterMapConn item2 in Global.mInterClient.mMap.mConn)
 		{
 			NpcNameData npcNameData2 = (NpcNameData)UnityEngine.Object.Instantiate(mNpcName);
 			npcNameData2.transform.parent = mNpcNameList.transform;
@@ -163,7 +163,7 @@ public class NpcMap : MonoBehaviour
 				return;
 			}
 		}
-		foreach (InterMapConn item2 in (System.Collections.Generic.List<InterMapConn>)Global.mInterClient.mMap.mConn)
+		foreach (InterMapConn item2 in Global.mInterClient.mMap.mConn)
 		{
 			if (!(item2.mDesMapName == component.mNpcName))
 			{

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using GarteRel;
 using InterMsg;
-using tk2dRuntime.TileMap;
 
 public class GameMsgReceive : MonoBehaviour
 {

@@ -1,0 +1,101 @@
+// Panel ids taken by UIMsgReceive.ClosePanel / PanelOut / SpecialPanelOut. The callers pass UIMsgReceive's state constants
+// (ClosePanel(LOGINPANEL), PanelOut(UIPanelState), ClosePanelNormal(zyzPanel, ZYZPANEL) -> SpecialPanelOut), so each id is the
+// state of the panel its case closes; 1-9 are the numbers loadAssetBundle writes into UIPanelState (AttributePanel 1 ... MallPanel 9).
+// NJREVIVAL (a second revival case, no state of its own): value free.
+public class UIPanelStateDefine
+{
+    public const int ATTRIBUTE = 1;
+    public const int FRIENDS = 2;
+    public const int TEAM = 3;
+    public const int EQUIPDETAIL = 4;
+    public const int SKILL = 5;
+    public const int SMETER = 6;
+    public const int SPIRIT = 7;
+    public const int RANKING = 8;
+    public const int MALL = 9;
+
+    public const int BGPANEL = UIMsgReceive.BGPANEL;
+    public const int LOGIN = UIMsgReceive.LOGINPANEL;
+    public const int SELECTCHARACTER = UIMsgReceive.SELECTCHAR;
+    public const int CREATECHARACTER = UIMsgReceive.CREATECHAR;
+    public const int NOTICE = UIMsgReceive.NOTICE;
+    public const int SELECTSERVER = UIMsgReceive.SELECTSERV;
+    public const int REGISTER = UIMsgReceive.REGISTER;
+    public const int LOADING = UIMsgReceive.LOADING;
+    public const int NONETWORK = UIMsgReceive.NONETWORKTIPS;
+    public const int CONNECTAGAIN = UIMsgReceive.CONNECTAGAINTIPS;
+    public const int ACTIVITY_TIPS = UIMsgReceive.ACTIPS;
+    public const int ACTIVATE_TIPS = UIMsgReceive.AVATIPS;
+    public const int CHANGITEM_TIP = UIMsgReceive.CITIPS;
+    public const int VIP_ALERT_TIP = UIMsgReceive.VIPALERT;
+    public const int EQUIPTIPS = UIMsgReceive.EQTIPS;
+    public const int NORMAL_TIPS = UIMsgReceive.TSTIPS;
+    public const int RCHDtips = UIMsgReceive.RCHDTIPS;
+    public const int ZHUANSHENGSUCCESS = UIMsgReceive.ZHUANSHENSUCESS;
+    public const int SMELTER_TIPS = UIMsgReceive.SMELTERTIPS;
+    public const int Wing = UIMsgReceive.WING;
+    public const int DEPOT = UIMsgReceive.DEPOT;
+    public const int ACTIVITY = UIMsgReceive.ACTIVITY;
+    public const int PlayerProperty = UIMsgReceive.PLATERPROPERTY;
+    public const int SELL = UIMsgReceive.SELL;
+    public const int TRANSACTION = UIMsgReceive.TRANSACTION;
+    public const int VIP = UIMsgReceive.VIP;
+    public const int BMP = UIMsgReceive.CHONGZHI;
+    public const int FUNCTION = UIMsgReceive.FUN;
+    public const int GUILD = UIMsgReceive.GUILD;
+    public const int SET = UIMsgReceive.SET;
+    public const int CHAT = UIMsgReceive.CHAT;
+    public const int SPRITETOWER = UIMsgReceive.SPRITETOWER;
+    public const int NPCMAP = UIMsgReceive.NPCMAPPANEL;
+    public const int HOOK = UIMsgReceive.HOOKPANEL;
+    public const int Gift = UIMsgReceive.GIFTPANEL;
+    public const int NEWPLAYERTIPS = UIMsgReceive.NEWPLAYERTIPS;
+    public const int STORY_DIALOG = UIMsgReceive.DIALOGPANEL;
+    public const int TASK = UIMsgReceive.TASKPANEL;
+    public const int TOAST = UIMsgReceive.TOAST;
+    public const int NPCSHOP = UIMsgReceive.NPCSHOP;
+    public const int RECHARGE = UIMsgReceive.RCHD;
+    public const int TESEWANFA = UIMsgReceive.TESEWANFA;
+    public const int BONUSNEW = UIMsgReceive.BONUS;
+    public const int SEVENDAY = UIMsgReceive.SEVENDAY;
+    public const int SEVENCZ = UIMsgReceive.SEVENDAYCZ;
+    public const int EVERYDAY = UIMsgReceive.EVERYDAY;
+    public const int SHENQIZHIBI = UIMsgReceive.SHENQI;
+    public const int SHOUCHONG = UIMsgReceive.SHOUCHONG;
+    public const int SVIP = UIMsgReceive.SVIP;
+    public const int CHAOZHI = UIMsgReceive.CHAOZHI;
+    public const int BONUSDEPOT = UIMsgReceive.BONUSDEPOT;
+    public const int SCLB = UIMsgReceive.SCLB;
+    public const int ZGBQ = UIMsgReceive.ZGBQ;
+    public const int ZZHY = UIMsgReceive.ZZHY;
+    public const int ZJJN = UIMsgReceive.ZJJN;
+    public const int HJWQ = UIMsgReceive.HJWQ;
+    public const int QWFW = UIMsgReceive.QWFW;
+    public const int Liveness = UIMsgReceive.LIVENESS;
+    public const int TRANSFERPANEL = UIMsgReceive.TRANSFER;
+    public const int KAIFUHUODONG = UIMsgReceive.KAIFU;
+    public const int JIJIN = UIMsgReceive.JIJIN;
+    public const int HUODONGPANEL = UIMsgReceive.SIHUO;
+    public const int EMAIL = UIMsgReceive.EMAIL;
+    public const int FULI = UIMsgReceive.FULI;
+    public const int JINGYUAN = UIMsgReceive.JYGIFT;
+    public const int RechargeActivity = UIMsgReceive.RECHARGEACTIVITY;
+    public const int OFFLINE = UIMsgReceive.OFFLINE;
+    public const int MOUNT = UIMsgReceive.MOUNT;
+    public const int ZHUANSHENG = UIMsgReceive.ZHUANSHENGSHIZHE;
+    public const int SETSELFEFFECT = UIMsgReceive.EFFECT_SETTING;
+    public const int REVIVAL = UIMsgReceive.RELIVE;
+    public const int SPECIAL_SMELTER_TIPS = UIMsgReceive.SMELTERTIPS;
+    public const int FBCOUNTTIME = UIMsgReceive.FBCOUNT;
+    public const int UISET = UIMsgReceive.UI_SETTING;
+    public const int PKCOUNTIME = UIMsgReceive.PKCOUNT;
+    public const int ZERO = UIMsgReceive.ZYZPANEL;
+    public const int TEAMINVITE = UIMsgReceive.TEAMINVITE;
+    public const int TEAMREQ = UIMsgReceive.TEAMREQ;
+    public const int LOADINGBGPANEL = UIMsgReceive.LOADING;
+    public const int MUSICSET = UIMsgReceive.MUSIC_SETTING;
+    public const int GETSPIRIT_TIPS = UIMsgReceive.GETSPIRITTIPS;
+    public const int SPIRIT_TIPS = UIMsgReceive.SPIRITTIPS;
+
+    public const int NJREVIVAL = 1000;
+}

@@ -1,0 +1,10 @@
+// Friend list "job" values, the same as InterCharacter.mJob (100 战士, 101 法师, 102 道士).
+public partial class SourceConfig
+{
+	public enum JOB
+	{
+		JOB_SOLDIER = 100,
+		JOB_MAGICIAN = 101,
+		JOB_TAOIST = 102
+	}
+}
