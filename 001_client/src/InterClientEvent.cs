@@ -8,6 +8,8 @@ namespace InterMsg
         public static event Action<object> INTER_AUTHENTICATED; public static void Call_AUTHENTICATED(object p) { INTER_AUTHENTICATED?.Invoke(p); }
         public static event Action<object> INTER_BLACK_BOARD_NOTIFY; public static void Call_BLACK_BOARD_NOTIFY(object p) { INTER_BLACK_BOARD_NOTIFY?.Invoke(p); }
         public static event Action<object> INTER_CHANGE_ATTACK_MODE_RES; public static void Call_CHANGE_ATTACK_MODE_RES(object p) { INTER_CHANGE_ATTACK_MODE_RES?.Invoke(p); }
+        public static event Action<object> INTER_CHARACTER_CREATE; public static void Call_CHARACTER_CREATE(object p) { INTER_CHARACTER_CREATE?.Invoke(p); }
+        public static event Action<object> INTER_CHARACTER_DELETE; public static void Call_CHARACTER_DELETE(object p) { INTER_CHARACTER_DELETE?.Invoke(p); }
         public static event Action<object> INTER_CHART_INFO; public static void Call_CHART_INFO(object p) { INTER_CHART_INFO?.Invoke(p); }
         public static event Action<object> INTER_CHINA_LIMIT_LV; public static void Call_CHINA_LIMIT_LV(object p) { INTER_CHINA_LIMIT_LV?.Invoke(p); }
         public static event Action<object> INTER_CONSIGN_BUY_INFO; public static void Call_CONSIGN_BUY_INFO(object p) { INTER_CONSIGN_BUY_INFO?.Invoke(p); }
@@ -34,6 +36,7 @@ namespace InterMsg
         public static event Action<object> INTER_ITEM_CHANGE; public static void Call_ITEM_CHANGE(object p) { INTER_ITEM_CHANGE?.Invoke(p); }
         public static event Action<object> INTER_ITEM_TALK; public static void Call_ITEM_TALK(object p) { INTER_ITEM_TALK?.Invoke(p); }
         public static event Action<object> INTER_JOIN_GROUP_TO_LEADER; public static void Call_JOIN_GROUP_TO_LEADER(object p) { INTER_JOIN_GROUP_TO_LEADER?.Invoke(p); }
+        public static event Action<object> INTER_LIST_CHARACTER; public static void Call_LIST_CHARACTER(object p) { INTER_LIST_CHARACTER?.Invoke(p); }
         public static event Action<object> INTER_MAP_BYE; public static void Call_MAP_BYE(object p) { INTER_MAP_BYE?.Invoke(p); }
         public static event Action<object> INTER_MAP_CHAT; public static void Call_MAP_CHAT(object p) { INTER_MAP_CHAT?.Invoke(p); }
         public static event Action<object> INTER_MAP_CONN; public static void Call_MAP_CONN(object p) { INTER_MAP_CONN?.Invoke(p); }
@@ -139,6 +142,7 @@ namespace InterMsg
         public static event Action<object> INTER_TRADE_INVITE; public static void Call_TRADE_INVITE(object p) { INTER_TRADE_INVITE?.Invoke(p); }
         public static event Action<object> INTER_TURN; public static void Call_TURN(object p) { INTER_TURN?.Invoke(p); }
         public static event Action<object> INTER_UPDATE_TICKET; public static void Call_UPDATE_TICKET(object p) { INTER_UPDATE_TICKET?.Invoke(p); }
+        public static event Action<object> INTER_UPDATE_ATTRIBUTE; public static void Call_UPDATE_ATTRIBUTE(object p) { INTER_UPDATE_ATTRIBUTE?.Invoke(p); }
         public static event Action<object> INTER_USE_SKILL; public static void Call_USE_SKILL(object p) { INTER_USE_SKILL?.Invoke(p); }
         public static event Action<object> INTER_UseSkill_Ex; public static void Call_UseSkill_Ex(object p) { INTER_UseSkill_Ex?.Invoke(p); }
         public static event Action<object> INTER_WALK; public static void Call_WALK(object p) { INTER_WALK?.Invoke(p); }

@@ -1,0 +1,253 @@
+// Stand-in for one client connection of the game server: reads the client's frames as SendMsg writes them and answers each request.
+using System;
+using System.IO;
+using System.Net.Sockets;
+using System.Threading;
+using InterMsg;
+
+namespace GameServer
+{
+    public class GameConnection
+    {
+        // 客户端发出的命令号（InterClient 的发送函数）
+        private const int AUTHENTICATE = 0x3000;
+        private const int LIST_CHARACTER = 0x3010;
+        private const int CREATE_CHARACTER = 0x3020;
+        private const int DELETE_CHARACTER = 0x3030;
+        private const int ENTER_GAME = 0x3040;
+        private const int WALK = 0x3200;
+        private const int RUN = 0x3210;
+        private const int TURN = 0x3220;
+        private const int FRESH_HPMP = 0x3280;
+        private const int SLOW_WALK = 0x34C5;
+        private const int PING = 0x3B10;
+
+        // connectCallback 的 mDict：服务器发出的正文先逐字节替换，客户端用 mDict2 还原
+        private static readonly int[] DICT = new int[256];
+
+        static GameConnection()
+        {
+            for (int i = 0; i < 256; i++)
+            {
+                DICT[i] = (i + 50) % 256;
+            }
+        }
+
+        private readonly GameHost mHost;
+        private readonly Socket mSock;
+        private readonly object mSendLock = new object();
+        private Thread mThread;
+        private string mAccount;
+
+        public GameConnection(GameHost host, Socket sock)
+        {
+            mHost = host;
+            mSock = sock;
+        }
+
+        public void Start()
+        {
+            mThread = new Thread(run);
+            mThread.IsBackground = true;
+            mThread.Start();
+        }
+
+        public void Close()
+        {
+            try
+            {
+                mSock.Shutdown(SocketShutdown.Both);
+            }
+            catch (SocketException)
+            {
+            }
+            catch (ObjectDisposedException)
+            {
+            }
+            mSock.Close();
+        }
+
+        public void Join()
+        {
+            mThread.Join();
+        }
+
+        public void Send(ByteArray msg)
+        {
+            byte[] body = InterWire.Scramble(InterWire.Substitute(msg.bytes, DICT));
+            byte[] frame = new byte[InterWire.HEAD_LENGTH + body.Length];
+            InterWire.Head(frame.Length).CopyTo(frame, 0);
+            body.CopyTo(frame, InterWire.HEAD_LENGTH);
+            lock (mSendLock)
+            {
+                try
+                {
+                    mSock.Send(frame);
+                }
+                catch (SocketException)
+                {
+                }
+                catch (ObjectDisposedException)
+                {
+                }
+            }
+        }
+
+        private void run()
+        {
+            byte[] head = new byte[InterWire.HEAD_LENGTH];
+            try
+            {
+                while (readFull(head))
+                {
+                    int length = InterWire.BodyLength(head);
+                    if (length < 2)
+                    {
+                        Console.Error.WriteLine("GameServer: bad frame head, closing");
+                        break;
+                    }
+                    byte[] body = new byte[length];
+                    if (!readFull(body))
+                    {
+                        break;
+                    }
+                    ByteArray req = InterWire.Unscramble(body);
+                    req.endian = Endian.LITTLE_ENDIAN;
+                    int cmd = (int)req.readUnsignedShort();
+                    try
+                    {
+                        handle(cmd, req);
+                    }
+                    catch (EndOfStreamException)
+                    {
+                        Console.Error.WriteLine("GameServer: request 0x" + cmd.ToString("X4") + " too short");
+                    }
+                }
+            }
+            catch (SocketException)
+            {
+            }
+            catch (ObjectDisposedException)
+            {
+            }
+            mHost.World.Leave(this);
+            mHost.Remove(this);
+            mSock.Close();
+        }
+
+        private bool readFull(byte[] buf)
+        {
+            int got = 0;
+            while (got < buf.Length)
+            {
+                int n = mSock.Receive(buf, got, buf.Length - got, SocketFlags.None);
+                if (n == 0)
+                {
+                    return false;
+                }
+                got += n;
+            }
+            return true;
+        }
+
+        private void handle(int cmd, ByteArray req)
+        {
+            if (cmd == AUTHENTICATE)
+            {
+                req.readInt();                              // authType
+                string account = mHost.Sessions.Account(Messages.ReadString(req));
+                if (account != null)
+                {
+                    mAccount = account;
+                }
+                Send(Messages.Result(InterCommand.RES_AUTHENTICATE, account != null ? 100 : 101));
+                return;
+            }
+            if (mAccount == null)
+            {
+                Console.Error.WriteLine("GameServer: request 0x" + cmd.ToString("X4") + " before Authenticate, ignored");
+                return;
+            }
+            Character chr = mHost.World.InGame(this);
+            switch (cmd)
+            {
+                case LIST_CHARACTER:
+                    Send(Messages.CharacterList(mHost.World.Characters(mAccount)));
+                    break;
+                case CREATE_CHARACTER:
+                    {
+                        string name = Messages.ReadString(req);
+                        int job = req.readInt();
+                        int gender = req.readInt();
+                        Send(Messages.Result(InterCommand.RES_CREATE_CHARACTER, mHost.World.CreateCharacter(mAccount, name, job, gender)));
+                    }
+                    break;
+                case DELETE_CHARACTER:
+                    Send(Messages.Result(InterCommand.RES_DELETE_CHARACTER, mHost.World.DeleteCharacter(mAccount, Messages.ReadString(req))));
+                    break;
+                case ENTER_GAME:
+                    {
+                        Character enter = mHost.World.Find(mAccount, Messages.ReadString(req));
+                        if (enter != null)
+                        {
+                            mHost.World.Enter(this, enter);
+                        }
+                        else
+                        {
+                            Send(Messages.Result(InterCommand.RES_ENTER_GAME, 101));
+                        }
+                    }
+                    break;
+                case WALK:
+                case SLOW_WALK:
+                    if (chr != null)
+                    {
+                        int y = req.readInt();
+                        int x = req.readInt();
+                        req.readUnsignedInt();              // 客户端时间
+                        int dir = req.readInt();
+                        int step = req.readInt();
+                        bool ok = mHost.World.Move(this, dir, x, y, cmd == WALK ? 2 : 1, InterCommand.NOTIFY_WALK);
+                        Send(Messages.MoveResult(cmd == WALK ? InterCommand.RES_WALK : InterCommand.RES_SLOW_WALK, ok, step, chr));
+                    }
+                    break;
+                case RUN:
+                    if (chr != null)
+                    {
+                        int step = req.readInt();
+                        int dir = req.readInt();
+                        int y = req.readInt();
+                        int x = req.readInt();
+                        bool ok = mHost.World.Move(this, dir, x, y, 3, InterCommand.NOTIFY_RUN);
+                        Send(Messages.MoveResult(InterCommand.RES_RUN, ok, step, chr));
+                    }
+                    break;
+                case TURN:
+                    if (chr != null)
+                    {
+                        int dir = req.readInt();
+                        if (dir >= 0 && dir <= 7)
+                        {
+                            mHost.World.Turn(this, dir);
+                        }
+                        ByteArray res = Messages.New(InterCommand.RES_TURN);
+                        res.writeInt(chr.Dir);
+                        Send(res);
+                    }
+                    break;
+                case FRESH_HPMP:
+                    if (chr != null)
+                    {
+                        Send(Messages.HpMp(chr, 0));
+                    }
+                    break;
+                case PING:
+                    Send(Messages.New(InterCommand.RES_PING));
+                    break;
+                default:
+                    Console.Error.WriteLine("GameServer: request 0x" + cmd.ToString("X4") + " not served by the stand-in");
+                    break;
+            }
+        }
+    }
+}

@@ -1,0 +1,42 @@
+// Stand-in for the game's servers, run on its own: `dotnet run --project stubs/GameServer -- [game-port]` (default 7000).
+using System;
+using System.Threading;
+
+namespace GameServer
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            int port = args.Length > 0 ? int.Parse(args[0]) : 7000;
+            GameHost host = new GameHost(GameHost.DefaultDataFile);
+            port = host.Start(port);
+            Console.WriteLine("game server on 127.0.0.1:" + port + " (map " + host.World.Map.Name + ")");
+            Console.WriteLine("type 'session ACCOUNT' to issue a session key, 'quit' or Ctrl+C to stop");
+
+            ManualResetEvent quit = new ManualResetEvent(false);
+            Console.CancelKeyPress += (s, e) => { e.Cancel = true; quit.Set(); };
+            Thread input = new Thread(() =>
+            {
+                string line;
+                while ((line = Console.ReadLine()) != null)
+                {
+                    string[] f = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    if (f.Length == 2 && f[0] == "session")
+                    {
+                        Console.WriteLine(host.Sessions.Issue(f[1]));
+                    }
+                    else if (f.Length == 1 && f[0] == "quit")
+                    {
+                        quit.Set();
+                    }
+                }
+            });
+            input.IsBackground = true;
+            input.Start();
+            quit.WaitOne();
+            host.Stop();
+            return 0;
+        }
+    }
+}
