@@ -106,6 +106,16 @@ namespace InterMsg
             chr.mDepotSlotAdd = msg.readInt();
             chr.mLoadtime = msg.readInt();
             chr.mGuildName = readString(msg);
+            int count = msg.readInt();
+            for (int i = 0; i < count; i++)
+            {
+                InterSkill skill = new InterSkill();
+                skill.mTypeID = msg.readInt();
+                skill.mLevel = msg.readInt();
+                skill.mExp = msg.readInt();
+                skill.mParam1 = msg.readInt();
+                chr.mSkills[skill.mTypeID] = skill;
+            }
 
             int oldAllce = mMainCharacter.mAllce;
             mMainCharacter = chr;
