@@ -14,6 +14,7 @@ namespace UnityEngine
         public static float FrameRate = 30f;
 
         internal static readonly List<GameObject> sRoots = new List<GameObject>();
+        static readonly List<GameObject> sSceneObjects = new List<GameObject>();
         static readonly List<MonoBehaviour> sScripts = new List<MonoBehaviour>();
         static readonly List<Object> sDestroyQueue = new List<Object>();
         static readonly List<Invocation> sInvokes = new List<Invocation>();
@@ -36,9 +37,22 @@ namespace UnityEngine
 
         // Marks a scene object the Player makes as standing for a missing prefab: components added to it get their
         // empty inspector fields filled, and absent children/components are made on first use (see Placeholders).
+        // Its scripts are what fields of their types, filled later, link to (mark before adding the scripts).
         public static void MarkPrefabLike(GameObject go)
         {
             go.mPrefabLike = true;
+            sSceneObjects.Add(go);
+        }
+
+        // The script of that type on a scene object the Player made: what the scene's fields of that type linked to.
+        internal static MonoBehaviour SceneScript(Type type)
+        {
+            foreach (GameObject go in sSceneObjects)
+                if (!go.mDestroyed)
+                    foreach (Component c in go.mComponents)
+                        if (c is MonoBehaviour && type.IsInstanceOfType(c))
+                            return (MonoBehaviour)c;
+            return null;
         }
 
         public static void RunFrames(int count)
@@ -94,6 +108,7 @@ namespace UnityEngine
             foreach (GameObject root in Roots)
                 DestroyNow(root);
             sRoots.Clear();
+            sSceneObjects.Clear();
             sScripts.Clear();
             sDestroyQueue.Clear();
             sInvokes.Clear();

@@ -18,6 +18,35 @@ namespace UnityEngine
             return go;
         }
 
+        // A prefab whose root carries the scripts named in 'scripts', one a line ('#' starts a comment).
+        internal static GameObject Prefab(string name, string scripts)
+        {
+            GameObject go = Prefab(name);
+            foreach (string line in scripts.Split('\n'))
+            {
+                string script = line.Trim();
+                if (script.Length == 0 || script.StartsWith("#"))
+                    continue;
+                Type type = ScriptType(script);
+                if (type != null)
+                    go.AddComponent(type);
+                else
+                    Debug.LogError("The referenced script (" + script + ") on prefab " + name + " is missing!");
+            }
+            return go;
+        }
+
+        static Type ScriptType(string name)
+        {
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type type = assembly.GetType(name, false);
+                if (type != null && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+                    return type;
+            }
+            return null;
+        }
+
         internal static Object Asset(Type type, string name)
         {
             Object asset = (Object)Cloner.Create(type);
@@ -33,7 +62,8 @@ namespace UnityEngine
         }
 
         // Fills a new component's empty serialized fields of Unity-object types: GameObject/Transform fields with a
-        // blank child named after the field, component fields with such a child carrying the component, assets blank.
+        // blank child named after the field, component fields with such a child carrying the component (or the scene
+        // object's script of that type, as a link, so that no second copy of a scene script runs), assets blank.
         internal static void FillFields(Component c)
         {
             if (sDepth >= MaxDepth)
@@ -66,6 +96,9 @@ namespace UnityEngine
                 return null;
             if (typeof(Component).IsAssignableFrom(type))
             {
+                MonoBehaviour scene = Engine.SceneScript(type);
+                if (scene != null)
+                    return scene;
                 GameObject go = Child(owner, name).gameObject;
                 foreach (Component existing in go.mComponents)
                     if (type.IsInstanceOfType(existing))

@@ -62,7 +62,9 @@ namespace UnityEngine
                         : sHttp.PostAsync(uri, form.Content()).Result)
                     {
                         mBytes = response.Content.ReadAsByteArrayAsync().Result;
-                        if (!response.IsSuccessStatusCode)
+                        if (response.StatusCode == System.Net.HttpStatusCode.NotFound && IsBundle(uri))
+                            mBytes = new byte[0];
+                        else if (!response.IsSuccessStatusCode)
                             mError = (int)response.StatusCode + " " + response.ReasonPhrase;
                     }
                 }
@@ -70,6 +72,8 @@ namespace UnityEngine
                 {
                     if (File.Exists(uri.LocalPath))
                         mBytes = File.ReadAllBytes(uri.LocalPath);
+                    else if (IsBundle(uri))
+                        mBytes = new byte[0];
                     else
                         mError = "Couldn't open file " + uri.LocalPath;
                 }
@@ -81,6 +85,12 @@ namespace UnityEngine
                 mError = e.GetBaseException().Message;
             }
             mDone = true;
+        }
+
+        // A bundle that is not there stands as a blank one (its art is missing, not the code that loads it).
+        static bool IsBundle(Uri uri)
+        {
+            return uri.AbsolutePath.EndsWith(".assetbundle", StringComparison.OrdinalIgnoreCase);
         }
 
         public string url
@@ -118,7 +128,8 @@ namespace UnityEngine
             }
         }
 
-        // An image as a texture; anything else as a placeholder prefab named after the file (the bundles are missing).
+        // An image as a texture; anything else as a placeholder prefab named after the file (the bundles are missing)
+        // carrying the scripts that the file names, one a line ('#' starts a comment): a panel's art is missing, not its code.
         public AssetBundle assetBundle
         {
             get
@@ -130,7 +141,7 @@ namespace UnityEngine
                 {
                     string name = Path.GetFileNameWithoutExtension(new Uri(mUrl).LocalPath);
                     Texture2D image = Image(name);
-                    mAssetBundle = new AssetBundle(name, image != null ? image : (Object)Placeholders.Prefab(name));
+                    mAssetBundle = new AssetBundle(name, image != null ? image : (Object)Placeholders.Prefab(name, text));
                 }
                 return mAssetBundle;
             }
