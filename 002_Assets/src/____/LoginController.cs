@@ -229,7 +229,7 @@ public class LoginController : MonoBehaviour
             }
             else
             {
-                getData = new WWW("http://203.0.113.10/server/getserver.php", form);
+                getData = new WWW("http://" + Initializer.GetInstance().GetValue("web_ip") + "/server/getserver.php", form);
                 yield return getData;
             }
         }
@@ -898,7 +898,7 @@ public class LoginController : MonoBehaviour
     }
     IEnumerator GetIPAddr(int index)
     {
-        WWW getData = new WWW("http://cdn.gamehost.example/lyzt/res/xml/gongyong/update/appstore/appstore.xml");
+        WWW getData = new WWW(Initializer.GetInstance().GetValue("appstore_url"));
         yield return getData;
         if (getData.error != null)
         {
@@ -951,7 +951,7 @@ public class LoginController : MonoBehaviour
     {
         if (string.IsNullOrEmpty(mIPAddr))
         {
-            mIPAddr = "203.0.113.10";
+            mIPAddr = Initializer.GetInstance().GetValue("web_ip");
         }
 
         long time = (DateTime.Now.ToUniversalTime().Ticks - 621355968000000000L) / 10000000;
@@ -1002,7 +1002,7 @@ public class LoginController : MonoBehaviour
     {
         if (string.IsNullOrEmpty(mIPAddr))
         {
-            mIPAddr = "203.0.113.10";
+            mIPAddr = Initializer.GetInstance().GetValue("web_ip");
         }
 
         long time = (DateTime.Now.ToUniversalTime().Ticks - 621355968000000000L) / 10000000;

@@ -120,7 +120,7 @@ public class SelectServer : MonoBehaviour {
 					}
 				}
 			} else {
-				getData = new WWW("http://203.0.113.10/server/getserver.php", getFm);
+				getData = new WWW("http://" + Initializer.GetInstance().GetValue("web_ip") + "/server/getserver.php", getFm);
 			}
 		} 
 		if (getData != null) {
@@ -281,7 +281,7 @@ public class SelectServer : MonoBehaviour {
 					}
 				}
 			} else {
-				getData = new WWW("http://203.0.113.10/server/getserver.php", getFm);
+				getData = new WWW("http://" + Initializer.GetInstance().GetValue("web_ip") + "/server/getserver.php", getFm);
 			}
 		} 
 		
@@ -462,7 +462,7 @@ public class SelectServer : MonoBehaviour {
 					}
 				}
 			} else {
-				getData = new WWW("http://203.0.113.10/server/getserver.php", getFm);
+				getData = new WWW("http://" + Initializer.GetInstance().GetValue("web_ip") + "/server/getserver.php", getFm);
 			}
 		} 
 		

@@ -172,7 +172,7 @@ public class Login : MonoBehaviour
       }
       else
       {
-        getData = new WWW("http://" + "203.0.113.10" + "/server/getserver.php", form);
+        getData = new WWW("http://" + Initializer.GetInstance().GetValue("web_ip") + "/server/getserver.php", form);
       }
     }
     if(getData != null)
@@ -327,7 +327,7 @@ public class Login : MonoBehaviour
       }
       else
       {
-        getData = new WWW("http://" + "203.0.113.10" + "/server/getserver.php", form);
+        getData = new WWW("http://" + Initializer.GetInstance().GetValue("web_ip") + "/server/getserver.php", form);
       }
     }
 
@@ -717,7 +717,7 @@ public class Login : MonoBehaviour
 
   private IEnumerator CheckLogin ()
   {
-    string globalUrl = GlobalNormalUrl;
+    string globalUrl = Initializer.GetInstance().GetValue("global_url");
     var www = new WWW(globalUrl);
     yield return www;
     bool shouldLogin = true;
