@@ -1,5 +1,7 @@
-// Stand-in for the game's servers, run on its own: `dotnet run --project stubs/GameServer -- [game-port]` (default 7000).
+// Stand-in for the game's servers, run on its own: `dotnet run --project stubs/GameServer -- [game-port] [web-port]`
+// (default 7000 and 8080): the game server and its web endpoints (Web).
 using System;
+using System.IO;
 using System.Threading;
 
 namespace GameServer
@@ -9,9 +11,13 @@ namespace GameServer
         public static int Main(string[] args)
         {
             int port = args.Length > 0 ? int.Parse(args[0]) : 7000;
+            int webPort = args.Length > 1 ? int.Parse(args[1]) : 8080;
             GameHost host = new GameHost(GameHost.DefaultDataFile);
             port = host.Start(port);
             Console.WriteLine("game server on 127.0.0.1:" + port + " (map " + host.World.Map.Name + ")");
+            Web web = new Web(webPort, port, Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), Path.Combine(AppContext.BaseDirectory, "data", "web.txt"), host.Sessions);
+            web.Start();
+            Console.WriteLine("web endpoints on http://127.0.0.1:" + webPort + "/");
             Console.WriteLine("type 'session ACCOUNT' to issue a session key, 'quit' or Ctrl+C to stop");
 
             ManualResetEvent quit = new ManualResetEvent(false);
@@ -35,6 +41,7 @@ namespace GameServer
             input.IsBackground = true;
             input.Start();
             quit.WaitOne();
+            web.Stop();
             host.Stop();
             return 0;
         }

@@ -24,21 +24,20 @@ namespace GameServer
         readonly string mClientData;
         readonly string mServerKey;
         readonly List<KeyValuePair<string, string>> mData;
+        readonly SessionStore mSessions;
         Thread mThread;
 
-        // SDK sessions (session -> uid), login keys (key -> username), roles and gifts taken.
+        // SDK sessions (session -> uid), roles and gifts taken.
         readonly Dictionary<string, string> mSdkSessions = new Dictionary<string, string>();
-        readonly Dictionary<string, string> mLoginKeys = new Dictionary<string, string>();
         readonly Dictionary<string, HashSet<string>> mRoles = new Dictionary<string, HashSet<string>>();
         readonly HashSet<string> mGiftsTaken = new HashSet<string>();
 
-        // A login key was issued for an account: the game server accepts it in Authenticate.
-        public Action<string, string> LoginKeyIssued;
-
         // clientData: the client's StreamingAssets (settings.txt with the shared serverkey, and the files served);
-        // dataFile: this stand-in's own data (server list entry, notice, versions, gift codes).
-        public Web(int port, int gamePort, string clientData, string dataFile)
+        // dataFile: this stand-in's own data (server list entry, notice, versions, gift codes); sessions: the game
+        // server's, which issues the login keys that Authenticate presents.
+        public Web(int port, int gamePort, string clientData, string dataFile, SessionStore sessions)
         {
+            mSessions = sessions;
             mPort = port;
             mGamePort = gamePort;
             mClientData = Path.GetFullPath(clientData);
@@ -239,17 +238,13 @@ namespace GameServer
             if (Field(form, "sign") != sign || servernum != Data("zone") || !username.StartsWith("c1w_")
                 || !mSdkSessions.ContainsValue(username.Substring(4)))
                 return "-1";
-            string key = NewKey();
-            mLoginKeys[key] = username;
-            if (LoginKeyIssued != null)
-                LoginKeyIssued(key, username);
-            return key;
+            return mSessions.Issue(username);
         }
 
         // Gift codes from the data file ("gift=CODE,TYPE,LAST DAY"), one of each type per character.
         string Gift(Dictionary<string, string> form)
         {
-            if (!mLoginKeys.ContainsKey(Field(form, "sid")))
+            if (mSessions.Account(Field(form, "sid")) == null)
                 return "-5";
             foreach (KeyValuePair<string, string> pair in mData)
             {
