@@ -58,7 +58,10 @@ public class XmlDataParse : MonoBehaviour
 
 	void Start()
 	{
-		_UIMsgReceive = Global.mUIReceive.GetComponent<UIMsgReceive>();
+		if (Global.mUIReceive != null)
+		{
+			_UIMsgReceive = Global.mUIReceive.GetComponent<UIMsgReceive>();
+		}
 		UIButtonMessage fly = mFlyButton.GetComponent<UIButtonMessage>();
 		fly.target = gameObject;
 		fly.functionName = "FlyToTarget";
@@ -337,6 +340,10 @@ public class XmlDataParse : MonoBehaviour
 					break;
 				}
 			}
+		}
+		if (_UIMsgReceive == null)
+		{
+			_UIMsgReceive = Global.mUIReceive.GetComponent<UIMsgReceive>();
 		}
 		_UIMsgReceive.itemTipPanel.Init(null, type_id, item_name);
 	}

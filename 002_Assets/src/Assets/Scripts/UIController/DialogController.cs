@@ -100,7 +100,9 @@ public class DialogController : MonoBehaviour
 		NGUILinkText link = sender.GetComponent<NGUILinkText>();
 		if (link != null)
 		{
-			Xml().ParseLinkText(link.linkText);
+			// 对话链接的回复会在面板里接着显示, 其余链接关闭面板
+			bool talk = link.linkText.StartsWith("event:talk_") || link.linkText.StartsWith("event:itemtalk_");
+			Xml().ParseLinkText(link.linkText, string.Empty, talk, 0);
 		}
 	}
 
