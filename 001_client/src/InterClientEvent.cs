@@ -5,8 +5,10 @@ namespace InterMsg
     // 网络事件：InterClient 用 Call_X 发出，界面和游戏逻辑订阅 INTER_X
     public static class InterClientEvent
     {
+        public static event Action<object> INTER_ALERT_NOTIFY; public static void Call_ALERT_NOTIFY(object p) { INTER_ALERT_NOTIFY?.Invoke(p); }
         public static event Action<object> INTER_AUTHENTICATED; public static void Call_AUTHENTICATED(object p) { INTER_AUTHENTICATED?.Invoke(p); }
         public static event Action<object> INTER_BLACK_BOARD_NOTIFY; public static void Call_BLACK_BOARD_NOTIFY(object p) { INTER_BLACK_BOARD_NOTIFY?.Invoke(p); }
+        public static event Action<object> INTER_BUGLE_CHAT; public static void Call_BUGLE_CHAT(object p) { INTER_BUGLE_CHAT?.Invoke(p); }
         public static event Action<object> INTER_CHANGE_ATTACK_MODE_RES; public static void Call_CHANGE_ATTACK_MODE_RES(object p) { INTER_CHANGE_ATTACK_MODE_RES?.Invoke(p); }
         public static event Action<object> INTER_CHARACTER_CREATE; public static void Call_CHARACTER_CREATE(object p) { INTER_CHARACTER_CREATE?.Invoke(p); }
         public static event Action<object> INTER_CHARACTER_DELETE; public static void Call_CHARACTER_DELETE(object p) { INTER_CHARACTER_DELETE?.Invoke(p); }
@@ -23,10 +25,14 @@ namespace InterMsg
         public static event Action<object> INTER_FB_COUNT_DOWN; public static void Call_FB_COUNT_DOWN(object p) { INTER_FB_COUNT_DOWN?.Invoke(p); }
         public static event Action<object> INTER_FIND_ROAD_GOTO; public static void Call_FIND_ROAD_GOTO(object p) { INTER_FIND_ROAD_GOTO?.Invoke(p); }
         public static event Action<object> INTER_FORCE_MOVE; public static void Call_FORCE_MOVE(object p) { INTER_FORCE_MOVE?.Invoke(p); }
+        public static event Action<object> INTER_GET_GUILD_INFO; public static void Call_GET_GUILD_INFO(object p) { INTER_GET_GUILD_INFO?.Invoke(p); }
         public static event Action<object> INTER_GHOST_GUILD_INFO; public static void Call_GHOST_GUILD_INFO(object p) { INTER_GHOST_GUILD_INFO?.Invoke(p); }
         public static event Action<object> INTER_GHOST_MODE_NOTIFY; public static void Call_GHOST_MODE_NOTIFY(object p) { INTER_GHOST_MODE_NOTIFY?.Invoke(p); }
         public static event Action<object> INTER_GROUP_CHAT; public static void Call_GROUP_CHAT(object p) { INTER_GROUP_CHAT?.Invoke(p); }
         public static event Action<object> INTER_GROUP_INFO; public static void Call_GROUP_INFO(object p) { INTER_GROUP_INFO?.Invoke(p); }
+        public static event Action<object> INTER_GROUP_INFO_STATE; public static void Call_GROUP_INFO_STATE(object p) { INTER_GROUP_INFO_STATE?.Invoke(p); }
+        public static event Action<object> INTER_GUILD_CHAT; public static void Call_GUILD_CHAT(object p) { INTER_GUILD_CHAT?.Invoke(p); }
+        public static event Action<object> INTER_GUILD_INFO; public static void Call_GUILD_INFO(object p) { INTER_GUILD_INFO?.Invoke(p); }
         public static event Action<object> INTER_GUI_SHOW_MERGE_EQUIP; public static void Call_GUI_SHOW_MERGE_EQUIP(object p) { INTER_GUI_SHOW_MERGE_EQUIP?.Invoke(p); }
         public static event Action<object> INTER_HPMP_CHANGE; public static void Call_HPMP_CHANGE(object p) { INTER_HPMP_CHANGE?.Invoke(p); }
         public static event Action<object> INTER_HUNTLIFE_INFO; public static void Call_HUNTLIFE_INFO(object p) { INTER_HUNTLIFE_INFO?.Invoke(p); }
@@ -37,6 +43,8 @@ namespace InterMsg
         public static event Action<object> INTER_ITEM_TALK; public static void Call_ITEM_TALK(object p) { INTER_ITEM_TALK?.Invoke(p); }
         public static event Action<object> INTER_JOIN_GROUP_TO_LEADER; public static void Call_JOIN_GROUP_TO_LEADER(object p) { INTER_JOIN_GROUP_TO_LEADER?.Invoke(p); }
         public static event Action<object> INTER_LIST_CHARACTER; public static void Call_LIST_CHARACTER(object p) { INTER_LIST_CHARACTER?.Invoke(p); }
+        public static event Action<object> INTER_LIST_GUILD; public static void Call_LIST_GUILD(object p) { INTER_LIST_GUILD?.Invoke(p); }
+        public static event Action<object> INTER_LIST_GUILD_MEMBER; public static void Call_LIST_GUILD_MEMBER(object p) { INTER_LIST_GUILD_MEMBER?.Invoke(p); }
         public static event Action<object> INTER_MAP_BYE; public static void Call_MAP_BYE(object p) { INTER_MAP_BYE?.Invoke(p); }
         public static event Action<object> INTER_MAP_CHAT; public static void Call_MAP_CHAT(object p) { INTER_MAP_CHAT?.Invoke(p); }
         public static event Action<object> INTER_MAP_CONN; public static void Call_MAP_CONN(object p) { INTER_MAP_CONN?.Invoke(p); }
@@ -44,6 +52,7 @@ namespace InterMsg
         public static event Action<object> INTER_MAP_MEET; public static void Call_MAP_MEET(object p) { INTER_MAP_MEET?.Invoke(p); }
         public static event Action<object> INTER_MAP_OPTION; public static void Call_MAP_OPTION(object p) { INTER_MAP_OPTION?.Invoke(p); }
         public static event Action<object> INTER_MAP_SAFEAREA; public static void Call_MAP_SAFEAREA(object p) { INTER_MAP_SAFEAREA?.Invoke(p); }
+        public static event Action<object> INTER_MONEY_MESS; public static void Call_MONEY_MESS(object p) { INTER_MONEY_MESS?.Invoke(p); }
         public static event Action<object> INTER_MONSTER_ADD_INFO; public static void Call_MONSTER_ADD_INFO(object p) { INTER_MONSTER_ADD_INFO?.Invoke(p); }
         public static event Action<object> INTER_MONSTER_CHAT; public static void Call_MONSTER_CHAT(object p) { INTER_MONSTER_CHAT?.Invoke(p); }
         public static event Action<object> INTER_MOVE_RES_TIME_OUT; public static void Call_MOVE_RES_TIME_OUT(object p) { INTER_MOVE_RES_TIME_OUT?.Invoke(p); }
@@ -98,12 +107,17 @@ namespace InterMsg
         public static event Action<object> INTER_NOTIFY_VIP_INFO; public static void Call_NOTIFY_VIP_INFO(object p) { INTER_NOTIFY_VIP_INFO?.Invoke(p); }
         public static event Action<object> INTER_NOTIFY_WASH_RES; public static void Call_NOTIFY_WASH_RES(object p) { INTER_NOTIFY_WASH_RES?.Invoke(p); }
         public static event Action<object> INTER_NPC_SHOW_FLAGS; public static void Call_NPC_SHOW_FLAGS(object p) { INTER_NPC_SHOW_FLAGS?.Invoke(p); }
+        public static event Action<object> INTER_NPC_TALK; public static void Call_NPC_TALK(object p) { INTER_NPC_TALK?.Invoke(p); }
+        public static event Action<object> INTER_NPC_TALKWINDOW; public static void Call_NPC_TALKWINDOW(object p) { INTER_NPC_TALKWINDOW?.Invoke(p); }
+        public static event Action<object> INTER_OPENNPCSHOP; public static void Call_OPENNPCSHOP(object p) { INTER_OPENNPCSHOP?.Invoke(p); }
         public static event Action<object> INTER_PKSTATE_CHANGE; public static void Call_PKSTATE_CHANGE(object p) { INTER_PKSTATE_CHANGE?.Invoke(p); }
         public static event Action<object> INTER_PLAYER_ADD_INFO; public static void Call_PLAYER_ADD_INFO(object p) { INTER_PLAYER_ADD_INFO?.Invoke(p); }
         public static event Action<object> INTER_PLAYER_CHANGE; public static void Call_PLAYER_CHANGE(object p) { INTER_PLAYER_CHANGE?.Invoke(p); }
         public static event Action<object> INTER_PLAYER_GOTO_END; public static void Call_PLAYER_GOTO_END(object p) { INTER_PLAYER_GOTO_END?.Invoke(p); }
         public static event Action<object> INTER_PLAYER_TALK; public static void Call_PLAYER_TALK(object p) { INTER_PLAYER_TALK?.Invoke(p); }
+        public static event Action<object> INTER_PLAYER_TITLE; public static void Call_PLAYER_TITLE(object p) { INTER_PLAYER_TITLE?.Invoke(p); }
         public static event Action<object> INTER_PLAY_EFFECT; public static void Call_PLAY_EFFECT(object p) { INTER_PLAY_EFFECT?.Invoke(p); }
+        public static event Action<object> INTER_PRIVATE_CHAT; public static void Call_PRIVATE_CHAT(object p) { INTER_PRIVATE_CHAT?.Invoke(p); }
         public static event Action<object> INTER_PROSPERITY_CHANGE; public static void Call_PROSPERITY_CHANGE(object p) { INTER_PROSPERITY_CHANGE?.Invoke(p); }
         public static event Action<object> INTER_RELIVE_NOTIFY; public static void Call_RELIVE_NOTIFY(object p) { INTER_RELIVE_NOTIFY?.Invoke(p); }
         public static event Action<object> INTER_RES_ACH_RES; public static void Call_RES_ACH_RES(object p) { INTER_RES_ACH_RES?.Invoke(p); }
@@ -135,9 +149,13 @@ namespace InterMsg
         public static event Action<object> INTER_SESSION_CLOSED; public static void Call_SESSION_CLOSED(object p) { INTER_SESSION_CLOSED?.Invoke(p); }
         public static event Action<object> INTER_SET_MODEL; public static void Call_SET_MODEL(object p) { INTER_SET_MODEL?.Invoke(p); }
         public static event Action<object> INTER_SIGN_TIME; public static void Call_SIGN_TIME(object p) { INTER_SIGN_TIME?.Invoke(p); }
+        public static event Action<object> INTER_SKILLACTIVE; public static void Call_SKILLACTIVE(object p) { INTER_SKILLACTIVE?.Invoke(p); }
         public static event Action<object> INTER_SLOT_ADD; public static void Call_SLOT_ADD(object p) { INTER_SLOT_ADD?.Invoke(p); }
         public static event Action<object> INTER_STATUS_CHANGE; public static void Call_STATUS_CHANGE(object p) { INTER_STATUS_CHANGE?.Invoke(p); }
+        public static event Action<object> INTER_SYSTEM_CHAT; public static void Call_SYSTEM_CHAT(object p) { INTER_SYSTEM_CHAT?.Invoke(p); }
+        public static event Action<object> INTER_TASK_CHANGE; public static void Call_TASK_CHANGE(object p) { INTER_TASK_CHANGE?.Invoke(p); }
         public static event Action<object> INTER_TEAM_INFO; public static void Call_TEAM_INFO(object p) { INTER_TEAM_INFO?.Invoke(p); }
+        public static event Action<object> INTER_TIPS_CHAT; public static void Call_TIPS_CHAT(object p) { INTER_TIPS_CHAT?.Invoke(p); }
         public static event Action<object> INTER_TRADE_INFO; public static void Call_TRADE_INFO(object p) { INTER_TRADE_INFO?.Invoke(p); }
         public static event Action<object> INTER_TRADE_INVITE; public static void Call_TRADE_INVITE(object p) { INTER_TRADE_INVITE?.Invoke(p); }
         public static event Action<object> INTER_TURN; public static void Call_TURN(object p) { INTER_TURN?.Invoke(p); }
@@ -148,5 +166,7 @@ namespace InterMsg
         public static event Action<object> INTER_WALK; public static void Call_WALK(object p) { INTER_WALK?.Invoke(p); }
         public static event Action<object> INTER_WALK_RES; public static void Call_WALK_RES(object p) { INTER_WALK_RES?.Invoke(p); }
         public static event Action<object> INTER_WAR_INFO; public static void Call_WAR_INFO(object p) { INTER_WAR_INFO?.Invoke(p); }
+        public static event Action<object> INTER_WORLD_CHAT; public static void Call_WORLD_CHAT(object p) { INTER_WORLD_CHAT?.Invoke(p); }
+        public static event Action<object> INTER_ZHUANSHENGSUCCESS; public static void Call_ZHUANSHENGSUCCESS(object p) { INTER_ZHUANSHENGSUCCESS?.Invoke(p); }
     }
 }
