@@ -129,7 +129,8 @@ namespace UnityEngine
         }
 
         // An image as a texture; anything else as a placeholder prefab named after the file (the bundles are missing)
-        // carrying the scripts that the file names, one a line ('#' starts a comment): a panel's art is missing, not its code.
+        // carrying the scripts that a .assetbundle file names, one a line ('#' starts a comment): a panel's art is
+        // missing, not its code.
         public AssetBundle assetBundle
         {
             get
@@ -141,7 +142,7 @@ namespace UnityEngine
                 {
                     string name = Path.GetFileNameWithoutExtension(new Uri(mUrl).LocalPath);
                     Texture2D image = Image(name);
-                    mAssetBundle = new AssetBundle(name, image != null ? image : (Object)Placeholders.Prefab(name, text));
+                    mAssetBundle = new AssetBundle(name, image != null ? image : (Object)Placeholders.Prefab(name, IsBundle(new Uri(mUrl)) ? text : ""));
                 }
                 return mAssetBundle;
             }
