@@ -121,7 +121,7 @@ public class ClientServerTests : IDisposable
     private sealed class Events : IDisposable
     {
         private readonly List<KeyValuePair<string, object>> mSeen = new List<KeyValuePair<string, object>>();
-        private readonly List<Action> mRemove = new List<Action>();
+        private readonly List<System.Action> mRemove = new List<System.Action>();
 
         public Events(params string[] names)
         {

@@ -1,0 +1,111 @@
+// The first scene, as the Unity player loads it: the settings the player holds (paths, the server-list address, the
+// phone's account), then the scene's objects with their scripts, linked as the scene held them, then Awake for all.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
+using UnityEngine;
+
+namespace Player
+{
+    public static class Scene
+    {
+        static readonly HttpClient sHttp = new HttpClient();
+
+        // webPort: the server stand-in's web endpoints; account: the one signed in on the phone; dataPath: the
+        // player's own files (PlayerPrefs, caches); assetsPath: the client's data files (StreamingAssets).
+        public static void Load(int webPort, string account, string dataPath, string assetsPath)
+        {
+            Engine.Reset();
+            Application.dataPath = AppContext.BaseDirectory;
+            Application.streamingAssetsPath = assetsPath;
+            Application.persistentDataPath = dataPath;
+            Application.temporaryCachePath = Path.Combine(dataPath, "cache");
+            string web = "127.0.0.1:" + webPort;
+            PlayerPrefs.SetString("best_ip", web);
+            AndroidSdk.Account = account;
+            AndroidSdk.SignIn = a => SignIn(web, a);
+
+            GameObject mainCamera = Make("Main Camera", null);
+            mainCamera.tag = "MainCamera";
+            GameObject recieve = Make("AF_Recieve", null);
+            GameObject ui = Make("UI", null);
+            GameObject uiCamera = Make("Camera", ui);
+            GameObject top = Make("TopAnchor", uiCamera);
+            GameObject down = Make("DownAnchor", uiCamera);
+            GameObject right = Make("RightAnchor", uiCamera);
+            GameObject mainPanel = Make("MainPanel", uiCamera);
+            GameObject login = Make("Login", uiCamera);
+            GameObject plantLoading = Make("PlantLoadingPanel", uiCamera);
+            GameObject game = Make("Game", null);
+            new GameObject("Poor");
+
+            // NGUI's own objects first: their fields are set by NGUI, not filled as a missing prefab's.
+            ui.AddComponent<UIRoot>();
+            uiCamera.AddComponent<Camera>();
+            uiCamera.AddComponent<UICamera>();
+            top.AddComponent<UIAnchor>().side = UIAnchor.Side.Top;
+            down.AddComponent<UIAnchor>().side = UIAnchor.Side.Bottom;
+            right.AddComponent<UIAnchor>().side = UIAnchor.Side.Right;
+            mainPanel.AddComponent<UIPanel>();
+            mainCamera.AddComponent<Camera>();
+
+            // The scripts, each after those its fields link to (see Engine.MarkPrefabLike).
+            Engine.MarkPrefabLike(recieve);
+            recieve.AddComponent<Recieve>();
+            recieve.AddComponent<AndroidNotification>();
+            Engine.MarkPrefabLike(game);
+            game.AddComponent<XmlDataParse>();
+            game.AddComponent<HookController>();
+            Engine.MarkPrefabLike(ui);
+            ui.AddComponent<AudioSource>();
+            ui.AddComponent<UIMsgReceive>();
+            game.AddComponent<GameMsgReceive>();
+            Engine.MarkPrefabLike(login);
+            login.AddComponent<LoginController>();
+            Engine.MarkPrefabLike(plantLoading);
+            plantLoading.AddComponent<ToolsPlantLoader>();
+            Engine.MarkPrefabLike(mainCamera);
+            mainCamera.AddComponent<DisplayGround>();
+
+            foreach (GameObject root in sLoading)
+                root.SetActive(true);
+            sLoading.Clear();
+        }
+
+        // Roots wait inactive until the whole scene is in, so every Awake sees all of it.
+        static readonly List<GameObject> sLoading = new List<GameObject>();
+
+        static GameObject Make(string name, GameObject parent)
+        {
+            GameObject go = new GameObject(name);
+            if (parent != null)
+                go.transform.parent = parent.transform;
+            else
+            {
+                go.SetActive(false);
+                sLoading.Add(go);
+            }
+            return go;
+        }
+
+        // The phone SDK's sign-in, done by its account server (the server stand-in): "session!uid!pid", or null.
+        static string SignIn(string web, string account)
+        {
+            try
+            {
+                FormUrlEncodedContent form = new FormUrlEncodedContent(new[] { new KeyValuePair<string, string>("account", account) });
+                using (HttpResponseMessage response = sHttp.PostAsync("http://" + web + "/c1wan/login.php", form).Result)
+                {
+                    string answer = response.Content.ReadAsStringAsync().Result.Trim();
+                    return response.IsSuccessStatusCode && answer.Length > 0 ? answer : null;
+                }
+            }
+            catch (Exception e)
+            {
+                Debug.LogError("SDK sign-in: " + e.GetBaseException().Message);
+                return null;
+            }
+        }
+    }
+}
