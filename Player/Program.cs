@@ -2,6 +2,7 @@
 //   dotnet run --project Player [--web-port 8080] [--account player1] [--data DIR]
 using System;
 using System.IO;
+using UnityEngine;
 
 namespace Player
 {
@@ -21,6 +22,10 @@ namespace Player
                 else if (args[i] == "--data")
                     data = args[i + 1];
             }
+            // As the Unity player, the log goes to a file.
+            Directory.CreateDirectory(data);
+            Debug.writer = TextWriter.Synchronized(new StreamWriter(Path.Combine(data, "Player.log")) { AutoFlush = true });
+            Console.Error.WriteLine("log: " + Path.Combine(data, "Player.log"));
             Scene.Load(webPort, account, data, Path.Combine(AppContext.BaseDirectory, "StreamingAssets"));
             Commands.Run(Console.In, Console.Out);
         }

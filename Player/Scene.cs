@@ -62,7 +62,13 @@ namespace Player
             ui.AddComponent<UIMsgReceive>();
             game.AddComponent<GameMsgReceive>();
             Engine.MarkPrefabLike(login);
-            login.AddComponent<LoginController>();
+            LoginController loginController = login.AddComponent<LoginController>();
+            // Hidden in the scene until the code shows them.
+            loginController.BullentinPanel.SetActive(false);
+            loginController.mAuthenTips.SetActive(false);
+            loginController.mServerFullTips.SetActive(false);
+            loginController.GameCon.SetActive(false);
+            loginController.LittleMap.SetActive(false);
             Engine.MarkPrefabLike(plantLoading);
             plantLoading.AddComponent<ToolsPlantLoader>();
             Engine.MarkPrefabLike(mainCamera);
