@@ -4,7 +4,8 @@
 //   wait SECONDS            run frames for that long
 //   show [PATH]             the active objects under PATH (all roots if none), with their texts and sprites
 //   quit
-// PATH is '/'-separated from a root, as GameObject.Find takes it.
+// PATH is '/'-separated from a root, as GameObject.Find takes it; NAME#N is the Nth of the siblings so named (show
+// marks the second and later ones).
 using System.Collections.Concurrent;
 using System.Globalization;
 using System.IO;
@@ -78,9 +79,29 @@ namespace Player
 
         static GameObject At(string path, TextWriter output)
         {
-            GameObject go = GameObject.Find("/" + path.Trim('/'));
+            GameObject go = Find(path);
             if (go == null)
                 output.WriteLine("no active object at " + path);
+            return go;
+        }
+
+        static GameObject Find(string path)
+        {
+            path = path.Trim('/');
+            if (!path.Contains("#"))
+                return GameObject.Find("/" + path);
+            string[] parts = path.Split('/');
+            GameObject go = GameObject.Find("/" + parts[0]);
+            for (int i = 1; i < parts.Length && go != null; i++)
+            {
+                string[] name = parts[i].Split('#');
+                int nth = name.Length > 1 ? int.Parse(name[1]) : 1;
+                Transform t = go.transform;
+                go = null;
+                for (int c = 0; c < t.childCount && go == null; c++)
+                    if (t.GetChild(c).name == name[0] && t.GetChild(c).gameObject.activeSelf && --nth == 0)
+                        go = t.GetChild(c).gameObject;
+            }
             return go;
         }
 
@@ -94,7 +115,7 @@ namespace Player
             object value = target;
             if (parts.Length > 1)
             {
-                GameObject button = GameObject.Find("/" + parts[1].Trim('/'));
+                GameObject button = Find(parts[1]);
                 value = button != null ? (object)button : parts[1];
             }
             target.SendMessage(parts[0], value, SendMessageOptions.DontRequireReceiver);
@@ -127,7 +148,7 @@ namespace Player
             }
             else
             {
-                GameObject go = GameObject.Find("/" + path.Trim('/'));
+                GameObject go = Find(path);
                 if (go == null)
                     sb.AppendLine("no active object at " + path);
                 else
@@ -139,6 +160,12 @@ namespace Player
         static void Show(Transform t, int depth, StringBuilder sb)
         {
             sb.Append(' ', depth * 2).Append(t.name);
+            int nth = 1;
+            for (int i = 0; t.parent != null && t.parent.GetChild(i) != t; i++)
+                if (t.parent.GetChild(i).name == t.name && t.parent.GetChild(i).gameObject.activeSelf)
+                    nth++;
+            if (nth > 1)
+                sb.Append('#').Append(nth);
             foreach (UILabel label in t.gameObject.GetComponents<UILabel>())
                 sb.Append("  UILabel: ").Append(Quote(label.text));
             foreach (UIInput input in t.gameObject.GetComponents<UIInput>())

@@ -1,5 +1,6 @@
 // Stands in for the game's missing art and prefabs: blank objects and assets made as the prefab would have held them.
 using System;
+using System.Collections;
 using System.Reflection;
 
 namespace UnityEngine
@@ -18,7 +19,9 @@ namespace UnityEngine
             return go;
         }
 
-        // A prefab whose root carries the scripts named in 'scripts', one a line ('#' starts a comment).
+        // A prefab whose root carries the scripts named in 'scripts', one a line ('#' starts a comment); a line
+        // "Script.field = path, ..." places what the field holds where the prefab had it: an array or list field gets
+        // the objects at those paths under the root, one element a path; another field's object moves to its path.
         internal static GameObject Prefab(string name, string scripts)
         {
             GameObject go = Prefab(name);
@@ -27,6 +30,11 @@ namespace UnityEngine
                 string script = line.Trim();
                 if (script.Length == 0 || script.StartsWith("#"))
                     continue;
+                if (script.Contains("="))
+                {
+                    Wire(go, script);
+                    continue;
+                }
                 Type type = ScriptType(script);
                 if (type != null)
                     go.AddComponent(type);
@@ -34,6 +42,55 @@ namespace UnityEngine
                     Debug.LogError("The referenced script (" + script + ") on prefab " + name + " is missing!");
             }
             return go;
+        }
+
+        static void Wire(GameObject root, string line)
+        {
+            int eq = line.IndexOf('=');
+            string[] target = line.Substring(0, eq).Trim().Split('.');
+            Component script = null;
+            foreach (Component c in root.mComponents)
+                if (c.GetType().Name == target[0])
+                    script = c;
+            FieldInfo f = script == null || target.Length != 2 ? null
+                : script.GetType().GetField(target[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (f == null)
+            {
+                Debug.LogError("Prefab " + root.name + ": no field " + line.Substring(0, eq).Trim() + " to place");
+                return;
+            }
+            string[] paths = line.Substring(eq + 1).Split(',');
+            bool array = f.FieldType.IsArray;
+            if (!array && !typeof(IList).IsAssignableFrom(f.FieldType))
+            {
+                Object held = (Object)f.GetValue(script);
+                Transform t = held is GameObject ? ((GameObject)held).transform : ((Component)held).transform;
+                string path = paths[0].Trim();
+                int slash = path.LastIndexOf('/');
+                t.SetParent(slash < 0 ? root.transform : root.transform.Find(path.Substring(0, slash)), false);
+                t.name = path.Substring(slash + 1);
+                return;
+            }
+            Type element = array ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
+            IList values = array ? (IList)Array.CreateInstance(element, paths.Length) : (IList)Activator.CreateInstance(f.FieldType);
+            for (int i = 0; i < paths.Length; i++)
+            {
+                Transform t = root.transform.Find(paths[i].Trim());
+                Object value = element == typeof(GameObject) ? t.gameObject : element == typeof(Transform) ? (Object)t : Part(t.gameObject, element);
+                if (array)
+                    values[i] = value;
+                else
+                    values.Add(value);
+            }
+            f.SetValue(script, values);
+        }
+
+        static Component Part(GameObject go, Type type)
+        {
+            foreach (Component c in go.mComponents)
+                if (type.IsInstanceOfType(c))
+                    return c;
+            return go.AddComponent(type);
         }
 
         static Type ScriptType(string name)
