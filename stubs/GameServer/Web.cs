@@ -86,6 +86,16 @@ namespace GameServer
             return Value(mData, key);
         }
 
+        // The data lines "key=a,b,..." split in 'fields' parts (the last keeps any further commas).
+        List<string[]> Entries(string key, int fields)
+        {
+            List<string[]> entries = new List<string[]>();
+            foreach (KeyValuePair<string, string> pair in mData)
+                if (pair.Key == key)
+                    entries.Add(pair.Value.Split(new[] { ',' }, fields));
+            return entries;
+        }
+
         void Serve()
         {
             while (true)
@@ -179,25 +189,41 @@ namespace GameServer
             return form.TryGetValue(name, out value) ? value : string.Empty;
         }
 
-        // The area list, this stand-in as the one server of its area, or the login notice.
+        // The area list, the servers of an area (area 0, asked before one is picked: the recommended ones), or the
+        // login notice. Every server listed is this stand-in's game server.
         string GetServer(Dictionary<string, string> form)
         {
-            string zone = Data("zone");
-            string area = Data("area");
+            StringBuilder sb = new StringBuilder();
             switch (Field(form, "func"))
             {
                 case "getArea":
-                    return "<serverareaxml><data id=\"0\"><areaid>" + area + "</areaid><area>" + Data("area_name")
-                        + "</area><serverarray>" + zone + "</serverarray></data></serverareaxml>";
+                    sb.Append("<serverareaxml>");
+                    List<string[]> areas = Entries("area", 2);
+                    for (int i = 0; i < areas.Count; i++)
+                    {
+                        string[] area = areas[i];
+                        List<string> zones = new List<string>();
+                        foreach (string[] server in Entries("server", 4))
+                            if (server[1] == area[0])
+                                zones.Add(server[0]);
+                        sb.Append("<data id=\"").Append(i).Append("\"><areaid>").Append(area[0]).Append("</areaid><area>")
+                            .Append(area[1]).Append("</area><serverarray>").Append(string.Join(",", zones)).Append("</serverarray></data>");
+                    }
+                    return sb.Append("</serverareaxml>").ToString();
                 case "getAreaServer":
                     string areaAsked = Field(form, "area");
-                    if (areaAsked != "0" && areaAsked != area)
-                        return "<serverxml></serverxml>";
                     string web = "http://127.0.0.1:" + mPort + "/";
-                    return "<serverxml><data><zoneid>" + zone + "</zoneid><area>" + area + "</area><name>" + Data("server_name")
-                        + "</name><state>" + Data("server_state") + "</state><server>" + web + "server/login.php</server><ip>127.0.0.1</ip><port>"
-                        + mGamePort + "</port><res>" + web + "res/</res><areaid>" + area + "</areaid><serverarray>" + zone
-                        + "</serverarray></data></serverxml>";
+                    sb.Append("<serverxml>");
+                    foreach (string[] server in Entries("server", 4))
+                    {
+                        if (areaAsked == "0" ? server[0] != Data("recommend") : server[1] != areaAsked)
+                            continue;
+                        sb.Append("<data><zoneid>").Append(server[0]).Append("</zoneid><area>").Append(server[1]).Append("</area><name>").Append(server[2])
+                            .Append("</name><state>").Append(server[3]).Append("</state><server>").Append(web).Append("server/login.php</server><ip>127.0.0.1</ip><port>")
+                            .Append(mGamePort).Append("</port><res>").Append(web).Append("res/</res><areaid>").Append(server[1]).Append("</areaid><serverarray>")
+                            .Append(server[0]).Append("</serverarray></data>");
+                    }
+                    return sb.Append("</serverxml>").ToString();
                 case "Bullentin":
                     return "<bullentinxml><data><ggid>" + Data("notice_id") + "</ggid><showflag>1</showflag><starttime>" + Data("notice_start")
                         + "</starttime><endtime>" + Data("notice_end") + "</endtime><title>" + Data("notice_title") + "</title><content>"
@@ -235,7 +261,7 @@ namespace GameServer
             string username = Field(form, "username");
             string servernum = Field(form, "servernum");
             string sign = Md5(username + Field(form, "unionid") + servernum + mServerKey);
-            if (Field(form, "sign") != sign || servernum != Data("zone") || !username.StartsWith("c1w_")
+            if (Field(form, "sign") != sign || !Entries("server", 4).Exists(server => server[0] == servernum) || !username.StartsWith("c1w_")
                 || !mSdkSessions.ContainsValue(username.Substring(4)))
                 return "-1";
             return mSessions.Issue(username);
