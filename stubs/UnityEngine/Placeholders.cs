@@ -22,6 +22,7 @@ namespace UnityEngine
         // A prefab whose root carries the scripts named in 'scripts', one a line ('#' starts a comment); a line
         // "Script.field = path, ..." places what the field holds where the prefab had it: an array or list field gets
         // the objects at those paths under the root, one element a path; another field's object moves to its path.
+        // A line "!path": the object there was saved hidden.
         internal static GameObject Prefab(string name, string scripts)
         {
             GameObject go = Prefab(name);
@@ -33,6 +34,11 @@ namespace UnityEngine
                 if (script.Contains("="))
                 {
                     Wire(go, script);
+                    continue;
+                }
+                if (script.StartsWith("!"))
+                {
+                    go.transform.Find(script.Substring(1).Trim()).gameObject.SetActive(false);
                     continue;
                 }
                 Type type = ScriptType(script);

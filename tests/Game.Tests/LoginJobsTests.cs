@@ -152,9 +152,12 @@ public class LoginJobsTests : IDisposable
 
         Do("send " + Select + " SelectCharater2");
         Assert.Contains("白虎", Commands.Show(Select + "/charatersNameLabel"));
+        Assert.False(Shown(Select + "/mDelTips"));
         Do("send " + Select + " ShowDeleteTips");
+        Assert.True(Shown(Select + "/mDelTips"));
         Do("send " + Select + " DeleteCharacter");
         Until(Select + "/Character3", "Add");
+        Assert.False(Shown(Select + "/mDelTips"));
         Assert.Equal(2, mHost.World.Characters("c1w_tester").Count);
         Assert.DoesNotContain("白虎", Commands.Show(Select));
 
