@@ -17,6 +17,12 @@ namespace Player
         public static void Load(int webPort, string account, string dataPath, string assetsPath)
         {
             Engine.Reset();
+            // The game's statics as a new process has them, where a scene loaded before in this process (tests load
+            // several) changed them: each scene's game hub adds its handler for the loaded world data, the world display
+            // starts once, a disconnect in the world leaves the automatic login on.
+            GarteRel.GarteRelEvent.ENTERGAMEOK = null;
+            DisplayMap.isStart = false;
+            DisplayMap.mIsAutoLogin = false;
             Application.dataPath = AppContext.BaseDirectory;
             Application.streamingAssetsPath = assetsPath;
             Application.persistentDataPath = dataPath;
@@ -59,7 +65,13 @@ namespace Player
             game.AddComponent<HookController>();
             Engine.MarkPrefabLike(ui);
             ui.AddComponent<AudioSource>();
-            ui.AddComponent<UIMsgReceive>();
+            UIMsgReceive hub = ui.AddComponent<UIMsgReceive>();
+            // The shortcut bar's settings button among its item buttons (what ShortcutSendMsg's key "Set" opens).
+            GameObject setButton = new GameObject("SetButton");
+            setButton.transform.parent = hub.mShortcutBar.Items.transform;
+            ShortcutSendMsg set = setButton.AddComponent<ShortcutSendMsg>();
+            set.mKey = "Set";
+            hub.mShortcutBar.ItemButton.Add(set);
             game.AddComponent<GameMsgReceive>();
             Engine.MarkPrefabLike(login);
             LoginController loginController = login.AddComponent<LoginController>();

@@ -1,4 +1,5 @@
-// Stand-in for the game server's map data: the one map of data/map.txt (blocks, NPCs, monsters, connections, safe areas).
+// Stand-in for the game server's map data: the one map of data/map.txt (NPCs, monsters, connections, safe areas; the blocked
+// cells from the client's map file that it names).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -52,19 +53,12 @@ namespace GameServer
         public static MapData Load(string path)
         {
             MapData map = new MapData();
-            List<string> rows = new List<string>();
-            bool grid = false;
             uint nextId = 1;
             foreach (string raw in System.IO.File.ReadAllLines(path))
             {
                 string line = raw.Trim();
-                if (line.Length == 0 || (line.StartsWith("#") && !grid))
+                if (line.Length == 0 || line.StartsWith("#"))
                 {
-                    continue;
-                }
-                if (grid)
-                {
-                    rows.Add(line);
                     continue;
                 }
                 string[] f = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -104,21 +98,13 @@ namespace GameServer
                             Level = int.Parse(f[4]), Hp = hp, MaxHp = hp
                         });
                         break;
-                    case "grid":
-                        grid = true;
+                    case "blocks":
+                        map.Blocked = MapFile.Read(Path.Combine(Path.GetDirectoryName(path), f[1]));
+                        map.Width = map.Blocked.GetLength(0);
+                        map.Height = map.Blocked.GetLength(1);
                         break;
                     default:
                         throw new InvalidDataException(path + ": unknown line '" + line + "'");
-                }
-            }
-            map.Height = rows.Count;
-            map.Width = rows.Count > 0 ? rows[0].Length : 0;
-            map.Blocked = new bool[map.Width, map.Height];
-            for (int y = 0; y < map.Height; y++)
-            {
-                for (int x = 0; x < map.Width; x++)
-                {
-                    map.Blocked[x, y] = x >= rows[y].Length || rows[y][x] == '#';
                 }
             }
             return map;

@@ -1,5 +1,5 @@
 // Stand-in for the game's servers, run on its own: `dotnet run --project stubs/GameServer -- [game-port] [web-port]`
-// (default 7000 and 8080): the game server and its web endpoints (Web).
+// (default 7000 and 8080): the game server and its web endpoints (Web). `-- map FILE [write]`: the map file tool (MapFile).
 using System;
 using System.IO;
 using System.Threading;
@@ -10,6 +10,10 @@ namespace GameServer
     {
         public static int Main(string[] args)
         {
+            if (args.Length > 1 && args[0] == "map")
+            {
+                return MapFile.Tool(args);
+            }
             int port = args.Length > 0 ? int.Parse(args[0]) : 7000;
             int webPort = args.Length > 1 ? int.Parse(args[1]) : 8080;
             GameHost host = new GameHost(GameHost.DefaultDataFile);

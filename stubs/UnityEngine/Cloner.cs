@@ -102,7 +102,8 @@ namespace UnityEngine
             copy.mActiveSelf = parent != null && source.mActiveSelf;
             copy.layer = source.layer;
             copy.tag = source.tag;
-            copy.mPrefabLike = source.mPrefabLike;
+            // A copy taken from inside a missing prefab stands for that prefab too.
+            copy.mPrefabLike = parent == null ? source.InPlaceholderTree : source.mPrefabLike;
             if (parent != null)
                 copy.transform.SetParent(parent, false);
             map[source] = copy;

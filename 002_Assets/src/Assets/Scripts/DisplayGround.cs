@@ -3,7 +3,7 @@ using UnityEngine;
 using GarteRel;
 
 /// <summary>
-/// 主摄像机上的地图: 收到地图数据 (NetLoaderMapData 发出 MAPDATALOADOK) 后交给 DisplayMap.TheInit,
+/// 主摄像机上的地图: 收到地图数据 (NetLoaderMapData 发出 MAPDATALOADOK) 后交给 DisplayMap.TheInit (地图出来, 关掉加载界面),
 /// 之后每帧推进主角和地图上的对象、画出它们, 摄像机跟着主角; 管理地图连接点和安全区的显示对象。
 /// initflag: 0 未进地图, 1 换地图中, 2 地图可用
 /// </summary>
@@ -54,6 +54,10 @@ public class DisplayGround : MonoBehaviour
 		mExpNext = Global.mInterClient.mMainCharacter.mExperienceNext;
 		EXP.ExpUpdate();
 		EXP.HP_MP_Update();
+		//地图出来了: 关掉进游戏时的加载界面 (断线时 UIMsgReceive 以它判断地图是否已出现)
+		Msgparam msg = new Msgparam();
+		msg.msgType = UIMsg.m_UI_MESSAGE_DESTROY_LOADINGPANEL;
+		Global.mUIReceive.SendMessage("uiToui", msg);
 	}
 
 	/// <summary>像素坐标 (x, y) 是否在摄像机看得到的范围 (多留一格)</summary>
