@@ -55,6 +55,7 @@ public class WorldJobsTests : IDisposable
         Until(() => Commands.Show("Main Camera/_LeftTopController").Contains("Name  UILabel: \"勇士\""));
         Assert.Contains("Level  UILabel: \"1\"", Commands.Show("Main Camera/_LeftTopController"));
         Assert.Contains("Label_Coordinate  UILabel: \"" + map.StartX + "," + map.StartY + "\"", Commands.Show(LOGIN + "/LittleMap"));
+        Assert.Contains("Label_MapName  UILabel: \"" + map.Name + "\"", Commands.Show(LOGIN + "/LittleMap"));
     }
 
     [Fact]

@@ -54,6 +54,8 @@ public class DisplayGround : MonoBehaviour
 		mExpNext = Global.mInterClient.mMainCharacter.mExperienceNext;
 		EXP.ExpUpdate();
 		EXP.HP_MP_Update();
+		//小地图上的地图名 (LittleMap 只在离开地图时清空它)
+		Global.mUIReceive.GetComponent<UIMsgReceive>().littleMap.Label_MapName.text = Global.mInterClient.mMap.mName;
 		//地图出来了: 关掉进游戏时的加载界面 (断线时 UIMsgReceive 以它判断地图是否已出现)
 		Msgparam msg = new Msgparam();
 		msg.msgType = UIMsg.m_UI_MESSAGE_DESTROY_LOADINGPANEL;
