@@ -1,63 +1,23 @@
-using System;
-using System.IO;
-using GameServer;
+using InterMsg;
 using Player;
-using UnityEngine;
 using Xunit;
 
-// The jobs a user meets first, typed into the Player's scene against the server stand-in (web on 8080, where the
-// client's settings look): login, the login notice, server select, and creating, selecting, deleting and starting
-// characters; then the refusals (empty name, refused login token, taken character name).
+// The jobs a user meets first, typed into the Player's scene against the server stand-in: the start (the SDK sign-in
+// and the login panel), login, the login notice, server select, and creating, selecting, deleting and starting
+// characters; then the refusals (empty name, refused login token, taken character name) and a session the server closes.
 [Collection("InterClientEvent")]
-public class LoginJobsTests : IDisposable
+public class LoginJobsTests : PlayerScene
 {
-    private const string Login = "UI/Camera/Login";
-    private const string Panel = Login + "/LoginPanel(Clone)";
-    private const string Select = Login + "/SelectCharacter(Clone)";
     private const string Create = Login + "/CreateCharacter(Clone)";
 
-    private readonly string mDir = Path.Combine(Path.GetTempPath(), "login-jobs-" + Guid.NewGuid().ToString("N"));
-    private readonly GameHost mHost = new GameHost(GameHost.DefaultDataFile);
-    private readonly Web mWeb;
-
-    public LoginJobsTests()
+    [Fact]
+    public void Player_signs_in_and_shows_the_login_panel_with_the_listed_server()
     {
-        string assets = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
-        mWeb = new Web(8080, mHost.Start(0), assets, Path.Combine(AppContext.BaseDirectory, "data", "web.txt"), mHost.Sessions);
-        mWeb.Start();
-        // Each scene's game hub adds a handler for the loaded world data; an earlier scene's would end the call.
-        GarteRel.GarteRelEvent.ENTERGAMEOK = null;
-        Scene.Load(8080, "tester", mDir, assets);
-        Until(Panel + "/mServer", "本机一服");
-    }
-
-    public void Dispose()
-    {
-        Engine.Reset();
-        mWeb.Stop();
-        mHost.Stop();
-        Directory.Delete(mDir, true);
-    }
-
-    private static void Do(string command)
-    {
-        Commands.Execute(command, TextWriter.Null);
-    }
-
-    // Runs frames until 'show path' holds the text; returns what it shows.
-    private static string Until(string path, string text)
-    {
-        for (int i = 0; i < 80 && !Commands.Show(path).Contains(text); i++)
-        {
-            Engine.RunFor(0.25f);
-        }
-        Assert.Contains(text, Commands.Show(path));
-        return Commands.Show(path);
-    }
-
-    private static bool Shown(string path)
-    {
-        return !Commands.Show(path).StartsWith("no active object");
+        string shown = Commands.Show(Panel);
+        Assert.Equal("c1w_tester", DisplayMap.mLoginName);
+        Assert.Contains("mServer  UILabel: \"本机一服\"", shown);
+        Assert.Contains("mNameInput  UILabel: \"\"", shown);
+        Assert.Contains("mPasswordInput  UILabel: \"\"", shown);
     }
 
     [Fact]
@@ -163,10 +123,19 @@ public class LoginJobsTests : IDisposable
 
         Do("send " + Select + " SelectCharater2");
         Do("send " + Select + " StartGame");
-        for (int i = 0; i < 80 && string.IsNullOrEmpty(Global.mInterClient.mMainCharacter.mName); i++)
-        {
-            Engine.RunFor(0.25f);
-        }
+        Until(() => !string.IsNullOrEmpty(Global.mInterClient.mMainCharacter.mName));
         Assert.Equal("朱雀", Global.mInterClient.mMainCharacter.mName);
+    }
+
+    [Fact]
+    public void Session_closed_by_the_server_goes_back_to_the_login_panel_with_the_reason()
+    {
+        ToCharacterSelect();
+        InterClientEvent.Call_SESSION_CLOSED("账号在别处登录");
+        Until(() => mUI.loginPanel != null && mUI._LoginController.mAuthenTips.activeSelf);
+
+        Assert.Null(Global.mInterClient);
+        Assert.Null(mUI.selectCharacterPanel);
+        Assert.Equal("账号在别处登录", mUI._LoginController.tipsText.text);
     }
 }

@@ -1,6 +1,5 @@
-using System;
-using System.IO;
 using GameServer;
+using InterMsg;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -9,39 +8,11 @@ using Xunit;
 // the game from the select panel; the map and the hero come in; the settings panel leads back to character select or
 // to login; the server going away in the world brings the reconnect tips.
 [Collection("InterClientEvent")]
-public class WorldJobsTests : IDisposable
+public class WorldJobsTests : PlayerScene
 {
-    private const string LOGIN = "UI/Camera/Login";
-    private readonly string mDir = Path.Combine(Path.GetTempPath(), "world-tests-" + Guid.NewGuid().ToString("N"));
-    private readonly GameHost mHost = new GameHost(GameHost.DefaultDataFile);
-    private readonly Web mWeb;
-    private readonly UIMsgReceive mUI;
-
     public WorldJobsTests()
     {
-        string assets = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
-        mWeb = new Web(8080, mHost.Start(0), assets, Path.Combine(AppContext.BaseDirectory, "data", "web.txt"), mHost.Sessions);
-        mWeb.Start();
         mHost.World.CreateCharacter("c1w_tester", "勇士", 100, 200);
-        Scene.Load(8080, "tester", mDir, assets);
-        mUI = Global.mUIReceive.GetComponent<UIMsgReceive>();
-    }
-
-    public void Dispose()
-    {
-        Engine.Reset();
-        mWeb.Stop();
-        mHost.Stop();
-        Directory.Delete(mDir, true);
-    }
-
-    private static void Until(Func<bool> done)
-    {
-        for (int i = 0; i < 120 && !done(); i++)
-        {
-            Engine.RunFor(0.25f);
-        }
-        Assert.True(done());
     }
 
     [Fact]
@@ -52,23 +23,29 @@ public class WorldJobsTests : IDisposable
         Assert.Equal(map.StartX, DisplayMap.mTarget.mLogicPositionX);
         Assert.Equal(map.StartY, DisplayMap.mTarget.mLogicPositionY);
         Assert.Equal(map.Blocked, DisplayMap.mBlockData);
-        Until(() => Commands.Show("Main Camera/_LeftTopController").Contains("Name  UILabel: \"勇士\""));
-        Assert.Contains("Level  UILabel: \"1\"", Commands.Show("Main Camera/_LeftTopController"));
-        Assert.Contains("Label_Coordinate  UILabel: \"" + map.StartX + "," + map.StartY + "\"", Commands.Show(LOGIN + "/LittleMap"));
-        Assert.Contains("Label_MapName  UILabel: \"" + map.Name + "\"", Commands.Show(LOGIN + "/LittleMap"));
+        string leftTop = Until("Main Camera/_LeftTopController", "Name  UILabel: \"勇士\"");
+        Assert.Contains("Level  UILabel: \"1\"", leftTop);
+        Assert.Contains("Label_Coordinate  UILabel: \"" + map.StartX + "," + map.StartY + "\"", Commands.Show(Login + "/LittleMap"));
+        Assert.Contains("Label_MapName  UILabel: \"" + map.Name + "\"", Commands.Show(Login + "/LittleMap"));
     }
 
     [Fact]
     public void Change_role_in_the_settings_panel_goes_back_to_character_select()
     {
         EnterWorld();
+        InterClient before = Global.mInterClient;
         OpenSettings();
-        Commands.Execute("send UI/_BGController/SettingPanel(Clone) ChangeRoleButton_Click", TextWriter.Null);
-        Until(() => mUI.selectCharacterPanel != null);
+        Do("send UI/_BGController/SettingPanel(Clone) ChangeRoleButton_Click");
+        // A new client signs in again; its character list clears the connecting state that the way back set.
+        Until(() => mUI.selectCharacterPanel != null && !mUI._LoginController.mCheckNet);
 
+        Assert.NotNull(Global.mInterClient);
+        Assert.NotSame(before, Global.mInterClient);
+        Assert.Equal(0, DisplayMap.mConnectState);
+        Assert.Null(mUI.loginPanel);
         Assert.Null(DisplayMap.mTarget);
-        Assert.Contains("charatersNameLabel  UILabel: \"勇士\"", Commands.Show(LOGIN + "/SelectCharacter(Clone)"));
-        Assert.Contains("no active object", Commands.Show(LOGIN + "/LittleMap"));
+        Assert.Contains("charatersNameLabel  UILabel: \"勇士\"", Commands.Show(Select));
+        Assert.Contains("no active object", Commands.Show(Login + "/LittleMap"));
     }
 
     [Fact]
@@ -76,8 +53,8 @@ public class WorldJobsTests : IDisposable
     {
         EnterWorld();
         OpenSettings();
-        Commands.Execute("send UI/_BGController/SettingPanel(Clone) ChangeAccoutButton_Click", TextWriter.Null);
-        Until(() => Commands.Show(LOGIN + "/LoginPanel(Clone)").Contains("本机一服"));
+        Do("send UI/_BGController/SettingPanel(Clone) ChangeAccoutButton_Click");
+        Until(Panel, "本机一服");
 
         Assert.Null(DisplayMap.mTarget);
         Assert.Null(Global.mInterClient);
@@ -92,23 +69,21 @@ public class WorldJobsTests : IDisposable
         Until(() => mUI.connectAgainTipsPanel != null);
 
         Assert.Equal(5, DisplayMap.mConnectState);
-        Assert.Contains("ConnectAgainTips(Clone)", Commands.Show(LOGIN));
+        Assert.Contains("ConnectAgainTips(Clone)", Commands.Show(Login));
     }
 
-    // Sign in, start, and the character's start on the select panel: the map is in and the loading panel gone.
+    // Start the character on the select panel: the map is in and the loading panel gone.
     private void EnterWorld()
     {
-        Until(() => Commands.Show(LOGIN + "/LoginPanel(Clone)").Contains("本机一服"));
-        Commands.Execute("send " + LOGIN + "/LoginPanel(Clone) OtherEnterGame", TextWriter.Null);
-        Until(() => mUI.selectCharacterPanel != null);
+        ToCharacterSelect();
         Engine.RunFor(0.5f);
-        Commands.Execute("send " + LOGIN + "/SelectCharacter(Clone) StartGame", TextWriter.Null);
+        Do("send " + Select + " StartGame");
         Until(() => mUI._DisplayGround.initflag == 2 && mUI.loadingPanel == null);
     }
 
     private void OpenSettings()
     {
-        Commands.Execute("send UI/mShortcutBar/Items/SetButton OnClick", TextWriter.Null);
+        Do("send UI/mShortcutBar/Items/SetButton OnClick");
         Until(() => mUI.settingPanel != null);
     }
 }

@@ -1,0 +1,79 @@
+using System;
+using System.IO;
+using GameServer;
+using Player;
+using UnityEngine;
+using Xunit;
+
+// What the tests through the Player share: the server stand-in (web on 8080, where the client's settings look), the
+// Player's scene signed in up to the login panel, and the typed commands. The scene's scripts subscribe
+// InterClientEvent's static events: each test class derived from this one is in the collection "InterClientEvent".
+public abstract class PlayerScene : IDisposable
+{
+    protected const string Login = "UI/Camera/Login";
+    protected const string Panel = Login + "/LoginPanel(Clone)";
+    protected const string Select = Login + "/SelectCharacter(Clone)";
+
+    private readonly string mDir = Path.Combine(Path.GetTempPath(), "player-scene-" + Guid.NewGuid().ToString("N"));
+    protected readonly GameHost mHost = new GameHost(GameHost.DefaultDataFile);
+    private readonly Web mWeb;
+    protected readonly UIMsgReceive mUI;
+
+    protected PlayerScene()
+    {
+        string assets = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
+        mWeb = new Web(8080, mHost.Start(0), assets, Path.Combine(AppContext.BaseDirectory, "data", "web.txt"), mHost.Sessions);
+        mWeb.Start();
+        Scene.Load(8080, "tester", mDir, assets);
+        mUI = Global.mUIReceive.GetComponent<UIMsgReceive>();
+        Until(Panel + "/mServer", "本机一服");
+    }
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        mWeb.Stop();
+        mHost.Stop();
+        Directory.Delete(mDir, true);
+    }
+
+    protected static void Do(string command)
+    {
+        Commands.Execute(command, TextWriter.Null);
+    }
+
+    // Runs frames until done holds (30 s at most).
+    private static void RunUntil(Func<bool> done)
+    {
+        for (int i = 0; i < 120 && !done(); i++)
+        {
+            Engine.RunFor(0.25f);
+        }
+    }
+
+    protected static void Until(Func<bool> done)
+    {
+        RunUntil(done);
+        Assert.True(done());
+    }
+
+    // Runs frames until 'show path' holds the text; returns what it shows.
+    protected static string Until(string path, string text)
+    {
+        RunUntil(() => Commands.Show(path).Contains(text));
+        Assert.Contains(text, Commands.Show(path));
+        return Commands.Show(path);
+    }
+
+    protected static bool Shown(string path)
+    {
+        return !Commands.Show(path).StartsWith("no active object");
+    }
+
+    // Start on the login panel (the SDK account's login): CONNECT, AUTHENTICATED and LIST_CHARACTER open the select panel.
+    protected void ToCharacterSelect()
+    {
+        Do("send " + Panel + " OtherEnterGame");
+        Until(() => mUI.selectCharacterPanel != null);
+    }
+}
