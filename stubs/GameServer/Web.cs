@@ -272,10 +272,9 @@ namespace GameServer
         {
             if (mSessions.Account(Field(form, "sid")) == null)
                 return "-5";
-            foreach (KeyValuePair<string, string> pair in mData)
+            foreach (string[] gift in Entries("gift", 3))
             {
-                string[] gift = pair.Value.Split(',');
-                if (pair.Key != "gift" || gift.Length < 3 || gift[0] != Field(form, "code"))
+                if (gift.Length < 3 || gift[0] != Field(form, "code"))
                     continue;
                 if (DateTime.Parse(gift[2], CultureInfo.InvariantCulture).AddDays(1) < DateTime.Now)
                     return "-3";
