@@ -6,6 +6,8 @@ using System.Reflection;
 using InterMsg;
 using Xunit;
 
+// The string test raises an InterClientEvent (the Player scene's bridge subscribes it): one at a time with the others.
+[Collection("InterClientEvent")]
 public class ByteArrayTests
 {
     [Fact]
