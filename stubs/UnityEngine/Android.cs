@@ -1,7 +1,6 @@
 // Stands in for Unity's AndroidJavaClass/AndroidJavaObject and, behind them, the phone's SDK (sign-in, billing,
 // device data). AndroidSdk holds what the Player sets: the account to sign in and the answers the SDK gives.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -17,9 +16,6 @@ namespace UnityEngine
         public static string Mac = "02:00:00:00:00:00";
         public static string Imsi = "";
 
-        // Messages the SDK would have shown (A_Message), newest last.
-        public static readonly List<string> Messages = new List<string>();
-
         // The Java side of the game's activity: the methods the scripts call, each with its plain answer.
         internal static object Call(string method, object[] args)
         {
@@ -29,7 +25,6 @@ namespace UnityEngine
                     Engine.Post(Login);
                     return null;
                 case "A_Message":
-                    Messages.Add((string)args[0]);
                     Debug.Log("[SDK] " + args[0]);
                     return null;
                 case "A_ChargeCoin":

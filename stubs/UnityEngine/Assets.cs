@@ -47,10 +47,7 @@ namespace UnityEngine
 
         public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height)
         {
-            this.format = format;
         }
-
-        public TextureFormat format { get; private set; }
 
         // Takes the size from a PNG or JPEG image; anything else leaves Unity's 8x8 "missing" texture and false.
         public bool LoadImage(byte[] data)
@@ -155,6 +152,6 @@ namespace UnityEngine
         }
 
         // Seconds; a blank clip has none.
-        public float length { get; internal set; }
+        public float length { get; }
     }
 }

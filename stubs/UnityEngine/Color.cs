@@ -23,7 +23,6 @@ namespace UnityEngine
         }
 
         public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
-        public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
         public static Color red { get { return new Color(1f, 0f, 0f, 1f); } }
         public static Color green { get { return new Color(0f, 1f, 0f, 1f); } }
         public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
@@ -72,16 +71,6 @@ namespace UnityEngine
             this.g = g;
             this.b = b;
             this.a = a;
-        }
-
-        public static implicit operator Color32(Color c)
-        {
-            return new Color32(Byte(c.r), Byte(c.g), Byte(c.b), Byte(c.a));
-        }
-
-        static byte Byte(float f)
-        {
-            return (byte)(Mathf.Clamp01(f) * 255f);
         }
     }
 }

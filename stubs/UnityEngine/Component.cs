@@ -29,12 +29,6 @@ namespace UnityEngine
             }
         }
 
-        public string tag
-        {
-            get { return mGameObject.tag; }
-            set { mGameObject.tag = value; }
-        }
-
         public AudioSource audio
         {
             get { return mGameObject.audio; }
@@ -55,24 +49,9 @@ namespace UnityEngine
             return mGameObject.GetComponent<T>();
         }
 
-        public T[] GetComponents<T>() where T : Component
-        {
-            return mGameObject.GetComponents<T>();
-        }
-
         public T GetComponentInChildren<T>() where T : Component
         {
             return mGameObject.GetComponentInChildren<T>();
-        }
-
-        public T[] GetComponentsInChildren<T>() where T : Component
-        {
-            return mGameObject.GetComponentsInChildren<T>();
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
-        {
-            return mGameObject.GetComponentsInChildren<T>(includeInactive);
         }
 
         public void SendMessage(string methodName)
@@ -85,19 +64,9 @@ namespace UnityEngine
             mGameObject.SendMessage(methodName, value);
         }
 
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            mGameObject.SendMessage(methodName, value, options);
-        }
-
         public void SendMessageUpwards(string methodName, object value)
         {
             mGameObject.SendMessageUpwards(methodName, value);
-        }
-
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-        {
-            mGameObject.SendMessageUpwards(methodName, value, options);
         }
     }
 

@@ -43,7 +43,7 @@ namespace UnityEngine
 
         public Ray ScreenPointToRay(Vector3 position)
         {
-            return new Ray(ScreenToWorldPoint(position), transform.rotation * Vector3.forward);
+            return new Ray(ScreenToWorldPoint(position));
         }
     }
 

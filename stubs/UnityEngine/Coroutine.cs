@@ -1,15 +1,11 @@
-// Stands in for Unity's coroutines: YieldInstruction, Coroutine, WaitForSeconds and the scheduler that resumes them.
+// Stands in for Unity's coroutines: Coroutine, WaitForSeconds and the scheduler that resumes them.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float mSeconds;
 
@@ -19,7 +15,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour mOwner;
         internal IEnumerator mRoutine;

@@ -11,7 +11,7 @@ namespace UnityEngine
     public static class Engine
     {
         // Frames a second the loop keeps to (real time).
-        public static float FrameRate = 30f;
+        const float FrameRate = 30f;
 
         internal static readonly List<GameObject> sRoots = new List<GameObject>();
         static readonly List<GameObject> sSceneObjects = new List<GameObject>();
@@ -26,7 +26,6 @@ namespace UnityEngine
             internal MonoBehaviour mOwner;
             internal string mMethod;
             internal float mAt;
-            internal float mRate;
         }
 
         // The scene's root objects, in the order they were made.
@@ -55,12 +54,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static void RunFrames(int count)
-        {
-            for (int i = 0; i < count; i++)
-                Frame();
-        }
-
         public static void RunFor(float seconds)
         {
             double end = Time.Now + seconds;
@@ -87,10 +80,10 @@ namespace UnityEngine
                 Guard(sPosted.Dequeue());
             StartPending();
             float delta = Time.deltaTime;
-            while (Time.sFixedTime + Time.fixedDeltaTime <= Time.time)
+            while (Time.sFixedTime + Time.FixedDeltaTime <= Time.time)
             {
-                Time.sFixedTime += Time.fixedDeltaTime;
-                Time.deltaTime = Time.fixedDeltaTime;
+                Time.sFixedTime += Time.FixedDeltaTime;
+                Time.deltaTime = Time.FixedDeltaTime;
                 CallAll("FixedUpdate");
             }
             Time.deltaTime = delta;
@@ -319,13 +312,12 @@ namespace UnityEngine
             c.mDestroyed = true;
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float rate)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float delay)
         {
             Invocation inv = new Invocation();
             inv.mOwner = owner;
             inv.mMethod = method;
             inv.mAt = Time.time + delay;
-            inv.mRate = rate;
             sInvokes.Add(inv);
         }
 
@@ -340,13 +332,10 @@ namespace UnityEngine
             {
                 if (!sInvokes.Contains(inv) || Time.time < inv.mAt)
                     continue;
-                if (inv.mRate > 0)
-                    inv.mAt += inv.mRate;
-                else
-                    sInvokes.Remove(inv);
+                sInvokes.Remove(inv);
                 if (inv.mOwner.mDestroyed)
-                    sInvokes.Remove(inv);
-                else if (!Messages.Has(inv.mOwner, inv.mMethod))
+                    continue;
+                if (!Messages.Has(inv.mOwner, inv.mMethod))
                     Debug.LogError("Trying to Invoke method: " + inv.mOwner.GetType().Name + "." + inv.mMethod + " couldn't be called.");
                 else
                     Messages.CallReturning(inv.mOwner, inv.mMethod, null);

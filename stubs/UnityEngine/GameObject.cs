@@ -173,47 +173,42 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>() where T : Component
         {
-            T found = (T)FindInTree(typeof(T), false);
+            T found = (T)FindInTree(typeof(T));
             return found != null ? found : AddMissing<T>();
         }
 
         public T[] GetComponentsInChildren<T>() where T : Component
         {
-            return GetComponentsInChildren<T>(false);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
-        {
             List<T> list = new List<T>();
-            CollectInTree(list, includeInactive);
+            CollectInTree(list);
             return list.ToArray();
         }
 
-        internal Component FindInTree(Type type, bool includeInactive)
+        internal Component FindInTree(Type type)
         {
-            if (!includeInactive && !activeInHierarchy)
+            if (!activeInHierarchy)
                 return null;
             foreach (Component c in mComponents)
                 if (type.IsInstanceOfType(c))
                     return c;
             for (int i = 0; i < mTransform.childCount; i++)
             {
-                Component found = mTransform.GetChild(i).gameObject.FindInTree(type, includeInactive);
+                Component found = mTransform.GetChild(i).gameObject.FindInTree(type);
                 if (found != null)
                     return found;
             }
             return null;
         }
 
-        void CollectInTree<T>(List<T> list, bool includeInactive) where T : Component
+        void CollectInTree<T>(List<T> list) where T : Component
         {
-            if (!includeInactive && !activeInHierarchy)
+            if (!activeInHierarchy)
                 return;
             foreach (Component c in mComponents)
                 if (c is T)
                     list.Add((T)c);
             for (int i = 0; i < mTransform.childCount; i++)
-                mTransform.GetChild(i).gameObject.CollectInTree(list, includeInactive);
+                mTransform.GetChild(i).gameObject.CollectInTree(list);
         }
 
         public void SendMessage(string methodName)
@@ -236,15 +231,10 @@ namespace UnityEngine
 
         public void SendMessageUpwards(string methodName, object value)
         {
-            SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-        {
             bool received = false;
             for (Transform t = mTransform; t != null; t = t.parent)
                 received |= t.gameObject.Deliver(methodName, value);
-            if (!received && options == SendMessageOptions.RequireReceiver && activeInHierarchy)
+            if (!received && activeInHierarchy)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
 

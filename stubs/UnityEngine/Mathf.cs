@@ -5,8 +5,6 @@ namespace UnityEngine
 {
     public static class Mathf
     {
-        public const float PI = (float)Math.PI;
-
         public static int Abs(int value) { return Math.Abs(value); }
         public static float Abs(float f) { return Math.Abs(f); }
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }

@@ -42,17 +42,7 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time)
         {
-            Engine.AddInvoke(this, methodName, time, -1f);
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Engine.AddInvoke(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            Engine.CancelInvoke(this, null);
+            Engine.AddInvoke(this, methodName, time);
         }
 
         public void CancelInvoke(string methodName)

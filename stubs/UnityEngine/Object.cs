@@ -36,7 +36,7 @@ namespace UnityEngine
         {
             foreach (GameObject root in Engine.Roots)
             {
-                Component found = root.FindInTree(type, false);
+                Component found = root.FindInTree(type);
                 if (found != null)
                     return found;
             }

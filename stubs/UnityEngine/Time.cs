@@ -6,20 +6,18 @@ namespace UnityEngine
     public static class Time
     {
         static readonly Stopwatch sClock = Stopwatch.StartNew();
-        static float sTimeScale = 1f;
+        internal const float FixedDeltaTime = 0.02f;
+        const float MaximumDeltaTime = 1f / 3f;
         internal static float sFixedTime;
 
         public static float time { get; private set; }
         public static float deltaTime { get; internal set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static int frameCount { get; private set; }
-        public static float fixedDeltaTime = 0.02f;
-        public static float maximumDeltaTime = 1f / 3f;
 
+        // Nothing in the game slows or speeds up time.
         public static float timeScale
         {
-            get { return sTimeScale; }
-            set { sTimeScale = value < 0f ? 0f : value; }
+            get { return 1f; }
         }
 
         public static float realtimeSinceStartup
@@ -34,8 +32,7 @@ namespace UnityEngine
 
         internal static void BeginFrame(float realDelta)
         {
-            unscaledDeltaTime = realDelta > maximumDeltaTime ? maximumDeltaTime : realDelta;
-            deltaTime = unscaledDeltaTime * sTimeScale;
+            deltaTime = realDelta > MaximumDeltaTime ? MaximumDeltaTime : realDelta;
             time += deltaTime;
             frameCount++;
         }
@@ -44,10 +41,8 @@ namespace UnityEngine
         {
             time = 0f;
             deltaTime = 0f;
-            unscaledDeltaTime = 0f;
             frameCount = 0;
             sFixedTime = 0f;
-            sTimeScale = 1f;
         }
     }
 }

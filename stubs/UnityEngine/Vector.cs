@@ -31,11 +31,6 @@ namespace UnityEngine
             return new Vector2(a.x + b.x, a.y + b.y);
         }
 
-        public static Vector2 operator -(Vector2 a, Vector2 b)
-        {
-            return new Vector2(a.x - b.x, a.y - b.y);
-        }
-
         public static bool operator ==(Vector2 a, Vector2 b)
         {
             float dx = a.x - b.x, dy = a.y - b.y;
@@ -103,11 +98,6 @@ namespace UnityEngine
             get { return new Vector3(1f, 1f, 1f); }
         }
 
-        public static Vector3 forward
-        {
-            get { return new Vector3(0f, 0f, 1f); }
-        }
-
         public static Vector3 Scale(Vector3 a, Vector3 b)
         {
             return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
@@ -123,17 +113,7 @@ namespace UnityEngine
             return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         }
 
-        public static Vector3 operator -(Vector3 a)
-        {
-            return new Vector3(-a.x, -a.y, -a.z);
-        }
-
         public static Vector3 operator *(Vector3 a, float d)
-        {
-            return new Vector3(a.x * d, a.y * d, a.z * d);
-        }
-
-        public static Vector3 operator *(float d, Vector3 a)
         {
             return new Vector3(a.x * d, a.y * d, a.z * d);
         }
@@ -220,24 +200,19 @@ namespace UnityEngine
         }
     }
 
+    // Where a screen point lies in the world (the scripts read no direction).
     public struct Ray
     {
         public Vector3 origin;
-        public Vector3 direction;
 
-        public Ray(Vector3 origin, Vector3 direction)
+        public Ray(Vector3 origin)
         {
             this.origin = origin;
-            this.direction = direction;
         }
     }
 
-    // Row/column-numbered elements, as Unity names them.
+    // The scripts only make them; none reads an element.
     public struct Matrix4x4
     {
-        public float m00, m01, m02, m03;
-        public float m10, m11, m12, m13;
-        public float m20, m21, m22, m23;
-        public float m30, m31, m32, m33;
     }
 }

@@ -18,11 +18,6 @@ namespace UnityEngine
             mFields.Add(new KeyValuePair<string, string>(fieldName, value));
         }
 
-        public void AddField(string fieldName, int i)
-        {
-            AddField(fieldName, i.ToString());
-        }
-
         internal HttpContent Content()
         {
             return new FormUrlEncodedContent(mFields);
@@ -93,11 +88,6 @@ namespace UnityEngine
             return uri.AbsolutePath.EndsWith(".assetbundle", StringComparison.OrdinalIgnoreCase);
         }
 
-        public string url
-        {
-            get { return mUrl; }
-        }
-
         public bool isDone
         {
             get { return mDone; }
@@ -145,21 +135,6 @@ namespace UnityEngine
                     mAssetBundle = new AssetBundle(name, image != null ? image : (Object)Placeholders.Prefab(name, IsBundle(new Uri(mUrl)) ? text : ""));
                 }
                 return mAssetBundle;
-            }
-        }
-
-        public Texture2D texture
-        {
-            get
-            {
-                Ready();
-                Texture2D t = Image(Path.GetFileNameWithoutExtension(new Uri(mUrl).LocalPath));
-                if (t == null)
-                {
-                    t = new Texture2D();
-                    t.LoadImage(null);
-                }
-                return t;
             }
         }
 
