@@ -91,12 +91,13 @@ namespace UnityEngine
             f.SetValue(script, values);
         }
 
-        static Component Part(GameObject go, Type type)
+        // The object's component of that type, added when it has none (an abstract type cannot be added).
+        internal static Component Part(GameObject go, Type type)
         {
             foreach (Component c in go.mComponents)
                 if (type.IsInstanceOfType(c))
                     return c;
-            return go.AddComponent(type);
+            return type.IsAbstract ? null : go.AddComponent(type);
         }
 
         static Type ScriptType(string name)
@@ -149,35 +150,21 @@ namespace UnityEngine
             }
         }
 
+        // The owner is in a placeholder tree, so Find makes the child when it is not there.
         static Object Make(Component owner, Type type, string name)
         {
             if (type == typeof(GameObject))
-                return Child(owner, name).gameObject;
+                return owner.transform.Find(name).gameObject;
             if (type == typeof(Transform))
-                return Child(owner, name);
+                return owner.transform.Find(name);
             if (type.IsAbstract || type == typeof(Object))
                 return null;
             if (typeof(Component).IsAssignableFrom(type))
             {
                 MonoBehaviour scene = Engine.SceneScript(type);
-                if (scene != null)
-                    return scene;
-                GameObject go = Child(owner, name).gameObject;
-                foreach (Component existing in go.mComponents)
-                    if (type.IsInstanceOfType(existing))
-                        return existing;
-                return go.AddComponent(type);
+                return scene != null ? scene : Part(owner.transform.Find(name).gameObject, type);
             }
             return Asset(type, name);
-        }
-
-        static Transform Child(Component owner, string name)
-        {
-            Transform t = owner.transform;
-            for (int i = 0; i < t.childCount; i++)
-                if (t.GetChild(i).name == name)
-                    return t.GetChild(i);
-            return BlankChild(t, name);
         }
     }
 }

@@ -31,11 +31,7 @@ namespace UnityEngine
             }
             if (!typeof(Component).IsAssignableFrom(type))
                 return asset;
-            GameObject go = (GameObject)asset;
-            foreach (Component c in go.mComponents)
-                if (type.IsInstanceOfType(c))
-                    return c;
-            return type.IsAbstract ? null : go.AddComponent(type);
+            return Placeholders.Part((GameObject)asset, type);
         }
 
         static Object Cached(string key)
