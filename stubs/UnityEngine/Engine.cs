@@ -99,7 +99,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject root in Roots)
-                DestroyNow(root);
+                DestroyImmediate(root);
             sRoots.Clear();
             sSceneObjects.Clear();
             sScripts.Clear();
@@ -179,9 +179,15 @@ namespace UnityEngine
             }
         }
 
+        // Its object left the scene's live part: coroutines stop, and OnDisable if OnEnable was called.
         static void Deactivate(MonoBehaviour mb)
         {
             Coroutines.Stop(mb, null);
+            Disable(mb);
+        }
+
+        static void Disable(MonoBehaviour mb)
+        {
             if (mb.mEnableCalled)
             {
                 mb.mEnableCalled = false;
@@ -193,16 +199,10 @@ namespace UnityEngine
         {
             if (!mb.mAwoken || !mb.gameObject.LifeActive)
                 return;
-            if (mb.enabled && !mb.mEnableCalled)
-            {
-                mb.mEnableCalled = true;
-                Messages.Lifecycle(mb, "OnEnable");
-            }
-            else if (!mb.enabled && mb.mEnableCalled)
-            {
-                mb.mEnableCalled = false;
-                Messages.Lifecycle(mb, "OnDisable");
-            }
+            if (mb.enabled)
+                Activate(mb);
+            else
+                Disable(mb);
         }
 
         // Called after an object's active flag or parent changed; 'before' is whether it was live in the scene.
@@ -256,16 +256,11 @@ namespace UnityEngine
                 Object[] batch = sDestroyQueue.ToArray();
                 sDestroyQueue.Clear();
                 foreach (Object obj in batch)
-                    DestroyNow(obj);
+                    DestroyImmediate(obj);
             }
         }
 
         internal static void DestroyImmediate(Object obj)
-        {
-            DestroyNow(obj);
-        }
-
-        static void DestroyNow(Object obj)
         {
             if (obj.mDestroyed)
                 return;
