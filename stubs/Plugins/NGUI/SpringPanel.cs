@@ -3,8 +3,9 @@ using UnityEngine;
 
 public class SpringPanel : MonoBehaviour
 {
+	const float Strength = 10f;
+
 	public Vector3 target = Vector3.zero;
-	public float strength = 10f;
 
 	float mThreshold = 0f;
 
@@ -18,7 +19,7 @@ public class SpringPanel : MonoBehaviour
 		Vector3 before = transform.localPosition;
 		if (mThreshold == 0f) mThreshold = Distance(before, target) * 0.005f;
 
-		float t = 1f - (float)System.Math.Exp(-strength * Mathf.Min(Time.deltaTime, 1f));
+		float t = 1f - (float)System.Math.Exp(-Strength * Mathf.Min(Time.deltaTime, 1f));
 		Vector3 after = before + (target - before) * t;
 		bool arrived = Distance(after, target) <= mThreshold;
 		if (arrived) after = target;
@@ -40,16 +41,5 @@ public class SpringPanel : MonoBehaviour
 	{
 		Vector3 d = a - b;
 		return Mathf.Sqrt(d.x * d.x + d.y * d.y + d.z * d.z);
-	}
-
-	static public SpringPanel Begin(GameObject go, Vector3 pos, float strength)
-	{
-		SpringPanel sp = NGUITools.Find<SpringPanel>(go);
-		if (sp == null) sp = go.AddComponent<SpringPanel>();
-		sp.target = pos;
-		sp.strength = strength;
-		sp.mThreshold = 0f;
-		sp.enabled = true;
-		return sp;
 	}
 }

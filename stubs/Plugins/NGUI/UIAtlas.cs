@@ -5,5 +5,5 @@ public class UIAtlas : MonoBehaviour
 {
 	[SerializeField] Material material;
 
-	public Material spriteMaterial { get { return material; } set { material = value; } }
+	public Material spriteMaterial { get { return material; } }
 }

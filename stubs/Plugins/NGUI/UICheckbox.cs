@@ -1,12 +1,9 @@
-// Replaces NGUI 2.x UICheckbox: a checked state; a change sends functionName ("OnActivate") to eventReceiver.
+// Replaces NGUI 2.x UICheckbox: a checked state; a change sends "OnActivate" to its own object (no receiver is set).
 using UnityEngine;
 
 public class UICheckbox : MonoBehaviour
 {
-	public UISprite checkSprite;
 	public bool startsChecked = true;
-	public GameObject eventReceiver;
-	public string functionName = "OnActivate";
 
 	bool mChecked = true;
 	bool mStarted = false;
@@ -17,14 +14,8 @@ public class UICheckbox : MonoBehaviour
 		set { Set(value); }
 	}
 
-	void Awake()
-	{
-		if (checkSprite != null) checkSprite.alpha = startsChecked ? 1f : 0f;
-	}
-
 	void Start()
 	{
-		if (eventReceiver == null) eventReceiver = gameObject;
 		mChecked = !startsChecked;
 		mStarted = true;
 		Set(startsChecked);
@@ -41,14 +32,11 @@ public class UICheckbox : MonoBehaviour
 		{
 			mChecked = state;
 			startsChecked = state;
-			if (checkSprite != null) checkSprite.alpha = state ? 1f : 0f;
 		}
 		else if (mChecked != state)
 		{
 			mChecked = state;
-			if (checkSprite != null) checkSprite.alpha = state ? 1f : 0f;
-			if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
-				eventReceiver.SendMessage(functionName, mChecked, SendMessageOptions.DontRequireReceiver);
+			gameObject.SendMessage("OnActivate", mChecked, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// Replaces NGUI 2.x UIDragPanelContents: presses and drags on an item go to its draggable panel.
+// Replaces NGUI 2.x UIDragPanelContents: presses on an item go to its draggable panel.
 using UnityEngine;
 
 public class UIDragPanelContents : MonoBehaviour
@@ -13,10 +13,5 @@ public class UIDragPanelContents : MonoBehaviour
 	public void OnPress(bool pressed)
 	{
 		if (enabled && gameObject.activeInHierarchy && draggablePanel != null) draggablePanel.Press(pressed);
-	}
-
-	public void OnDrag(Vector2 delta)
-	{
-		if (enabled && gameObject.activeInHierarchy && draggablePanel != null) draggablePanel.Drag(delta);
 	}
 }

@@ -13,10 +13,10 @@ public class UIFont : MonoBehaviour
 	[SerializeField] Material mMat;
 	[SerializeField] int mSize = 20;
 
-	public Material material { get { return mMat; } set { mMat = value; } }
+	public Material material { get { return mMat; } }
 
 	// Pixel height of a line.
-	public int size { get { return mSize; } set { mSize = value; } }
+	public int size { get { return mSize; } }
 
 	// Size of the printed text in multiples of the font size (as NGUI gives it: the label's scale turns it into pixels).
 	public Vector2 CalculatePrintedSize(string text, bool encoding, SymbolStyle symbolStyle)

@@ -1,21 +1,10 @@
-// Replaces NGUI 2.x UIGrid: Reposition lays the active children out in cells, sorted by name if asked.
-using System.Collections.Generic;
+// Replaces NGUI 2.x UIGrid: Reposition lays the active children out in a row, cellWidth apart (no script sets rows).
 using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement
-	{
-		Horizontal,
-		Vertical,
-	}
-
-	public Arrangement arrangement = Arrangement.Horizontal;
-	public int maxPerLine = 0;
 	public float cellWidth = 200f;
-	public float cellHeight = 200f;
 	public bool repositionNow = false;
-	public bool sorted = false;
 
 	bool mStarted = false;
 
@@ -43,28 +32,11 @@ public class UIGrid : MonoBehaviour
 		}
 
 		Transform myTrans = transform;
-		List<Transform> list = new List<Transform>();
+		int x = 0;
 		for (int i = 0; i < myTrans.childCount; ++i)
 		{
 			Transform t = myTrans.GetChild(i);
-			if (t != null && t.gameObject.activeSelf) list.Add(t);
-		}
-		if (sorted) list.Sort(delegate(Transform a, Transform b) { return string.Compare(a.name, b.name); });
-
-		int x = 0;
-		int y = 0;
-		foreach (Transform t in list)
-		{
-			float depth = t.localPosition.z;
-			t.localPosition = (arrangement == Arrangement.Horizontal) ?
-				new Vector3(cellWidth * x, -cellHeight * y, depth) :
-				new Vector3(cellWidth * y, -cellHeight * x, depth);
-
-			if (++x >= maxPerLine && maxPerLine > 0)
-			{
-				x = 0;
-				++y;
-			}
+			if (t.gameObject.activeSelf) t.localPosition = new Vector3(cellWidth * x++, 0f, t.localPosition.z);
 		}
 	}
 }

@@ -1,12 +1,9 @@
-// Replaces NGUI 2.x UIInput: an input field typing into its label; Enter sends functionName ("OnSubmit") to eventReceiver.
+// Replaces NGUI 2.x UIInput: an input field whose text its label holds.
 using UnityEngine;
 
 public class UIInput : MonoBehaviour
 {
 	public UILabel label;
-	public int maxChars = 0;
-	public GameObject eventReceiver;
-	public string functionName = "OnSubmit";
 
 	// The typed text, held by the label.
 	public string text
@@ -21,35 +18,5 @@ public class UIInput : MonoBehaviour
 			if (label == null) label = GetComponentInChildren<UILabel>();
 			if (label != null) label.text = value;
 		}
-	}
-
-	// Takes typed characters as NGUI's input loop does: '\b' erases, '\n' or '\r' submits, others are appended.
-	public void Append(string input)
-	{
-		string s = text;
-		foreach (char c in input)
-		{
-			if (c == '\b')
-			{
-				if (s.Length > 0) s = s.Substring(0, s.Length - 1);
-			}
-			else if (c == '\r' || c == '\n')
-			{
-				text = s;
-				Submit();
-				s = text;
-			}
-			else if (c >= ' ' && (maxChars <= 0 || s.Length < maxChars))
-			{
-				s += c;
-			}
-		}
-		text = s;
-	}
-
-	void Submit()
-	{
-		if (eventReceiver == null) eventReceiver = gameObject;
-		eventReceiver.SendMessage(functionName, text, SendMessageOptions.DontRequireReceiver);
 	}
 }

@@ -5,15 +5,8 @@ using UnityEngine;
 // the foreground keeps the size the caller gave it.
 public class UIScrollBar : MonoBehaviour
 {
-	public enum Direction
-	{
-		Horizontal,
-		Vertical,
-	}
-
 	public UISprite background;
 	public UISprite foreground;
-	public Direction direction = Direction.Horizontal;
 	public bool Karl_IsChange = false;
 	public bool Velvovan_IsChange = false;
 
@@ -53,30 +46,19 @@ public class UIScrollBar : MonoBehaviour
 		ForceUpdate();
 	}
 
-	// Lays the foreground over the background: sized by barSize unless the caller sizes it, placed by scrollValue.
-	public void ForceUpdate()
+	// Lays the foreground over the background from the left (no script sets a direction): sized by barSize unless the
+	// caller sizes it, placed by scrollValue.
+	void ForceUpdate()
 	{
 		if (background == null || foreground == null) return;
 		Transform bg = background.transform;
 		Transform fg = foreground.transform;
-		float val = mScroll;
 		bool keepSize = Karl_IsChange || Velvovan_IsChange;
 
-		if (direction == Direction.Horizontal)
-		{
-			float fgWidth = keepSize ? fg.localScale.x : bg.localScale.x * mSize;
-			background.pivot = UIWidget.Pivot.Left;
-			foreground.pivot = UIWidget.Pivot.Left;
-			fg.localPosition = new Vector3(bg.localPosition.x + val * (bg.localScale.x - fgWidth), bg.localPosition.y, fg.localPosition.z);
-			if (!keepSize) fg.localScale = new Vector3(fgWidth, bg.localScale.y, 1f);
-		}
-		else
-		{
-			float fgHeight = keepSize ? fg.localScale.y : bg.localScale.y * mSize;
-			background.pivot = UIWidget.Pivot.Top;
-			foreground.pivot = UIWidget.Pivot.Top;
-			fg.localPosition = new Vector3(bg.localPosition.x, bg.localPosition.y - val * (bg.localScale.y - fgHeight), fg.localPosition.z);
-			if (!keepSize) fg.localScale = new Vector3(bg.localScale.x, fgHeight, 1f);
-		}
+		float fgWidth = keepSize ? fg.localScale.x : bg.localScale.x * mSize;
+		background.pivot = UIWidget.Pivot.Left;
+		foreground.pivot = UIWidget.Pivot.Left;
+		fg.localPosition = new Vector3(bg.localPosition.x + mScroll * (bg.localScale.x - fgWidth), bg.localPosition.y, fg.localPosition.z);
+		if (!keepSize) fg.localScale = new Vector3(fgWidth, bg.localScale.y, 1f);
 	}
 }

@@ -1,22 +1,11 @@
-// Replaces NGUI 2.x UITexture: a widget drawing one texture with its own material and shader.
+// Replaces NGUI 2.x UITexture: a widget drawing one texture with its own material; a shader set goes to that material.
 using UnityEngine;
 
 public class UITexture : UIWidget
 {
-	[SerializeField] Shader mShader;
-
 	public Shader shader
 	{
-		get
-		{
-			if (mShader == null && material != null) mShader = material.shader;
-			return mShader;
-		}
-		set
-		{
-			mShader = value;
-			if (material != null && value != null) material.shader = value;
-		}
+		set { if (material != null && value != null) material.shader = value; }
 	}
 
 	// The scale becomes the texture's size in pixels.

@@ -1,4 +1,5 @@
-// Replaces NGUI 2.x UITweener: the base of the tweens, run over duration seconds once, looping or ping-ponging.
+// Replaces NGUI 2.x UITweener: the base of the tweens, run once or looping over NGUI's default second (no script sets
+// a duration).
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
@@ -7,42 +8,20 @@ public abstract class UITweener : MonoBehaviour
 	{
 		Once,
 		Loop,
-		PingPong,
 	}
 
 	public Style style = Style.Once;
-	public float duration = 1f;
 
-	float mDirection = 1f;
 	float mFactor = 0f;
 
 	void Update()
 	{
-		mFactor += (duration > 0f ? mDirection / duration : mDirection * 1000f) * Time.deltaTime;
+		mFactor += Time.deltaTime;
+		if (style == Style.Loop && mFactor > 1f) mFactor -= (float)System.Math.Floor(mFactor);
 
-		if (style == Style.Loop)
+		if (style == Style.Once && mFactor > 1f)
 		{
-			if (mFactor > 1f) mFactor -= (float)System.Math.Floor(mFactor);
-		}
-		else if (style == Style.PingPong)
-		{
-			if (mFactor > 1f)
-			{
-				mFactor = 1f - (mFactor - (float)System.Math.Floor(mFactor));
-				mDirection = -mDirection;
-			}
-			else if (mFactor < 0f)
-			{
-				mFactor = -mFactor;
-				mFactor -= (float)System.Math.Floor(mFactor);
-				mDirection = -mDirection;
-			}
-		}
-
-		if (style == Style.Once && (mFactor > 1f || mFactor < 0f))
-		{
-			mFactor = Mathf.Clamp01(mFactor);
-			OnUpdate(mFactor);
+			OnUpdate(1f);
 			mFactor = 0f;
 			enabled = false;
 		}

@@ -29,7 +29,7 @@ public class tk2dSprite : MonoBehaviour
 
 	public int GetSpriteIdByName(string name)
 	{
-		return collection != null ? collection.GetSpriteIdByName(name) : 0;
+		return collection != null ? collection.GetSpriteIdByName(name, 0) : 0;
 	}
 
 	public void SetSprite(int newSpriteId)

@@ -17,11 +17,6 @@ public class tk2dSpriteCollectionData : MonoBehaviour
 		return spriteNameLookupDict.TryGetValue(name, out id) ? id : defaultValue;
 	}
 
-	public int GetSpriteIdByName(string name)
-	{
-		return GetSpriteIdByName(name, 0);
-	}
-
 	public tk2dSpriteDefinition GetSpriteDefinition(string name)
 	{
 		int id = GetSpriteIdByName(name, -1);
