@@ -16,7 +16,9 @@ public class UIAnchor : MonoBehaviour
 		Center,
 	}
 
-	public Camera uiCamera = null;
+	// Empty: the main UI camera. Not serialized here: a prefab could only have held it empty (the camera is the scene's),
+	// so an anchor in a missing prefab's placeholder does not get a blank camera of its own to stand against.
+	[System.NonSerialized] public Camera uiCamera = null;
 	public Side side = Side.Center;
 	public Vector2 relativeOffset = Vector2.zero;
 
