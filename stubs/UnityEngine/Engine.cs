@@ -131,9 +131,10 @@ namespace UnityEngine
             }
         }
 
-        static bool Running(MonoBehaviour mb)
+        // Enabled, on an object live in the scene: the loop calls it.
+        static bool Live(MonoBehaviour mb)
         {
-            return mb.mStarted && !mb.mDestroyed && mb.enabled && mb.gameObject.LifeActive;
+            return !mb.mDestroyed && mb.enabled && mb.gameObject.LifeActive;
         }
 
         static void StartPending()
@@ -144,7 +145,7 @@ namespace UnityEngine
                 any = false;
                 foreach (MonoBehaviour mb in sScripts.ToArray())
                 {
-                    if (mb.mStarted || mb.mDestroyed || !mb.enabled || !mb.gameObject.LifeActive)
+                    if (mb.mStarted || !Live(mb))
                         continue;
                     mb.mStarted = true;
                     any = true;
@@ -159,7 +160,7 @@ namespace UnityEngine
         static void CallAll(string message)
         {
             foreach (MonoBehaviour mb in sScripts.ToArray())
-                if (Running(mb))
+                if (mb.mStarted && Live(mb))
                     Messages.Lifecycle(mb, message);
         }
 
