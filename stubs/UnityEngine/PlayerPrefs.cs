@@ -32,6 +32,11 @@ namespace UnityEngine
         static void Set(string key, string kind, string value)
         {
             Values[key] = kind + value;
+            Save();
+        }
+
+        static void Save()
+        {
             Directory.CreateDirectory(Path.GetDirectoryName(sFile));
             File.WriteAllText(sFile, JsonSerializer.Serialize(sValues));
         }
@@ -52,7 +57,7 @@ namespace UnityEngine
         public static void DeleteKey(string key)
         {
             if (Values.Remove(key))
-                File.WriteAllText(sFile, JsonSerializer.Serialize(sValues));
+                Save();
         }
 
         public static void SetInt(string key, int value)
