@@ -13,7 +13,7 @@ public class Zhuanshengshizhe : MonoBehaviour
     {
         for (int i = 0; i < ItemID.Length; i++)
         {
-            SetItemTexture(IconUrl(ItemID[i]));
+            SetItemTexture(IconLoader.ItemUrl(ItemID[i]));
         }
     }
 
@@ -28,33 +28,10 @@ public class Zhuanshengshizhe : MonoBehaviour
         }
         for (int i = 0; i < ItemID.Length && i < ItemTex.Length; i++)
         {
-            if (IconUrl(ItemID[i]) != url)
+            if (IconLoader.ItemUrl(ItemID[i]) == url)
             {
-                continue;
+                IconLoader.Load(ItemTex[i], url, UIMsgType.ZHUANSHENG_ICONLOAD, Item_Shader);
             }
-            byte[] data = Global.netload.LoadData(url, UIMsgType.ZHUANSHENG_ICONLOAD);
-            if (data != null)
-            {
-                Texture2D tex = Global.byte2texture(data);
-                if (tex != null)
-                {
-                    Material mat = new Material(Item_Shader);
-                    mat.mainTexture = tex;
-                    ItemTex[i].material = mat;
-                }
-            }
-        }
-    }
-
-    string IconUrl(int typeID)
-    {
-        lock (Global.mInterClient.mItemDesp2)
-        {
-            if (!Global.mInterClient.mItemDesp2.ContainsKey(typeID))
-            {
-                return string.Empty;
-            }
-            return "data/i/" + ToolsID2String.tran(Global.mInterClient.mItemDesp2[typeID].mIconID) + ".jpg";
         }
     }
 }

@@ -131,17 +131,7 @@ public class ItemTipPanel : MonoBehaviour
 
     void LoadIcon()
     {
-        byte[] data = Global.netload.LoadData(mIconUrl, UIMsgType.ITEMTIPPANEL_ICONLOAD);
-        if (data != null)
-        {
-            Texture2D tex = Global.byte2texture(data);
-            if (tex != null)
-            {
-                Material mat = new Material(Item_Shader);
-                mat.mainTexture = tex;
-                ItemIcon.material = mat;
-            }
-        }
+        IconLoader.Load(ItemIcon, mIconUrl, UIMsgType.ITEMTIPPANEL_ICONLOAD, Item_Shader);
     }
 
     void HideButtons()

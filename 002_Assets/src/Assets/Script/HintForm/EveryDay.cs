@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using InterMsg;
 
 /// <summary>
 /// 每日签到界面(meiriqiandao, 窗口43): 每天一格奖励, 点可签的格子签到
@@ -94,9 +93,9 @@ public class EveryDay : MonoBehaviour
                     waiting = true;
                     continue;
                 }
-                obj.EffectColor = EffectColor(Global.mInterClient.mItemDesp2[obj.Pos].mQuality);
+                obj.EffectColor = IconLoader.EffectColor(Global.mInterClient.mItemDesp2[obj.Pos].mQuality);
                 obj.OpenEffect = obj.EffectColor != string.Empty;
-                SetIcon(obj, IconUrl(obj.Pos));
+                IconLoader.Load(obj.ItemTex, IconLoader.ItemUrl(obj.Pos), 1057, Item_Shader);
             }
         }
         if (waiting)
@@ -110,51 +109,11 @@ public class EveryDay : MonoBehaviour
     {
         for (int i = 0; i < mObjList.Count; i++)
         {
-            if (IconUrl(mObjList[i].Pos) == url)
+            if (IconLoader.ItemUrl(mObjList[i].Pos) == url)
             {
-                SetIcon(mObjList[i], url);
+                IconLoader.Load(mObjList[i].ItemTex, url, 1057, Item_Shader);
             }
         }
-    }
-
-    void SetIcon(EVERYDayObj obj, string url)
-    {
-        byte[] data = Global.netload.LoadData(url, 1057);
-        if (data != null)
-        {
-            Texture2D tex = Global.byte2texture(data);
-            if (tex != null)
-            {
-                Material mat = new Material(Item_Shader);
-                mat.mainTexture = tex;
-                obj.ItemTex.material = mat;
-            }
-        }
-    }
-
-    string IconUrl(int typeID)
-    {
-        lock (Global.mInterClient.mItemDesp2)
-        {
-            if (!Global.mInterClient.mItemDesp2.ContainsKey(typeID))
-            {
-                return string.Empty;
-            }
-            return "data/i/" + ToolsID2String.tran(Global.mInterClient.mItemDesp2[typeID].mIconID) + ".jpg";
-        }
-    }
-
-    static string EffectColor(int quality)
-    {
-        switch (quality)
-        {
-            case 1: return DisplayMap.mBlueEffectFlag ? "蓝" : string.Empty;
-            case 2: return DisplayMap.mPurpleEffectFlag ? "紫" : string.Empty;
-            case 3: return DisplayMap.mGoldenEffectFlag ? "金" : string.Empty;
-            case 4: return DisplayMap.mOrangeEffectFlag ? "橙" : string.Empty;
-            case 5: return DisplayMap.mRedEffectFlag ? "红" : string.Empty;
-        }
-        return string.Empty;
     }
 
     void Item_Click(int pos)

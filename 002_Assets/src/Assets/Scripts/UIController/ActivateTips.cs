@@ -41,17 +41,7 @@ public class ActivateTips : MonoBehaviour
 
     void LoadIcon()
     {
-        byte[] bytes = Global.netload.LoadData(mIconUrl, 1033);
-        if (bytes != null)
-        {
-            Texture2D tex = Global.byte2texture(bytes);
-            if (tex != null)
-            {
-                Material mat = new Material(Item_Shader);
-                mat.mainTexture = tex;
-                SkillIcon.material = mat;
-            }
-        }
+        IconLoader.Load(SkillIcon, mIconUrl, 1033, Item_Shader);
     }
 
     void Close()

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using InterMsg;
 
 /// <summary>
 /// 充值界面(jfdh, 窗口37-39): 充值档位(CZPrefab 走 SDK 付费), 累计充值礼包和戒指奖励
@@ -138,9 +137,9 @@ public class ChongZhi : MonoBehaviour
                     waiting = true;
                     continue;
                 }
-                item.EffectColor = EffectColor(Global.mInterClient.mItemDesp2[item.Pos].mQuality);
+                item.EffectColor = IconLoader.EffectColor(Global.mInterClient.mItemDesp2[item.Pos].mQuality);
                 item.OpenEffect = item.EffectColor != string.Empty;
-                SetIcon(item, IconUrl(item.Pos));
+                IconLoader.Load(item.ItemTex, IconLoader.ItemUrl(item.Pos), 1056, Item_Shader);
             }
         }
         if (waiting)
@@ -154,51 +153,11 @@ public class ChongZhi : MonoBehaviour
     {
         for (int i = 0; i < mItems.Count; i++)
         {
-            if (IconUrl(mItems[i].Pos) == url)
+            if (IconLoader.ItemUrl(mItems[i].Pos) == url)
             {
-                SetIcon(mItems[i], url);
+                IconLoader.Load(mItems[i].ItemTex, url, 1056, Item_Shader);
             }
         }
-    }
-
-    void SetIcon(SevenDayItem item, string url)
-    {
-        byte[] data = Global.netload.LoadData(url, 1056);
-        if (data != null)
-        {
-            Texture2D tex = Global.byte2texture(data);
-            if (tex != null)
-            {
-                Material mat = new Material(Item_Shader);
-                mat.mainTexture = tex;
-                item.ItemTex.material = mat;
-            }
-        }
-    }
-
-    string IconUrl(int typeID)
-    {
-        lock (Global.mInterClient.mItemDesp2)
-        {
-            if (!Global.mInterClient.mItemDesp2.ContainsKey(typeID))
-            {
-                return string.Empty;
-            }
-            return "data/i/" + ToolsID2String.tran(Global.mInterClient.mItemDesp2[typeID].mIconID) + ".jpg";
-        }
-    }
-
-    static string EffectColor(int quality)
-    {
-        switch (quality)
-        {
-            case 1: return DisplayMap.mBlueEffectFlag ? "蓝" : string.Empty;
-            case 2: return DisplayMap.mPurpleEffectFlag ? "紫" : string.Empty;
-            case 3: return DisplayMap.mGoldenEffectFlag ? "金" : string.Empty;
-            case 4: return DisplayMap.mOrangeEffectFlag ? "橙" : string.Empty;
-            case 5: return DisplayMap.mRedEffectFlag ? "红" : string.Empty;
-        }
-        return string.Empty;
     }
 
     void Item_Click(int pos)

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using InterMsg;
 
 /// <summary>
 /// 9U会员礼包界面(jyhl, 窗口44): 每档礼包的奖励和领取按钮
@@ -101,9 +100,9 @@ public class JYGift : MonoBehaviour
                     waiting = true;
                     continue;
                 }
-                item.EffectColor = EffectColor(Global.mInterClient.mItemDesp2[item.Pos].mQuality);
+                item.EffectColor = IconLoader.EffectColor(Global.mInterClient.mItemDesp2[item.Pos].mQuality);
                 item.OpenEffect = item.EffectColor != string.Empty;
-                SetIcon(item, IconUrl(item.Pos));
+                IconLoader.Load(item.ItemTex, IconLoader.ItemUrl(item.Pos), 1058, Item_Shader);
             }
         }
         if (waiting)
@@ -117,51 +116,11 @@ public class JYGift : MonoBehaviour
     {
         for (int i = 0; i < mItems.Count; i++)
         {
-            if (IconUrl(mItems[i].Pos) == url)
+            if (IconLoader.ItemUrl(mItems[i].Pos) == url)
             {
-                SetIcon(mItems[i], url);
+                IconLoader.Load(mItems[i].ItemTex, url, 1058, Item_Shader);
             }
         }
-    }
-
-    void SetIcon(SevenDayItem item, string url)
-    {
-        byte[] data = Global.netload.LoadData(url, 1058);
-        if (data != null)
-        {
-            Texture2D tex = Global.byte2texture(data);
-            if (tex != null)
-            {
-                Material mat = new Material(Item_Shader);
-                mat.mainTexture = tex;
-                item.ItemTex.material = mat;
-            }
-        }
-    }
-
-    string IconUrl(int typeID)
-    {
-        lock (Global.mInterClient.mItemDesp2)
-        {
-            if (!Global.mInterClient.mItemDesp2.ContainsKey(typeID))
-            {
-                return string.Empty;
-            }
-            return "data/i/" + ToolsID2String.tran(Global.mInterClient.mItemDesp2[typeID].mIconID) + ".jpg";
-        }
-    }
-
-    static string EffectColor(int quality)
-    {
-        switch (quality)
-        {
-            case 1: return DisplayMap.mBlueEffectFlag ? "蓝" : string.Empty;
-            case 2: return DisplayMap.mPurpleEffectFlag ? "紫" : string.Empty;
-            case 3: return DisplayMap.mGoldenEffectFlag ? "金" : string.Empty;
-            case 4: return DisplayMap.mOrangeEffectFlag ? "橙" : string.Empty;
-            case 5: return DisplayMap.mRedEffectFlag ? "红" : string.Empty;
-        }
-        return string.Empty;
     }
 
     void Item_Click(int pos)

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using InterMsg;
 
 /// <summary>
 /// 活跃度界面(窗口17): 当前活跃度, 各活动的完成情况(HdItem), 按活跃度领取的奖励
@@ -155,19 +154,7 @@ public class LivenessController : MonoBehaviour
                     waiting = true;
                     continue;
                 }
-                InterItemDef def = Global.mInterClient.mItemDesp2[reward.Pos];
-                string url = "data/i/" + ToolsID2String.tran(def.mIconID) + ".jpg";
-                byte[] data = Global.netload.LoadData(url, (int)E_GUIPANEL_ICONTYPE.ICONTYPE_LIVENESS_REWARD);
-                if (data != null)
-                {
-                    Texture2D tex = Global.byte2texture(data);
-                    if (tex != null)
-                    {
-                        Material mat = new Material(Item_Shader);
-                        mat.mainTexture = tex;
-                        reward.ItemTex.material = mat;
-                    }
-                }
+                IconLoader.Load(reward.ItemTex, IconLoader.ItemUrl(reward.Pos), (int)E_GUIPANEL_ICONTYPE.ICONTYPE_LIVENESS_REWARD, Item_Shader);
             }
         }
         if (waiting)

@@ -142,7 +142,7 @@ public class Spirit : MonoBehaviour
                 return;
             }
             spiritEquip.Label_Name.text = Global.mInterClient.mItemDesp2[item.mTypeID].mName;
-            SetIcon(spiritEquip, "data/i/" + ToolsID2String.tran(Global.mInterClient.mItemDesp2[item.mTypeID].mIconID) + ".jpg");
+            IconLoader.Load(spiritEquip.ItemTexture, IconLoader.ItemUrl(item.mTypeID), 3586, Item_Shader);
         }
     }
 
@@ -152,33 +152,10 @@ public class Spirit : MonoBehaviour
         {
             foreach (InterItem item in Global.mInterClient.mMainCharacter.mItems.Values)
             {
-                if (!mEquips.ContainsKey(item.mPosition))
+                if (mEquips.ContainsKey(item.mPosition) && IconLoader.ItemUrl(item.mTypeID) == url)
                 {
-                    continue;
+                    IconLoader.Load(mEquips[item.mPosition].ItemTexture, url, 3586, Item_Shader);
                 }
-                lock (Global.mInterClient.mItemDesp2)
-                {
-                    if (Global.mInterClient.mItemDesp2.ContainsKey(item.mTypeID)
-                        && "data/i/" + ToolsID2String.tran(Global.mInterClient.mItemDesp2[item.mTypeID].mIconID) + ".jpg" == url)
-                    {
-                        SetIcon(mEquips[item.mPosition], url);
-                    }
-                }
-            }
-        }
-    }
-
-    void SetIcon(SpiritEquipItem equip, string url)
-    {
-        byte[] data = Global.netload.LoadData(url, 3586);
-        if (data != null)
-        {
-            Texture2D tex = Global.byte2texture(data);
-            if (tex != null)
-            {
-                Material mat = new Material(Item_Shader);
-                mat.mainTexture = tex;
-                equip.ItemTexture.material = mat;
             }
         }
     }

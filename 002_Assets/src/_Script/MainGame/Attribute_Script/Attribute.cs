@@ -140,9 +140,9 @@ public class Attribute : MonoBehaviour
                 Global.mInterClient.GetItemDesp(item.mTypeID, string.Empty);
                 return;
             }
-            equip.EffectColor = EffectColor(Global.mInterClient.mItemDesp2[item.mTypeID].mQuality);
+            equip.EffectColor = IconLoader.EffectColor(Global.mInterClient.mItemDesp2[item.mTypeID].mQuality);
             equip.OpenEffect = equip.EffectColor != string.Empty;
-            SetIcon(equip.BuiTexture, IconUrl(item.mTypeID), 770);
+            IconLoader.Load(equip.BuiTexture, IconLoader.ItemUrl(item.mTypeID), 770, Item_Shader);
         }
     }
 
@@ -205,7 +205,7 @@ public class Attribute : MonoBehaviour
             {
                 if (Global.mInterClient.mItemDesp2.ContainsKey(medal.mTypeId))
                 {
-                    SetIcon(medal.BTexture, IconUrl(medal.mTypeId), 771);
+                    IconLoader.Load(medal.BTexture, IconLoader.ItemUrl(medal.mTypeId), 771, Item_Shader);
                 }
                 else
                 {
@@ -257,9 +257,9 @@ public class Attribute : MonoBehaviour
         {
             foreach (InterItem item in Global.mInterClient.mMainCharacter.mItems.Values)
             {
-                if (mEquipButtons.ContainsKey(item.mPosition) && IconUrl(item.mTypeID) == url)
+                if (mEquipButtons.ContainsKey(item.mPosition) && IconLoader.ItemUrl(item.mTypeID) == url)
                 {
-                    SetIcon(mEquipButtons[item.mPosition].BuiTexture, url, 770);
+                    IconLoader.Load(mEquipButtons[item.mPosition].BuiTexture, url, 770, Item_Shader);
                 }
             }
         }
@@ -269,9 +269,9 @@ public class Attribute : MonoBehaviour
     {
         for (int i = 0; i < mMedals.Count; i++)
         {
-            if (IconUrl(mMedals[i].mTypeId) == url)
+            if (IconLoader.ItemUrl(mMedals[i].mTypeId) == url)
             {
-                SetIcon(mMedals[i].BTexture, url, 771);
+                IconLoader.Load(mMedals[i].BTexture, url, 771, Item_Shader);
             }
         }
     }
@@ -289,49 +289,5 @@ public class Attribute : MonoBehaviour
                 }
             }
         }
-    }
-
-    string IconUrl(int typeID)
-    {
-        lock (Global.mInterClient.mItemDesp2)
-        {
-            if (!Global.mInterClient.mItemDesp2.ContainsKey(typeID))
-            {
-                return string.Empty;
-            }
-            return "data/i/" + ToolsID2String.tran(Global.mInterClient.mItemDesp2[typeID].mIconID) + ".jpg";
-        }
-    }
-
-    void SetIcon(UITexture tex, string url, int type)
-    {
-        if (url == string.Empty)
-        {
-            return;
-        }
-        byte[] data = Global.netload.LoadData(url, type);
-        if (data != null)
-        {
-            Texture2D icon = Global.byte2texture(data);
-            if (icon != null)
-            {
-                Material mat = new Material(Item_Shader);
-                mat.mainTexture = icon;
-                tex.material = mat;
-            }
-        }
-    }
-
-    static string EffectColor(int quality)
-    {
-        switch (quality)
-        {
-            case 1: return DisplayMap.mBlueEffectFlag ? "蓝" : string.Empty;
-            case 2: return DisplayMap.mPurpleEffectFlag ? "紫" : string.Empty;
-            case 3: return DisplayMap.mGoldenEffectFlag ? "金" : string.Empty;
-            case 4: return DisplayMap.mOrangeEffectFlag ? "橙" : string.Empty;
-            case 5: return DisplayMap.mRedEffectFlag ? "红" : string.Empty;
-        }
-        return string.Empty;
     }
 }

@@ -157,17 +157,7 @@ public class EquipPolished : MonoBehaviour
         {
             return;
         }
-        byte[] data = Global.netload.LoadData(url, 288);
-        if (data != null)
-        {
-            Texture2D tex = Global.byte2texture(data);
-            if (tex != null)
-            {
-                Material mat = new Material(Item_Shader);
-                mat.mainTexture = tex;
-                EquipIcon.material = mat;
-            }
-        }
+        IconLoader.Load(EquipIcon, url, 288, Item_Shader);
     }
 
     private string TipStringHander(string desp)
