@@ -152,7 +152,10 @@ public class ItemTipPanel : MonoBehaviour
         gameObject.SetActive(false);
     }
 
-    private string TipStringHander(string desp)
+    /// <summary>
+    /// ItemTip 的 html 说明换成 NGUI 的文字(换行、颜色)
+    /// </summary>
+    public static string TipStringHander(string desp)
     {
         if (!string.IsNullOrEmpty(desp))
         {

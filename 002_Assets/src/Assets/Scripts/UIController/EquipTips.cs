@@ -34,7 +34,7 @@ public class EquipTips : MonoBehaviour
             }
             InterItemDef def = Global.mInterClient.mItemDesp2[mTypeID];
             Label_Name.text = def.mName;
-            Label_Tip.text = TipStringHander(Global.mInterClient.ItemTip(null, def, null, null, false, false, false, 0, -1, -1));
+            Label_Tip.text = ItemTipPanel.TipStringHander(Global.mInterClient.ItemTip(null, def, null, null, false, false, false, 0, -1, -1));
         }
     }
 
@@ -70,23 +70,5 @@ public class EquipTips : MonoBehaviour
         msg.param = gc_clean;
         msg.msgType = UIMsgType.CLOSEEQUIPTIPS;
         Global.mUIReceive.SendMessage("uiToui", msg);
-    }
-
-    private string TipStringHander(string desp)
-    {
-        if (!string.IsNullOrEmpty(desp))
-        {
-            desp = desp.Replace("<br>", "\n");
-            desp = desp.Replace("</br>", string.Empty);
-            desp = desp.Replace("<font color='#", "[");
-            desp = desp.Replace("'>", "]");
-            desp = desp.Replace("' >", "]");
-            desp = desp.Replace("</font>", "[-]");
-            foreach (string key in coordinate.I_Color.Keys)
-            {
-                desp = desp.Replace(key, coordinate.I_Color[key]);
-            }
-        }
-        return desp;
     }
 }

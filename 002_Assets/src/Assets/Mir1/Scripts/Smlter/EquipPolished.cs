@@ -66,7 +66,7 @@ public class EquipPolished : MonoBehaviour
                 return;
             }
             InterItemDef def = Global.mInterClient.mItemDesp2[item.mTypeID];
-            Label_Equip.text = TipStringHander(Global.mInterClient.ItemTip(item, def, null, null, false, false, false, 0, -1, -1));
+            Label_Equip.text = ItemTipPanel.TipStringHander(Global.mInterClient.ItemTip(item, def, null, null, false, false, false, 0, -1, -1));
             mIconUrl = "data/i/" + ToolsID2String.tran(def.mIconID) + ".jpg";
         }
         Update_RoleIcon(mIconUrl);
@@ -158,23 +158,5 @@ public class EquipPolished : MonoBehaviour
             return;
         }
         IconLoader.Load(EquipIcon, url, 288, Item_Shader);
-    }
-
-    private string TipStringHander(string desp)
-    {
-        if (!string.IsNullOrEmpty(desp))
-        {
-            desp = desp.Replace("<br>", "\n");
-            desp = desp.Replace("</br>", string.Empty);
-            desp = desp.Replace("<font color='#", "[");
-            desp = desp.Replace("'>", "]");
-            desp = desp.Replace("' >", "]");
-            desp = desp.Replace("</font>", "[-]");
-            foreach (string key in coordinate.I_Color.Keys)
-            {
-                desp = desp.Replace(key, coordinate.I_Color[key]);
-            }
-        }
-        return desp;
     }
 }
