@@ -126,9 +126,4 @@ public class CreateCharacter : MonoBehaviour
         msg.param = null;
         Global.mUIReceive.SendMessage("uiToui", msg);
     }
-
-    private void PlaySound()
-    {
-        Global.OpenCloseSound();
-    }
 }
