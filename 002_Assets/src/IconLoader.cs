@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using InterMsg;
 
@@ -30,6 +31,47 @@ public static class IconLoader
                 Material mat = new Material(shader);
                 mat.mainTexture = icon;
                 tex.material = mat;
+            }
+        }
+    }
+
+    /// <summary>
+    /// 物品格子贴图标和品质特效; 说明还没到的格子请求说明, 这时返回 true (稍后再试)
+    /// </summary>
+    public static bool LoadItems(List<SevenDayItem> items, int type, Shader shader)
+    {
+        bool waiting = false;
+        lock (Global.mInterClient.mItemDesp2)
+        {
+            for (int i = 0; i < items.Count; i++)
+            {
+                SevenDayItem item = items[i];
+                if (item.ItemTex.material != null)
+                {
+                    continue;
+                }
+                if (!Global.mInterClient.mItemDesp2.ContainsKey(item.Pos))
+                {
+                    Global.mInterClient.GetItemDesp(item.Pos, string.Empty);
+                    waiting = true;
+                    continue;
+                }
+                item.EffectColor = EffectColor(Global.mInterClient.mItemDesp2[item.Pos].mQuality);
+                item.OpenEffect = item.EffectColor != string.Empty;
+                Load(item.ItemTex, ItemUrl(item.Pos), type, shader);
+            }
+        }
+        return waiting;
+    }
+
+    /// <summary>下载完成的图标 url 贴到用它的格子上</summary>
+    public static void UpdateItems(List<SevenDayItem> items, string url, int type, Shader shader)
+    {
+        for (int i = 0; i < items.Count; i++)
+        {
+            if (ItemUrl(items[i].Pos) == url)
+            {
+                Load(items[i].ItemTex, url, type, shader);
             }
         }
     }

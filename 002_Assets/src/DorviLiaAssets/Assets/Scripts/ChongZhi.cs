@@ -121,28 +121,7 @@ public class ChongZhi : MonoBehaviour
 
     void RefreshIcons()
     {
-        bool waiting = false;
-        lock (Global.mInterClient.mItemDesp2)
-        {
-            for (int i = 0; i < mItems.Count; i++)
-            {
-                SevenDayItem item = mItems[i];
-                if (item.ItemTex.material != null)
-                {
-                    continue;
-                }
-                if (!Global.mInterClient.mItemDesp2.ContainsKey(item.Pos))
-                {
-                    Global.mInterClient.GetItemDesp(item.Pos, string.Empty);
-                    waiting = true;
-                    continue;
-                }
-                item.EffectColor = IconLoader.EffectColor(Global.mInterClient.mItemDesp2[item.Pos].mQuality);
-                item.OpenEffect = item.EffectColor != string.Empty;
-                IconLoader.Load(item.ItemTex, IconLoader.ItemUrl(item.Pos), 1056, Item_Shader);
-            }
-        }
-        if (waiting)
+        if (IconLoader.LoadItems(mItems, 1056, Item_Shader))
         {
             CancelInvoke("RefreshIcons");
             Invoke("RefreshIcons", 0.5f);
@@ -151,13 +130,7 @@ public class ChongZhi : MonoBehaviour
 
     public void Update_Icon(string url)
     {
-        for (int i = 0; i < mItems.Count; i++)
-        {
-            if (IconLoader.ItemUrl(mItems[i].Pos) == url)
-            {
-                IconLoader.Load(mItems[i].ItemTex, url, 1056, Item_Shader);
-            }
-        }
+        IconLoader.UpdateItems(mItems, url, 1056, Item_Shader);
     }
 
     void Item_Click(int pos)
