@@ -28,6 +28,8 @@ namespace Player
             Console.Error.WriteLine("log: " + Path.Combine(data, "Player.log"));
             Scene.Load(webPort, account, data, Path.Combine(AppContext.BaseDirectory, "StreamingAssets"));
             Commands.Run(Console.In, Console.Out);
+            // As the Unity player quitting, the whole process ends: InterClient's receive thread is a foreground thread.
+            Environment.Exit(0);
         }
     }
 }
