@@ -1,7 +1,7 @@
 // Stand-in for the game server's character records.
 namespace GameServer
 {
-    public class Character
+    public partial class Character
     {
         public uint Id;
         public string Account;

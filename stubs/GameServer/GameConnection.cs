@@ -7,7 +7,7 @@ using InterMsg;
 
 namespace GameServer
 {
-    public class GameConnection
+    public partial class GameConnection
     {
         // 客户端发出的命令号（InterClient 的发送函数）
         private const int AUTHENTICATE = 0x3000;

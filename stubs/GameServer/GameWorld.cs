@@ -4,7 +4,7 @@ using InterMsg;
 
 namespace GameServer
 {
-    public class GameWorld
+    public partial class GameWorld
     {
         public const int MAX_CHARACTERS = 4;       // 选角界面放得下的个数
 

@@ -4,7 +4,7 @@ using InterMsg;
 
 namespace GameServer
 {
-    public static class Messages
+    public static partial class Messages
     {
         public static ByteArray New(int cmd)
         {
