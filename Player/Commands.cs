@@ -3,6 +3,8 @@
 //   type PATH TEXT          TEXT into the UIInput (or label) at PATH
 //   wait SECONDS            run frames for that long
 //   show [PATH]             the active objects under PATH (all roots if none), with their texts and sprites
+//   drag PATH DX DY SECONDS a finger pressed on the object at PATH, dragged by (DX, DY) pixels, held SECONDS, released
+//   tap X Y PATH METHOD [ARG]  a finger at screen point (X, Y), then what send does: the touched object's message
 //   quit
 // PATH is '/'-separated from a root, as GameObject.Find takes it; NAME#N is the Nth of the siblings so named (show
 // marks the second and later ones).
@@ -66,6 +68,21 @@ namespace Player
                     else
                         Send(words[1], words[2], output);
                     return true;
+                case "drag":
+                    Drag(line.Trim().Split(new[] { ' ' }, System.StringSplitOptions.RemoveEmptyEntries), output);
+                    return true;
+                case "tap":
+                    string[] tap = line.Trim().Split(new[] { ' ' }, 5, System.StringSplitOptions.RemoveEmptyEntries);
+                    if (tap.Length < 5)
+                        output.WriteLine("tap X Y PATH METHOD [ARG]");
+                    else
+                    {
+                        Vector2 point = new Vector2(Number(tap[1]), Number(tap[2]));
+                        Input.touches.Add(new Touch { position = point });
+                        Input.mousePosition = point;
+                        Send(tap[3], tap[4], output);
+                    }
+                    return true;
                 case "type":
                     if (words.Length < 2)
                         output.WriteLine("type PATH TEXT");
@@ -119,6 +136,28 @@ namespace Player
                 value = button != null ? (object)button : parts[1];
             }
             target.SendMessage(parts[0], value, SendMessageOptions.DontRequireReceiver);
+        }
+
+        static float Number(string text)
+        {
+            return float.Parse(text, NumberStyles.Float, CultureInfo.InvariantCulture);
+        }
+
+        // As NGUI does for a finger on a collider: OnPress(true), OnDrag(delta), frames while held, OnPress(false).
+        static void Drag(string[] words, TextWriter output)
+        {
+            if (words.Length < 5)
+            {
+                output.WriteLine("drag PATH DX DY SECONDS");
+                return;
+            }
+            GameObject go = At(words[1], output);
+            if (go == null)
+                return;
+            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            go.SendMessage("OnDrag", new Vector2(Number(words[2]), Number(words[3])), SendMessageOptions.DontRequireReceiver);
+            Engine.RunFor(Number(words[4]));
+            go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
         }
 
         static void Type(string path, string text, TextWriter output)

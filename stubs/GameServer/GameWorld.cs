@@ -145,7 +145,7 @@ namespace GameServer
             }
         }
 
-        // 沿 dir 走到 (x, y)，最多 maxSteps 格，途经的格子都不能挡路；成功时告诉别的玩家（notifyCmd）
+        // 沿 dir 走到 (x, y)，1 到 maxSteps 格，途经的格子都不能挡路（原地不动的一步是被挡住的一步）；成功时告诉别的玩家（notifyCmd）
         public bool Move(GameConnection conn, int dir, int x, int y, int maxSteps, int notifyCmd)
         {
             lock (mLock)
@@ -166,7 +166,7 @@ namespace GameServer
                         return false;
                     }
                 }
-                if (cx != x || cy != y)
+                if (cx != x || cy != y || (x == chr.X && y == chr.Y))
                 {
                     return false;
                 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 屏幕摇杆: 按下拖动时按方向(0上,顺时针到7左上)让主角走, 松开停下
+/// 屏幕摇杆: 按下拖动时按方向(0上,顺时针到7左上)让主角走 (推到边上时跑), 松开停下
 /// </summary>
 public class UIJoystick : MonoBehaviour
 {
@@ -10,6 +10,7 @@ public class UIJoystick : MonoBehaviour
     private Vector3 mCenter;
     private Vector2 mOffset = Vector2.zero;
     private int mLastDir = -1;
+    private bool mLastRun = false;
 
     void Start()
     {
@@ -44,11 +45,13 @@ public class UIJoystick : MonoBehaviour
         }
         int dir = (Mathf.RoundToInt(Mathf.Atan2(mOffset.x, mOffset.y) / (float)(System.Math.PI / 4)) + 8) % 8;
         DisplayMap.mRundir = dir;
-        if (dir != mLastDir)
+        bool run = length >= Radius;
+        if (dir != mLastDir || run != mLastRun)
         {
             mLastDir = dir;
+            mLastRun = run;
             GarteRel.Msgparam msg = new GarteRel.Msgparam();
-            msg.msgType = InterMsg.ModeCommand.UI_GAME_WALK;
+            msg.msgType = run ? InterMsg.ModeCommand.UI_GAME_RUN : InterMsg.ModeCommand.UI_GAME_WALK;
             msg.msgDirection = dir;
             Global.mGameReceive.SendMessage("uiTogame", msg);
         }
