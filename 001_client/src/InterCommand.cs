@@ -155,5 +155,7 @@ namespace InterMsg
         public const int NOTIFY_PKSTATE_CHANGE = 0x5074;
         public const int NOTIFY_MAP_ITEM_OWNER = 0x5075;
         public const int NOTIFY_ITEM_CHANGE = 0x5076;
+        // 物品、属性（issue 15）
+        public const int NOTIFY_ATTRIBUTE_CHANGE = 0x5077;
     }
 }

@@ -19,12 +19,12 @@ namespace GameServer
 
         public int MaxHp
         {
-            get { return 30 + Level * (Job == 100 ? 14 : Job == 101 ? 6 : 9); }
+            get { return 30 + Level * (Job == 100 ? 14 : Job == 101 ? 6 : 9) + Reb[7]; }
         }
 
         public int MaxMp
         {
-            get { return 10 + Level * (Job == 101 ? 12 : Job == 102 ? 9 : 4); }
+            get { return 10 + Level * (Job == 101 ? 12 : Job == 102 ? 9 : 4) + Reb[8]; }
         }
 
         public int ExpNext

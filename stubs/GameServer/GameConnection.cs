@@ -241,6 +241,9 @@ namespace GameServer
                         Send(Messages.HpMp(chr, 0));
                     }
                     break;
+                case GET_ITEM_DESP:
+                    handleItems(cmd, req, chr);
+                    break;
                 case PING:
                     Send(Messages.New(InterCommand.RES_PING));
                     break;

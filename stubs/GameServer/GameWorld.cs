@@ -66,6 +66,7 @@ namespace GameServer
                 chr.Dir = Map.StartDir;
                 chr.Hp = chr.MaxHp;
                 chr.Mp = chr.MaxMp;
+                startItems(chr);
                 chars.Add(chr);
                 return 100;
             }
@@ -125,6 +126,7 @@ namespace GameServer
                     other.Key.Send(Messages.Meet(chr));
                 }
                 mInGame.Add(conn, chr);
+                enterItems(conn, chr);
             }
         }
 
