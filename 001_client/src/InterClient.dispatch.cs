@@ -156,6 +156,11 @@ namespace InterMsg
             { InterCommand.NOTIFY_PKSTATE_CHANGE, (c, m) => c.netNotifyPKStateChange(m) },
             { InterCommand.NOTIFY_MAP_ITEM_OWNER, (c, m) => c.netNotifyMapItemOwner(m) },
             { InterCommand.NOTIFY_ITEM_CHANGE, (c, m) => c.netNotifyItemChange(m) },
+            { InterCommand.RES_VCOIN_SHOP_LIST, (c, m) => c.netResVcoinShopList(m) },
+            { InterCommand.NOTIFY_NPC_TALK, (c, m) => c.netNotifyNpcTalk(m) },
+            { InterCommand.NOTIFY_NPC_TALKWINDOW, (c, m) => c.netNotifyNpcTalkWindow(m) },
+            { InterCommand.NOTIFY_TASK_CHANGE, (c, m) => c.netNotifyTaskChange(m) },
+            { InterCommand.NOTIFY_NPC_SHOP, (c, m) => c.netNotifyNpcShop(m) },
         };
 
         private readonly object mDispatchLock = new object();

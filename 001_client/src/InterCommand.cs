@@ -155,5 +155,11 @@ namespace InterMsg
         public const int NOTIFY_PKSTATE_CHANGE = 0x5074;
         public const int NOTIFY_MAP_ITEM_OWNER = 0x5075;
         public const int NOTIFY_ITEM_CHANGE = 0x5076;
+        // NPC: 对话、脚本窗口、任务、商店与商城 (issue 16)
+        public const int RES_VCOIN_SHOP_LIST = 0x4390;  // VcoinShopList
+        public const int NOTIFY_NPC_TALK = 0x5077;
+        public const int NOTIFY_NPC_TALKWINDOW = 0x5078;
+        public const int NOTIFY_TASK_CHANGE = 0x5079;
+        public const int NOTIFY_NPC_SHOP = 0x507A;   // NpcShop 和 NPC 对话里的商店链接
     }
 }

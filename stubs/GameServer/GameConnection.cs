@@ -244,6 +244,12 @@ namespace GameServer
                 case PING:
                     Send(Messages.New(InterCommand.RES_PING));
                     break;
+                case NPC_TALK:
+                    npcTalk(req);
+                    break;
+                case CANCEL_TASK:
+                    mHost.World.CancelTask(this, req.readInt());
+                    break;
                 default:
                     Console.Error.WriteLine("GameServer: request 0x" + cmd.ToString("X4") + " not served by the stand-in");
                     break;

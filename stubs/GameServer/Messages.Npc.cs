@@ -1,0 +1,34 @@
+// Stand-in for the game server's message layouts: NPC talk, script windows, tasks, NPC shops and the mall.
+using InterMsg;
+
+namespace GameServer
+{
+    public static partial class Messages
+    {
+        public static ByteArray NpcTalk(MapObject npc, string html)
+        {
+            ByteArray ba = New(InterCommand.NOTIFY_NPC_TALK);
+            ba.writeUnsignedInt(npc.Id);
+            ba.writeInt(0);                 // flags
+            ba.writeInt(0);                 // param
+            WriteString(ba, npc.Name);
+            WriteString(ba, html);
+            return ba;
+        }
+
+        // 任务变化：描述为空表示任务已完成
+        public static ByteArray TaskChange(NpcTask task, int state, int count, string desp)
+        {
+            ByteArray ba = New(InterCommand.NOTIFY_TASK_CHANGE);
+            ba.writeInt(task.Id);
+            ba.writeInt(state);             // 0 进行中 1 可以交
+            ba.writeInt(count);
+            ba.writeInt(task.Count);
+            ba.writeInt(0);
+            ba.writeInt(0);
+            WriteString(ba, task.Name);
+            WriteString(ba, desp);
+            return ba;
+        }
+    }
+}
