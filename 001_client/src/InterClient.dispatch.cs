@@ -156,6 +156,7 @@ namespace InterMsg
             { InterCommand.NOTIFY_PKSTATE_CHANGE, (c, m) => c.netNotifyPKStateChange(m) },
             { InterCommand.NOTIFY_MAP_ITEM_OWNER, (c, m) => c.netNotifyMapItemOwner(m) },
             { InterCommand.NOTIFY_ITEM_CHANGE, (c, m) => c.netNotifyItemChange(m) },
+            { InterCommand.NOTIFY_ATTRIBUTE_CHANGE, (c, m) => c.netNotifyAttributeChange(m) },
             { InterCommand.RES_VCOIN_SHOP_LIST, (c, m) => c.netResVcoinShopList(m) },
             { InterCommand.NOTIFY_NPC_TALK, (c, m) => c.netNotifyNpcTalk(m) },
             { InterCommand.NOTIFY_NPC_TALKWINDOW, (c, m) => c.netNotifyNpcTalkWindow(m) },

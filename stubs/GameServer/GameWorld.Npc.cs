@@ -121,7 +121,7 @@ namespace GameServer
             lock (mLock)
             {
                 loadNpc();
-                GameConnection conn = connectionOf(chr);
+                GameConnection conn = connOf(chr);
                 foreach (NpcTask task in NpcTasks)
                 {
                     int count;
@@ -149,18 +149,6 @@ namespace GameServer
             }
         }
 
-        private GameConnection connectionOf(Character chr)
-        {
-            foreach (KeyValuePair<GameConnection, Character> one in mInGame)
-            {
-                if (one.Value == chr)
-                {
-                    return one.Key;
-                }
-            }
-            return null;
-        }
-
         // 任务栏里的描述：去打怪或去找 NPC 的寻路链接，和进度
         private string taskTrace(NpcTask task, int count)
         {
@@ -180,9 +168,14 @@ namespace GameServer
             chr.Tasks.Remove(task.Id);
             chr.TasksDone.Add(task.Id);
             chr.Exp += task.Exp;
-            chr.GameMoney += task.Money;
+            AddMoney(chr, task.Money);
+            string reward = "";
+            if (task.Item != 0 && GiveItem(chr, task.Item, 1, 0))
+            {
+                reward = "<reward>" + ItemTable.Find(task.Item).Name + ":" + task.Item + "</reward>";
+            }
             conn.Send(Messages.TaskChange(task, 1, task.Count, ""));
-            return "完成任务：" + task.Name + "<br>经验 +" + task.Exp + "  金币 +" + task.Money;
+            return "完成任务：" + task.Name + "<br>经验 +" + task.Exp + "  金币 +" + task.Money + reward;
         }
     }
 }

@@ -42,8 +42,10 @@ public class NpcJobsTests : PlayerScene
         Assert.Contains("金币 +200", done);
         Assert.DoesNotContain("拜见", Commands.Show("Game/mLeftTaskHtml"));
         Character chr = mHost.World.Find("c1w_tester", "勇士");
-        Assert.Equal(200, chr.GameMoney);
+        Assert.Equal(GameWorld.START_MONEY + 200, chr.GameMoney);
         Assert.Equal(50, chr.Exp);
+        Assert.Equal(2, mHost.World.CountItem(chr, 20002));
+        Until(() => Global.mInterClient.mMainCharacter.mGameMoney == GameWorld.START_MONEY + 200);
     }
 
     [Fact]
@@ -67,7 +69,7 @@ public class NpcJobsTests : PlayerScene
         Until(Dialog, "完成任务：清理小鸡");
         Do("send " + Dialog + "/mHtml/Link0 OnClick");
         Until(Dialog, "经验 +100");
-        Assert.Equal(500, chr.GameMoney);
+        Assert.Equal(GameWorld.START_MONEY + 500, chr.GameMoney);
         Assert.DoesNotContain("清理小鸡", Commands.Show("Game/mLeftTaskHtml"));
     }
 
