@@ -157,5 +157,11 @@ namespace InterMsg
         public const int NOTIFY_ITEM_CHANGE = 0x5076;
         // 物品、属性（issue 15）
         public const int NOTIFY_ATTRIBUTE_CHANGE = 0x5077;
+        // NPC: 对话、脚本窗口、任务、商店与商城 (issue 16)
+        public const int RES_VCOIN_SHOP_LIST = 0x4390;  // VcoinShopList
+        public const int NOTIFY_NPC_TALK = 0x5078;
+        public const int NOTIFY_NPC_TALKWINDOW = 0x5079;
+        public const int NOTIFY_TASK_CHANGE = 0x507A;
+        public const int NOTIFY_NPC_SHOP = 0x507B;   // NpcShop 和 NPC 对话里的商店链接
     }
 }
