@@ -156,6 +156,7 @@ namespace InterMsg
             { InterCommand.NOTIFY_PKSTATE_CHANGE, (c, m) => c.netNotifyPKStateChange(m) },
             { InterCommand.NOTIFY_MAP_ITEM_OWNER, (c, m) => c.netNotifyMapItemOwner(m) },
             { InterCommand.NOTIFY_ITEM_CHANGE, (c, m) => c.netNotifyItemChange(m) },
+            { InterCommand.NOTIFY_ALERT, (c, m) => c.netNotifyAlert(m) },
         };
 
         private readonly object mDispatchLock = new object();

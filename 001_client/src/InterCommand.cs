@@ -155,5 +155,7 @@ namespace InterMsg
         public const int NOTIFY_PKSTATE_CHANGE = 0x5074;
         public const int NOTIFY_MAP_ITEM_OWNER = 0x5075;
         public const int NOTIFY_ITEM_CHANGE = 0x5076;
+        // 设置、公告、断线重连（issue 22）
+        public const int NOTIFY_ALERT = 0x5077;
     }
 }

@@ -22,7 +22,7 @@ namespace GameServer
             Web web = new Web(webPort, port, Path.Combine(AppContext.BaseDirectory, "StreamingAssets"), Path.Combine(AppContext.BaseDirectory, "data", "web.txt"), host.Sessions);
             web.Start();
             Console.WriteLine("web endpoints on http://127.0.0.1:" + webPort + "/");
-            Console.WriteLine("type 'session ACCOUNT' to issue a session key, 'quit' or Ctrl+C to stop");
+            Console.WriteLine("type 'session ACCOUNT' to issue a session key, 'notice TEXT'/'alert TEXT' to everyone in the world, 'drop NAME' to cut a character's connection, 'kick NAME REASON' to close his session, 'quit' or Ctrl+C to stop");
 
             ManualResetEvent quit = new ManualResetEvent(false);
             Console.CancelKeyPress += (s, e) => { e.Cancel = true; quit.Set(); };
@@ -35,6 +35,17 @@ namespace GameServer
                     if (f.Length == 2 && f[0] == "session")
                     {
                         Console.WriteLine(host.Sessions.Issue(f[1]));
+                    }
+                    // 运营：给世界里每个人发公告（黑板）或活动提示；断开一个角色的连接，或说明原因关闭他的会话
+                    else if (f.Length > 1 && (f[0] == "notice" || f[0] == "alert"))
+                    {
+                        string text = line.Trim().Substring(f[0].Length).Trim();
+                        Console.WriteLine(f[0] + " to " + host.World.SendAll(f[0] == "notice" ? Messages.BlackBoard(text) : Messages.Alert(text)) + " in the world");
+                    }
+                    else if ((f.Length == 2 && f[0] == "drop") || (f.Length > 2 && f[0] == "kick"))
+                    {
+                        string reason = f[0] == "kick" ? line.Trim().Substring(4).Trim().Substring(f[1].Length).Trim() : null;
+                        Console.WriteLine(host.World.Drop(f[1], reason) ? f[0] + " " + f[1] : f[1] + " is not in the world");
                     }
                     else if (f.Length == 1 && f[0] == "quit")
                     {
