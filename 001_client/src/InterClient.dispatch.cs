@@ -162,6 +162,7 @@ namespace InterMsg
             { InterCommand.NOTIFY_NPC_TALKWINDOW, (c, m) => c.netNotifyNpcTalkWindow(m) },
             { InterCommand.NOTIFY_TASK_CHANGE, (c, m) => c.netNotifyTaskChange(m) },
             { InterCommand.NOTIFY_NPC_SHOP, (c, m) => c.netNotifyNpcShop(m) },
+            { InterCommand.NOTIFY_ALERT, (c, m) => c.netNotifyAlert(m) },
         };
 
         private readonly object mDispatchLock = new object();

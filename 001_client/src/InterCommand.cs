@@ -163,5 +163,7 @@ namespace InterMsg
         public const int NOTIFY_NPC_TALKWINDOW = 0x5079;
         public const int NOTIFY_TASK_CHANGE = 0x507A;
         public const int NOTIFY_NPC_SHOP = 0x507B;   // NpcShop 和 NPC 对话里的商店链接
+        // 设置、公告、断线重连（issue 22）
+        public const int NOTIFY_ALERT = 0x507C;
     }
 }
