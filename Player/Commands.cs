@@ -102,10 +102,11 @@ namespace Player
             return go;
         }
 
+        // Inside a missing prefab's placeholder, a part not made yet is made as the prefab held it (Transform.Find).
         static GameObject Find(string path)
         {
             path = path.Trim('/');
-            if (!path.Contains("#"))
+            if (!path.Contains("#") && GameObject.Find("/" + path) != null)
                 return GameObject.Find("/" + path);
             string[] parts = path.Split('/');
             GameObject go = GameObject.Find("/" + parts[0]);
@@ -118,6 +119,8 @@ namespace Player
                 for (int c = 0; c < t.childCount && go == null; c++)
                     if (t.GetChild(c).name == name[0] && t.GetChild(c).gameObject.activeSelf && --nth == 0)
                         go = t.GetChild(c).gameObject;
+                if (go == null && name.Length == 1 && t.Find(name[0]) != null && t.Find(name[0]).gameObject.activeSelf)
+                    go = t.Find(name[0]).gameObject;
             }
             return go;
         }

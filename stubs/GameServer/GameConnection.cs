@@ -241,6 +241,12 @@ namespace GameServer
                         Send(Messages.HpMp(chr, 0));
                     }
                     break;
+                case FLY:
+                    fly(req);
+                    break;
+                case INFO_PLAYER:
+                    infoPlayer(req);
+                    break;
                 case PING:
                     Send(Messages.New(InterCommand.RES_PING));
                     break;

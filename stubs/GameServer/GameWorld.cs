@@ -94,7 +94,7 @@ namespace GameServer
             }
         }
 
-        // 进入地图：主角、进入结果、地图、传送点、安全区、地图上的 NPC 怪物和别的玩家；别的玩家看到他出现
+        // 进入地图：主角、进入结果，再是他所在的地图（sendMap：地图、传送点、安全区、地图上的 NPC 怪物和别的玩家；别的玩家看到他出现）
         public void Enter(GameConnection conn, Character chr)
         {
             lock (mLock)
@@ -102,29 +102,8 @@ namespace GameServer
                 leave(conn);
                 conn.Send(Messages.MainCharacter(chr));
                 conn.Send(Messages.Result(InterCommand.RES_ENTER_GAME, 100));
-                conn.Send(Messages.MapEnter(Map, chr));
-                foreach (MapConn mc in Map.Conns)
-                {
-                    conn.Send(Messages.MapConn(mc));
-                }
-                foreach (int[] area in Map.SafeAreas)
-                {
-                    conn.Send(Messages.SafeArea(area));
-                }
-                foreach (MapObject obj in Map.Npcs)
-                {
-                    conn.Send(Messages.Meet(obj));
-                }
-                foreach (MapObject obj in Map.Monsters)
-                {
-                    conn.Send(Messages.Meet(obj));
-                }
-                foreach (KeyValuePair<GameConnection, Character> other in mInGame)
-                {
-                    conn.Send(Messages.Meet(other.Value));
-                    other.Key.Send(Messages.Meet(chr));
-                }
                 mInGame.Add(conn, chr);
+                sendMap(conn, MapOf(chr));
             }
         }
 
@@ -161,7 +140,7 @@ namespace GameServer
                 {
                     cx += MapData.DX[dir];
                     cy += MapData.DY[dir];
-                    if (!Map.Walkable(cx, cy))
+                    if (!MapOf(chr).Walkable(cx, cy))
                     {
                         return false;
                     }
@@ -174,6 +153,7 @@ namespace GameServer
                 chr.Y = y;
                 chr.Dir = dir;
                 sendOthers(conn, Messages.Move(notifyCmd, chr));
+                takeConn(conn, chr);
                 return true;
             }
         }
@@ -193,18 +173,20 @@ namespace GameServer
             Character chr;
             if (mInGame.TryGetValue(conn, out chr))
             {
-                mInGame.Remove(conn);
                 sendOthers(conn, Messages.Bye(chr.Id));
+                mInGame.Remove(conn);
             }
         }
 
+        // 同一张地图上的别的玩家
         private void sendOthers(GameConnection conn, ByteArray msg)
         {
-            foreach (GameConnection other in mInGame.Keys)
+            string mapId = mInGame[conn].MapId;
+            foreach (KeyValuePair<GameConnection, Character> other in mInGame)
             {
-                if (other != conn)
+                if (other.Key != conn && other.Value.MapId == mapId)
                 {
-                    other.Send(msg);
+                    other.Key.Send(msg);
                 }
             }
         }
