@@ -244,6 +244,12 @@ namespace GameServer
                 case GET_ITEM_DESP:
                     handleItems(cmd, req, chr);
                     break;
+                case FLY:
+                    fly(req);
+                    break;
+                case INFO_PLAYER:
+                    infoPlayer(req);
+                    break;
                 case PING:
                     Send(Messages.New(InterCommand.RES_PING));
                     break;
