@@ -72,6 +72,10 @@ namespace Player
             ShortcutSendMsg set = setButton.AddComponent<ShortcutSendMsg>();
             set.mKey = "Set";
             hub.mShortcutBar.ItemButton.Add(set);
+            GameObject mallButton = new GameObject("MallButton");    // the mall (key "Mall")
+            mallButton.transform.parent = hub.mShortcutBar.Items.transform;
+            mallButton.AddComponent<ShortcutSendMsg>().mKey = "Mall";
+            hub.mShortcutBar.ItemButton.Add(mallButton.GetComponent<ShortcutSendMsg>());
             game.AddComponent<GameMsgReceive>();
             Engine.MarkPrefabLike(login);
             LoginController loginController = login.AddComponent<LoginController>();

@@ -247,11 +247,17 @@ namespace GameServer
                 case PING:
                     Send(Messages.New(InterCommand.RES_PING));
                     break;
-                case NPC_TALK:
-                    npcTalk(req);
-                    break;
                 case CANCEL_TASK:
-                    mHost.World.CancelTask(this, req.readInt());
+                case VCOIN_SHOP_LIST:
+                case NPC_TALK:
+                case NPC_SHOP:
+                case NPC_REPAIR:
+                case NPC_BUY:
+                case NPC_SELL:
+                    if (chr != null)
+                    {
+                        handleNpc(cmd, req);
+                    }
                     break;
                 default:
                     Console.Error.WriteLine("GameServer: request 0x" + cmd.ToString("X4") + " not served by the stand-in");

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using InterMsg;
 
 namespace GameServer
 {
@@ -56,7 +57,8 @@ namespace GameServer
                         });
                         break;
                     default:
-                        throw new InvalidDataException("npc.txt: unknown line '" + line + "'");
+                        loadShopLine(f, line);
+                        break;
                 }
             }
         }
@@ -76,6 +78,11 @@ namespace GameServer
                 MapObject npc = FindNpc(npcId);
                 if (npc == null || !mInGame.TryGetValue(conn, out chr))
                 {
+                    return;
+                }
+                if (key == "buy" || key == "sell")
+                {
+                    SendShop(conn, InterCommand.NOTIFY_NPC_SHOP, npcId, 0);
                     return;
                 }
                 string html;

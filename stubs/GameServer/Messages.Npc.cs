@@ -1,4 +1,5 @@
 // Stand-in for the game server's message layouts: NPC talk, script windows, tasks, NPC shops and the mall.
+using System.Collections.Generic;
 using InterMsg;
 
 namespace GameServer
@@ -28,6 +29,29 @@ namespace GameServer
             ba.writeInt(0);
             WriteString(ba, task.Name);
             WriteString(ba, desp);
+            return ba;
+        }
+
+        // 商店的货物（NOTIFY_NPC_SHOP / RES_VCOIN_SHOP_LIST）：商店、页、每件货物
+        public static ByteArray Shop(int cmd, uint shopId, int page, List<Goods> goods)
+        {
+            ByteArray ba = New(cmd);
+            ba.writeUnsignedInt(shopId);
+            ba.writeInt(page);
+            ba.writeInt(goods.Count);
+            for (int i = 0; i < goods.Count; i++)
+            {
+                ba.writeInt(i);             // pos
+                ba.writeInt(i);             // good_id
+                ba.writeInt(goods[i].TypeId);
+                ba.writeInt(1);             // number
+                ba.writeInt(goods[i].PriceType);
+                ba.writeInt(goods[i].Price);
+                ba.writeInt(goods[i].Price);    // 原价
+                ba.writeInt(0);             // 限购
+                ba.writeInt(0);
+                ba.writeInt(0);
+            }
             return ba;
         }
     }

@@ -10,6 +10,7 @@ using Xunit;
 public class NpcJobsTests : PlayerScene
 {
     private const string Dialog = "UI/_dialogController";
+    private const string Mall = "UI/Windows/MallPanel(Clone)";
 
     public NpcJobsTests()
     {
@@ -71,6 +72,69 @@ public class NpcJobsTests : PlayerScene
         Until(Dialog, "经验 +100");
         Assert.Equal(GameWorld.START_MONEY + 500, chr.GameMoney);
         Assert.DoesNotContain("清理小鸡", Commands.Show("Game/mLeftTaskHtml"));
+    }
+
+    [Fact]
+    public void Buying_at_the_shop_NPC_takes_the_money_and_puts_the_item_in_the_bag()
+    {
+        EnterWorld();
+        OpenShop("药店老板");
+        Until(Mall + "/mNpcShopItemList", "金创药(小)");
+        Buy("mNpcShopItemList/Item4", "3");       // 太阳水 100 金币一个
+        Character chr = mHost.World.Find("c1w_tester", "勇士");
+        Until(Mall + "/Coins", "GameMoney  UILabel: \"" + (GameWorld.START_MONEY - 300) + "\"");
+        Assert.Equal(3, mHost.World.CountItem(chr, 10048));
+        lock (Global.mInterClient.mMainCharacter.mItems)
+        {
+            Assert.Contains(Global.mInterClient.mMainCharacter.mItems.Values.Cast<InterItem>(), it => it.mTypeID == 10048 && it.mZipNum == 3);
+        }
+    }
+
+    [Fact]
+    public void Buying_more_than_the_money_pays_for_is_refused()
+    {
+        EnterWorld();
+        OpenShop("武器店老板");
+        Until(Mall + "/mNpcShopItemList", "凌风");
+        Buy("mNpcShopItemList/Item2", "6");       // 凌风 2000 金币一把
+        Until(() => Commands.Show("UI/Windows").Contains("金币不足，购买失败！"));
+        Engine.RunFor(1f);
+        Character chr = mHost.World.Find("c1w_tester", "勇士");
+        Assert.Equal(GameWorld.START_MONEY, chr.GameMoney);
+        Assert.Equal(0, mHost.World.CountItem(chr, 20003));
+    }
+
+    [Fact]
+    public void A_mall_tab_lists_its_goods_and_vcoin_that_a_test_granted_buys_one()
+    {
+        EnterWorld();
+        Character chr = mHost.World.Find("c1w_tester", "勇士");
+        mHost.World.AddVcoin(chr, 100);
+        Do("send UI/mShortcutBar/Items/MallButton OnClick");
+        Until(Mall + "/mMallItemList", "万年雪霜");
+        Do("send " + Mall + " DrugButton_Click");
+        string drugs = Until(Mall + "/mMallItemList", "太阳水");
+        Assert.DoesNotContain("祝福油", drugs);
+        Buy("mMallItemList/Item1", "2");          // 万年雪霜 20 元宝一个
+        Until(Mall + "/Coins", "Vcoin  UILabel: \"60\"");
+        Assert.Equal(60, chr.Vcoin);
+        Assert.Equal(2, mHost.World.CountItem(chr, 10049));
+    }
+
+    private void OpenShop(string npc)
+    {
+        TalkTo(npc);
+        Until(Dialog, "购买");
+        Do("send " + Dialog + "/mHtml/Link0 OnClick");
+    }
+
+    // 点货物的购买按钮，填数量，确定
+    private static void Buy(string item, string count)
+    {
+        Do("send " + Mall + " BuyButtonClick " + Mall + "/" + item + "/mBuyButton");
+        Do("type " + Mall + "/BuyPanel/Count " + count);
+        Engine.RunFor(0.2f);
+        Do("send " + Mall + " SureButton_Click");
     }
 
     private void EnterWorld()

@@ -1,7 +1,8 @@
-// DisplayMap.mMallState: which shop the mall panel shows. Values free (0 is mMallState's start, the plain mall).
+// DisplayMap.mMallState: which shop the mall panel shows, as Mall reads it: 0 the mall (the vcoin shop NPC's goods,
+// OpenNpcShop's EMPS_NPCShop), 1 an NPC's shop (EMPS_Norm), 2 the guild shop (the goods without an NPC, EMPS_MALL).
 public enum E_MallPanelState
 {
-	EMPS_Norm = 0,
-	EMPS_MALL,
-	EMPS_NPCShop
+	EMPS_NPCShop = 0,
+	EMPS_Norm,
+	EMPS_MALL
 }
