@@ -66,12 +66,15 @@ namespace Player
             Engine.MarkPrefabLike(ui);
             ui.AddComponent<AudioSource>();
             UIMsgReceive hub = ui.AddComponent<UIMsgReceive>();
-            // The shortcut bar's settings button among its item buttons (what ShortcutSendMsg's key "Set" opens).
-            GameObject setButton = new GameObject("SetButton");
-            setButton.transform.parent = hub.mShortcutBar.Items.transform;
-            ShortcutSendMsg set = setButton.AddComponent<ShortcutSendMsg>();
-            set.mKey = "Set";
-            hub.mShortcutBar.ItemButton.Add(set);
+            // The shortcut bar's settings, guild and team buttons among its item buttons (what ShortcutSendMsg's keys open).
+            foreach (string key in new[] { "Set", "Guild", "Team" })
+            {
+                GameObject button = new GameObject(key + "Button");
+                button.transform.parent = hub.mShortcutBar.Items.transform;
+                ShortcutSendMsg shortcut = button.AddComponent<ShortcutSendMsg>();
+                shortcut.mKey = key;
+                hub.mShortcutBar.ItemButton.Add(shortcut);
+            }
             game.AddComponent<GameMsgReceive>();
             Engine.MarkPrefabLike(login);
             LoginController loginController = login.AddComponent<LoginController>();

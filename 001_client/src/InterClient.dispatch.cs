@@ -37,6 +37,9 @@ namespace InterMsg
             { InterCommand.RES_RERANDADD, (c, m) => c.netResReRandAdd(m) },
             { InterCommand.RES_EXCHANGE_UPGRADE, (c, m) => c.netResExchangeUpgrade(m) },
             { InterCommand.RES_CLEAN, (c, m) => c.netResClean(m) },
+            { InterCommand.RES_LIST_GUILD, (c, m) => c.netResListGuild(m) },
+            { InterCommand.RES_GET_GUILD_INFO, (c, m) => c.netResGetGuildInfo(m) },
+            { InterCommand.RES_LIST_GUILD_MEMBER, (c, m) => c.netResListGuildMember(m) },
             { InterCommand.RES_PING, (c, m) => c.netResPing(m) },
             { InterCommand.RES_UPDATE_TICKET, (c, m) => c.netResUpdateTicket(m) },
             { InterCommand.RES_GET_CHART_INFO, (c, m) => c.netResGetChartInfo(m) },
@@ -156,6 +159,8 @@ namespace InterMsg
             { InterCommand.NOTIFY_PKSTATE_CHANGE, (c, m) => c.netNotifyPKStateChange(m) },
             { InterCommand.NOTIFY_MAP_ITEM_OWNER, (c, m) => c.netNotifyMapItemOwner(m) },
             { InterCommand.NOTIFY_ITEM_CHANGE, (c, m) => c.netNotifyItemChange(m) },
+            { InterCommand.NOTIFY_GUILD_INFO, (c, m) => c.netNotifyGuildInfo(m) },
+            { InterCommand.NOTIFY_GROUP_INFO, (c, m) => c.netNotifyGroupInfo(m) },
         };
 
         private readonly object mDispatchLock = new object();

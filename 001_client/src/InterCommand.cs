@@ -35,6 +35,9 @@ namespace InterMsg
         public const int RES_RERANDADD = 0x4A20;  // EquipReRandAdd
         public const int RES_EXCHANGE_UPGRADE = 0x4A30;  // EquipExchangeUpgrade
         public const int RES_CLEAN = 0x4A60;  // EquipClean
+        public const int RES_LIST_GUILD = 0x4700;  // ListGuild
+        public const int RES_GET_GUILD_INFO = 0x4710;  // GetGuildInfo
+        public const int RES_LIST_GUILD_MEMBER = 0x4750;  // ListGuildMember
         public const int RES_PING = 0x4B10;  // Ping
         public const int RES_UPDATE_TICKET = 0x4B20;  // UpdateTicket
         public const int RES_GET_CHART_INFO = 0x4B50;  // GetChartInfo
@@ -155,5 +158,8 @@ namespace InterMsg
         public const int NOTIFY_PKSTATE_CHANGE = 0x5074;
         public const int NOTIFY_MAP_ITEM_OWNER = 0x5075;
         public const int NOTIFY_ITEM_CHANGE = 0x5076;
+        // 行会、组队、交易
+        public const int NOTIFY_GUILD_INFO = 0x5077;
+        public const int NOTIFY_GROUP_INFO = 0x5078;
     }
 }

@@ -241,6 +241,14 @@ namespace GameServer
                         Send(Messages.HpMp(chr, 0));
                     }
                     break;
+                case LIST_GUILD: case GET_GUILD_INFO: case CREATE_GUILD: case JOIN_GUILD: case SET_GUILD_INFO: case LIST_GUILD_MEMBER:
+                case CHANGE_GUILD_MEMBER_TITLE: case LEAVE_GUILD: case DONATE: case CREATE_GROUP: case LEAVE_GROUP: case JOIN_GROUP:
+                case AGREE_JOIN_GROUP: case AGREE_INVITE_GROUP: case GROUP_SET_LEADER: case GROUP_KICK_MEMBER: case FAST_TEAM:
+                    if (chr != null)
+                    {
+                        handleSocial(cmd, req);
+                    }
+                    break;
                 case PING:
                     Send(Messages.New(InterCommand.RES_PING));
                     break;

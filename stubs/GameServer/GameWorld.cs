@@ -125,6 +125,7 @@ namespace GameServer
                     other.Key.Send(Messages.Meet(chr));
                 }
                 mInGame.Add(conn, chr);
+                enterSocial(chr);
             }
         }
 
@@ -195,6 +196,7 @@ namespace GameServer
             {
                 mInGame.Remove(conn);
                 sendOthers(conn, Messages.Bye(chr.Id));
+                leftSocial(chr);
             }
         }
 

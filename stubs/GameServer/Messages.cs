@@ -102,7 +102,7 @@ namespace GameServer
             ba.writeInt(0);                 // 背包、仓库加格
             ba.writeInt(0);
             ba.writeInt(0);                 // 计时误差
-            WriteString(ba, "");            // 行会
+            WriteString(ba, chr.GuildName); // 行会
             ba.writeInt(0);                 // 技能：替身没有技能系统，角色一个也没学会
             return ba;
         }

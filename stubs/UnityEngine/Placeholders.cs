@@ -21,7 +21,8 @@ namespace UnityEngine
 
         // A prefab whose root carries the scripts named in 'scripts', one a line ('#' starts a comment); a line
         // "Script.field = path, ..." places what the field holds where the prefab had it: an array or list field gets
-        // the objects at those paths under the root, one element a path; another field's object moves to its path.
+        // the objects at those paths under the root, one element a path; another field's object moves to its path, and
+        // with no path the field was empty in the prefab (the script makes it later).
         // A line "!path": the object there was saved hidden.
         internal static GameObject Prefab(string name, string scripts)
         {
@@ -72,6 +73,12 @@ namespace UnityEngine
                 Object held = (Object)f.GetValue(script);
                 Transform t = held is GameObject ? ((GameObject)held).transform : ((Component)held).transform;
                 string path = paths[0].Trim();
+                if (path.Length == 0)
+                {
+                    Engine.DestroyImmediate(t.gameObject);
+                    f.SetValue(script, null);
+                    return;
+                }
                 int slash = path.LastIndexOf('/');
                 t.SetParent(slash < 0 ? root.transform : root.transform.Find(path.Substring(0, slash)), false);
                 t.name = path.Substring(slash + 1);

@@ -1,0 +1,12 @@
+// Stand-in for the game server's character records: what guilds and teams keep of a character.
+namespace GameServer
+{
+    public partial class Character
+    {
+        public string GuildName = "";
+        public int GuildTitle;              // 101 申请中 102 会员 200 长老 1000 会长
+        public int MemberDonation;          // 对行会的捐献
+        public int LastLogin;               // 最近登录（Unix 秒）
+        public Group Group;
+    }
+}

@@ -1,0 +1,143 @@
+using System;
+using System.Collections;
+using System.Threading;
+using GameServer;
+using InterMsg;
+using Player;
+using UnityEngine;
+using Xunit;
+
+// With another player, through the Player's scene and the server stand-in: the guild, the team and the trade. The
+// other player is a second InterClient on the same server. InterClientEvent's events are static, so what that client
+// raises while it signs in and enters (connect, enter game, map) would reach the scene's queues: it enters before the
+// scene does, without frames, and those queued events are dropped; what it raises later (guild, team and trade
+// answers) only makes the scene's panels read the scene's own state again.
+[Collection("InterClientEvent")]
+public class SocialJobsTests : PlayerScene
+{
+    private const string Hero = "甲";
+    private const string Other = "乙";
+    private const string GuildPanel = "UI/_BGController/GuildPanel(Clone)";
+    private InterClient mOther;
+
+    public SocialJobsTests()
+    {
+        mHost.World.CreateCharacter("c1w_tester", Hero, 100, 200);
+        mHost.World.CreateCharacter("other", Other, 101, 201);
+    }
+
+    public override void Dispose()
+    {
+        if (mOther != null)
+        {
+            mOther.DestroyTheEnd();
+        }
+        base.Dispose();
+    }
+
+    [Fact]
+    public void A_guild_is_created_joined_after_approval_given_a_notice_and_a_donation()
+    {
+        Levels(12);
+        mOther = OtherEnters();
+        EnterWorld();
+        Do("send UI/mShortcutBar/Items/GuildButton OnClick");
+        Until(() => mUI.guildPanel != null);
+        Do("send " + GuildPanel + " CreatGuild_Click");
+        Do("type " + GuildPanel + "/MyPanel/5_creatguild(Clone)/NameInput 天下");
+        Do("send " + GuildPanel + "/MyPanel/5_creatguild(Clone) Sure");
+        Until(GuildPanel + "/MyPanel/1_myguild(Clone)/mGuildName", "天下");
+        string guild = Global.mInterClient.mMainCharacter.mGuildName;
+
+        mOther.JoinGuild(guild, 0);
+        Until(() => mOther.mMainCharacter.mGuildTitle == 101);
+        Do("send " + GuildPanel + " ReqList_Click");
+        Until(GuildPanel + "/MyPanel/3_reqlist(Clone)/ReqList", Other);
+        Do("send " + GuildPanel + "/MyPanel/3_reqlist(Clone) ReqOperate " + Other);
+        Do("send " + GuildPanel + "/MyPanel/3_reqlist(Clone) tongguo");
+        Until(() => mOther.mMainCharacter.mGuildTitle == 102 && mOther.mMainCharacter.mGuildName == guild);
+        Do("send " + GuildPanel + " MemberList_Click");
+        string members = Until(GuildPanel + "/MyPanel/2_member(Clone)/MemberList", Other);
+        Assert.Contains("MEMBERNAME  UILabel: \"" + Hero + "\"", members);
+        Assert.Contains("MEMBERZHIWEI  UILabel: \"会员\"", members);
+
+        Do("send " + GuildPanel + " MyGuild_Click");
+        Until(GuildPanel + "/MyPanel/1_myguild(Clone)/mGuildNumb", "2/40");
+        Do("type " + GuildPanel + "/MyPanel/1_myguild(Clone)/mGuildNoticeInput 今晚攻城");
+        Do("send " + GuildPanel + "/MyPanel/1_myguild(Clone) SaveNote");
+        // My guild again: the notice comes from the server; then the other member asks for it too.
+        Do("send " + GuildPanel + " GuildList_Click");
+        Do("send " + GuildPanel + " MyGuild_Click");
+        Until(GuildPanel + "/MyPanel/1_myguild(Clone)/mGuildNoticeInput", "今晚攻城");
+        mOther.GetGuildInfo(guild, 0);
+        Until(() => mOther.mGuildList.ContainsKey(guild) && mOther.mGuildList[guild].mNotice == "今晚攻城");
+
+        Character hero = mHost.World.Find("c1w_tester", Hero);
+        hero.GameMoney = 5000;
+        Do("send " + GuildPanel + "/MyPanel/1_myguild(Clone) GiveGold");
+        Until(GuildPanel + "/MyPanel/1_myguild(Clone)/mGuildProsperity", GameWorld.DONATE_GOLD.ToString());
+        Assert.Equal(5000 - GameWorld.DONATE_GOLD, hero.GameMoney);
+        Assert.Contains(GameWorld.DONATE_GOLD.ToString(), Commands.Show(GuildPanel + "/MyPanel/1_myguild(Clone)/mGuildContribution"));
+    }
+
+    [Fact]
+    public void The_guild_panel_stays_shut_below_level_ten()
+    {
+        EnterWorld();
+        Do("send UI/mShortcutBar/Items/GuildButton OnClick");
+        Engine.RunFor(1f);
+        Assert.Null(mUI.guildPanel);
+    }
+
+    // Both characters at that level before they enter.
+    private void Levels(int level)
+    {
+        mHost.World.SetLevel(Hero, level);
+        mHost.World.SetLevel(Other, level);
+    }
+
+    // The other player signs in and enters; what his client raised meanwhile is dropped from the scene's queues.
+    private InterClient OtherEnters()
+    {
+        InterClient other = new InterClient();
+        ManualResetEvent connected = new ManualResetEvent(false);
+        Action<object> onConnect = p => connected.Set();
+        InterClientEvent.INTER_NOTIFY_CONNECT += onConnect;
+        other.TheInit("127.0.0.1", mGamePort);
+        Assert.True(connected.WaitOne(5000));
+        InterClientEvent.INTER_NOTIFY_CONNECT -= onConnect;
+        other.Authenticate(101, mHost.Sessions.Issue("other"), 1999, 0);
+        other.EnterGame(Other);
+        Wait(() => other.mMainCharacter.mName == Other);
+        Thread.Sleep(500);
+        Drop(mUI.queue);
+        Drop(GameObject.Find("Game").GetComponent<GameMsgReceive>().queue);
+        return other;
+    }
+
+    private static void Drop(Queue queue)
+    {
+        lock (queue)
+        {
+            queue.Clear();
+        }
+    }
+
+    // Waits without running frames (5 s at most).
+    private static void Wait(Func<bool> done)
+    {
+        for (int i = 0; i < 50 && !done(); i++)
+        {
+            Thread.Sleep(100);
+        }
+        Assert.True(done());
+    }
+
+    private void EnterWorld()
+    {
+        ToCharacterSelect();
+        Engine.RunFor(0.5f);
+        Do("send " + Select + " StartGame");
+        Until(() => mUI._DisplayGround.initflag == 2 && mUI.loadingPanel == null);
+    }
+}
