@@ -159,6 +159,7 @@ namespace InterMsg
             { InterCommand.NOTIFY_PKSTATE_CHANGE, (c, m) => c.netNotifyPKStateChange(m) },
             { InterCommand.NOTIFY_MAP_ITEM_OWNER, (c, m) => c.netNotifyMapItemOwner(m) },
             { InterCommand.NOTIFY_ITEM_CHANGE, (c, m) => c.netNotifyItemChange(m) },
+            { InterCommand.NOTIFY_ATTRIBUTE_CHANGE, (c, m) => c.netNotifyAttributeChange(m) },
             { InterCommand.NOTIFY_GUILD_INFO, (c, m) => c.netNotifyGuildInfo(m) },
             { InterCommand.NOTIFY_GROUP_INFO, (c, m) => c.netNotifyGroupInfo(m) },
         };

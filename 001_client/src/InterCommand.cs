@@ -158,8 +158,10 @@ namespace InterMsg
         public const int NOTIFY_PKSTATE_CHANGE = 0x5074;
         public const int NOTIFY_MAP_ITEM_OWNER = 0x5075;
         public const int NOTIFY_ITEM_CHANGE = 0x5076;
+        // 物品、属性（issue 15）
+        public const int NOTIFY_ATTRIBUTE_CHANGE = 0x5077;
         // 行会、组队、交易
-        public const int NOTIFY_GUILD_INFO = 0x5077;
-        public const int NOTIFY_GROUP_INFO = 0x5078;
+        public const int NOTIFY_GUILD_INFO = 0x5078;
+        public const int NOTIFY_GROUP_INFO = 0x5079;
     }
 }

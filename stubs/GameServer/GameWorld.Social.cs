@@ -40,7 +40,7 @@ namespace GameServer
         private readonly Dictionary<string, Guild> mGuilds = new Dictionary<string, Guild>();
         private int mNextGroupId = 1;
 
-        // 游戏管理员：设定角色等级；在线时把主角资料重发给他
+        // 游戏管理员：设定角色等级；在线时告诉他新的属性
         public bool SetLevel(string name, int level)
         {
             lock (mLock)
@@ -53,11 +53,7 @@ namespace GameServer
                 chr.Level = level;
                 chr.Hp = chr.MaxHp;
                 chr.Mp = chr.MaxMp;
-                GameConnection conn = connOf(chr);
-                if (conn != null)
-                {
-                    conn.Send(Messages.MainCharacter(chr));
-                }
+                SendAttributes(chr);
                 return true;
             }
         }
@@ -217,7 +213,7 @@ namespace GameServer
                 {
                     return false;
                 }
-                chr.GameMoney -= DONATE_GOLD;
+                AddMoney(chr, -DONATE_GOLD);
                 guild.Donation += DONATE_GOLD;
                 chr.MemberDonation += DONATE_GOLD;
                 sendGuildInfo(chr);
@@ -464,18 +460,6 @@ namespace GameServer
                 if (chr != null)
                 {
                     return chr;
-                }
-            }
-            return null;
-        }
-
-        private GameConnection connOf(Character chr)
-        {
-            foreach (KeyValuePair<GameConnection, Character> pair in mInGame)
-            {
-                if (pair.Value == chr)
-                {
-                    return pair.Key;
                 }
             }
             return null;

@@ -72,11 +72,9 @@ public class SocialJobsTests : PlayerScene
         mOther.GetGuildInfo(guild, 0);
         Until(() => mOther.mGuildList.ContainsKey(guild) && mOther.mGuildList[guild].mNotice == "今晚攻城");
 
-        Character hero = mHost.World.Find("c1w_tester", Hero);
-        hero.GameMoney = 5000;
         Do("send " + GuildPanel + "/MyPanel/1_myguild(Clone) GiveGold");
         Until(GuildPanel + "/MyPanel/1_myguild(Clone)/mGuildProsperity", GameWorld.DONATE_GOLD.ToString());
-        Assert.Equal(5000 - GameWorld.DONATE_GOLD, hero.GameMoney);
+        Until(() => Global.mInterClient.mMainCharacter.mGameMoney == GameWorld.START_MONEY - GameWorld.DONATE_GOLD);
         Assert.Contains(GameWorld.DONATE_GOLD.ToString(), Commands.Show(GuildPanel + "/MyPanel/1_myguild(Clone)/mGuildContribution"));
     }
 
