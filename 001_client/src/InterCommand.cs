@@ -35,6 +35,9 @@ namespace InterMsg
         public const int RES_RERANDADD = 0x4A20;  // EquipReRandAdd
         public const int RES_EXCHANGE_UPGRADE = 0x4A30;  // EquipExchangeUpgrade
         public const int RES_CLEAN = 0x4A60;  // EquipClean
+        public const int RES_LIST_GUILD = 0x4700;  // ListGuild
+        public const int RES_GET_GUILD_INFO = 0x4710;  // GetGuildInfo
+        public const int RES_LIST_GUILD_MEMBER = 0x4750;  // ListGuildMember
         public const int RES_PING = 0x4B10;  // Ping
         public const int RES_UPDATE_TICKET = 0x4B20;  // UpdateTicket
         public const int RES_GET_CHART_INFO = 0x4B50;  // GetChartInfo
@@ -165,5 +168,8 @@ namespace InterMsg
         public const int NOTIFY_NPC_SHOP = 0x507B;   // NpcShop 和 NPC 对话里的商店链接
         // 设置、公告、断线重连（issue 22）
         public const int NOTIFY_ALERT = 0x507C;
+        // 行会、组队、交易
+        public const int NOTIFY_GUILD_INFO = 0x507D;
+        public const int NOTIFY_GROUP_INFO = 0x507E;
     }
 }

@@ -106,6 +106,7 @@ namespace GameServer
                 mInGame.Add(conn, chr);
                 sendMap(conn, MapOf(chr));
                 enterItems(conn, chr);
+                enterSocial(chr);
             }
         }
 
@@ -177,6 +178,7 @@ namespace GameServer
             {
                 sendOthers(conn, Messages.Bye(chr.Id));
                 mInGame.Remove(conn);
+                leftSocial(chr);
             }
         }
 

@@ -47,6 +47,11 @@ namespace GameServer
                         string reason = f[0] == "kick" ? line.Trim().Substring(4).Trim().Substring(f[1].Length).Trim() : null;
                         Console.WriteLine(host.World.Drop(f[1], reason) ? f[0] + " " + f[1] : f[1] + " is not in the world");
                     }
+                    else if (f.Length == 3 && f[0] == "level")
+                    {
+                        int level;
+                        Console.WriteLine(int.TryParse(f[2], out level) && host.World.SetLevel(f[1], level) ? f[1] + " level " + level : "no character " + f[1]);
+                    }
                     else if (f.Length == 1 && f[0] == "quit")
                     {
                         quit.Set();
