@@ -72,6 +72,15 @@ namespace Player
             ShortcutSendMsg set = setButton.AddComponent<ShortcutSendMsg>();
             set.mKey = "Set";
             hub.mShortcutBar.ItemButton.Add(set);
+            // Chat, friends and ranking keys of the bar.
+            foreach (string key in new[] { "Chat", "Friends", "Ranking" })
+            {
+                GameObject button = new GameObject(key + "Button");
+                button.transform.parent = hub.mShortcutBar.Items.transform;
+                ShortcutSendMsg shortcut = button.AddComponent<ShortcutSendMsg>();
+                shortcut.mKey = key;
+                hub.mShortcutBar.ItemButton.Add(shortcut);
+            }
             game.AddComponent<GameMsgReceive>();
             Engine.MarkPrefabLike(login);
             LoginController loginController = login.AddComponent<LoginController>();

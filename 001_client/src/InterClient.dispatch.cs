@@ -156,6 +156,11 @@ namespace InterMsg
             { InterCommand.NOTIFY_PKSTATE_CHANGE, (c, m) => c.netNotifyPKStateChange(m) },
             { InterCommand.NOTIFY_MAP_ITEM_OWNER, (c, m) => c.netNotifyMapItemOwner(m) },
             { InterCommand.NOTIFY_ITEM_CHANGE, (c, m) => c.netNotifyItemChange(m) },
+            { InterCommand.NOTIFY_WORLD_CHAT, (c, m) => c.netNotifyWorldChat(m) },
+            { InterCommand.NOTIFY_PRIVATE_CHAT, (c, m) => c.netNotifyPrivateChat(m) },
+            { InterCommand.NOTIFY_GUILD_CHAT, (c, m) => c.netNotifyGuildChat(m) },
+            { InterCommand.NOTIFY_HORN_CHAT, (c, m) => c.netNotifyHornChat(m) },
+            { InterCommand.NOTIFY_SYSTEM_CHAT, (c, m) => c.netNotifySystemChat(m) },
         };
 
         private readonly object mDispatchLock = new object();

@@ -155,5 +155,11 @@ namespace InterMsg
         public const int NOTIFY_PKSTATE_CHANGE = 0x5074;
         public const int NOTIFY_MAP_ITEM_OWNER = 0x5075;
         public const int NOTIFY_ITEM_CHANGE = 0x5076;
+        // 聊天（世界、私聊、公会、喇叭、系统频道）
+        public const int NOTIFY_WORLD_CHAT = 0x5077;
+        public const int NOTIFY_PRIVATE_CHAT = 0x5078;
+        public const int NOTIFY_GUILD_CHAT = 0x5079;
+        public const int NOTIFY_HORN_CHAT = 0x507A;
+        public const int NOTIFY_SYSTEM_CHAT = 0x507B;
     }
 }

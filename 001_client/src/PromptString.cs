@@ -6,6 +6,10 @@ namespace InterMsg
 		// 聊天频道
 		public const string cChatNormal = "[普通]";
 		public const string cChatGroup = "[队伍]";
+		public const string cChatWorld = "[世界]";
+		public const string cChatPrivate = "[私聊]";
+		public const string cChatGuild = "[公会]";
+		public const string cChatHorn = "[喇叭]";
 
 		// 物品提示：属性名（后面接数值）
 		public const string cItemTipAC = "物防";

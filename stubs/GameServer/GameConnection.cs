@@ -241,6 +241,11 @@ namespace GameServer
                         Send(Messages.HpMp(chr, 0));
                     }
                     break;
+                case PRIVATE_CHAT:
+                case NORMAL_CHAT:
+                case WORLD_CHAT:
+                    chat(cmd, req, chr);
+                    break;
                 case PING:
                     Send(Messages.New(InterCommand.RES_PING));
                     break;

@@ -36,6 +36,11 @@ namespace GameServer
                     {
                         Console.WriteLine(host.Sessions.Issue(f[1]));
                     }
+                    else if (f.Length == 3 && f[0] == "level")
+                    {
+                        int level;
+                        Console.WriteLine(int.TryParse(f[2], out level) && host.World.SetLevel(f[1], level) ? f[1] + " level " + level : "no character " + f[1]);
+                    }
                     else if (f.Length == 1 && f[0] == "quit")
                     {
                         quit.Set();

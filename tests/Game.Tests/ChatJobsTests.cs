@@ -1,0 +1,167 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Threading;
+using GameServer;
+using InterMsg;
+using Player;
+using UnityEngine;
+using Xunit;
+
+// Chat, friends, ranking and mail, through the Player's scene and the server stand-in. The other player is a second
+// InterClient on the same server. InterClientEvent's events are static, so what that client raises reaches the
+// scene's queues too: what it raises while it signs in and enters is dropped; later, only its lines are checked.
+[Collection("InterClientEvent")]
+public class ChatJobsTests : PlayerScene
+{
+    private const string Hero = "甲";
+    private const string Other = "乙";
+    private const string ChatPanel = "UI/_ChatMessage/ChattingPanel(Clone)";
+    private InterClient mOther;
+
+    public ChatJobsTests()
+    {
+        mHost.World.CreateCharacter("c1w_tester", Hero, 100, 200);
+        mHost.World.CreateCharacter("other", Other, 101, 201);
+    }
+
+    public override void Dispose()
+    {
+        if (mOther != null)
+        {
+            mOther.DestroyTheEnd();
+        }
+        base.Dispose();
+    }
+
+    [Fact]
+    public void A_world_line_reaches_the_other_player_and_his_private_answer_shows_in_the_panel_and_the_log()
+    {
+        ChatWithOther(GameConnection.WORLD_CHAT_LEVEL);
+        SayOnWorld("世界你好");
+
+        Until(ChatPanel + "/uiMessagePanel", "[世界] [ 甲 ]  : 世界你好");
+        Wait(() => Lines(mOther).Contains("[世界][甲]:世界你好"));
+
+        // The answer arrives with the panel closed: the main-screen log shows it, then the panel's history.
+        Do("send " + ChatPanel + " CloseButton_Click");
+        Until(() => !Shown(ChatPanel));
+        mOther.PrivateChat(Hero, "你好，我是乙", int.MaxValue);
+        Until("UI/_ChatMessage/MessPanel", "[私聊] [ 乙 ] 对你说: 你好，我是乙");
+        OpenChat();
+        Until(ChatPanel + "/uiMessagePanel", "[私聊] [ 乙 ] 对你说: 你好，我是乙");
+    }
+
+    [Fact]
+    public void An_empty_line_shows_the_warning_and_sends_nothing()
+    {
+        ChatWithOther(GameConnection.WORLD_CHAT_LEVEL);
+        SayOnWorld(null);
+
+        Assert.Contains("Warning  UILabel: \"请输入任意文字！！\"", Commands.Show(ChatPanel + "/Warning"));
+        Engine.RunFor(1f);
+        Assert.Empty(Lines(mOther));
+        Assert.DoesNotContain("changePref(Clone)", Commands.Show(ChatPanel + "/uiMessagePanel"));
+    }
+
+    [Fact]
+    public void Below_level_20_a_world_line_reaches_no_one_and_a_private_line_to_someone_offline_is_not_acknowledged()
+    {
+        ChatWithOther(1);
+        SayOnWorld("世界你好");
+        Global.mInterClient.PrivateChat("丙", "在吗", int.MaxValue);
+        Global.mInterClient.NormalChat(":附近的人好", int.MaxValue);
+
+        // The normal line, sent after both, arrives: the two before it were refused.
+        Wait(() => Lines(mOther).Count > 0);
+        Assert.Equal(new[] { "[普通][甲]:附近的人好" }, Lines(mOther));
+        Engine.RunFor(1f);
+        string panel = Commands.Show(ChatPanel + "/uiMessagePanel");
+        Assert.DoesNotContain("[世界]", panel);
+        Assert.DoesNotContain("丙", panel);
+    }
+
+    // The chat lines a client got: channel, name, text.
+    private static List<string> Lines(InterClient client)
+    {
+        List<string> lines = new List<string>();
+        foreach (object o in client.mChatHistroy.ToArray())
+        {
+            Dictionary<object, object> line = (Dictionary<object, object>)o;
+            lines.Add((string)line["type"] + line["name"] + line["msg"]);
+        }
+        return lines;
+    }
+
+    // The hero at that level and the other player in the world; the hero's chat panel open.
+    private void ChatWithOther(int level)
+    {
+        mHost.World.SetLevel(Hero, level);
+        EnterWorld();
+        mOther = OtherEnters();
+        OpenChat();
+    }
+
+    // Types the text (none: an empty line) on the world channel and sends it.
+    private static void SayOnWorld(string text)
+    {
+        Do("send " + ChatPanel + " SelectWorldButton_Click");
+        if (text != null)
+        {
+            Do("type " + ChatPanel + "/input " + text);
+        }
+        Do("send " + ChatPanel + " SendMesButton_Click");
+    }
+
+    private void OpenChat()
+    {
+        Do("send UI/mShortcutBar/Items/ChatButton OnClick");
+        Until(() => Shown(ChatPanel + "/Top"));
+    }
+
+    // The other player signs in and enters; what his client raised meanwhile is dropped from the scene's queues.
+    private InterClient OtherEnters()
+    {
+        InterClient other = new InterClient();
+        bool connected = false;
+        Action<object> connect = p => connected = true;
+        InterClientEvent.INTER_NOTIFY_CONNECT += connect;
+        other.TheInit("127.0.0.1", mGamePort);
+        Wait(() => connected);
+        InterClientEvent.INTER_NOTIFY_CONNECT -= connect;
+        other.Authenticate(101, mHost.Sessions.Issue("other"), 1999, 0);
+        Wait(() => mHost.World.Find("other", Other) != null);
+        other.EnterGame(Other);
+        Wait(() => other.mMainCharacter.mName == Other && mHost.World.Online(Other) != null);
+        Thread.Sleep(500);
+        Drop(mUI.queue);
+        Drop(GameObject.Find("Game").GetComponent<GameMsgReceive>().queue);
+        return other;
+    }
+
+    private static void Drop(Queue queue)
+    {
+        lock (queue)
+        {
+            queue.Clear();
+        }
+    }
+
+    // Waits without running frames (5 s at most).
+    private static void Wait(Func<bool> done)
+    {
+        for (int i = 0; i < 50 && !done(); i++)
+        {
+            Thread.Sleep(100);
+        }
+        Assert.True(done());
+    }
+
+    private void EnterWorld()
+    {
+        ToCharacterSelect();
+        Engine.RunFor(0.5f);
+        Do("send " + Select + " StartGame");
+        Until(() => mUI._DisplayGround.initflag == 2 && mUI.loadingPanel == null);
+    }
+}
