@@ -88,21 +88,32 @@ namespace Player
         static GameObject Find(string path)
         {
             path = path.Trim('/');
-            if (!path.Contains("#"))
+            if (!path.Contains("#") && GameObject.Find("/" + path) != null)
                 return GameObject.Find("/" + path);
             string[] parts = path.Split('/');
             GameObject go = GameObject.Find("/" + parts[0]);
-            for (int i = 1; i < parts.Length && go != null; i++)
+            return go != null ? Walk(go.transform, parts, 1) : null;
+        }
+
+        // The object at parts[i..] under t; a name may hold a '/' itself (the friend list's rows are "0/NAME").
+        static GameObject Walk(Transform t, string[] parts, int i)
+        {
+            if (i == parts.Length)
+                return t.gameObject;
+            for (int j = i; j < parts.Length; j++)
             {
-                string[] name = parts[i].Split('#');
+                string[] name = string.Join("/", parts, i, j - i + 1).Split('#');
                 int nth = name.Length > 1 ? int.Parse(name[1]) : 1;
-                Transform t = go.transform;
-                go = null;
-                for (int c = 0; c < t.childCount && go == null; c++)
+                for (int c = 0; c < t.childCount; c++)
                     if (t.GetChild(c).name == name[0] && t.GetChild(c).gameObject.activeSelf && --nth == 0)
-                        go = t.GetChild(c).gameObject;
+                    {
+                        GameObject go = Walk(t.GetChild(c), parts, j + 1);
+                        if (go != null)
+                            return go;
+                        break;
+                    }
             }
-            return go;
+            return null;
         }
 
         // As a UIButtonMessage: the message carries the button's object (ARG's, else the target's own) or ARG's text.

@@ -58,6 +58,7 @@ public class Friends : MonoBehaviour
 				}
 			}
 		}
+		CancelInvoke("setData");
 		Invoke("setData",0.01f);
 	}
 	#region 显示好友

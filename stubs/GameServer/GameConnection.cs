@@ -246,6 +246,15 @@ namespace GameServer
                 case WORLD_CHAT:
                     chat(cmd, req, chr);
                     break;
+                case FRIEND_CHANGE:
+                    friendChange(req, chr);
+                    break;
+                case FRIEND_FRESH:
+                    friendFresh(chr);
+                    break;
+                case GET_CHART_INFO:
+                    chart(req);
+                    break;
                 case PING:
                     Send(Messages.New(InterCommand.RES_PING));
                     break;

@@ -17,6 +17,8 @@ public class ChatJobsTests : PlayerScene
     private const string Hero = "甲";
     private const string Other = "乙";
     private const string ChatPanel = "UI/_ChatMessage/ChattingPanel(Clone)";
+    private const string Ranking = "UI/_BGController/RankingPanel(Clone)";
+    private const string Friends = "UI/_BGController/FriendsPanel(Clone)";
     private InterClient mOther;
 
     public ChatJobsTests()
@@ -79,6 +81,65 @@ public class ChatJobsTests : PlayerScene
         string panel = Commands.Show(ChatPanel + "/uiMessagePanel");
         Assert.DoesNotContain("[世界]", panel);
         Assert.DoesNotContain("丙", panel);
+    }
+
+    [Fact]
+    public void The_ranking_lists_the_characters_by_level_and_its_job_tab_only_that_job()
+    {
+        mHost.World.CreateCharacter("third", "丙", 100, 200);
+        mHost.World.SetLevel("丙", 30);
+        mHost.World.SetLevel(Other, 15);
+        mHost.World.SetLevel(Hero, 20);
+        EnterWorld();
+        Do("send UI/mShortcutBar/Items/RankingButton OnClick");
+
+        Until(Ranking + "/rankItem/3_乙", "label4  UILabel: \"15\"");
+        Assert.Contains("label4  UILabel: \"30\"", Commands.Show(Ranking + "/rankItem/1_丙"));
+        Assert.Contains("label4  UILabel: \"20\"", Commands.Show(Ranking + "/rankItem/2_甲"));
+        Do("send " + Ranking + " FS_Click");
+        Until(Ranking + "/rankItem/1_乙", "法师");
+        Until(() => !Commands.Show(Ranking + "/rankItem").Contains("丙"));
+        Assert.DoesNotContain("2_", Commands.Show(Ranking + "/rankItem"));
+    }
+
+    [Fact]
+    public void A_friend_added_from_the_ranking_moves_to_the_black_list()
+    {
+        mHost.World.SetLevel(Hero, 20);
+        EnterWorld();
+        Do("send UI/mShortcutBar/Items/RankingButton OnClick");
+        Until(Ranking + "/rankItem", "2_乙");
+        Do("send " + Ranking + "/rankItem/2_乙 OnClick");
+        Do("send " + Ranking + " AddFriend");
+        Do("send " + Ranking + " CloseRank");
+        Do("send UI/mShortcutBar/Items/FriendsButton OnClick");
+        Until(Friends + "/friendsItem", "1/乙");          // 不在线
+
+        Do("send " + Friends + "/friendsItem/1/乙 OnClick");
+        Do("send " + Friends + " DragToBlackListButton_Click");
+        Until(() => !Commands.Show(Friends + "/friendsItem").Contains("乙"));
+        Do("send " + Friends + " BlackList_Click");
+        Until(Friends + "/friendsItem", "1/乙");
+        Assert.Equal(20, (int)((Dictionary<object, object>)Global.mInterClient.mMainCharacter.mFriends[Other])["title"]);
+        Assert.Equal(20, mHost.World.Find(Hero).Friends[Other]);
+    }
+
+    [Fact]
+    public void Adding_oneself_or_a_name_no_one_has_as_friend_or_deleting_a_stranger_leaves_the_lists_as_they_were()
+    {
+        EnterWorld();
+        Global.mInterClient.FriendChange(Hero, 100);
+        Global.mInterClient.FriendChange("无名", 100);
+        Global.mInterClient.FriendChange(Other, 7);
+        Global.mInterClient.FriendChange(Other, -1);
+        Global.mInterClient.FriendChange(Other, 50);
+
+        // The last one, sent after the refused ones, is the only change.
+        Until(() => Global.mInterClient.mMainCharacter.mFriends.Count > 0);
+        Engine.RunFor(0.5f);
+        Assert.Equal(new object[] { Other }, Global.mInterClient.mMainCharacter.mFriends.Keys);
+        Assert.Equal(new[] { Other }, mHost.World.Find(Hero).Friends.Keys);
+        Assert.Equal(50, mHost.World.Find(Hero).Friends[Other]);
     }
 
     // The chat lines a client got: channel, name, text.
