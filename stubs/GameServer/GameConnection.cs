@@ -241,6 +241,9 @@ namespace GameServer
                         Send(Messages.HpMp(chr, 0));
                     }
                     break;
+                case GET_ITEM_DESP:
+                    handleItems(cmd, req, chr);
+                    break;
                 case PRIVATE_CHAT:
                 case NORMAL_CHAT:
                 case WORLD_CHAT:
