@@ -102,7 +102,6 @@ namespace Player
             return go;
         }
 
-        // Inside a missing prefab's placeholder, a part not made yet is made as the prefab held it (Transform.Find).
         static GameObject Find(string path)
         {
             path = path.Trim('/');
@@ -110,19 +109,30 @@ namespace Player
                 return GameObject.Find("/" + path);
             string[] parts = path.Split('/');
             GameObject go = GameObject.Find("/" + parts[0]);
-            for (int i = 1; i < parts.Length && go != null; i++)
+            return go != null ? Walk(go.transform, parts, 1) : null;
+        }
+
+        // The object at parts[i..] under t; a name may hold a '/' itself (the friend list's rows are "0/NAME").
+        static GameObject Walk(Transform t, string[] parts, int i)
+        {
+            if (i == parts.Length)
+                return t.gameObject;
+            for (int j = i; j < parts.Length; j++)
             {
-                string[] name = parts[i].Split('#');
+                string[] name = string.Join("/", parts, i, j - i + 1).Split('#');
                 int nth = name.Length > 1 ? int.Parse(name[1]) : 1;
-                Transform t = go.transform;
-                go = null;
-                for (int c = 0; c < t.childCount && go == null; c++)
+                for (int c = 0; c < t.childCount; c++)
                     if (t.GetChild(c).name == name[0] && t.GetChild(c).gameObject.activeSelf && --nth == 0)
-                        go = t.GetChild(c).gameObject;
-                if (go == null && name.Length == 1 && t.Find(name[0]) != null && t.Find(name[0]).gameObject.activeSelf)
-                    go = t.Find(name[0]).gameObject;
+                    {
+                        GameObject go = Walk(t.GetChild(c), parts, j + 1);
+                        if (go != null)
+                            return go;
+                        break;
+                    }
             }
-            return go;
+            // Inside a missing prefab's placeholder, a part not made yet is made as the prefab held it (Transform.Find).
+            Transform part = parts[i].Contains("#") ? null : t.Find(parts[i]);
+            return part != null && part.gameObject.activeSelf ? Walk(part, parts, i + 1) : null;
         }
 
         // As a UIButtonMessage: the message carries the button's object (ARG's, else the target's own) or ARG's text.

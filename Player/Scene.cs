@@ -66,8 +66,8 @@ namespace Player
             Engine.MarkPrefabLike(ui);
             ui.AddComponent<AudioSource>();
             UIMsgReceive hub = ui.AddComponent<UIMsgReceive>();
-            // The shortcut bar's settings, mall, guild and team buttons among its item buttons (what ShortcutSendMsg's keys open).
-            foreach (string key in new[] { "Set", "Mall", "Guild", "Team" })
+            // The shortcut bar's settings, mall, guild, team, chat, friends and ranking buttons among its item buttons (what ShortcutSendMsg's keys open).
+            foreach (string key in new[] { "Set", "Mall", "Guild", "Team", "Chat", "Friends", "Ranking" })
             {
                 GameObject button = new GameObject(key + "Button");
                 button.transform.parent = hub.mShortcutBar.Items.transform;

@@ -168,6 +168,11 @@ namespace InterMsg
             { InterCommand.NOTIFY_ALERT, (c, m) => c.netNotifyAlert(m) },
             { InterCommand.NOTIFY_GUILD_INFO, (c, m) => c.netNotifyGuildInfo(m) },
             { InterCommand.NOTIFY_GROUP_INFO, (c, m) => c.netNotifyGroupInfo(m) },
+            { InterCommand.NOTIFY_WORLD_CHAT, (c, m) => c.netNotifyWorldChat(m) },
+            { InterCommand.NOTIFY_PRIVATE_CHAT, (c, m) => c.netNotifyPrivateChat(m) },
+            { InterCommand.NOTIFY_GUILD_CHAT, (c, m) => c.netNotifyGuildChat(m) },
+            { InterCommand.NOTIFY_HORN_CHAT, (c, m) => c.netNotifyHornChat(m) },
+            { InterCommand.NOTIFY_SYSTEM_CHAT, (c, m) => c.netNotifySystemChat(m) },
         };
 
         private readonly object mDispatchLock = new object();

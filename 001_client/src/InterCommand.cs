@@ -171,5 +171,11 @@ namespace InterMsg
         // 行会、组队、交易
         public const int NOTIFY_GUILD_INFO = 0x507D;
         public const int NOTIFY_GROUP_INFO = 0x507E;
+        // 聊天（世界、私聊、公会、喇叭、系统频道）
+        public const int NOTIFY_WORLD_CHAT = 0x507F;
+        public const int NOTIFY_PRIVATE_CHAT = 0x5080;
+        public const int NOTIFY_GUILD_CHAT = 0x5081;
+        public const int NOTIFY_HORN_CHAT = 0x5082;
+        public const int NOTIFY_SYSTEM_CHAT = 0x5083;
     }
 }

@@ -258,6 +258,20 @@ namespace GameServer
                         handleSocial(cmd, req);
                     }
                     break;
+                case PRIVATE_CHAT:
+                case NORMAL_CHAT:
+                case WORLD_CHAT:
+                    chat(cmd, req, chr);
+                    break;
+                case FRIEND_CHANGE:
+                    friendChange(req, chr);
+                    break;
+                case FRIEND_FRESH:
+                    friendFresh(chr);
+                    break;
+                case GET_CHART_INFO:
+                    chart(req);
+                    break;
                 case PING:
                     Send(Messages.New(InterCommand.RES_PING));
                     break;

@@ -45,7 +45,7 @@ namespace GameServer
         {
             lock (mLock)
             {
-                Character chr = byName(name);
+                Character chr = characterNamed(name);
                 if (chr == null || level < 1)
                 {
                     return false;
@@ -290,7 +290,7 @@ namespace GameServer
             lock (mLock)
             {
                 Character chr = mInGame[conn];
-                Character target = byName(name);
+                Character target = characterNamed(name);
                 GameConnection to = target != null ? connOf(target) : null;
                 if (to == null || target == chr || target.Group != null || chr.Group != null && chr.Group.Leader != chr)
                 {
@@ -308,7 +308,7 @@ namespace GameServer
             lock (mLock)
             {
                 Character chr = mInGame[conn];
-                Character lead = byName(leader);
+                Character lead = characterNamed(leader);
                 if (chr.Group != null || lead == null || lead.Group == null || lead.Group.Id != groupId || lead.Group.Leader != lead)
                 {
                     return false;
@@ -341,7 +341,7 @@ namespace GameServer
             lock (mLock)
             {
                 Character chr = mInGame[conn];
-                Character target = byName(name);
+                Character target = characterNamed(name);
                 if (chr.Group == null || chr.Group.Leader != chr || target == null || target.Group != null || connOf(target) == null)
                 {
                     return false;
@@ -447,19 +447,6 @@ namespace GameServer
                 if (chr.Group != null && chr.Group.Id == id)
                 {
                     return chr.Group;
-                }
-            }
-            return null;
-        }
-
-        private Character byName(string name)
-        {
-            foreach (List<Character> chars in mAccounts.Values)
-            {
-                Character chr = chars.Find(c => c.Name == name);
-                if (chr != null)
-                {
-                    return chr;
                 }
             }
             return null;
