@@ -105,7 +105,8 @@ namespace Player
             return go;
         }
 
-        // As a UIButtonMessage: the message carries the button's object (ARG's, else the target's own) or ARG's text.
+        // As a UIButtonMessage: the message carries the button's object (ARG's, else the target's own), or ARG's number (as an
+        // ActivityItem sends its id) or text.
         static void Send(string path, string rest, TextWriter output)
         {
             GameObject target = At(path, output);
@@ -116,7 +117,8 @@ namespace Player
             if (parts.Length > 1)
             {
                 GameObject button = Find(parts[1]);
-                value = button != null ? (object)button : parts[1];
+                int id;
+                value = button != null ? (object)button : int.TryParse(parts[1], out id) ? (object)id : parts[1];
             }
             target.SendMessage(parts[0], value, SendMessageOptions.DontRequireReceiver);
         }

@@ -85,6 +85,14 @@ namespace Player
             plantLoading.AddComponent<ToolsPlantLoader>();
             Engine.MarkPrefabLike(mainCamera);
             mainCamera.AddComponent<DisplayGround>();
+            // The left-top VIP and recharge buttons on the in-game controls, wired to LeftTopController.
+            foreach (string click in new[] { "Vip_Click", "ChongZhi_Click" })
+            {
+                UIButtonMessage button = new GameObject(click.Replace("_Click", "Button")).AddComponent<UIButtonMessage>();
+                button.transform.parent = loginController.GameCon.transform;
+                button.target = mainCamera.GetComponent<DisplayGround>()._LeftTopController.gameObject;
+                button.functionName = click;
+            }
 
             foreach (GameObject root in sLoading)
                 root.SetActive(true);

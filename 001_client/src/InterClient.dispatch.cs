@@ -157,6 +157,7 @@ namespace InterMsg
             { InterCommand.NOTIFY_MAP_ITEM_OWNER, (c, m) => c.netNotifyMapItemOwner(m) },
             { InterCommand.NOTIFY_ITEM_CHANGE, (c, m) => c.netNotifyItemChange(m) },
             { InterCommand.NOTIFY_ATTRIBUTE_CHANGE, (c, m) => c.netNotifyAttributeChange(m) },
+            { InterCommand.NOTIFY_NPC_TALKWINDOW, (c, m) => c.netNotifyNpcTalkWindow(m) },
         };
 
         private readonly object mDispatchLock = new object();

@@ -157,5 +157,7 @@ namespace InterMsg
         public const int NOTIFY_ITEM_CHANGE = 0x5076;
         // 物品、属性（issue 15）
         public const int NOTIFY_ATTRIBUTE_CHANGE = 0x5077;
+        // VIP、充值与礼包面板：脚本窗口 (issue 20)
+        public const int NOTIFY_NPC_TALKWINDOW = 0x5078;
     }
 }

@@ -247,6 +247,22 @@ namespace GameServer
                 case PING:
                     Send(Messages.New(InterCommand.RES_PING));
                     break;
+                case ICON_TALK:
+                    if (chr != null)
+                    {
+                        iconTalk(chr, req);
+                    }
+                    break;
+                case GET_VIP_INFO:
+                case REQ_TO_DRAW:
+                case REQ_TO_BUY_VIP:
+                case SHOW_PANEL:
+                case GET_GIFT:
+                    if (chr != null)
+                    {
+                        vip(cmd, chr, req);
+                    }
+                    break;
                 default:
                     Console.Error.WriteLine("GameServer: request 0x" + cmd.ToString("X4") + " not served by the stand-in");
                     break;

@@ -1,0 +1,198 @@
+// Stand-in for the game server's answers to VIP, recharge and the paid-gift panels: the VIP requests, the gift
+// requests and the script channel (IconTalk) keys of these panels, each computed from the character's recharge total.
+using System;
+using System.Collections.Generic;
+using System.Text;
+using InterMsg;
+
+namespace GameServer
+{
+    public partial class GameConnection
+    {
+        private const int ICON_TALK = 0x3404;
+        private const int GET_VIP_INFO = 0x3F86;
+        private const int REQ_TO_BUY_VIP = 0x3F8D;
+        private const int REQ_TO_DRAW = 0x3F8F;
+        private const int SHOW_PANEL = 0x3F96;
+        private const int GET_GIFT = 0x3F98;
+
+        // 脚本礼包面板的键（档位即 ShowPanel/GetGift 的类型）
+        private static readonly string[] SCRIPT_GIFTS = { "zgbq", "svip", "zjjn", "qwfw" };
+
+        // VIP 剩余秒数从客户端开始计时（进入地图、第一次 GetVipinfo）的那一刻算起（UIMsgReceive 1793 减去从 LoginTime 起过去的秒数）
+        private Character mVipChr;
+        private DateTime mVipBase;
+
+        private int vipSeconds(Character chr)
+        {
+            return mHost.World.IsVip(chr) ? (int)(chr.VipEnd - mVipBase).TotalSeconds : 0;
+        }
+
+        private void vip(int cmd, Character chr, ByteArray req)
+        {
+            GameWorld world = mHost.World;
+            switch (cmd)
+            {
+                case GET_VIP_INFO:
+                    req.readInt();                      // 客户端的 mVip
+                    if (mVipChr != chr)
+                    {
+                        mVipChr = chr;
+                        mVipBase = DateTime.Now;
+                    }
+                    int[] level = world.VipLevel(chr);
+                    Send(Messages.VipInfo(level, level[2] > 0 ? "再累计充值" + (level[2] - chr.Recharge) + "元升级" : ""));
+                    Send(Messages.Int(InterCommand.NOTIFY_IF_VIP, vipSeconds(chr)));
+                    Send(Messages.Int(InterCommand.NOTIFY_VIP_DRAW_STATUS, world.Draw(chr, 0)));
+                    break;
+                case REQ_TO_DRAW:
+                    {
+                        int flag = (req.readInt() == 1 ? 1 : 0) | (req.readInt() == 1 ? 2 : 0);
+                        req.readInt();
+                        Send(Messages.Int(InterCommand.NOTIFY_VIP_DRAW_STATUS, world.Draw(chr, flag)));
+                    }
+                    break;
+                case REQ_TO_BUY_VIP:
+                    req.readInt();
+                    if (world.BuyVip(chr))
+                    {
+                        Send(Messages.Int(InterCommand.NOTIFY_VIP_CHANGE, vipSeconds(chr)));
+                    }
+                    else
+                    {
+                        Send(Messages.Int(InterCommand.NOTIFY_HAVE_NO_VIP_PROPS, 0));
+                    }
+                    break;
+                case SHOW_PANEL:
+                case GET_GIFT:
+                    {
+                        int type = req.readInt();
+                        RechargeGift gift = world.Recharge.Gifts.Find(g => g.Tier == type && Array.IndexOf(SCRIPT_GIFTS, g.Key) >= 0);
+                        if (gift == null)
+                        {
+                            break;
+                        }
+                        if (cmd == SHOW_PANEL)
+                        {
+                            sendGiftList(chr, gift);
+                            break;
+                        }
+                        int state = world.ClaimGift(chr, gift);
+                        Send(Messages.HighFocus(type, state == 2 ? "领取成功" : state == 1 ? "背包已满" : "累计充值满" + gift.Need + "元才能领取"));
+                    }
+                    break;
+            }
+        }
+
+        // IconTalk(键, 地图, 参数)：这些面板的键由这里回答，别的键不归这里
+        private void iconTalk(Character chr, ByteArray req)
+        {
+            string key = Messages.ReadString(req);
+            Messages.ReadString(req);
+            string param = Messages.ReadString(req);
+            GameWorld world = mHost.World;
+            List<RechargeGift> gifts = world.Recharge.GiftsOf(key);
+            RechargeGift claim = gifts.Find(g => "lq" + g.Tier == param || (key == "qtcz" && g.Tier.ToString() == param));
+            int claimed = claim != null ? world.ClaimGift(chr, claim) : 0;
+            switch (key)
+            {
+                case "jfdh":
+                    if (param == "101")
+                    {
+                        StringBuilder sb = new StringBuilder();
+                        foreach (int[] amount in world.Recharge.Amounts)
+                        {
+                            sb.Append(amount[0]).Append('_').Append(amount[1]).Append('#');
+                        }
+                        Send(Messages.TalkWindow(38, 0, sb + "?"));
+                        break;
+                    }
+                    if (claimed == 2)
+                    {
+                        Send(Messages.TalkWindow(37, 1, param + "?"));
+                    }
+                    // 累计充值礼包：第一个没领的一档（都领了是最后一档）
+                    RechargeGift next = gifts.Find(g => world.GiftState(chr, g) != 2) ?? gifts[gifts.Count - 1];
+                    Send(Messages.TalkWindow(37, 0, chr.Recharge + "_" + Math.Max(0, next.Need - chr.Recharge) + "_lq" + next.Tier + "_"
+                        + "DEF"[world.GiftState(chr, next)] + "_" + itemList(next.Items) + "?"));
+                    if (param == "102")
+                    {
+                        Send(Messages.TalkWindow(39, 0, itemList(world.Recharge.RingItems) + "?"));
+                    }
+                    break;
+                case "sclb":
+                    if (claimed == 2)
+                    {
+                        Send(Messages.TalkWindow(34, 1, param + "?"));
+                    }
+                    else if (param == "100")
+                    {
+                        StringBuilder sb = new StringBuilder();
+                        foreach (RechargeGift g in gifts)
+                        {
+                            int value = 0;
+                            StringBuilder items = new StringBuilder();
+                            for (int i = 0; i < g.Items.GetLength(0); i++)
+                            {
+                                ItemDef def = world.ItemTable.Find(g.Items[i, 0]);
+                                value += def.Price * g.Items[i, 1];
+                                items.Append("_[").Append(def.Name).Append('_').Append(def.Id).Append('_').Append(g.Items[i, 1]).Append(']');
+                            }
+                            sb.Append(sb.Length > 0 ? ":" : "").Append(g.Tier).Append('_').Append(value).Append("_lq").Append(g.Tier).Append('_')
+                                .Append("DEF"[world.GiftState(chr, g)]).Append(items);
+                        }
+                        Send(Messages.TalkWindow(34, 0, sb + "?"));
+                    }
+                    break;
+                case "qtcz":
+                    if (claimed == 2)
+                    {
+                        Send(Messages.TalkWindow(47, 1, param + "?"));
+                    }
+                    else if (param == "100")
+                    {
+                        // 每一天：物品编号*数量_…_状态（2 未达成，4 可领，5 已领）_领取参数；"#?" 后是累计充值
+                        StringBuilder sb = new StringBuilder();
+                        foreach (RechargeGift g in gifts)
+                        {
+                            sb.Append(itemList(g.Items).Replace(',', '_')).Append('_').Append("245"[world.GiftState(chr, g)]).Append('_').Append(g.Tier).Append('#');
+                        }
+                        Send(Messages.TalkWindow(47, 0, sb + "?" + chr.Recharge + "_"));
+                    }
+                    break;
+                default:
+                    if (Array.IndexOf(SCRIPT_GIFTS, key) >= 0 && param == "100")
+                    {
+                        sendGiftList(chr, gifts[0]);
+                    }
+                    else
+                    {
+                        Console.Error.WriteLine("GameServer: IconTalk " + key + " " + param + " not served by the stand-in");
+                    }
+                    break;
+            }
+        }
+
+        // 脚本礼包面板：物品名和状态
+        private void sendGiftList(Character chr, RechargeGift gift)
+        {
+            StringBuilder names = new StringBuilder();
+            for (int i = 0; i < gift.Items.GetLength(0); i++)
+            {
+                names.Append(mHost.World.ItemName(gift.Items[i, 0])).Append(',');
+            }
+            Send(Messages.GiftList(gift.Tier, names.ToString(), mHost.World.GiftState(chr, gift)));
+        }
+
+        // 物品编号*数量,…
+        private static string itemList(int[,] items)
+        {
+            StringBuilder sb = new StringBuilder();
+            for (int i = 0; i < items.GetLength(0); i++)
+            {
+                sb.Append(i > 0 ? "," : "").Append(items[i, 0]).Append('*').Append(items[i, 1]);
+            }
+            return sb.ToString();
+        }
+    }
+}

@@ -1,0 +1,168 @@
+using System.Collections.Generic;
+using System.Linq;
+using GameServer;
+using InterMsg;
+using Player;
+using UnityEngine;
+using Xunit;
+
+// VIP, recharge and the paid-gift panels, through the Player's scene and the server stand-in: each panel opens from
+// its button and shows its state read from the character's recharge total. Payment goes to the phone SDK, whose
+// billing answers unpaid, so from the Player the total stays 0; a test's own call on the stand-in sets it.
+[Collection("InterClientEvent")]
+public class VipJobsTests : PlayerScene
+{
+    private const string BG = "UI/_BGController";
+    private readonly Character mChr;
+
+    public VipJobsTests()
+    {
+        mHost.World.CreateCharacter("c1w_tester", "勇士", 100, 200);
+        mChr = mHost.World.Find("c1w_tester", "勇士");
+    }
+
+    [Fact]
+    public void The_VIP_panel_shows_no_VIP_and_refuses_a_purchase_without_vcoin()
+    {
+        EnterWorld();
+        Do("send " + Login + "/GameCon/VipButton OnClick");
+        Until(BG + "/VIPPanel(Clone)", "czButton");
+        Do("send " + BG + "/VIPPanel(Clone) gm_click");
+        Until(BG + "/VIPPanel(Clone)", "TipPanel");
+        Assert.True(UIMsgReceive.VIPTIME <= 0);
+        Assert.False(mHost.World.IsVip(mChr));
+        Assert.Equal(0, mChr.Vcoin);
+    }
+
+    [Fact]
+    public void The_buy_request_is_refused_by_the_server_while_vcoin_is_short()
+    {
+        EnterWorld();
+        object refused = null;
+        System.Action<object> onRefuse = p => refused = p;
+        InterClientEvent.INTER_NOTIFY_HAVE_VIP_PROPS += onRefuse;
+        try
+        {
+            mHost.World.SetRecharge(mChr, 100, GameWorld.VIP_PRICE - 1);
+            Global.mInterClient.ReqToBuyVip(0);             // as VIPAlert.xufei and BuyVIPPanel.BuyVIP send it
+            Until(() => refused != null);
+        }
+        finally
+        {
+            InterClientEvent.INTER_NOTIFY_HAVE_VIP_PROPS -= onRefuse;
+        }
+        Assert.False(mHost.World.IsVip(mChr));
+        Assert.Equal(GameWorld.VIP_PRICE - 1, mChr.Vcoin);
+    }
+
+    [Fact]
+    public void A_recharge_total_raises_the_VIP_level_and_its_vcoin_buys_VIP_time()
+    {
+        EnterWorld();
+        List<int> levels = new List<int>();
+        System.Action<object> onInfo = p => levels.Add((int)((Dictionary<object, object>)p)["level"]);
+        InterClientEvent.INTER_NOTIFY_VIP_INFO += onInfo;
+        try
+        {
+            Do("send " + Login + "/GameCon/VipButton OnClick");
+            Until(BG + "/VIPPanel(Clone)", "czButton");
+            mHost.World.SetRecharge(mChr, 100, GameWorld.VIP_PRICE);
+            Until(() => Global.mInterClient.mMainCharacter.mVCoin == GameWorld.VIP_PRICE);
+            Do("send " + BG + "/VIPPanel(Clone) gm_click");
+            Until(() => UIMsgReceive.VIPTIME > 0);
+            Do("send " + BG + "/VIPPanel(Clone) ri_click");
+            Until(() => mChr.DrawFlags == 3 && levels.Count >= 2);
+        }
+        finally
+        {
+            InterClientEvent.INTER_NOTIFY_VIP_INFO -= onInfo;
+        }
+        Assert.Equal(0, levels[0]);
+        Assert.Equal(2, levels[levels.Count - 1]);
+        Assert.DoesNotContain("czButton", Commands.Show(BG + "/VIPPanel(Clone)"));
+        Until(() => Global.mInterClient.mMainCharacter.mVCoin == 0);
+        Assert.True(UIMsgReceive.VIPTIME > (GameWorld.VIP_DAYS - 1) * 86400);
+    }
+
+    [Fact]
+    public void The_recharge_panel_offers_the_amounts_and_a_tap_brings_no_coins()
+    {
+        EnterWorld();
+        Do("send " + Login + "/GameCon/ChongZhiButton OnClick");
+        string panel = Until(BG + "/BMPPanel(Clone)", "rmb  UILabel: \"648\"");
+        foreach (int[] amount in mHost.World.Recharge.Amounts)
+        {
+            Assert.Contains("yuanbao  UILabel: \"" + amount[0] + "\"", panel);
+        }
+        Assert.Contains("LeiJi  UILabel: \"0\"", panel);
+        Assert.Contains("LQButtonBG  UISprite: lingqu_b", panel);
+        Do("send " + BG + "/BMPPanel(Clone)/CZGrid/Res_CZItem(Clone) chongzhi");
+        Engine.RunFor(1f);
+        Assert.Equal(0, mChr.Recharge);
+        Assert.Equal(0, mChr.Vcoin);
+        Assert.Equal(0, Global.mInterClient.mMainCharacter.mVCoin);
+        // 累计充值礼包没达成：领取被拒
+        Do("send " + BG + "/BMPPanel(Clone)/mCZLB LingQing");
+        Engine.RunFor(1f);
+        Assert.Empty(mChr.Claimed);
+    }
+
+    [Fact]
+    public void The_first_charge_gifts_are_unclaimable_unpaid_and_claimed_into_the_bag_once_paid()
+    {
+        EnterWorld();
+        const string sc = BG + "/shouchongPanel(Clone)";
+        Do("send " + Login + "/LittleMap OpenShouchonglibao");
+        Until(sc + "/Gift3", "lingqu_b");
+        Assert.Contains("太阳水", Commands.Show(sc + "/Gift1"));
+        Do("send " + sc + " LQ1");
+        Engine.RunFor(1f);
+        Assert.Equal(0, mHost.World.CountItem(mChr, 10048));
+
+        mHost.World.SetRecharge(mChr, 1, 10);
+        Do("send " + sc + " LQ1");
+        Until(sc + "/Gift1", "YiLingQu");
+        Assert.Equal(5, mHost.World.CountItem(mChr, 10048));
+        Until(() => ClientCount(10048) == 5);
+        // 领过的不能再领
+        Do("send " + sc + " LQ1");
+        Engine.RunFor(1f);
+        Assert.Equal(5, mHost.World.CountItem(mChr, 10048));
+    }
+
+    [Fact]
+    public void A_script_channel_gift_lists_its_items_and_is_claimed_once_the_total_is_reached()
+    {
+        EnterWorld();
+        const string zgbq = BG + "/ZGBQ(Clone)";
+        Do("send " + Login + "/LittleMap Activity");
+        Until(() => mUI._activityController != null);
+        Do("send " + BG + "/ActivityPanel(Clone) zhuguangbaoqi 120");
+        string panel = Until(zgbq, "Money  UILabel: \"18\"");
+        Assert.Equal(3, panel.Split('\n').Count(l => l.Trim() == "ItemPrefab(Clone)" || l.Trim().StartsWith("ItemPrefab(Clone)#")));
+        Do("send " + zgbq + " LQ");
+        Engine.RunFor(1f);
+        Assert.Equal(0, mHost.World.CountItem(mChr, 10048));
+
+        mHost.World.SetRecharge(mChr, 18, 180);
+        Do("send " + zgbq + " LQ");
+        Until(() => ClientCount(10048) == 1 && ClientCount(19016) == 1);
+        Assert.Contains("zgbq 2", mChr.Claimed);
+    }
+
+    private static int ClientCount(int typeId)
+    {
+        lock (Global.mInterClient.mMainCharacter.mItems)
+        {
+            return Global.mInterClient.mMainCharacter.mItems.Values.Cast<InterItem>().Where(i => i.mTypeID == typeId && i.mPosition >= 0).Sum(i => i.mZipNum);
+        }
+    }
+
+    private void EnterWorld()
+    {
+        ToCharacterSelect();
+        Engine.RunFor(0.5f);
+        Do("send " + Select + " StartGame");
+        Until(() => mUI._DisplayGround.initflag == 2 && mUI.loadingPanel == null);
+    }
+}
