@@ -135,9 +135,7 @@ public class VipJobsTests : PlayerScene
     {
         EnterWorld();
         const string zgbq = BG + "/ZGBQ(Clone)";
-        Do("send " + Login + "/LittleMap Activity");
-        Until(() => mUI._activityController != null);
-        Do("send " + BG + "/ActivityPanel(Clone) zhuguangbaoqi 120");
+        OpenFromActivityPanel("zhuguangbaoqi 120");
         string panel = Until(zgbq, "Money  UILabel: \"18\"");
         Assert.Equal(3, panel.Split('\n').Count(l => l.Trim() == "ItemPrefab(Clone)" || l.Trim().StartsWith("ItemPrefab(Clone)#")));
         Do("send " + zgbq + " LQ");
@@ -148,6 +146,33 @@ public class VipJobsTests : PlayerScene
         Do("send " + zgbq + " LQ");
         Until(() => ClientCount(10048) == 1 && ClientCount(19016) == 1);
         Assert.Contains("zgbq 2", mChr.Claimed);
+    }
+
+    [Fact]
+    public void The_seven_day_recharge_gifts_follow_the_total_and_a_claimed_day_shows_claimed()
+    {
+        EnterWorld();
+        const string cz = BG + "/7DayChongzhi(Clone)";
+        mHost.World.SetRecharge(mChr, 30, 300);
+        OpenFromActivityPanel("qirichongzhidali 150");
+        string panel = Until(cz, "mValueLab  UILabel: \"30\"");
+        Assert.Equal(2, panel.Split('\n').Count(l => l.Contains("m_LqStateSp  UISprite: lingqu_a")));
+        Assert.Contains("m_LqStateSp  UISprite: lingqu_b", Commands.Show(cz + "/mClipPanelTran/mItem(Clone)#3"));
+        Do("send " + cz + "/mClipPanelTran/mItem(Clone)#2 LingQu");
+        Until(cz + "/mClipPanelTran/mItem(Clone)#2", "yilingqu");
+        Until(() => ClientCount(10049) == 2);
+        // 没达成的一天：服务器不给
+        Global.mInterClient.IconTalk("qtcz", string.Empty, "3");
+        Engine.RunFor(1f);
+        Assert.Equal(0, mHost.World.CountItem(mChr, 10053));
+        Assert.DoesNotContain("qtcz 3", mChr.Claimed);
+    }
+
+    private void OpenFromActivityPanel(string method)
+    {
+        Do("send " + Login + "/LittleMap Activity");
+        Until(() => mUI._activityController != null);
+        Do("send " + BG + "/ActivityPanel(Clone) " + method);
     }
 
     private static int ClientCount(int typeId)
