@@ -11,5 +11,7 @@ namespace GameServer
         public DateTime DrawDay;        // 领取每日奖励的那一天和领过的（1 每日，2 VIP）
         public int DrawFlags;
         public readonly HashSet<string> Claimed = new HashSet<string>();   // 领过的礼包："键 档位"
+        public DateTime FundDay;        // 买基金的那一天（没买为 MinValue）和领过的天
+        public readonly HashSet<int> FundDrawn = new HashSet<int>();
     }
 }

@@ -93,7 +93,7 @@ namespace GameServer
             GameWorld world = mHost.World;
             List<RechargeGift> gifts = world.Recharge.GiftsOf(key);
             RechargeGift claim = gifts.Find(g => "lq" + g.Tier == param || (key == "qtcz" && g.Tier.ToString() == param));
-            int claimed = claim != null ? world.ClaimGift(chr, claim) : 0;
+            int claimed = claim == null ? 0 : key == "czhl" ? world.BuyGift(chr, claim) : world.ClaimGift(chr, claim);
             switch (key)
             {
                 case "jfdh":
@@ -130,16 +130,8 @@ namespace GameServer
                         StringBuilder sb = new StringBuilder();
                         foreach (RechargeGift g in gifts)
                         {
-                            int value = 0;
-                            StringBuilder items = new StringBuilder();
-                            for (int i = 0; i < g.Items.GetLength(0); i++)
-                            {
-                                ItemDef def = world.ItemTable.Find(g.Items[i, 0]);
-                                value += def.Price * g.Items[i, 1];
-                                items.Append("_[").Append(def.Name).Append('_').Append(def.Id).Append('_').Append(g.Items[i, 1]).Append(']');
-                            }
-                            sb.Append(sb.Length > 0 ? ":" : "").Append(g.Tier).Append('_').Append(value).Append("_lq").Append(g.Tier).Append('_')
-                                .Append("DEF"[world.GiftState(chr, g)]).Append(items);
+                            sb.Append(sb.Length > 0 ? ":" : "").Append(g.Tier).Append('_').Append(value(g)).Append("_lq").Append(g.Tier).Append('_')
+                                .Append("DEF"[world.GiftState(chr, g)]).Append(namedItems(g));
                         }
                         Send(Messages.TalkWindow(34, 0, sb + "?"));
                     }
@@ -159,6 +151,56 @@ namespace GameServer
                         }
                         Send(Messages.TalkWindow(47, 0, sb + "?" + chr.Recharge + "_"));
                     }
+                    break;
+                case "czhl":
+                    // 超值礼包：一档，用元宝买（需要的数是元宝），价值是物品的价钱
+                    if (param == "100")
+                    {
+                        Send(Messages.TalkWindow(36, 0, gifts[0].Tier + "_" + gifts[0].Need + "_" + value(gifts[0]) + "_lq" + gifts[0].Tier + namedItems(gifts[0]) + "?"));
+                    }
+                    break;
+                case "jyhl":
+                    if (claimed == 2)
+                    {
+                        Send(Messages.TalkWindow(44, 1, param + "?"));
+                    }
+                    else if (param == "100")
+                    {
+                        // 每一档：名字_领取参数_状态_物品编号*数量,…
+                        StringBuilder sb = new StringBuilder();
+                        foreach (RechargeGift g in gifts)
+                        {
+                            sb.Append("累计充值").Append(g.Need).Append("元_lq").Append(g.Tier).Append('_').Append("DEF"[world.GiftState(chr, g)])
+                                .Append('_').Append(itemList(g.Items)).Append('#');
+                        }
+                        Send(Messages.TalkWindow(44, 0, sb + "?"));
+                    }
+                    break;
+                case "czhd":
+                    if (param == "100")
+                    {
+                        // 标题$每一档的名字|档位#…
+                        StringBuilder sb = new StringBuilder("充值活动$");
+                        foreach (RechargeGift g in gifts)
+                        {
+                            sb.Append("累计充值").Append(g.Need).Append("元|").Append(g.Tier).Append('#');
+                        }
+                        Send(Messages.TalkWindow(40, 0, sb + "?"));
+                    }
+                    else
+                    {
+                        // 那一档：说明$标题*物品编号&数量|…
+                        RechargeGift g = gifts.Find(x => x.Tier.ToString() == param);
+                        if (g != null)
+                        {
+                            Send(Messages.TalkWindow(40, 1, "累计充值" + chr.Recharge + "元，满" + g.Need + "元可得$" + (world.GiftState(chr, g) > 0 ? "已达成" : "未达成")
+                                + "*" + itemList(g.Items).Replace('*', '&').Replace(',', '|') + "#?"));
+                        }
+                    }
+                    break;
+                case "foundation":
+                    world.Fund(chr, param);
+                    Send(Messages.TalkWindow(33, 0, fundState(chr) + "?"));
                     break;
                 default:
                     if (Array.IndexOf(SCRIPT_GIFTS, key) >= 0 && param == "100")
@@ -182,6 +224,46 @@ namespace GameServer
                 names.Append(mHost.World.ItemName(gift.Items[i, 0])).Append(',');
             }
             Send(Messages.GiftList(gift.Tier, names.ToString(), mHost.World.GiftState(chr, gift)));
+        }
+
+        // 基金：没买时 type1:今天可领_购买参数；买了 type2:_总返利_剩下的_今天可领_剩下的天数_领取参数_E 可领 O 已领_续费参数_D 不能续费
+        private string fundState(Character chr)
+        {
+            GameWorld world = mHost.World;
+            int day = world.FundDayIndex(chr);
+            if (day < 0)
+            {
+                return "type1:" + world.FundAmount(0) + "_buy";
+            }
+            bool drawn = chr.FundDrawn.Contains(day);
+            int remain = 0;
+            for (int d = 0; d < GameWorld.FUND_DAYS; d++)
+            {
+                remain += chr.FundDrawn.Contains(d) ? 0 : world.FundAmount(d);
+            }
+            return "type2:_" + world.FundTotal + "_" + remain + "_" + (drawn ? 0 : world.FundAmount(day)) + "_" + (GameWorld.FUND_DAYS - day)
+                + "_get_" + (drawn ? "O" : "E") + "_renew_D";
+        }
+
+        // 礼包物品的价值（物品表的价钱）和带名字的物品：_[名字_编号_数量]…
+        private int value(RechargeGift gift)
+        {
+            int sum = 0;
+            for (int i = 0; i < gift.Items.GetLength(0); i++)
+            {
+                sum += mHost.World.ItemTable.Find(gift.Items[i, 0]).Price * gift.Items[i, 1];
+            }
+            return sum;
+        }
+
+        private string namedItems(RechargeGift gift)
+        {
+            StringBuilder sb = new StringBuilder();
+            for (int i = 0; i < gift.Items.GetLength(0); i++)
+            {
+                sb.Append("_[").Append(mHost.World.ItemName(gift.Items[i, 0])).Append('_').Append(gift.Items[i, 0]).Append('_').Append(gift.Items[i, 1]).Append(']');
+            }
+            return sb.ToString();
         }
 
         // 物品编号*数量,…

@@ -157,25 +157,88 @@ namespace GameServer
             lock (mLock)
             {
                 int state = GiftState(chr, gift);
-                if (state != 1)
+                if (state != 1 || !hasRoom(chr, gift))
                 {
                     return state;
                 }
-                int free = 0;
-                for (int pos = 0; pos < Character.BAG_SIZE; pos++)
-                {
-                    free += chr.Items.ContainsKey(pos) ? 0 : 1;
-                }
-                if (free < gift.Items.GetLength(0))
-                {
-                    return state;
-                }
-                for (int i = 0; i < gift.Items.GetLength(0); i++)
-                {
-                    GiveItem(chr, gift.Items[i, 0], gift.Items[i, 1], 0);
-                }
-                chr.Claimed.Add(gift.Key + " " + gift.Tier);
+                give(chr, gift);
                 return 2;
+            }
+        }
+
+        // 背包里空格够放下礼包的每一样
+        private bool hasRoom(Character chr, RechargeGift gift)
+        {
+            int free = 0;
+            for (int pos = 0; pos < Character.BAG_SIZE; pos++)
+            {
+                free += chr.Items.ContainsKey(pos) ? 0 : 1;
+            }
+            return free >= gift.Items.GetLength(0);
+        }
+
+        private void give(Character chr, RechargeGift gift)
+        {
+            for (int i = 0; i < gift.Items.GetLength(0); i++)
+            {
+                GiveItem(chr, gift.Items[i, 0], gift.Items[i, 1], 0);
+            }
+            chr.Claimed.Add(gift.Key + " " + gift.Tier);
+        }
+
+        // 买超值礼包：没买过、元宝够时扣元宝，物品进背包；返回买后的状态（2 已买），没买成时为 0
+        public int BuyGift(Character chr, RechargeGift gift)
+        {
+            lock (mLock)
+            {
+                if (chr.Claimed.Contains(gift.Key + " " + gift.Tier) || !hasRoom(chr, gift) || !AddVcoin(chr, -gift.Need))
+                {
+                    return 0;
+                }
+                give(chr, gift);
+                return 2;
+            }
+        }
+
+        // 基金：买下那天算第 0 天，FUND_DAYS 天里每天领一次绑定元宝，第一天和最后一天另加
+        public const int FUND_PRICE = 2800;
+        public const int FUND_DAYS = 30;
+        public const int FUND_DAILY = 800;
+        public const int FUND_BONUS = 2000;
+
+        public int FundTotal
+        {
+            get { return FUND_DAYS * FUND_DAILY + 2 * FUND_BONUS; }
+        }
+
+        public int FundAmount(int day)
+        {
+            return FUND_DAILY + (day == 0 || day == FUND_DAYS - 1 ? FUND_BONUS : 0);
+        }
+
+        // 买了基金的第几天；没买或过期了为 -1
+        public int FundDayIndex(Character chr)
+        {
+            int day = (int)(DateTime.Today - chr.FundDay).TotalDays;
+            return chr.FundDay != DateTime.MinValue && day < FUND_DAYS ? day : -1;
+        }
+
+        // 基金的操作：buy 买（元宝够、没买着的时候），get 领今天的（没领过的时候）
+        public void Fund(Character chr, string op)
+        {
+            lock (mLock)
+            {
+                int day = FundDayIndex(chr);
+                if (op == "buy" && day < 0 && AddVcoin(chr, -FUND_PRICE))
+                {
+                    chr.FundDay = DateTime.Today;
+                    chr.FundDrawn.Clear();
+                }
+                else if (op == "get" && day >= 0 && chr.FundDrawn.Add(day))
+                {
+                    chr.VcoinBind += FundAmount(day);
+                    SendAttributes(chr);
+                }
             }
         }
 

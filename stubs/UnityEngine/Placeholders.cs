@@ -22,6 +22,7 @@ namespace UnityEngine
         // A prefab whose root carries the scripts named in 'scripts', one a line ('#' starts a comment); a line
         // "Script.field = path, ..." places what the field holds where the prefab had it: an array or list field gets
         // the objects at those paths under the root, one element a path; another field's object moves to its path.
+        // A line "Script.field.property = value" sets a value the prefab saved on what the field holds.
         // A line "!path": the object there was saved hidden.
         internal static GameObject Prefab(string name, string scripts)
         {
@@ -58,9 +59,17 @@ namespace UnityEngine
             foreach (Component c in root.mComponents)
                 if (c.GetType().Name == target[0])
                     script = c;
-            FieldInfo f = script == null || target.Length != 2 ? null
+            FieldInfo f = script == null || target.Length < 2 ? null
                 : script.GetType().GetField(target[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (f == null)
+            if (f != null && target.Length == 3)
+            {
+                // "Script.field.member = value": a value the prefab saved on what the field holds
+                object held = f.GetValue(script);
+                PropertyInfo p = held.GetType().GetProperty(target[2]);
+                p.SetValue(held, Convert.ChangeType(line.Substring(eq + 1).Trim(), p.PropertyType, System.Globalization.CultureInfo.InvariantCulture));
+                return;
+            }
+            if (f == null || target.Length != 2)
             {
                 Debug.LogError("Prefab " + root.name + ": no field " + line.Substring(0, eq).Trim() + " to place");
                 return;

@@ -168,6 +168,83 @@ public class VipJobsTests : PlayerScene
         Assert.DoesNotContain("qtcz 3", mChr.Claimed);
     }
 
+    [Fact]
+    public void The_super_value_gift_is_bought_with_vcoin_once()
+    {
+        EnterWorld();
+        const string cz = BG + "/chaozhiPanel(Clone)";
+        Do("send " + Login + "/LittleMap OpenChaozhilibao");
+        Until(cz, "Need  UILabel: \"60\"");
+        Assert.Contains("0_强效金创药", Commands.Show(cz));
+        Do("send " + cz + " LQ");
+        Engine.RunFor(1f);
+        Assert.Equal(0, mHost.World.CountItem(mChr, 10046));
+
+        mHost.World.SetRecharge(mChr, 6, 60);
+        Until(() => Global.mInterClient.mMainCharacter.mVCoin == 60);
+        Do("send " + cz + " LQ");
+        Until(() => ClientCount(10046) == 10 && Global.mInterClient.mMainCharacter.mVCoin == 0);
+        // 只能买一次
+        mHost.World.AddVcoin(mChr, 60);
+        Global.mInterClient.IconTalk("czhl", string.Empty, "lq1");
+        Engine.RunFor(1f);
+        Assert.Equal(60, mChr.Vcoin);
+    }
+
+    [Fact]
+    public void The_9U_gift_is_claimed_once_the_total_is_reached()
+    {
+        EnterWorld();
+        const string jy = BG + "/9UGiftPanel(Clone)";
+        OpenFromActivityPanel("jiuyouhuiyuan");
+        Until(jy + "/GiftGrid/lq1", "累计充值10元");
+        Assert.Contains("LQButton", Commands.Show(jy + "/GiftGrid/lq1"));
+        Global.mInterClient.IconTalk("jyhl", string.Empty, "lq1");
+        Engine.RunFor(1f);
+        Assert.Equal(0, mHost.World.CountItem(mChr, 10047));
+
+        mHost.World.SetRecharge(mChr, 10, 100);
+        Do("send " + jy + " LingQu_Click " + jy + "/GiftGrid/lq1/LQButton");
+        Until(jy + "/GiftGrid/lq1", "YLQ");
+        Until(() => ClientCount(10047) == 10);
+    }
+
+    [Fact]
+    public void The_fund_is_bought_with_vcoin_and_pays_its_day_in_bound_vcoin_once()
+    {
+        EnterWorld();
+        const string jj = BG + "/JiJinPanel(Clone)";
+        OpenFromActivityPanel("jijin 133");
+        Until(jj + "/State", "您尚未购买烈火基金");
+        Do("send " + jj + " GouMai");
+        Engine.RunFor(1f);
+        Assert.Contains("您尚未购买烈火基金", Commands.Show(jj + "/State"));
+
+        mHost.World.SetRecharge(mChr, 280, GameWorld.FUND_PRICE);
+        Do("send " + jj + " GouMai");
+        Until(jj + "/State", "您已经购买了烈火基金");
+        Assert.Contains("今日可领取: [00ff00]2800[-]", Commands.Show(jj + "/Remain"));
+        Do("send " + jj + " LingQu");
+        Until(jj + "/Remain", "今日可领取: [00ff00]0[-]");
+        Until(() => Global.mInterClient.mMainCharacter.mVCoinBind == 2800 && Global.mInterClient.mMainCharacter.mVCoin == 0);
+        Do("send " + jj + " LingQu");
+        Engine.RunFor(1f);
+        Assert.Equal(2800, mChr.VcoinBind);
+    }
+
+    [Fact]
+    public void The_recharge_activity_shows_each_tier_reached_or_not()
+    {
+        EnterWorld();
+        const string ra = BG + "/rechargeActivity(Clone)";
+        mHost.World.SetRecharge(mChr, 30, 300);
+        OpenFromActivityPanel("czhd 134");
+        Until(ra + "/TagsItemGrid", "mTitle  UILabel: \"已达成\"");
+        Assert.Contains("ButtonName  UILabel: \"累计充值98元\"", Commands.Show(ra + "/ButtonItemsGrid"));
+        Do("send " + ra + " Click_TagButton 2");
+        Until(ra + "/TagsItemGrid", "mTitle  UILabel: \"未达成\"");
+    }
+
     private void OpenFromActivityPanel(string method)
     {
         Do("send " + Login + "/LittleMap Activity");
