@@ -177,5 +177,6 @@ namespace InterMsg
         public const int NOTIFY_GUILD_CHAT = 0x5081;
         public const int NOTIFY_HORN_CHAT = 0x5082;
         public const int NOTIFY_SYSTEM_CHAT = 0x5083;
+        // VIP、充值与礼包面板：脚本窗口 (issue 20)
     }
 }

@@ -275,6 +275,22 @@ namespace GameServer
                 case PING:
                     Send(Messages.New(InterCommand.RES_PING));
                     break;
+                case ICON_TALK:
+                    if (chr != null)
+                    {
+                        iconTalk(chr, req);
+                    }
+                    break;
+                case GET_VIP_INFO:
+                case REQ_TO_DRAW:
+                case REQ_TO_BUY_VIP:
+                case SHOW_PANEL:
+                case GET_GIFT:
+                    if (chr != null)
+                    {
+                        vip(cmd, chr, req);
+                    }
+                    break;
                 case CANCEL_TASK:
                 case VCOIN_SHOP_LIST:
                 case NPC_TALK:
