@@ -96,24 +96,24 @@ namespace Player
 
         static GameObject At(string path, TextWriter output)
         {
-            GameObject go = Find(path);
+            GameObject go = Find(path, true);
             if (go == null)
                 output.WriteLine("no active object at " + path);
             return go;
         }
 
-        static GameObject Find(string path)
+        static GameObject Find(string path, bool make = false)
         {
             path = path.Trim('/');
             if (!path.Contains("#") && GameObject.Find("/" + path) != null)
                 return GameObject.Find("/" + path);
             string[] parts = path.Split('/');
             GameObject go = GameObject.Find("/" + parts[0]);
-            return go != null ? Walk(go.transform, parts, 1) : null;
+            return go != null ? Walk(go.transform, parts, 1, make) : null;
         }
 
         // The object at parts[i..] under t; a name may hold a '/' itself (the friend list's rows are "0/NAME").
-        static GameObject Walk(Transform t, string[] parts, int i)
+        static GameObject Walk(Transform t, string[] parts, int i, bool make)
         {
             if (i == parts.Length)
                 return t.gameObject;
@@ -124,15 +124,16 @@ namespace Player
                 for (int c = 0; c < t.childCount; c++)
                     if (t.GetChild(c).name == name[0] && t.GetChild(c).gameObject.activeSelf && --nth == 0)
                     {
-                        GameObject go = Walk(t.GetChild(c), parts, j + 1);
+                        GameObject go = Walk(t.GetChild(c), parts, j + 1, make);
                         if (go != null)
                             return go;
                         break;
                     }
             }
-            // Inside a missing prefab's placeholder, a part not made yet is made as the prefab held it (Transform.Find).
-            Transform part = parts[i].Contains("#") ? null : t.Find(parts[i]);
-            return part != null && part.gameObject.activeSelf ? Walk(part, parts, i + 1) : null;
+            // Pressed or typed into inside a missing prefab's placeholder, a part not made yet is made as the prefab held
+            // it (Transform.Find); show looks only.
+            Transform part = !make || parts[i].Contains("#") ? null : t.Find(parts[i]);
+            return part != null && part.gameObject.activeSelf ? Walk(part, parts, i + 1, make) : null;
         }
 
         // As a UIButtonMessage: the message carries the button's object (ARG's, else the target's own), or ARG's number (as an
