@@ -35,38 +35,25 @@ public class VipJobsTests : PlayerScene
     }
 
     [Fact]
-    public void The_buy_request_is_refused_by_the_server_while_vcoin_is_short()
-    {
-        EnterWorld();
-        object refused = null;
-        System.Action<object> onRefuse = p => refused = p;
-        InterClientEvent.INTER_NOTIFY_HAVE_VIP_PROPS += onRefuse;
-        try
-        {
-            mHost.World.SetRecharge(mChr, 100, GameWorld.VIP_PRICE - 1);
-            Global.mInterClient.ReqToBuyVip(0);             // as VIPAlert.xufei and BuyVIPPanel.BuyVIP send it
-            Until(() => refused != null);
-        }
-        finally
-        {
-            InterClientEvent.INTER_NOTIFY_HAVE_VIP_PROPS -= onRefuse;
-        }
-        Assert.False(mHost.World.IsVip(mChr));
-        Assert.Equal(GameWorld.VIP_PRICE - 1, mChr.Vcoin);
-    }
-
-    [Fact]
     public void A_recharge_total_raises_the_VIP_level_and_its_vcoin_buys_VIP_time()
     {
         EnterWorld();
         List<int> levels = new List<int>();
+        object refused = null;
         System.Action<object> onInfo = p => levels.Add((int)((Dictionary<object, object>)p)["level"]);
+        System.Action<object> onRefuse = p => refused = p;
         InterClientEvent.INTER_NOTIFY_VIP_INFO += onInfo;
+        InterClientEvent.INTER_NOTIFY_HAVE_VIP_PROPS += onRefuse;
         try
         {
             Do("send " + Login + "/GameCon/VipButton OnClick");
             Until(BG + "/VIPPanel(Clone)", "czButton");
-            mHost.World.SetRecharge(mChr, 100, GameWorld.VIP_PRICE);
+            // 元宝差一点：服务器不给（VIPAlert.xufei、BuyVIPPanel.BuyVIP 不先看元宝就发）
+            mHost.World.SetRecharge(mChr, 100, GameWorld.VIP_PRICE - 1);
+            Global.mInterClient.ReqToBuyVip(0);
+            Until(() => refused != null);
+            Assert.False(mHost.World.IsVip(mChr));
+            mHost.World.AddVcoin(mChr, 1);
             Until(() => Global.mInterClient.mMainCharacter.mVCoin == GameWorld.VIP_PRICE);
             Do("send " + BG + "/VIPPanel(Clone) gm_click");
             Until(() => UIMsgReceive.VIPTIME > 0);
@@ -76,6 +63,7 @@ public class VipJobsTests : PlayerScene
         finally
         {
             InterClientEvent.INTER_NOTIFY_VIP_INFO -= onInfo;
+            InterClientEvent.INTER_NOTIFY_HAVE_VIP_PROPS -= onRefuse;
         }
         Assert.Equal(0, levels[0]);
         Assert.Equal(2, levels[levels.Count - 1]);
@@ -105,6 +93,13 @@ public class VipJobsTests : PlayerScene
         Do("send " + BG + "/BMPPanel(Clone)/mCZLB LingQing");
         Engine.RunFor(1f);
         Assert.Empty(mChr.Claimed);
+
+        // 测试给的累计充值：领到第一档，面板接着是下一档
+        mHost.World.SetRecharge(mChr, 100, 1000);
+        Do("send " + BG + "/BMPPanel(Clone)/mCZLB LingQing");
+        Until(BG + "/BMPPanel(Clone)/mCZLB", "Needed1  UILabel: \"400\"");
+        Assert.Contains("LeiJi  UILabel: \"100\"", Commands.Show(BG + "/BMPPanel(Clone)/mCZLB"));
+        Until(() => ClientCount(10049) == 5 && ClientCount(20003) == 1);
     }
 
     [Fact]
