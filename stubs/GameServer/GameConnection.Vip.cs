@@ -18,6 +18,7 @@ namespace GameServer
 
         // 脚本礼包面板的键（档位即 ShowPanel/GetGift 的类型）
         private static readonly string[] SCRIPT_GIFTS = { "zgbq", "svip", "zjjn", "qwfw" };
+        private static readonly string[] TALK_CLAIMS = { "jfdh", "sclb", "qtcz", "jyhl", "czhl" };
 
         // VIP 剩余秒数从客户端开始计时（进入地图、第一次 GetVipinfo）的那一刻算起（UIMsgReceive 1793 减去从 LoginTime 起过去的秒数）
         private Character mVipChr;
@@ -77,8 +78,9 @@ namespace GameServer
                             sendGiftList(chr, gift);
                             break;
                         }
-                        int state = world.ClaimGift(chr, gift);
-                        Send(Messages.HighFocus(type, state == 2 ? "领取成功" : state == 1 ? "背包已满" : "累计充值满" + gift.Need + "元才能领取"));
+                        bool ok = world.ClaimGift(chr, gift);
+                        int state = world.GiftState(chr, gift);
+                        Send(Messages.HighFocus(type, ok ? "领取成功" : state == 2 ? "已经领取过了" : state == 1 ? "背包已满" : "累计充值满" + gift.Need + "元才能领取"));
                     }
                     break;
             }
@@ -92,8 +94,10 @@ namespace GameServer
             string param = Messages.ReadString(req);
             GameWorld world = mHost.World;
             List<RechargeGift> gifts = world.Recharge.GiftsOf(key);
-            RechargeGift claim = gifts.Find(g => "lq" + g.Tier == param || (key == "qtcz" && g.Tier.ToString() == param));
-            int claimed = claim == null ? 0 : key == "czhl" ? world.BuyGift(chr, claim) : world.ClaimGift(chr, claim);
+            // 面板上的领取按钮发来的参数：lq档位（七日充值是天数）；充值活动和脚本礼包面板不在这里领
+            RechargeGift claim = Array.IndexOf(TALK_CLAIMS, key) < 0 ? null
+                : gifts.Find(g => "lq" + g.Tier == param || (key == "qtcz" && g.Tier.ToString() == param));
+            bool claimed = claim != null && (key == "czhl" ? world.BuyGift(chr, claim) : world.ClaimGift(chr, claim));
             switch (key)
             {
                 case "jfdh":
@@ -107,7 +111,7 @@ namespace GameServer
                         Send(Messages.TalkWindow(38, 0, sb + "?"));
                         break;
                     }
-                    if (claimed == 2)
+                    if (claimed)
                     {
                         Send(Messages.TalkWindow(37, 1, param + "?"));
                     }
@@ -121,7 +125,7 @@ namespace GameServer
                     }
                     break;
                 case "sclb":
-                    if (claimed == 2)
+                    if (claimed)
                     {
                         Send(Messages.TalkWindow(34, 1, param + "?"));
                     }
@@ -137,7 +141,7 @@ namespace GameServer
                     }
                     break;
                 case "qtcz":
-                    if (claimed == 2)
+                    if (claimed)
                     {
                         Send(Messages.TalkWindow(47, 1, param + "?"));
                     }
@@ -160,7 +164,7 @@ namespace GameServer
                     }
                     break;
                 case "jyhl":
-                    if (claimed == 2)
+                    if (claimed)
                     {
                         Send(Messages.TalkWindow(44, 1, param + "?"));
                     }

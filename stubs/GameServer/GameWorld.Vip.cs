@@ -151,18 +151,17 @@ namespace GameServer
             }
         }
 
-        // 领礼包：可领时物品进背包（放不下时不领）；返回领后的状态，没领成时返回原来的状态
-        public int ClaimGift(Character chr, RechargeGift gift)
+        // 领礼包：可领时物品进背包（放不下时不领）；领到了返回 true
+        public bool ClaimGift(Character chr, RechargeGift gift)
         {
             lock (mLock)
             {
-                int state = GiftState(chr, gift);
-                if (state != 1 || !hasRoom(chr, gift))
+                if (GiftState(chr, gift) != 1 || !hasRoom(chr, gift))
                 {
-                    return state;
+                    return false;
                 }
                 give(chr, gift);
-                return 2;
+                return true;
             }
         }
 
@@ -186,17 +185,17 @@ namespace GameServer
             chr.Claimed.Add(gift.Key + " " + gift.Tier);
         }
 
-        // 买超值礼包：没买过、元宝够时扣元宝，物品进背包；返回买后的状态（2 已买），没买成时为 0
-        public int BuyGift(Character chr, RechargeGift gift)
+        // 买超值礼包：没买过、元宝够时扣元宝，物品进背包；买到了返回 true
+        public bool BuyGift(Character chr, RechargeGift gift)
         {
             lock (mLock)
             {
                 if (chr.Claimed.Contains(gift.Key + " " + gift.Tier) || !hasRoom(chr, gift) || !AddVcoin(chr, -gift.Need))
                 {
-                    return 0;
+                    return false;
                 }
                 give(chr, gift);
-                return 2;
+                return true;
             }
         }
 
