@@ -102,8 +102,13 @@ namespace Player
             return go;
         }
 
-        // Inside a missing prefab's placeholder, a part not made yet is made as the prefab held it (Transform.Find).
         static GameObject Find(string path)
+        {
+            return Find(path, false);
+        }
+
+        // make: inside a missing prefab's placeholder, a part not made yet is made as the prefab held it (Transform.Find).
+        static GameObject Find(string path, bool make)
         {
             path = path.Trim('/');
             if (!path.Contains("#") && GameObject.Find("/" + path) != null)
@@ -119,7 +124,7 @@ namespace Player
                 for (int c = 0; c < t.childCount && go == null; c++)
                     if (t.GetChild(c).name == name[0] && t.GetChild(c).gameObject.activeSelf && --nth == 0)
                         go = t.GetChild(c).gameObject;
-                if (go == null && name.Length == 1 && t.Find(name[0]) != null && t.Find(name[0]).gameObject.activeSelf)
+                if (go == null && make && name.Length == 1 && t.Find(name[0]) != null && t.Find(name[0]).gameObject.activeSelf)
                     go = t.Find(name[0]).gameObject;
             }
             return go;
@@ -135,7 +140,7 @@ namespace Player
             object value = target;
             if (parts.Length > 1)
             {
-                GameObject button = Find(parts[1]);
+                GameObject button = Find(parts[1], true);
                 value = button != null ? (object)button : parts[1];
             }
             target.SendMessage(parts[0], value, SendMessageOptions.DontRequireReceiver);

@@ -1,3 +1,5 @@
+using System;
+using System.Net.Sockets;
 using GameServer;
 using InterMsg;
 using Player;
@@ -5,11 +7,15 @@ using UnityEngine;
 using Xunit;
 
 // Moving in the world, through the Player's scene and the server stand-in: the joystick walks and runs the hero, the
-// server checks each step against the map's blocked cells.
+// server checks each step against the map's blocked cells; the NPC map routes him (around walls, to an NPC, to the
+// second map through the map connection); another player comes, walks and goes.
 [Collection("InterClientEvent")]
 public class MoveJobsTests : PlayerScene
 {
     private const string Coordinate = Login + "/LittleMap/Label_Coordinate";
+    private const string NpcMapPanel = "UI/_BGController/NpcMapPanel(Clone)";
+    // The NPC map's map: the shipped mini map (30x24) drawn 666x533 from x 58 in the panel; screen points of cell centres.
+    private const string TapMap = " " + NpcMapPanel + "/mMapList/mNpcMapPref(Clone) ClickNpcMap";
 
     public MoveJobsTests()
     {
@@ -61,11 +67,162 @@ public class MoveJobsTests : PlayerScene
         Assert.Contains("\"" + chr.X + "," + chr.Y + "\"", Commands.Show(Coordinate));
     }
 
+    [Fact]
+    public void A_tap_on_the_npc_map_routes_the_hero_around_a_wall_to_the_cell()
+    {
+        EnterWorld();
+        Character chr = mHost.World.Find("c1w_tester", "行者");
+        MapData map = mHost.World.Map;
+        Assert.False(map.Walkable(24, 8));      // the wall between the start and the cell 27,8
+        int refused = 0;
+        Action<object> onRefused = p => refused++;
+        InterClientEvent.INTER_WALK_RES += onRefused;
+        try
+        {
+            OpenNpcMap();
+            Do("tap 598.9 286.4" + TapMap);
+            // Goto's range: he ends on the cell or next to it, where the server has him, every step taken.
+            Until(() => DisplayMap.mTarget.mState == 0 && Math.Abs(chr.X - 27) <= 1 && Math.Abs(chr.Y - 8) <= 1);
+            Until(Coordinate, "\"" + chr.X + "," + chr.Y + "\"");
+            Assert.Equal(0, refused);
+        }
+        finally
+        {
+            InterClientEvent.INTER_WALK_RES -= onRefused;
+        }
+    }
+
+    [Fact]
+    public void A_tap_on_a_blocked_cell_of_the_npc_map_starts_no_route()
+    {
+        EnterWorld();
+        Character chr = mHost.World.Find("c1w_tester", "行者");
+        Assert.False(mHost.World.Map.Walkable(24, 7));
+        OpenNpcMap();
+        Do("tap 587.0 290.4" + TapMap);
+        Engine.RunFor(1f);
+
+        Assert.Equal((mHost.World.Map.StartX, mHost.World.Map.StartY), (chr.X, chr.Y));
+        Assert.Equal((chr.X, chr.Y), (DisplayMap.mTarget.mLogicPositionX, DisplayMap.mTarget.mLogicPositionY));
+        Assert.Equal(0, DisplayMap.mTarget.mState);
+    }
+
+    [Fact]
+    public void The_npc_map_lists_the_npcs_and_a_tap_on_one_walks_the_hero_to_him_and_talks()
+    {
+        EnterWorld();
+        Character chr = mHost.World.Find("c1w_tester", "行者");
+        OpenNpcMap();
+        string list = Commands.Show(NpcMapPanel + "/mNpcNameList");
+        foreach (MapObject npc in mHost.World.Map.Npcs)
+        {
+            Assert.Contains("nameLab  UILabel: \"" + npc.Name + "\"", list);
+        }
+        MapObject second = mHost.World.Map.Npcs[1];
+        Assert.Contains("mNpcName(Clone)#2\n    nameLab  UILabel: \"" + second.Name + "\"", list.Replace("\r", ""));
+
+        Do("send " + NpcMapPanel + " GotoFindTarget " + NpcMapPanel + "/mNpcNameList/mNpcName(Clone)#2");
+        // Next to him (FindNpcPointHandle's free cell, within Goto's range), then the talk: NpcTalk(id, "100") clears the target.
+        Until(() => DisplayMap.mLastFindTargetName == string.Empty && DisplayMap.mTarget.mState == 0);
+        Assert.True(Math.Abs(chr.X - second.X) <= 3 && Math.Abs(chr.Y - second.Y) <= 3);
+        Assert.Contains("\"" + chr.X + "," + chr.Y + "\"", Commands.Show(Coordinate));
+    }
+
+    [Fact]
+    public void The_route_to_the_second_map_goes_through_the_connection_and_the_mini_map_names_it()
+    {
+        EnterWorld();
+        Character chr = mHost.World.Find("c1w_tester", "行者");
+        MapConn conn = mHost.World.Map.Conns[0];
+        MapData second = mHost.World.MapById(conn.DesMapId);
+        OpenNpcMap();
+        Do("send " + NpcMapPanel + " ClickWorldMap");
+        Do("send " + NpcMapPanel + " LoadMapFile " + NpcMapPanel + "/mWorldBoxColGo/" + second.File);
+        Engine.RunFor(0.5f);
+        Do("tap 500 280" + TapMap);
+
+        Until(Login + "/LittleMap/Label_MapName", "\"" + second.Name + "\"");
+        Until(Coordinate, "\"" + conn.DesX + "," + conn.DesY + "\"");
+        Assert.Equal((second.Id, conn.DesX, conn.DesY), (chr.MapId, chr.X, chr.Y));
+        Assert.Equal(second.Id, Global.mInterClient.mMap.mMap_ID);
+        Assert.Equal(second.Blocked, DisplayMap.mBlockData);
+    }
+
+    [Fact]
+    public void Another_player_appears_walks_and_leaves()
+    {
+        EnterWorld();
+        mHost.World.CreateCharacter("other", "旁人", 101, 201);
+        MapData map = mHost.World.Map;
+        using (OtherPlayer other = new OtherPlayer(mGamePort, mHost.Sessions.Issue("other"), "旁人"))
+        {
+            Until(() => Commands.Show("Game/otherPlayerParent").Contains("\"旁人\""));
+            Character chr = mHost.World.Online("旁人");
+            DisplayObjectPlayer shown = (DisplayObjectPlayer)DisplayMap.mLayerMid.find_object(chr.Id);
+            Assert.Equal((map.StartX, map.StartY), (shown.mLogicPositionX, shown.mLogicPositionY));
+            // His details, asked with InfoPlayer when he appeared.
+            Until(() => Global.mInterClient.mMap.mMiniGhosts.ContainsKey(chr.Id));
+            Assert.Equal(("旁人", 101), (Global.mInterClient.mMap.mMiniGhosts[chr.Id].mName, Global.mInterClient.mMap.mMiniGhosts[chr.Id].mGhostJob));
+
+            other.SlowWalk(2, map.StartX + 1, map.StartY);
+            Until(() => shown.mLogicPositionX == map.StartX + 1 && shown.mLogicPositionY == map.StartY);
+        }
+        Until(() => !Commands.Show("Game/otherPlayerParent").Contains("\"旁人\""));
+    }
+
+    private void OpenNpcMap()
+    {
+        Do("send " + Login + "/LittleMap NpcMap");
+        Until(NpcMapPanel + "/mNpcNameList", "mNpcName(Clone)");
+        Until(() => Shown(NpcMapPanel + "/mMapList/ItemPanel"));
+    }
+
     private void EnterWorld()
     {
         ToCharacterSelect();
         Engine.RunFor(0.5f);
         Do("send " + Select + " StartGame");
         Until(() => mUI._DisplayGround.initflag == 2 && mUI.loadingPanel == null);
+    }
+
+    // Another player's game client, as bare as the server stand-in needs: frames as InterClient.SendMsg writes them.
+    private sealed class OtherPlayer : IDisposable
+    {
+        private readonly TcpClient mTcp = new TcpClient();
+
+        public OtherPlayer(int port, string session, string name)
+        {
+            mTcp.Connect("127.0.0.1", port);
+            ByteArray auth = Messages.New(0x3000);
+            auth.writeInt(101);
+            Messages.WriteString(auth, session);
+            Send(auth);
+            ByteArray enter = Messages.New(0x3040);
+            Messages.WriteString(enter, name);
+            Send(enter);
+        }
+
+        public void SlowWalk(int dir, int x, int y)
+        {
+            ByteArray walk = Messages.New(0x34C5);
+            walk.writeInt(y);
+            walk.writeInt(x);
+            walk.writeUnsignedInt(0);
+            walk.writeInt(dir);
+            walk.writeInt(1);
+            Send(walk);
+        }
+
+        private void Send(ByteArray msg)
+        {
+            byte[] body = InterWire.Scramble(msg.bytes);
+            mTcp.GetStream().Write(InterWire.Head(InterWire.HEAD_LENGTH + body.Length));
+            mTcp.GetStream().Write(body);
+        }
+
+        public void Dispose()
+        {
+            mTcp.Close();
+        }
     }
 }

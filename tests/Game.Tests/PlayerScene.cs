@@ -18,11 +18,13 @@ public abstract class PlayerScene : IDisposable
     protected readonly GameHost mHost = new GameHost(GameHost.DefaultDataFile);
     private readonly Web mWeb;
     protected readonly UIMsgReceive mUI;
+    protected readonly int mGamePort;
 
     protected PlayerScene()
     {
         string assets = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
-        mWeb = new Web(8080, mHost.Start(0), assets, Path.Combine(AppContext.BaseDirectory, "data", "web.txt"), mHost.Sessions);
+        mGamePort = mHost.Start(0);
+        mWeb = new Web(8080, mGamePort, assets, Path.Combine(AppContext.BaseDirectory, "data", "web.txt"), mHost.Sessions);
         mWeb.Start();
         Scene.Load(8080, "tester", mDir, assets);
         mUI = Global.mUIReceive.GetComponent<UIMsgReceive>();
