@@ -77,6 +77,7 @@ namespace GameServer
         private void sendMap(GameConnection conn, MapData map)
         {
             Character chr = mInGame[conn];
+            sendMiniMapConns(conn);
             conn.Send(Messages.MapEnter(map, chr));
             foreach (MapConn mc in map.Conns)
             {
@@ -100,6 +101,24 @@ namespace GameServer
                 {
                     conn.Send(Messages.Meet(other.Value));
                     other.Key.Send(Messages.Meet(chr));
+                }
+            }
+        }
+
+        // 各地图通到哪些地图（客户端跨图寻路时查）：从第一张图起，沿连接点能到的每张图
+        private void sendMiniMapConns(GameConnection conn)
+        {
+            List<MapData> maps = new List<MapData> { Map };
+            for (int i = 0; i < maps.Count; i++)
+            {
+                foreach (MapConn mc in maps[i].Conns)
+                {
+                    MapData des = MapById(mc.DesMapId);
+                    conn.Send(Messages.MiniMapConn(maps[i].Id, mc.DesMapId));
+                    if (des != null && !maps.Contains(des))
+                    {
+                        maps.Add(des);
+                    }
                 }
             }
         }

@@ -1,10 +1,19 @@
-// Stand-in for the game server's message layouts about other players: InfoPlayer's answer as netResInfoPlayer reads it.
+// Stand-in for the game server's message layouts about maps and other players: which map leads to which
+// (netNotifyMiniMapConn), InfoPlayer's answer (netResInfoPlayer).
 using InterMsg;
 
 namespace GameServer
 {
     public static partial class Messages
     {
+        public static ByteArray MiniMapConn(string mapId, string desMapId)
+        {
+            ByteArray ba = New(InterCommand.NOTIFY_MINI_MAP_CONN);
+            WriteString(ba, mapId);
+            WriteString(ba, desMapId);
+            return ba;
+        }
+
         public static ByteArray InfoPlayer(Character chr)
         {
             ByteArray ba = New(InterCommand.RES_INFO_PLAYER);

@@ -149,6 +149,23 @@ public class MoveJobsTests : PlayerScene
     }
 
     [Fact]
+    public void A_route_to_a_map_no_connection_leads_to_starts_no_walk()
+    {
+        EnterWorld();
+        Character chr = mHost.World.Find("c1w_tester", "行者");
+        OpenNpcMap();
+        Do("send " + NpcMapPanel + " ClickWorldMap");
+        Do("send " + NpcMapPanel + " LoadMapFile " + NpcMapPanel + "/mWorldBoxColGo/" + Const.MAP_BQWC);
+        Engine.RunFor(0.5f);
+        Do("tap 500 280" + TapMap);
+        Engine.RunFor(1f);
+
+        Assert.Null(mHost.World.MapById(Const.MAP_BQWC));
+        Assert.Equal((null, mHost.World.Map.StartX, mHost.World.Map.StartY), (chr.MapId, chr.X, chr.Y));
+        Assert.Equal(0, DisplayMap.mTarget.mState);
+    }
+
+    [Fact]
     public void Another_player_appears_walks_and_leaves()
     {
         EnterWorld();
