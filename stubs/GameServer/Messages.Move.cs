@@ -14,6 +14,22 @@ namespace GameServer
             return ba;
         }
 
+        // 属性：AC、MAC、DC、MC、SC 的下限与上限（攻击按职业），准确、敏捷；主角和 InfoPlayer 都这样写
+        public static void WriteAttributes(ByteArray ba, Character chr)
+        {
+            ba.writeInt(0);                 // AC
+            ba.writeInt(0);
+            ba.writeInt(0);                 // MAC
+            ba.writeInt(0);
+            for (int job = 100; job <= 102; job++)  // DC MC SC
+            {
+                ba.writeInt(chr.Job == job ? chr.AttackMin : 0);
+                ba.writeInt(chr.Job == job ? chr.AttackMax : 0);
+            }
+            ba.writeInt(5 + chr.Level);     // 准确
+            ba.writeInt(chr.Level);         // 敏捷
+        }
+
         public static ByteArray InfoPlayer(Character chr)
         {
             ByteArray ba = New(InterCommand.RES_INFO_PLAYER);
@@ -30,17 +46,7 @@ namespace GameServer
             ba.writeInt(0);                 // 幸运
             ba.writeInt(chr.MaxHp);
             ba.writeInt(chr.MaxMp);
-            ba.writeInt(0);                 // AC
-            ba.writeInt(0);
-            ba.writeInt(0);                 // MAC
-            ba.writeInt(0);
-            for (int job = 100; job <= 102; job++)  // DC MC SC
-            {
-                ba.writeInt(chr.Job == job ? chr.AttackMin : 0);
-                ba.writeInt(chr.Job == job ? chr.AttackMax : 0);
-            }
-            ba.writeInt(5 + chr.Level);     // 准确
-            ba.writeInt(chr.Level);         // 敏捷
+            WriteAttributes(ba, chr);       // AC MAC DC MC SC 准确 敏捷
             ba.writeInt(0);                 // 时装等级、元神等级、装备到期提示
             ba.writeInt(0);
             ba.writeInt(0);

@@ -78,17 +78,7 @@ namespace GameServer
             ba.writeInt(0);                 // 绑定金币
             ba.writeInt(0);                 // 元宝：不从付费来
             ba.writeInt(0);                 // 绑定元宝
-            ba.writeInt(0);                 // AC
-            ba.writeInt(0);
-            ba.writeInt(0);                 // MAC
-            ba.writeInt(0);
-            for (int job = 100; job <= 102; job++)  // DC MC SC
-            {
-                ba.writeInt(chr.Job == job ? chr.AttackMin : 0);
-                ba.writeInt(chr.Job == job ? chr.AttackMax : 0);
-            }
-            ba.writeInt(5 + chr.Level);     // 准确
-            ba.writeInt(chr.Level);         // 敏捷
+            WriteAttributes(ba, chr);       // AC MAC DC MC SC 准确 敏捷
             ba.writeInt(chr.MaxHp + chr.MaxMp + chr.AttackMax * 10);    // 战斗力
             ba.writeInt(0);                 // 衣服、武器、翅膀、坐骑、特效、装备特效：身上没有装备
             ba.writeInt(0);
