@@ -30,13 +30,17 @@ public class MoveJobsTests : PlayerScene
         int x = chr.X;
         int y = chr.Y;
 
-        Do("drag UI/Joystick 30 0 0.4");
-        Until(Coordinate, "\"" + (x + 1) + "," + y + "\"");
-        Until(() => chr.X == x + 1 && chr.Y == y);
+        // A short push to the right: a walk, one cell a step.
+        Do("drag UI/Joystick 30 0 0.1");
+        Until(() => DisplayMap.mTarget.mState == 0 && chr.X > x);
+        Assert.Equal((x + 1, y), (chr.X, chr.Y));
+        Until(Coordinate, "\"" + chr.X + "," + chr.Y + "\"");
 
+        // Pushed up to the rim: a run, three cells.
         Do("drag UI/Joystick 0 100 0.2");
-        Until(Coordinate, "\"" + (x + 1) + "," + (y - 3) + "\"");
-        Until(() => chr.X == x + 1 && chr.Y == y - 3);
+        Until(() => DisplayMap.mTarget.mState == 0 && chr.Y < y);
+        Assert.Equal((x + 1, y - 3), (chr.X, chr.Y));
+        Until(Coordinate, "\"" + chr.X + "," + chr.Y + "\"");
     }
 
     [Fact]
@@ -50,7 +54,7 @@ public class MoveJobsTests : PlayerScene
         InterClientEvent.INTER_WALK_RES += onRefused;
         try
         {
-            Do("drag UI/Joystick -30 0 0.4");
+            Do("drag UI/Joystick -30 0 0.1");
             Until(() => refused > 0);
             // Straight to the server, a step onto the wall cell itself: refused as well.
             Global.mInterClient.SlowWalk(6, chr.X - 1, chr.Y);
