@@ -112,10 +112,15 @@ public class MoveJobsTests : PlayerScene
     }
 
     [Fact]
-    public void The_npc_map_lists_the_npcs_and_a_tap_on_one_walks_the_hero_to_him_and_talks()
+    public void The_mini_map_folds_and_its_npc_map_lists_the_npcs_and_a_tap_on_one_walks_the_hero_to_him_and_talks()
     {
         EnterWorld();
         Character chr = mHost.World.Find("c1w_tester", "行者");
+        // The mini map folds and unfolds.
+        Do("send " + Login + "/LittleMap packUpMap");
+        Assert.Contains("UISprite: 06b", Commands.Show(Login + "/LittleMap/packUpButtonBg"));
+        Do("send " + Login + "/LittleMap packUpMap");
+        Assert.Contains("UISprite: 05b", Commands.Show(Login + "/LittleMap/packUpButtonBg"));
         OpenNpcMap();
         string list = Commands.Show(NpcMapPanel + "/mNpcNameList");
         foreach (MapObject npc in mHost.World.Map.Npcs)
