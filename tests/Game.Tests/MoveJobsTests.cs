@@ -50,7 +50,7 @@ public class MoveJobsTests : PlayerScene
         Character chr = mHost.World.Find("c1w_tester", "行者");
         Assert.False(mHost.World.Map.Walkable(chr.X - 1, chr.Y));
         int refused = 0;
-        System.Action<object> onRefused = p => refused++;
+        Action<object> onRefused = p => refused++;
         InterClientEvent.INTER_WALK_RES += onRefused;
         try
         {
