@@ -102,7 +102,13 @@ namespace Player
             return go;
         }
 
-        static GameObject Find(string path, bool make = false)
+        static GameObject Find(string path)
+        {
+            return Find(path, false);
+        }
+
+        // make: inside a missing prefab's placeholder, a part not made yet is made as the prefab held it (Transform.Find).
+        static GameObject Find(string path, bool make)
         {
             path = path.Trim('/');
             if (!path.Contains("#") && GameObject.Find("/" + path) != null)
@@ -130,8 +136,6 @@ namespace Player
                         break;
                     }
             }
-            // Pressed or typed into inside a missing prefab's placeholder, a part not made yet is made as the prefab held
-            // it (Transform.Find); show looks only.
             Transform part = !make || parts[i].Contains("#") ? null : t.Find(parts[i]);
             return part != null && part.gameObject.activeSelf ? Walk(part, parts, i + 1, make) : null;
         }
@@ -147,7 +151,7 @@ namespace Player
             object value = target;
             if (parts.Length > 1)
             {
-                GameObject button = Find(parts[1]);
+                GameObject button = Find(parts[1], true);
                 int id;
                 value = button != null ? (object)button : int.TryParse(parts[1], out id) ? (object)id : parts[1];
             }
