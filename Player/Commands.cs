@@ -119,6 +119,12 @@ namespace Player
         // As a UIButtonMessage: the message carries the button's object (ARG's, else the target's own) or ARG's text.
         static void Send(string path, string rest, TextWriter output)
         {
+            // A path may hold spaces ("Main Camera/..."): words join it until an object stands there.
+            while (Find(path) == null && rest.Contains(" "))
+            {
+                path += " " + rest.Substring(0, rest.IndexOf(' '));
+                rest = rest.Substring(rest.IndexOf(' ') + 1);
+            }
             GameObject target = At(path, output);
             if (target == null)
                 return;

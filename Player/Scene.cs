@@ -19,9 +19,10 @@ namespace Player
             Engine.Reset();
             // The game's statics as a new process has them, where a scene loaded before in this process (tests load
             // several) changed them: each scene's game hub adds its handler for the loaded world data, the world display
-            // starts once, a disconnect in the world leaves the automatic login on.
+            // starts once and its first map is the first, a disconnect in the world leaves the automatic login on.
             GarteRel.GarteRelEvent.ENTERGAMEOK = null;
             DisplayMap.isStart = false;
+            DisplayMap.initflag = false;
             DisplayMap.mIsAutoLogin = false;
             Application.dataPath = AppContext.BaseDirectory;
             Application.streamingAssetsPath = assetsPath;
@@ -93,7 +94,10 @@ namespace Player
             Engine.MarkPrefabLike(plantLoading);
             plantLoading.AddComponent<ToolsPlantLoader>();
             Engine.MarkPrefabLike(mainCamera);
-            mainCamera.AddComponent<DisplayGround>();
+            DisplayGround ground = mainCamera.AddComponent<DisplayGround>();
+            // One left-top panel in the scene: the rotary's link to it is the world display's.
+            UnityEngine.Object.Destroy(hub.Rotary._LeftTopController.gameObject);
+            hub.Rotary._LeftTopController = ground._LeftTopController;
 
             foreach (GameObject root in sLoading)
                 root.SetActive(true);

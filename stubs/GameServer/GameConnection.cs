@@ -255,6 +255,12 @@ namespace GameServer
                 case FRIEND_FRESH:
                     friendFresh(chr);
                     break;
+                case OPEN_MAIL:
+                case GET_MAIL_TITLE:
+                case GET_MAIL_DATA:
+                case GET_MAIL_ITEM:
+                    mail(cmd, req, chr);
+                    break;
                 case GET_CHART_INFO:
                     chart(req);
                     break;

@@ -67,6 +67,7 @@ namespace GameServer
                 chr.Hp = chr.MaxHp;
                 chr.Mp = chr.MaxMp;
                 startItems(chr);
+                welcomeMail(chr);
                 chars.Add(chr);
                 return 100;
             }

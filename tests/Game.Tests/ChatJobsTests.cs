@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using GameServer;
 using InterMsg;
@@ -19,6 +20,8 @@ public class ChatJobsTests : PlayerScene
     private const string ChatPanel = "UI/_ChatMessage/ChattingPanel(Clone)";
     private const string Ranking = "UI/_BGController/RankingPanel(Clone)";
     private const string Friends = "UI/_BGController/FriendsPanel(Clone)";
+    private const string Email = "UI/_BGController/EmailPanel(Clone)";
+    private const string LeftTop = "Main Camera/_LeftTopController";
     private InterClient mOther;
 
     public ChatJobsTests()
@@ -140,6 +143,89 @@ public class ChatJobsTests : PlayerScene
         Assert.Equal(new object[] { Other }, Global.mInterClient.mMainCharacter.mFriends.Keys);
         Assert.Equal(new[] { Other }, mHost.World.Find(Hero).Friends.Keys);
         Assert.Equal(50, mHost.World.Find(Hero).Friends[Other]);
+    }
+
+    [Fact]
+    public void The_welcome_mail_is_counted_read_and_its_item_taken_into_the_bag()
+    {
+        EnterWorld();
+        Character hero = mHost.World.Find(Hero);
+        int before = mHost.World.CountItem(hero, GameWorld.WELCOME_ITEM[0]);
+        Until(LeftTop + "/mEmailNumLab", "\"1\"");
+        OpenMail();
+        Until(Email + "/EmailGrid/1", "欢迎来到玛法大陆");
+
+        Do("send " + Email + " Email_Click " + Email + "/EmailGrid/1");
+        Until(Email + "/Label_Items", "金创药(中) x5");
+        Assert.Contains("State  UISprite: yidu", Commands.Show(Email + "/EmailGrid/1"));
+        Do("send " + Email + " Lingqu_Click");
+        Until(() => Commands.Show(Email + "/Label_Items").Contains("UILabel: \"\""));
+        Assert.Equal(before + GameWorld.WELCOME_ITEM[1], mHost.World.CountItem(hero, GameWorld.WELCOME_ITEM[0]));
+        Assert.Equal(2, mHost.World.FindMail(hero, 1).State);
+        Until(() => BagHolds(GameWorld.WELCOME_ITEM[0], GameWorld.WELCOME_ITEM[2]));
+    }
+
+    [Fact]
+    public void A_mail_sent_while_in_the_world_adds_to_the_count_and_the_open_panel()
+    {
+        EnterWorld();
+        Until(LeftTop + "/mEmailNumLab", "\"1\"");
+        OpenMail();
+        Until(Email + "/EmailGrid", "欢迎来到玛法大陆");
+        mHost.World.SendMail(mHost.World.Find(Hero), "奖励", "背包放不下的奖励", 10042, 3, 0);
+
+        Until(Email + "/EmailGrid/2", "奖励");
+        Until(LeftTop + "/mEmailNumLab", "\"2\"");
+    }
+
+    [Fact]
+    public void An_attachment_is_not_taken_into_a_full_bag_nor_taken_twice()
+    {
+        EnterWorld();
+        Character hero = mHost.World.Find(Hero);
+        Mail second = mHost.World.SendMail(hero, "奖励", "", 10042, 3, 0);
+        while (mHost.World.GiveItem(hero, 20001, 1, 0))
+        {
+        }
+        int before = mHost.World.CountItem(hero, GameWorld.WELCOME_ITEM[0]);
+        OpenMail();
+        Until(Email + "/EmailGrid/1", "欢迎来到玛法大陆");
+        Do("send " + Email + " Email_Click " + Email + "/EmailGrid/1");
+        Until(Email + "/Label_Items", "金创药(中) x5");
+        Do("send " + Email + " Lingqu_Click");
+        Engine.RunFor(1f);
+        Assert.Equal(1, mHost.World.FindMail(hero, 1).State);
+        Assert.Equal(before, mHost.World.CountItem(hero, GameWorld.WELCOME_ITEM[0]));
+        Assert.Contains("金创药(中) x5", Commands.Show(Email + "/Label_Items"));
+
+        // Room again: taken once; the second time nothing more comes.
+        GameServer.Item sword = hero.Items.Values.Last(i => i.TypeId == 20001 && i.Position >= 0 && i.Position < Character.BAG_SIZE);
+        mHost.World.TakeItem(hero, sword.Position, 1);
+        Do("send " + Email + " Lingqu_Click");
+        Until(() => mHost.World.FindMail(hero, 1).State == 2);
+        Assert.Equal(101, mHost.World.TakeMailItems(hero, mHost.World.FindMail(hero, 1)));
+        Assert.Equal(before + GameWorld.WELCOME_ITEM[1], mHost.World.CountItem(hero, GameWorld.WELCOME_ITEM[0]));
+        Assert.Equal(0, second.State);
+    }
+
+    private void OpenMail()
+    {
+        Do("send " + LeftTop + " OpenEmail");
+        Until(() => Shown(Email + "/EmailGrid"));
+    }
+
+    // The client's bag holds an item of that type with those flags.
+    private static bool BagHolds(int typeId, int flags)
+    {
+        foreach (object o in Global.mInterClient.mMainCharacter.mItems.Values)
+        {
+            InterItem item = (InterItem)o;
+            if (item.mTypeID == typeId && item.mItemFlags == flags)
+            {
+                return true;
+            }
+        }
+        return false;
     }
 
     // The chat lines a client got: channel, name, text.
