@@ -21,7 +21,7 @@ namespace GameServer
             }
             string target = cmd == PRIVATE_CHAT ? Messages.ReadString(req) : null;
             string text = Messages.ReadString(req);
-            req.readInt();                              // 物品链接的背包位置
+            text += mHost.World.ItemLink(chr, req.readInt());   // 物品链接（##位置,名字##）：背包那一格物品的提示
             switch (cmd)
             {
                 case NORMAL_CHAT:

@@ -22,6 +22,23 @@ namespace GameServer
             }
         }
 
+        // 聊天里的物品链接：背包 position 那一格的物品，按 ChatMessage.ItmeFilter 和 Chat.TransformItemTip 读的样子；没有物品时为空
+        public string ItemLink(Character chr, int position)
+        {
+            lock (mLock)
+            {
+                Item item;
+                ItemDef def;
+                if (position < 0 || position >= Character.BAG_SIZE || !chr.Items.TryGetValue(position, out item) || (def = ItemTable.Find(item.TypeId)) == null)
+                {
+                    return "";
+                }
+                // 名字、位置、编号、幸运、耐久上限、耐久、标志、五项附加属性、保护、附加 HP/MP、子类、四颗宝石、暴击、洗炼两项、战斗力、品质
+                return "<b><a href='event:local_tipitm_" + def.Name + "," + position + "," + item.TypeId + ",0," + item.DuraMax + "," + item.Dura + "," + item.Flags
+                    + ",0,0,0,0,0,0,0,0,0,0,0,0,0,0,0,0," + def.Power + "," + def.Quality + "'>";
+            }
+        }
+
         // 发给除 conn 以外所有在游戏里的玩家（只有一张地图：普通频道和世界频道都到这些人）
         public void ToOthers(GameConnection conn, ByteArray msg)
         {

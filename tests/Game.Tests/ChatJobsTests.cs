@@ -51,10 +51,13 @@ public class ChatJobsTests : PlayerScene
         // The answer arrives with the panel closed: the main-screen log shows it, then the panel's history.
         Do("send " + ChatPanel + " CloseButton_Click");
         Until(() => !Shown(ChatPanel));
-        mOther.PrivateChat(Hero, "你好，我是乙", int.MaxValue);
-        Until("UI/_ChatMessage/MessPanel", "[私聊] [ 乙 ] 对你说: 你好，我是乙");
+        // The line carries a link to the sword in the other's bag (position 4): the hero opens its tip.
+        mOther.PrivateChat(Hero, "你好，我是乙##4,木剑##", 4);
+        Until("UI/_ChatMessage/MessPanel", "[私聊] [ 乙 ] 对你说: 你好，我是乙木剑");
         OpenChat();
-        Until(ChatPanel + "/uiMessagePanel", "[私聊] [ 乙 ] 对你说: 你好，我是乙");
+        Until(ChatPanel + "/uiMessagePanel", "[私聊] [ 乙 ] 对你说: 你好，我是乙木剑");
+        Do("send " + ChatPanel + " onLinkClicked " + LineWith("你好，我是乙木剑") + "/Link1");
+        Until("UI/itemTipPanel/Label_Tip", "木剑(绑)");
     }
 
     [Fact]
@@ -258,6 +261,24 @@ public class ChatJobsTests : PlayerScene
             Do("type " + ChatPanel + "/input " + text);
         }
         Do("send " + ChatPanel + " SendMesButton_Click");
+    }
+
+    // The chat panel's line showing that text.
+    private static string LineWith(string text)
+    {
+        int n = 0;
+        foreach (string line in Commands.Show(ChatPanel + "/uiMessagePanel").Split('\n'))
+        {
+            if (line.Trim().StartsWith("changePref(Clone)"))
+            {
+                n++;
+                if (line.Contains(text))
+                {
+                    return ChatPanel + "/uiMessagePanel/changePref(Clone)#" + n;
+                }
+            }
+        }
+        return null;
     }
 
     private void OpenChat()
