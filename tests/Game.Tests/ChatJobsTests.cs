@@ -90,7 +90,7 @@ public class ChatJobsTests : PlayerScene
     }
 
     [Fact]
-    public void The_ranking_lists_the_characters_by_level_and_its_job_tab_only_that_job()
+    public void The_ranking_lists_the_characters_by_level_its_job_tab_only_that_job_and_a_row_leads_to_private_chat()
     {
         mHost.World.CreateCharacter("third", "丙", 100, 200);
         mHost.World.SetLevel("丙", 30);
@@ -106,6 +106,11 @@ public class ChatJobsTests : PlayerScene
         Until(Ranking + "/rankItem/1_乙", "法师");
         Until(() => !Commands.Show(Ranking + "/rankItem").Contains("丙"));
         Assert.DoesNotContain("2_", Commands.Show(Ranking + "/rankItem"));
+
+        // A row's private chat: the chat panel, addressed to him.
+        Do("send " + Ranking + "/rankItem/1_乙 OnClick");
+        Do("send " + Ranking + " PrivateChat");
+        Until(ChatPanel + "/input", "\"/乙 \"");
     }
 
     [Fact]
