@@ -18,7 +18,7 @@ namespace GameServer
             }
             if (cmd == OPEN_MAIL)
             {
-                Send(Messages.MailList(chr.Mails.FindAll(m => true)));
+                Send(Messages.MailList(mHost.World.Mails(chr)));
                 return;
             }
             Mail mail = mHost.World.FindMail(chr, req.readInt());

@@ -1,7 +1,7 @@
 // Stand-in for the game server's mail: what the game sends as mail (a new character's welcome mail with an item)
 // waits in the character's mailbox; reading one marks it read, taking its attachment puts the items into the bag.
 using System;
-using InterMsg;
+using System.Collections.Generic;
 
 namespace GameServer
 {
@@ -27,7 +27,7 @@ namespace GameServer
                     mail.Items.Add(new int[] { items[i], items[i + 1], items[i + 2] });
                 }
                 chr.Mails.Add(mail);
-                foreach (System.Collections.Generic.KeyValuePair<GameConnection, Character> p in mInGame)
+                foreach (KeyValuePair<GameConnection, Character> p in mInGame)
                 {
                     if (p.Value == chr)
                     {
@@ -35,6 +35,14 @@ namespace GameServer
                     }
                 }
                 return mail;
+            }
+        }
+
+        public List<Mail> Mails(Character chr)
+        {
+            lock (mLock)
+            {
+                return new List<Mail>(chr.Mails);
             }
         }
 
