@@ -144,6 +144,12 @@ namespace Player
         // ActivityItem sends its id) or text.
         static void Send(string path, string rest, TextWriter output)
         {
+            // A path may hold spaces ("Main Camera/..."): words join it until an object stands there.
+            while (Find(path) == null && rest.Contains(" "))
+            {
+                path += " " + rest.Substring(0, rest.IndexOf(' '));
+                rest = rest.Substring(rest.IndexOf(' ') + 1);
+            }
             GameObject target = At(path, output);
             if (target == null)
                 return;
