@@ -22,7 +22,8 @@ namespace UnityEngine
         // A prefab whose root carries the scripts named in 'scripts', one a line ('#' starts a comment); a line
         // "Script.field = path, ..." places what the field holds where the prefab had it: an array or list field gets
         // the objects at those paths under the root, one element a path; another field's object moves to its path.
-        // A line "!path": the object there was saved hidden.
+        // A line "!path": the object there was saved hidden. A line "path: Script": the object there carries the script
+        // (its fields are placed as the root's are).
         internal static GameObject Prefab(string name, string scripts)
         {
             GameObject go = Prefab(name);
@@ -41,9 +42,11 @@ namespace UnityEngine
                     go.transform.Find(script.Substring(1).Trim()).gameObject.SetActive(false);
                     continue;
                 }
-                Type type = ScriptType(script);
+                int colon = script.IndexOf(':');
+                GameObject on = colon < 0 ? go : go.transform.Find(script.Substring(0, colon).Trim()).gameObject;
+                Type type = ScriptType(script.Substring(colon + 1).Trim());
                 if (type != null)
-                    go.AddComponent(type);
+                    on.AddComponent(type);
                 else
                     Debug.LogError("The referenced script (" + script + ") on prefab " + name + " is missing!");
             }
@@ -55,8 +58,8 @@ namespace UnityEngine
             int eq = line.IndexOf('=');
             string[] target = line.Substring(0, eq).Trim().Split('.');
             Component script = null;
-            foreach (Component c in root.mComponents)
-                if (c.GetType().Name == target[0])
+            foreach (Component c in root.GetComponentsInChildren<Component>())
+                if (c.GetType().Name == target[0] && script == null)
                     script = c;
             FieldInfo f = script == null || target.Length != 2 ? null
                 : script.GetType().GetField(target[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);

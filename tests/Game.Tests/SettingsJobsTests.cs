@@ -17,6 +17,62 @@ public class SettingsJobsTests : PlayerScene
         mHost.World.CreateCharacter("c1w_tester", Hero, 100, 200);
     }
 
+    private const string Settings = "UI/_BGController/SettingPanel(Clone)";
+
+    [Fact]
+    public void Settings_are_kept_across_a_restart_of_the_player_and_take_effect_where_the_game_reads_them()
+    {
+        EnterWorld();
+        Do("send UI/mShortcutBar/Items/SetButton OnClick");
+        Until(() => UI.settingPanel != null);
+        Tab("Click_Music");
+        Do("send " + Settings + "/MusicSettingPanel CloseMusic_Click");
+        Tab("Click_Effect");
+        Do("send " + Settings + "/EffectSettingPanel SelectOneNPC");
+        Do("send " + Settings + "/EffectSettingPanel SelectHideWing");
+        Do("send " + Settings + "/EffectSettingPanel SelectLimit_0");
+        Tab("Click_UI");
+        Do("send " + Settings + "/UISettingPanel ChangDirButton_Click");
+        Engine.RunFor(0.5f);
+
+        // The Player started again on the same data: the scene and the game's statics as a new process has them.
+        Global.mInterClient.DestroyTheEnd();
+        DisplayMap.mShowPlayerNum = 50;
+        DisplayMap.mUseNPCLast = DisplayMap.mHideWing = false;
+        AudioListener.volume = 1;
+        Scene.Load(8080, "tester", Application.persistentDataPath, Application.streamingAssetsPath);
+                Until(Panel + "/mServer", "本机一服");
+        EnterWorld();
+
+        Assert.Equal(0, AudioListener.volume);
+        Assert.Equal(0, DisplayMap.mShowPlayerNum);
+        Assert.True(DisplayMap.mUseNPCLast);
+        Assert.True(DisplayMap.mHideWing);
+        Assert.Equal(UIAnchor.Side.BottomRight, UI._GamePanelController.JoystickAnchor.side);
+        Do("send UI/mShortcutBar/Items/SetButton OnClick");
+        Until(() => UI.settingPanel != null);
+        Tab("Click_Music");
+        Assert.Equal("MusicSettingPanel\n  AllMusicOff\n", Commands.Show(Settings + "/MusicSettingPanel").Replace("\r", ""));
+    }
+
+    [Fact]
+    public void Operator_notice_and_alert_show_on_the_main_screen_and_an_empty_notice_takes_the_board_down()
+    {
+        EnterWorld();
+
+        Assert.Equal(1, mHost.World.SendAll(Messages.BlackBoard("5_12_8_5_勇士_30")));
+        Assert.Equal(1, mHost.World.SendAll(Messages.Alert("沙城争霸即将开始")));
+        string board = Until("UI/Windows/ZYZPanel(Clone)", "FEN1");
+        Assert.Contains("MO  UILabel: \"12\"", board);
+        Assert.Contains("NO1  UILabel: \"1.勇士\"", board);
+        Assert.Contains("FEN1  UILabel: \"30\"", board);
+        Assert.DoesNotContain("NO2", board);
+        Until("UI/_ChatMessage/html", "沙城争霸即将开始");
+
+        mHost.World.SendAll(Messages.BlackBoard(""));
+        Until(() => !Shown("UI/Windows/ZYZPanel(Clone)"));
+    }
+
     [Fact]
     public void Dropped_connection_shows_the_reconnect_tips_and_logs_back_into_the_world()
     {
@@ -24,8 +80,8 @@ public class SettingsJobsTests : PlayerScene
         InterClient before = Global.mInterClient;
 
         Assert.True(mHost.World.Drop(Hero, null));
-        Until(() => mUI.connectAgainTipsPanel != null);
-        Until(() => mUI.connectAgainTipsPanel == null && Global.mInterClient != before && mUI.loadingPanel == null && DisplayMap.mTarget != null);
+        Until(() => UI.connectAgainTipsPanel != null);
+        Until(() => UI.connectAgainTipsPanel == null && Global.mInterClient != before && UI.loadingPanel == null && DisplayMap.mTarget != null);
 
         Assert.Equal(0, DisplayMap.mConnectState);
         Assert.Equal(mHost.World.Map.StartX, DisplayMap.mTarget.mLogicPositionX);
@@ -38,16 +94,16 @@ public class SettingsJobsTests : PlayerScene
         EnterWorld();
         int port = Global.serverPort;
         mHost.Stop();
-        Until(() => mUI.noNetworkTipsPanel != null);
+        Until(() => UI.noNetworkTipsPanel != null);
         Assert.Equal(5, DisplayMap.mConnectState);
         Assert.NotNull(DisplayMap.mTarget);
 
         mHost.Start(port);
         Do("send " + Login + "/NoNetworkTips(Clone) ClickToConnect");
-        Until(() => mUI.noNetworkTipsPanel == null && mUI.connectAgainTipsPanel != null);
-        Until(() => mUI.connectAgainTipsPanel == null && mUI.loadingPanel == null && DisplayMap.mConnectState == 0);
+        Until(() => UI.noNetworkTipsPanel == null && UI.connectAgainTipsPanel != null);
+        Until(() => UI.connectAgainTipsPanel == null && UI.loadingPanel == null && DisplayMap.mConnectState == 0);
 
-        Assert.Null(mUI.loginPanel);
+        Assert.Null(UI.loginPanel);
         Assert.Contains("mTextName  UILabel: \"" + Hero + "\"", Commands.Show("Game/Hero(Clone)/mTextName"));
     }
 
@@ -57,20 +113,34 @@ public class SettingsJobsTests : PlayerScene
         EnterWorld();
 
         Assert.True(mHost.World.Drop(Hero, "服务器维护"));
-        Until(() => mUI.loginPanel != null && mUI._LoginController.mAuthenTips.activeSelf);
+        Until(() => UI.loginPanel != null && UI._LoginController.mAuthenTips.activeSelf);
 
-        Assert.Equal("服务器维护", mUI._LoginController.tipsText.text);
+        Assert.Equal("服务器维护", UI._LoginController.tipsText.text);
         Assert.Null(DisplayMap.mTarget);
-        Assert.Null(mUI.connectAgainTipsPanel);
+        Assert.Null(UI.connectAgainTipsPanel);
         Assert.False(mHost.World.Drop(Hero, null));
+    }
+
+    // A tab of the settings panel: its panel shows what is kept (Start) before it takes a click.
+    private static void Tab(string click)
+    {
+        Do("send " + Settings + " " + click);
+        Engine.RunFor(0.2f);
+    }
+
+    // The scene's UI hub (a new one after the Player's restart).
+    private static UIMsgReceive UI
+    {
+        get { return Global.mUIReceive.GetComponent<UIMsgReceive>(); }
     }
 
     // Start the character on the select panel: the map is in and the loading panel gone.
     private void EnterWorld()
     {
-        ToCharacterSelect();
+        Do("send " + Panel + " OtherEnterGame");
+        Until(() => UI.selectCharacterPanel != null);
         Engine.RunFor(0.5f);
         Do("send " + Select + " StartGame");
-        Until(() => mUI._DisplayGround.initflag == 2 && mUI.loadingPanel == null);
+        Until(() => UI._DisplayGround.initflag == 2 && UI.loadingPanel == null);
     }
 }
