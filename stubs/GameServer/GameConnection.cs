@@ -241,6 +241,9 @@ namespace GameServer
                         Send(Messages.HpMp(chr, 0));
                     }
                     break;
+                case UPDATE_CHINA_LIMIT:
+                    updateChinaLimit(req);
+                    break;
                 case PING:
                     Send(Messages.New(InterCommand.RES_PING));
                     break;

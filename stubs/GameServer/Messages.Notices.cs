@@ -32,5 +32,26 @@ namespace GameServer
             WriteString(ba, reason);
             return ba;
         }
+
+        // 防沉迷（netNotifyChinaLimitLv）：收益等级、累计在线秒数、提示
+        public static ByteArray ChinaLimit(int level, int seconds, string text)
+        {
+            ByteArray ba = New(InterCommand.NOTIFY_CHINA_LIMIT_LV);
+            ba.writeInt(level);
+            ba.writeInt(seconds);
+            WriteString(ba, text);
+            return ba;
+        }
+
+        // 新功能（netNotifyNewFunction）：flag 0 将要开启 1 刚开启 2 已开启，功能名，提示（客户端按功能名显示）
+        public static ByteArray NewFunction(int flag, string name)
+        {
+            ByteArray ba = New(InterCommand.NOTIFY_NEW_FUNCTION);
+            ba.writeInt(flag);
+            WriteString(ba, name);
+            WriteString(ba, "");
+            WriteString(ba, "");
+            return ba;
+        }
     }
 }

@@ -5,8 +5,9 @@ using UnityEngine;
 using Xunit;
 
 // Settings, in-game notices, disconnect and reconnect, through the Player's scene and the server stand-in: the settings
-// kept in PlayerPrefs; the operator's notice and alert on the main screen; a dropped connection that reconnects into
-// the world; the refusals: a session the server closes, a reconnect that cannot reach the server.
+// kept in PlayerPrefs; the operator's notice and alert on the main screen; the notices the server sends by itself (the
+// next function at a level, anti-addiction by play time); a dropped connection that reconnects into the world; the
+// refusals: a session the server closes, a reconnect that cannot reach the server.
 [Collection("InterClientEvent")]
 public class SettingsJobsTests : PlayerScene
 {
@@ -71,6 +72,32 @@ public class SettingsJobsTests : PlayerScene
 
         mHost.World.SendAll(Messages.BlackBoard(""));
         Until(() => !Shown("UI/Windows/ZYZPanel(Clone)"));
+    }
+
+    [Fact]
+    public void Next_function_shows_with_its_level_and_moves_on_when_the_server_counts_the_level_reached()
+    {
+        EnterWorld();
+        string tip = Until("UI/mShortcutBar/NewFunctionTip", "神识之塔");
+        Assert.Contains("NewFunctionLevelLabel  UILabel: \"19\"", tip);
+
+        mHost.World.Find("c1w_tester", Hero).Level = 19;
+
+        Assert.Contains("NewFunctionLevelLabel  UILabel: \"25\"", Until("UI/mShortcutBar/NewFunctionTip", "VIP功能"));
+    }
+
+    [Fact]
+    public void Anti_addiction_tip_shows_when_the_server_counts_an_hour_of_play()
+    {
+        EnterWorld();
+        Character chr = mHost.World.Find("c1w_tester", Hero);
+        Assert.False(UI.FCM.activeSelf);
+
+        chr.PlaySeconds = 3598;
+
+        Until(() => UI.FCM.activeSelf);
+        Assert.Equal("您累计在线时间已满1小时", UI.mChinaLimitTipsLab.text);
+        Assert.Equal(3600, Global.mInterClient.mChinaLimitTime);
     }
 
     [Fact]
