@@ -75,6 +75,28 @@ public class SettingsJobsTests : PlayerScene
     }
 
     [Fact]
+    public void Activity_alert_shows_its_tips_above_level_one_and_only_the_system_line_at_level_one()
+    {
+        EnterWorld();
+        mHost.World.SendAll(Messages.Alert("3"));
+        Until("UI/_ChatMessage/html", "\"3\"");
+        Engine.RunFor(0.5f);
+        Assert.False(UI._HDTS.gameObject.activeSelf);
+
+        mHost.World.Find("c1w_tester", Hero).Level = 2;
+        Do("send UI/mShortcutBar/Items/SetButton OnClick");
+        Until(() => UI.settingPanel != null);
+        Do("send " + Settings + " ChangeRoleButton_Click");
+        Until(() => UI.selectCharacterPanel != null && !UI._LoginController.mCheckNet);
+        StartSelected();
+        mHost.World.SendAll(Messages.Alert("3"));
+
+        Until(() => UI._HDTS.gameObject.activeSelf);
+        Assert.Equal("shachengzb", UI._HDTS.Title.spriteName);
+        Assert.Contains("皇城", UI._HDTS.Content.text);
+    }
+
+    [Fact]
     public void Next_function_shows_with_its_level_and_moves_on_when_the_server_counts_the_level_reached()
     {
         EnterWorld();
@@ -135,6 +157,25 @@ public class SettingsJobsTests : PlayerScene
     }
 
     [Fact]
+    public void No_network_tips_in_the_world_lead_back_to_the_login_panel_and_from_there_into_the_world_again()
+    {
+        EnterWorld();
+        int port = Global.serverPort;
+        mHost.Stop();
+        Until(() => UI.noNetworkTipsPanel != null);
+
+        Do("send " + Login + "/NoNetworkTips(Clone) ClickToLogin");
+
+        Until(Panel, "本机一服");
+        Assert.Null(UI.noNetworkTipsPanel);
+        Assert.Null(DisplayMap.mTarget);
+        Assert.Null(Global.mInterClient);
+        mHost.Start(port);
+        EnterWorld();
+        Assert.Contains("mTextName  UILabel: \"" + Hero + "\"", Commands.Show("Game/Hero(Clone)/mTextName"));
+    }
+
+    [Fact]
     public void Session_closed_by_the_server_goes_back_to_the_login_panel_with_its_reason()
     {
         EnterWorld();
@@ -161,13 +202,19 @@ public class SettingsJobsTests : PlayerScene
         get { return Global.mUIReceive.GetComponent<UIMsgReceive>(); }
     }
 
-    // Start the character on the select panel: the map is in and the loading panel gone.
+    // Sign in and start the character on the select panel.
     private void EnterWorld()
     {
         Do("send " + Panel + " OtherEnterGame");
         Until(() => UI.selectCharacterPanel != null);
+        StartSelected();
+    }
+
+    // Start the character on the select panel: the map is in, the loading panel gone, the hero there.
+    private void StartSelected()
+    {
         Engine.RunFor(0.5f);
         Do("send " + Select + " StartGame");
-        Until(() => UI._DisplayGround.initflag == 2 && UI.loadingPanel == null);
+        Until(() => UI._DisplayGround.initflag == 2 && UI.loadingPanel == null && DisplayMap.mTarget != null);
     }
 }

@@ -1,7 +1,8 @@
-// uiToui codes of NoNetworkTips: LOGIN shows the login panel; REBOOT_GAME (lost in game, mConnectState 5)
-// connects again through the CONNECTAGAINTIPS case (ShowConnectAgainTips: the reconnect tips and the automatic login).
+// uiToui codes of NoNetworkTips: LOGIN goes back to the login panel through the BACKLOGIN case (what the game had
+// left cleared, the SDK's sign-in again); REBOOT_GAME (lost in game, mConnectState 5) connects again through the
+// CONNECTAGAINTIPS case (ShowConnectAgainTips: the reconnect tips and the automatic login).
 public enum uiSendtoNet
 {
-	LOGIN = UIMsgType.LOGINPANEL,
+	LOGIN = UIMsgType.BACKLOGIN,
 	REBOOT_GAME = UIMsgType.CONNECTAGAINTIPS
 }
