@@ -12,13 +12,12 @@ using Xunit;
 public class SettingsJobsTests : PlayerScene
 {
     private const string Hero = "勇士";
+    private const string Settings = "UI/_BGController/SettingPanel(Clone)";
 
     public SettingsJobsTests()
     {
         mHost.World.CreateCharacter("c1w_tester", Hero, 100, 200);
     }
-
-    private const string Settings = "UI/_BGController/SettingPanel(Clone)";
 
     [Fact]
     public void Settings_are_kept_across_a_restart_of_the_player_and_take_effect_where_the_game_reads_them()
@@ -42,7 +41,7 @@ public class SettingsJobsTests : PlayerScene
         DisplayMap.mUseNPCLast = DisplayMap.mHideWing = false;
         AudioListener.volume = 1;
         Scene.Load(8080, "tester", Application.persistentDataPath, Application.streamingAssetsPath);
-                Until(Panel + "/mServer", "本机一服");
+        Until(Panel + "/mServer", "本机一服");
         EnterWorld();
 
         Assert.Equal(0, AudioListener.volume);
@@ -127,13 +126,17 @@ public class SettingsJobsTests : PlayerScene
     {
         EnterWorld();
         InterClient before = Global.mInterClient;
+        // Where the hero had walked to, as the server has him.
+        Character chr = mHost.World.Find("c1w_tester", Hero);
+        MapData map = mHost.World.Map;
+        chr.X = map.Walkable(map.StartX + 1, map.StartY) ? map.StartX + 1 : map.StartX - 1;
 
         Assert.True(mHost.World.Drop(Hero, null));
         Until(() => UI.connectAgainTipsPanel != null);
         Until(() => UI.connectAgainTipsPanel == null && Global.mInterClient != before && UI.loadingPanel == null && DisplayMap.mTarget != null);
 
         Assert.Equal(0, DisplayMap.mConnectState);
-        Assert.Equal(mHost.World.Map.StartX, DisplayMap.mTarget.mLogicPositionX);
+        Assert.Equal(chr.X, DisplayMap.mTarget.mLogicPositionX);
         Assert.Contains("mTextName  UILabel: \"" + Hero + "\"", Commands.Show("Game/Hero(Clone)/mTextName"));
     }
 
