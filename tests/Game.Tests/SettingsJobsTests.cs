@@ -143,10 +143,7 @@ public class SettingsJobsTests : PlayerScene
     [Fact]
     public void Reconnect_that_cannot_reach_the_server_shows_the_no_network_tips_whose_button_reconnects()
     {
-        EnterWorld();
-        int port = Global.serverPort;
-        mHost.Stop();
-        Until(() => UI.noNetworkTipsPanel != null);
+        int port = GameServerGoneInTheWorld();
         Assert.Equal(5, DisplayMap.mConnectState);
         Assert.NotNull(DisplayMap.mTarget);
 
@@ -162,10 +159,7 @@ public class SettingsJobsTests : PlayerScene
     [Fact]
     public void No_network_tips_in_the_world_lead_back_to_the_login_panel_and_from_there_into_the_world_again()
     {
-        EnterWorld();
-        int port = Global.serverPort;
-        mHost.Stop();
-        Until(() => UI.noNetworkTipsPanel != null);
+        int port = GameServerGoneInTheWorld();
 
         Do("send " + Login + "/NoNetworkTips(Clone) ClickToLogin");
 
@@ -190,6 +184,17 @@ public class SettingsJobsTests : PlayerScene
         Assert.Null(DisplayMap.mTarget);
         Assert.Null(UI.connectAgainTipsPanel);
         Assert.False(mHost.World.Drop(Hero, null));
+    }
+
+    // The game server stops while the hero is in the world: the automatic reconnect fails into the no-network tips.
+    // Returns the game server's port, to start it there again.
+    private int GameServerGoneInTheWorld()
+    {
+        EnterWorld();
+        int port = Global.serverPort;
+        mHost.Stop();
+        Until(() => UI.noNetworkTipsPanel != null);
+        return port;
     }
 
     // A tab of the settings panel: its panel shows what is kept (Start) before it takes a click.
