@@ -278,6 +278,9 @@ namespace GameServer
                 case GET_CHART_INFO:
                     chart(req);
                     break;
+                case UPDATE_CHINA_LIMIT:
+                    updateChinaLimit(req);
+                    break;
                 case PING:
                     Send(Messages.New(InterCommand.RES_PING));
                     break;
