@@ -121,6 +121,27 @@ public class NpcJobsTests : PlayerScene
         Assert.Equal(2, mHost.World.CountItem(chr, 10049));
     }
 
+    [Fact]
+    public void Repairing_at_the_weapon_shop_restores_a_worn_item_for_gold()
+    {
+        Character chr = mHost.World.Find("c1w_tester", "勇士");
+        GameServer.Item sword = chr.Items.Values.First(it => it.TypeId == 20001);
+        sword.Dura = 3;                         // 用旧了的木剑（价格 50）
+        sword.DuraMax = 10;
+        EnterWorld();
+        OpenShop("武器店老板");
+        Until(Mall + "/mNpcShopItemList", "木剑");
+        Do("send " + Mall + " ShowRepairPanel");
+        Assert.Contains("mRepairGoldLab  UILabel: \"9\"", Commands.Show(Mall + "/mRepairPanel"));
+        Do("send " + Mall + " Repair");
+        Until(Mall + "/Coins", "GameMoney  UILabel: \"" + (GameWorld.START_MONEY - 9) + "\"");
+        Assert.Equal(10, sword.Dura);
+        lock (Global.mInterClient.mMainCharacter.mItems)
+        {
+            Assert.Contains(Global.mInterClient.mMainCharacter.mItems.Values.Cast<InterItem>(), it => it.mTypeID == 20001 && it.mDuration == 10);
+        }
+    }
+
     private void OpenShop(string npc)
     {
         TalkTo(npc);
