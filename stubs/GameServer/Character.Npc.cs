@@ -7,5 +7,6 @@ namespace GameServer
     {
         public readonly Dictionary<int, int> Tasks = new Dictionary<int, int>();    // 接受了的任务 → 已打的数量
         public readonly HashSet<int> TasksDone = new HashSet<int>();
+        public bool StartTasksGiven;                // 新角色第一次进入游戏时给的任务已给
     }
 }

@@ -91,7 +91,7 @@ namespace GameServer
                 {
                     if (key == FIRST_PAGE && task.Kind == "talk" && task.Target == npc.Name && chr.Tasks.ContainsKey(task.Id))
                     {
-                        html = finishTask(conn, chr, task);
+                        html = finishTask(conn, chr, task) + "<br>" + html;
                     }
                     else if (task.Npc != npc.Name)
                     {
@@ -120,6 +120,25 @@ namespace GameServer
                 }
                 conn.Send(Messages.NpcTalk(npc, html ?? ""));
             }
+        }
+
+        // 进入地图时：新角色先得到开头的任务（NPC 为 "-" 的），再给接受了的任务（进入游戏时收到的任务，客户端不提示）
+        private void enterTasks(GameConnection conn, Character chr)
+        {
+            loadNpc();
+            foreach (NpcTask task in NpcTasks)
+            {
+                if (task.Npc == "-" && !chr.StartTasksGiven)
+                {
+                    chr.Tasks[task.Id] = 0;
+                }
+                int count;
+                if (chr.Tasks.TryGetValue(task.Id, out count))
+                {
+                    conn.Send(Messages.TaskChange(task, count >= task.Count ? 1 : 0, count, taskTrace(task, count)));
+                }
+            }
+            chr.StartTasksGiven = true;
         }
 
         // 打怪任务：chr 打死了一只 monster（打怪的一方调用）

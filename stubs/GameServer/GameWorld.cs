@@ -127,6 +127,7 @@ namespace GameServer
                 }
                 mInGame.Add(conn, chr);
                 enterItems(conn, chr);
+                enterTasks(conn, chr);
             }
         }
 

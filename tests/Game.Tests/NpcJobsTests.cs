@@ -18,33 +18,33 @@ public class NpcJobsTests : PlayerScene
     }
 
     [Fact]
-    public void Talking_to_an_NPC_shows_its_dialog_and_a_link_turns_the_page()
+    public void The_trace_leads_to_an_NPC_whose_dialog_shows_and_a_link_turns_the_page()
     {
         EnterWorld();
-        TalkTo("村长");
-        Until(Dialog, "年轻人，欢迎来到新手村。");
-        Do("send " + Dialog + "/mHtml/Link0 OnClick");
-        string page = Until(Dialog, "最近村外的鸡越来越多");
-        Assert.Contains("mNameLabel  UILabel: \"村长\"", page);
+        // 新角色的任务：任务栏里的链接走到新手指导员跟前，他的对话
+        Until("Game/mLeftTaskHtml", "拜见新手指导员");
+        Do("send Game/mLeftTaskHtml/Link0 OnClick");
+        string first = Until(Dialog, "勇士，新手村需要你的帮助。");
+        Assert.Contains("mNameLabel  UILabel: \"新手指导员\"", first);
+        Do("send " + Dialog + "/mHtml/Link1 OnClick");
+        Until(Dialog, "接受任务：拜见村长");
     }
 
     [Fact]
     public void A_talk_task_is_taken_traced_and_rewarded_at_the_NPC_it_names()
     {
         EnterWorld();
-        TalkTo("新手指导员");
-        Until(Dialog, "接受任务：拜见村长");
+        ToGuide();
         Do("send " + Dialog + "/mHtml/Link1 OnClick");
-        Until(Dialog, "村长有话要对你说");
+        // 接受后任务栏列出它，客户端接着去做：走到村长跟前，对话完成任务，奖励显示在对话里
         Until("Game/mLeftTaskHtml", "拜见村长");
-        // 任务栏里的链接：走到村长跟前，对话完成任务
-        Do("send Game/mLeftTaskHtml/Link0 OnClick");
         string done = Until(Dialog, "完成任务：拜见村长");
-        Assert.Contains("金币 +200", done);
+        Assert.Contains("经验 +50  金币 +200", done);
+        Assert.Contains("mRewardPref(Clone)", done);
         Assert.DoesNotContain("拜见", Commands.Show("Game/mLeftTaskHtml"));
         Character chr = mHost.World.Find("c1w_tester", "勇士");
         Assert.Equal(GameWorld.START_MONEY + 200, chr.GameMoney);
-        Assert.Equal(50, chr.Exp);
+        Assert.Equal(60, chr.Exp);
         Assert.Equal(2, mHost.World.CountItem(chr, 20002));
         Until(() => Global.mInterClient.mMainCharacter.mGameMoney == GameWorld.START_MONEY + 200);
     }
@@ -53,20 +53,17 @@ public class NpcJobsTests : PlayerScene
     public void A_kill_task_counts_the_kills_and_is_handed_in_at_the_NPC_that_gave_it()
     {
         EnterWorld();
-        TalkTo("新手指导员");
-        Until(Dialog, "接受任务：清理小鸡");
+        ToGuide();
         Do("send " + Dialog + "/mHtml/Link0 OnClick");
         Until("Game/mLeftTaskHtml", "(0/2)");
+        Do("send " + Dialog + " CloseDialog");
         Character chr = mHost.World.Find("c1w_tester", "勇士");
-        // 打死一只鸡 (打怪的一方报给任务)
+        // 打死鸡 (打怪的一方报给任务)：一只时还没完成，两只时回新手指导员那里交
         mHost.World.TaskKill(chr, "鸡");
-        Until("Game/mLeftTaskHtml", "(1/2)");
-        // 没打够时 NPC 不收任务
-        TalkTo("新手指导员");
-        Assert.DoesNotContain("完成任务", Until(Dialog, "勇士，新手村需要你的帮助。"));
+        Assert.DoesNotContain("回复", Until("Game/mLeftTaskHtml", "(1/2)"));
         mHost.World.TaskKill(chr, "鸡");
         Until("Game/mLeftTaskHtml", "回复新手指导员");
-        TalkTo("新手指导员");
+        Do("send Game/mLeftTaskHtml/Link0 OnClick");
         Until(Dialog, "完成任务：清理小鸡");
         Do("send " + Dialog + "/mHtml/Link0 OnClick");
         Until(Dialog, "经验 +100");
@@ -78,11 +75,11 @@ public class NpcJobsTests : PlayerScene
     public void Buying_at_the_shop_NPC_takes_the_money_and_puts_the_item_in_the_bag()
     {
         EnterWorld();
-        OpenShop("药店老板");
+        OpenShop(0);
         Until(Mall + "/mNpcShopItemList", "金创药(小)");
         Buy("mNpcShopItemList/Item4", "3");       // 太阳水 100 金币一个
         Character chr = mHost.World.Find("c1w_tester", "勇士");
-        Until(Mall + "/Coins", "GameMoney  UILabel: \"" + (GameWorld.START_MONEY - 300) + "\"");
+        Until(Mall + "/Coins", "GameMoney  UILabel: \"" + (GameWorld.START_MONEY + 200 - 300) + "\"");
         Assert.Equal(3, mHost.World.CountItem(chr, 10048));
         lock (Global.mInterClient.mMainCharacter.mItems)
         {
@@ -94,13 +91,13 @@ public class NpcJobsTests : PlayerScene
     public void Buying_more_than_the_money_pays_for_is_refused()
     {
         EnterWorld();
-        OpenShop("武器店老板");
+        OpenShop(1);
         Until(Mall + "/mNpcShopItemList", "凌风");
         Buy("mNpcShopItemList/Item2", "6");       // 凌风 2000 金币一把
         Until(() => Commands.Show("UI/Windows").Contains("金币不足，购买失败！"));
         Engine.RunFor(1f);
         Character chr = mHost.World.Find("c1w_tester", "勇士");
-        Assert.Equal(GameWorld.START_MONEY, chr.GameMoney);
+        Assert.Equal(GameWorld.START_MONEY + 200, chr.GameMoney);
         Assert.Equal(0, mHost.World.CountItem(chr, 20003));
     }
 
@@ -129,12 +126,12 @@ public class NpcJobsTests : PlayerScene
         sword.Dura = 3;                         // 用旧了的木剑（价格 50）
         sword.DuraMax = 10;
         EnterWorld();
-        OpenShop("武器店老板");
+        OpenShop(1);
         Until(Mall + "/mNpcShopItemList", "木剑");
         Do("send " + Mall + " ShowRepairPanel");
         Assert.Contains("mRepairGoldLab  UILabel: \"9\"", Commands.Show(Mall + "/mRepairPanel"));
         Do("send " + Mall + " Repair");
-        Until(Mall + "/Coins", "GameMoney  UILabel: \"" + (GameWorld.START_MONEY - 9) + "\"");
+        Until(Mall + "/Coins", "GameMoney  UILabel: \"" + (GameWorld.START_MONEY + 200 - 9) + "\"");
         Assert.Equal(10, sword.Dura);
         lock (Global.mInterClient.mMainCharacter.mItems)
         {
@@ -142,11 +139,11 @@ public class NpcJobsTests : PlayerScene
         }
     }
 
-    private void OpenShop(string npc)
+    // 商店 NPC 对话里的 "购买"
+    private static void OpenShop(int link)
     {
-        TalkTo(npc);
-        Until(Dialog, "购买");
-        Do("send " + Dialog + "/mHtml/Link0 OnClick");
+        ToShop(link);
+        Do("send " + Dialog + "/mHtml/Link1 OnClick");
     }
 
     // 点货物的购买按钮，填数量，确定
@@ -166,11 +163,23 @@ public class NpcJobsTests : PlayerScene
         Until(() => mUI._DisplayGround.initflag == 2 && mUI.loadingPanel == null);
     }
 
-    // 走到 NPC 跟前 (暂时: 到达时 DisplayMap 发出的 PLAYER_GOTO_END)
-    private void TalkTo(string npc)
+    // 新角色任务栏里的链接：走到新手指导员跟前，交了开头的任务，他给的任务的链接
+    private static void ToGuide()
     {
-        Do("send " + Dialog + " CloseDialog");
-        DisplayMap.mLastFindTargetName = npc;
-        InterClientEvent.Call_PLAYER_GOTO_END(null);
+        Until("Game/mLeftTaskHtml", "拜见新手指导员");
+        Do("send Game/mLeftTaskHtml/Link0 OnClick");
+        Until(Dialog, "接受任务：拜见村长");
+    }
+
+    // 经新手指导员、村长 (拜见村长) 到商店 NPC 跟前：村长的第二页里 link 0 药店老板，1 武器店老板
+    private static void ToShop(int link)
+    {
+        ToGuide();
+        Do("send " + Dialog + "/mHtml/Link1 OnClick");
+        Until(Dialog, "完成任务：拜见村长");
+        Do("send " + Dialog + "/mHtml/Link0 OnClick");
+        Until(Dialog, "买药找");
+        Do("send " + Dialog + "/mHtml/Link" + link + " OnClick");
+        Until(Dialog, link == 0 ? "本店药品齐全" : "上好的兵器");
     }
 }

@@ -1,4 +1,5 @@
-// Replaces iTween: MoveTo/ScaleTo/RotateTo set their end values at once and send "oncomplete".
+// Replaces iTween: MoveTo/ScaleTo/RotateTo set their end values at once and send "oncomplete" on the next frame (as
+// iTween sends it when the tween ends, after the caller's code has run), unless stopped before.
 using System;
 using System.Collections;
 using UnityEngine;
@@ -32,6 +33,11 @@ public class iTween : MonoBehaviour
 
 	float mFactor = 1f;
 	float mDirection = -1f;
+
+	// A tween that ended and has its "oncomplete" to send.
+	string mOnComplete;
+	GameObject mReceiver;
+	object mParams;
 
 	public static Hashtable Hash(params object[] args)
 	{
@@ -101,9 +107,12 @@ public class iTween : MonoBehaviour
 		string method = args["oncomplete"] as string;
 		if (!string.IsNullOrEmpty(method))
 		{
-			GameObject receiver = args["oncompletetarget"] as GameObject;
-			if (receiver == null) receiver = target;
-			receiver.SendMessage(method, args["oncompleteparams"], SendMessageOptions.DontRequireReceiver);
+			iTween done = target.AddComponent<iTween>();
+			done.type = type;
+			done.mOnComplete = method;
+			done.mReceiver = args["oncompletetarget"] as GameObject;
+			if (done.mReceiver == null) done.mReceiver = target;
+			done.mParams = args["oncompleteparams"];
 		}
 	}
 
@@ -133,6 +142,12 @@ public class iTween : MonoBehaviour
 	// The loop starts at its end value and swings back to the start and out again.
 	void Update()
 	{
+		if (mOnComplete != null)
+		{
+			Destroy(this);
+			if (mReceiver != null) mReceiver.SendMessage(mOnComplete, mParams, SendMessageOptions.DontRequireReceiver);
+			return;
+		}
 		mFactor += mDirection * (time > 0f ? Time.deltaTime / time : 1f);
 		if (mFactor <= 0f) { mFactor = -mFactor; mDirection = 1f; }
 		else if (mFactor >= 1f) { mFactor = 2f - mFactor; mDirection = -1f; }
