@@ -115,7 +115,7 @@ namespace GameServer
             }
         }
 
-        // NPCSell：卖掉背包 pos 格的一个，得物品价格的三分之一（按耐久折算，客户端显示的一样）
+        // NPCSell：卖掉背包 pos 格的一个，得物品价格的三分之一（装备按耐久折算，至少 1），绑定的物品得绑定金币，和客户端显示的一样
         public bool NpcSell(GameConnection conn, int pos, int typeId)
         {
             lock (mLock)
@@ -131,8 +131,17 @@ namespace GameServer
                 {
                     value = value * item.Dura / item.DuraMax;
                 }
+                value = Math.Max(1, value);
                 TakeItem(chr, pos, 1);
-                AddMoney(chr, value);
+                if ((item.Flags & 1) != 0)
+                {
+                    chr.GameMoneyBind += value;
+                    SendAttributes(chr);
+                }
+                else
+                {
+                    AddMoney(chr, value);
+                }
                 return true;
             }
         }
