@@ -11,6 +11,7 @@ public class NpcJobsTests : PlayerScene
 {
     private const string Dialog = "UI/_dialogController";
     private const string Mall = "UI/Windows/MallPanel(Clone)";
+    private const string Sell = "UI/_BGController/EquipPanel(Clone)";
 
     public NpcJobsTests()
     {
@@ -137,6 +138,25 @@ public class NpcJobsTests : PlayerScene
         {
             Assert.Contains(Global.mInterClient.mMainCharacter.mItems.Values.Cast<InterItem>(), it => it.mTypeID == 20001 && it.mDuration == 10);
         }
+    }
+
+    [Fact(Skip = "needs the bag panel's bundle (EquipPanel.assetbundle) of issue 15, which the sell panel loads: passes once branch i15 is merged; drop this Skip then")]
+    public void Selling_at_the_shop_NPC_takes_the_item_and_pays_a_third_of_its_price()
+    {
+        EnterWorld();
+        ToShop(0);
+        // 对话里的 "出售"：背包 (出售的样子)；点一格金创药(小)，出售框显示价钱，出售
+        Do("send " + Dialog + "/mHtml/Link2 OnClick");
+        Until(Sell + "/ItemPanel/Item0", "TheLabel  UILabel: \"20\"");
+        Do("send " + Sell + "/ItemPanel/Item0 OnClick");
+        Do("send " + Sell + " AddSellPanel");
+        Until(Sell + "/SellPrice", "SellPrice  UILabel: \"3\"");
+        Do("send " + Sell + " Sell_Click");
+        Character chr = mHost.World.Find("c1w_tester", "勇士");
+        Until(() => mHost.World.CountItem(chr, 10042) == 19);
+        Assert.Equal(GameWorld.START_MONEY + 200 + 3, chr.GameMoney);
+        Until(Sell + "/ItemPanel", "TheLabel  UILabel: \"19\"");
+        Until(Sell, "CoinLabel  UILabel: \"" + (GameWorld.START_MONEY + 203) + "\"");
     }
 
     // 商店 NPC 对话里的 "购买"
