@@ -100,7 +100,8 @@ namespace GameServer
                     {
                         chr.Tasks.Add(task.Id, 0);
                         conn.Send(Messages.TaskChange(task, 0, 0, taskTrace(task, 0)));
-                        html = "接受任务：" + task.Name + "<br>" + task.Desp;
+                        mTalks.TryGetValue(npc.Name + " " + FIRST_PAGE, out html);
+                        html = "接受任务：" + task.Name + "<br>" + task.Desp + "<br>" + html;
                     }
                     else if (key == "finish" + task.Id && chr.Tasks.ContainsKey(task.Id) && chr.Tasks[task.Id] >= task.Count)
                     {
