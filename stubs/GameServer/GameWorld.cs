@@ -108,6 +108,7 @@ namespace GameServer
                 sendMap(conn, MapOf(chr));
                 enterItems(conn, chr);
                 enterSocial(chr);
+                enterTasks(conn, chr);
             }
         }
 
