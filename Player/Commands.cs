@@ -2,6 +2,7 @@
 //   send PATH METHOD [ARG]  a button wired to METHOD on the object at PATH (ARG: the path of the button's object, or text)
 //   type PATH TEXT          TEXT into the UIInput (or label) at PATH
 //   wait SECONDS            run frames for that long
+//   drag PATH DX DY         press the object at PATH, hold it half a second, move it by (DX, DY) and let go
 //   show [PATH]             the active objects under PATH (all roots if none), with their texts and sprites
 //   quit
 // PATH is '/'-separated from a root, as GameObject.Find takes it; NAME#N is the Nth of the siblings so named (show
@@ -66,6 +67,13 @@ namespace Player
                     else
                         Send(words[1], words[2], output);
                     return true;
+                case "drag":
+                    string[] by = words.Length > 2 ? words[2].Split(' ') : new string[0];
+                    if (by.Length != 2)
+                        output.WriteLine("drag PATH DX DY");
+                    else
+                        Drag(words[1], float.Parse(by[0], CultureInfo.InvariantCulture), float.Parse(by[1], CultureInfo.InvariantCulture), output);
+                    return true;
                 case "type":
                     if (words.Length < 2)
                         output.WriteLine("type PATH TEXT");
@@ -119,6 +127,18 @@ namespace Player
                 value = button != null ? (object)button : parts[1];
             }
             target.SendMessage(parts[0], value, SendMessageOptions.DontRequireReceiver);
+        }
+
+        // As the touch screen through NGUI: OnPress(true), a hold, the object dragged by (dx, dy), OnPress(false).
+        static void Drag(string path, float dx, float dy, TextWriter output)
+        {
+            GameObject go = At(path, output);
+            if (go == null)
+                return;
+            go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            Engine.RunFor(0.5f);
+            go.transform.localPosition += new Vector3(dx, dy, 0f);
+            go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
         }
 
         static void Type(string path, string text, TextWriter output)

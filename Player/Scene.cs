@@ -72,6 +72,13 @@ namespace Player
             ShortcutSendMsg set = setButton.AddComponent<ShortcutSendMsg>();
             set.mKey = "Set";
             hub.mShortcutBar.ItemButton.Add(set);
+            foreach (string key in new[] { "Equip", "Role" })   // the bag and the attribute panel
+            {
+                GameObject button = new GameObject(key + "Button");
+                button.transform.parent = hub.mShortcutBar.Items.transform;
+                button.AddComponent<ShortcutSendMsg>().mKey = key;
+                hub.mShortcutBar.ItemButton.Add(button.GetComponent<ShortcutSendMsg>());
+            }
             game.AddComponent<GameMsgReceive>();
             Engine.MarkPrefabLike(login);
             LoginController loginController = login.AddComponent<LoginController>();

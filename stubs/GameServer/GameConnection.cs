@@ -242,6 +242,17 @@ namespace GameServer
                     }
                     break;
                 case GET_ITEM_DESP:
+                case BAG_USE_ITEM:
+                case ITEM_POSITION_EXCHANGE:
+                case DROP_ITEM:
+                case DESTORY_ITEM:
+                case SORT_ITEM:
+                case DIVIDE_ITEM:
+                case FRESH_VCOIN:
+                case ADD_DEPOT_SLOT:
+                case GET_FROM_TREASURES_DEPOT:
+                case REBORN_ATTRIBUTE_CHANGE:
+                case REBORN_UPDATE:
                     handleItems(cmd, req, chr);
                     break;
                 case PING:

@@ -146,6 +146,293 @@ namespace GameServer
             }
         }
 
+        // 物品从 from 挪到 to（ItemPositionExchange）：背包、仓库之间挪动或对换；装备穿到它那一格（负数）或脱回背包；
+        // 寻宝仓库的只能取到背包。不合规矩的什么也不动
+        public bool Exchange(Character chr, int from, int to)
+        {
+            lock (mLock)
+            {
+                Item item, other;
+                if (from == to || !chr.Items.TryGetValue(from, out item))
+                {
+                    return false;
+                }
+                chr.Items.TryGetValue(to, out other);
+                int begin, size;
+                chr.Range(to, out begin, out size);
+                if (to < 0 ? !fits(item, to) : size == 0 || begin == Character.TREASURE_BEGIN)
+                {
+                    return false;
+                }
+                if (other != null && (from < 0 ? !fits(other, from) : from >= Character.TREASURE_BEGIN))
+                {
+                    return false;
+                }
+                chr.Items.Remove(from);
+                chr.Items.Remove(to);
+                item.Position = to;
+                chr.Items[to] = item;
+                if (other != null)
+                {
+                    other.Position = from;
+                    chr.Items[from] = other;
+                }
+                sendItem(chr, from);
+                sendItem(chr, to);
+                if (from < 0 || to < 0)
+                {
+                    SendAttributes(chr);
+                }
+                return true;
+            }
+        }
+
+        // 装备能不能穿在 slot 那一格：戒指、手镯左右两格都行
+        private bool fits(Item item, int slot)
+        {
+            ItemDef def = ItemTable.Find(item.TypeId);
+            return def != null && def.Slot != 0 && (slot == def.Slot || ((def.Slot == -10 || def.Slot == -12) && slot == def.Slot - 1));
+        }
+
+        // 整理 begin 那一段：同样的物品叠满，按编号排在前面
+        public void Sort(Character chr, int begin)
+        {
+            lock (mLock)
+            {
+                int from, size;
+                chr.Range(begin, out from, out size);
+                List<Item> items = new List<Item>();
+                for (int pos = from; pos < from + size; pos++)
+                {
+                    Item item;
+                    if (chr.Items.TryGetValue(pos, out item))
+                    {
+                        items.Add(item);
+                        chr.Items.Remove(pos);
+                    }
+                }
+                items.Sort((a, b) => a.TypeId != b.TypeId ? a.TypeId.CompareTo(b.TypeId) : a.Flags.CompareTo(b.Flags));
+                foreach (Item item in items)
+                {
+                    add(chr, item.TypeId, item.Count, item.Flags, from);
+                }
+                for (int pos = from; pos < from + size; pos++)
+                {
+                    if (chr.Items.ContainsKey(pos) || items.Exists(i => i.Position == pos))
+                    {
+                        sendItem(chr, pos);
+                    }
+                }
+            }
+        }
+
+        // 扔掉（绑定的扔不掉）或摧毁背包里那一格
+        public bool Drop(Character chr, int position, int typeId, bool destroy)
+        {
+            lock (mLock)
+            {
+                Item item;
+                if (!chr.Items.TryGetValue(position, out item) || item.TypeId != typeId || position < 0 || (!destroy && (item.Flags & 1) != 0))
+                {
+                    return false;
+                }
+                return TakeItem(chr, position, item.Count);
+            }
+        }
+
+        // 使用背包里的物品：装备穿上（戒指、手镯先占空着的那一格），药补 HP、MP（count 个）
+        public bool Use(Character chr, int position, int typeId, int count)
+        {
+            lock (mLock)
+            {
+                Item item;
+                ItemDef def = ItemTable.Find(typeId);
+                if (!chr.Items.TryGetValue(position, out item) || item.TypeId != typeId || def == null || position < 0 || position >= Character.BAG_SIZE)
+                {
+                    return false;
+                }
+                if (def.Slot != 0)
+                {
+                    int slot = chr.Items.ContainsKey(def.Slot) && (def.Slot == -10 || def.Slot == -12) && !chr.Items.ContainsKey(def.Slot - 1) ? def.Slot - 1 : def.Slot;
+                    return Exchange(chr, position, slot);
+                }
+                if ((def.Hp == 0 && def.Mp == 0) || count <= 0 || !TakeItem(chr, position, count))
+                {
+                    return false;
+                }
+                chr.Hp = Math.Min(chr.MaxHp, chr.Hp + def.Hp * count);
+                chr.Mp = Math.Min(chr.MaxMp, chr.Mp + def.Mp * count);
+                GameConnection conn = connOf(chr);
+                if (conn != null)
+                {
+                    conn.Send(Messages.HpMp(chr, def.Hp * count));
+                }
+                SendAttributes(chr);
+                return true;
+            }
+        }
+
+        // 把一叠分出 count 个放到背包的空格
+        public bool Divide(Character chr, int position, int count)
+        {
+            lock (mLock)
+            {
+                Item item;
+                int free = chr.FreePosition(0);
+                if (!chr.Items.TryGetValue(position, out item) || position < 0 || position >= Character.BAG_SIZE || count < 1 || count >= item.Count || free < 0)
+                {
+                    return false;
+                }
+                item.Count -= count;
+                chr.Items[free] = new Item { Position = free, TypeId = item.TypeId, Count = count, Flags = item.Flags };
+                sendItem(chr, position);
+                sendItem(chr, free);
+                return true;
+            }
+        }
+
+        // 仓库加 count 格，每格 DEPOT_SLOT_PRICE 金币
+        public const int DEPOT_SLOT_PRICE = 200;
+
+        public bool AddDepotSlot(Character chr, int count)
+        {
+            lock (mLock)
+            {
+                if (count <= 0 || !AddMoney(chr, -count * DEPOT_SLOT_PRICE))
+                {
+                    return false;
+                }
+                chr.DepotSlotAdd += count;
+                GameConnection conn = connOf(chr);
+                if (conn != null)
+                {
+                    conn.Send(Messages.SlotAdd(chr));
+                }
+                return true;
+            }
+        }
+
+        // 寻宝仓库的物品取到背包：count 个格子（0 为全部），背包满了为止
+        public int FromTreasureDepot(Character chr, int count)
+        {
+            lock (mLock)
+            {
+                int moved = 0;
+                for (int pos = Character.TREASURE_BEGIN; pos < Character.TREASURE_BEGIN + Character.TREASURE_SIZE && (count == 0 || moved < count); pos++)
+                {
+                    int free = chr.FreePosition(0);
+                    if (chr.Items.ContainsKey(pos) && free >= 0)
+                    {
+                        Item item = chr.Items[pos];
+                        chr.Items.Remove(pos);
+                        item.Position = free;
+                        chr.Items[free] = item;
+                        sendItem(chr, pos);
+                        sendItem(chr, free);
+                        moved++;
+                    }
+                }
+                return moved;
+            }
+        }
+
+        // 放进寻宝仓库（寻宝得来的）
+        public bool GiveTreasure(Character chr, int typeId, int count)
+        {
+            lock (mLock)
+            {
+                if (ItemTable.Find(typeId) == null || count <= 0 || room(chr, typeId, 0, Character.TREASURE_BEGIN) < count)
+                {
+                    return false;
+                }
+                foreach (int pos in add(chr, typeId, count, 0, Character.TREASURE_BEGIN))
+                {
+                    sendItem(chr, pos);
+                }
+                return true;
+            }
+        }
+
+        // 转生加点（101：points 为各项加几点，每点花 1 个属性点）或洗点（100：花 REBORN_VCOIN 元宝，点数退回）
+        public const int REBORN_VCOIN = 999;
+
+        public bool RebornPoints(Character chr, int type, int[] points)
+        {
+            lock (mLock)
+            {
+                int sum = 0;
+                foreach (int p in points)
+                {
+                    if (p < 0)
+                    {
+                        return false;
+                    }
+                    sum += p;
+                }
+                if (type == 100)
+                {
+                    if (chr.Vcoin < REBORN_VCOIN)
+                    {
+                        return false;
+                    }
+                    chr.Vcoin -= REBORN_VCOIN;
+                    for (int i = 0; i < chr.Reb.Length; i++)
+                    {
+                        chr.RebornPoints += chr.Reb[i];
+                        chr.Reb[i] = 0;
+                    }
+                }
+                else if (type == 101 && sum > 0 && sum <= chr.RebornPoints)
+                {
+                    chr.RebornPoints -= sum;
+                    for (int i = 0; i < chr.Reb.Length; i++)
+                    {
+                        chr.Reb[i] += points[i];
+                    }
+                }
+                else
+                {
+                    return false;
+                }
+                chr.Hp = Math.Min(chr.Hp, chr.MaxHp);
+                chr.Mp = Math.Min(chr.Mp, chr.MaxMp);
+                SendAttributes(chr);
+                return true;
+            }
+        }
+
+        // 转生（times 为 0）：等级够、还有次数、金币够时转生次数加一，掉等级，得属性点；times 大于 0：花元宝多买一次
+        public bool Reborn(Character chr, int times)
+        {
+            lock (mLock)
+            {
+                if (times > 0)
+                {
+                    if (chr.Vcoin < REBORN_VCOIN)
+                    {
+                        return false;
+                    }
+                    chr.Vcoin -= REBORN_VCOIN;
+                    chr.GiftReborn++;
+                }
+                else if (chr.Level >= chr.RebornNeedLevel && chr.RebornRemain > 0 && chr.GameMoney >= chr.RebornMoney)
+                {
+                    chr.GameMoney -= chr.RebornMoney;
+                    chr.Level = Math.Max(1, chr.Level - chr.RebornDownLevel);
+                    chr.RebornPoints += chr.RebornAddPoints;
+                    chr.RebornLevel++;
+                    chr.Hp = Math.Min(chr.Hp, chr.MaxHp);
+                    chr.Mp = Math.Min(chr.Mp, chr.MaxMp);
+                }
+                else
+                {
+                    return false;
+                }
+                SendAttributes(chr);
+                return true;
+            }
+        }
+
         // 主角的属性、金币、转生（等级、HP、装备变了以后）
         public void SendAttributes(Character chr)
         {

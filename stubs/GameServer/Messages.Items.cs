@@ -117,5 +117,13 @@ namespace GameServer
             }
             return ba;
         }
+
+        public static ByteArray SlotAdd(Character chr)
+        {
+            ByteArray ba = New(InterCommand.NOTIFY_SLOT_ADD);
+            ba.writeInt(chr.DepotSlotAdd);
+            ba.writeInt(0);                 // 背包加格
+            return ba;
+        }
     }
 }
