@@ -211,14 +211,28 @@ namespace GameServer
                         chr.Items.Remove(pos);
                     }
                 }
+                List<int> was = items.ConvertAll(i => i.Position);
                 items.Sort((a, b) => a.TypeId != b.TypeId ? a.TypeId.CompareTo(b.TypeId) : a.Flags.CompareTo(b.Flags));
+                int next = from;
                 foreach (Item item in items)
                 {
-                    add(chr, item.TypeId, item.Count, item.Flags, from);
+                    Item top;
+                    int overlay = Math.Max(1, ItemTable.Find(item.TypeId).Overlay);
+                    if (next > from && chr.Items.TryGetValue(next - 1, out top) && top.TypeId == item.TypeId && top.Flags == item.Flags && top.Count < overlay)
+                    {
+                        int n = Math.Min(item.Count, overlay - top.Count);
+                        top.Count += n;
+                        item.Count -= n;
+                    }
+                    if (item.Count > 0)
+                    {
+                        item.Position = next++;
+                        chr.Items[item.Position] = item;
+                    }
                 }
                 for (int pos = from; pos < from + size; pos++)
                 {
-                    if (chr.Items.ContainsKey(pos) || items.Exists(i => i.Position == pos))
+                    if (was.Contains(pos) || pos < next)
                     {
                         sendItem(chr, pos);
                     }
@@ -251,7 +265,7 @@ namespace GameServer
                 {
                     return false;
                 }
-                if (def.Slot != 0)
+                if (def.Slot != 0 && def.NeedLevel <= chr.Level)
                 {
                     int slot = chr.Items.ContainsKey(def.Slot) && (def.Slot == -10 || def.Slot == -12) && !chr.Items.ContainsKey(def.Slot - 1) ? def.Slot - 1 : def.Slot;
                     return Exchange(chr, position, slot);
@@ -513,7 +527,8 @@ namespace GameServer
                 if (!chr.Items.ContainsKey(pos))
                 {
                     int n = Math.Min(count, overlay);
-                    chr.Items[pos] = new Item { Position = pos, TypeId = typeId, Count = n, Flags = flags };
+                    int dura = ItemTable.Find(typeId).DuraMax;
+                    chr.Items[pos] = new Item { Position = pos, TypeId = typeId, Count = n, Flags = flags, Dura = dura, DuraMax = dura };
                     count -= n;
                     changed.Add(pos);
                 }

@@ -15,6 +15,7 @@ namespace GameServer
         public int Quality;
         public int Overlay;         // 一格最多叠几个
         public int Action;          // 2：可分割、可全部使用
+        public int DuraMax;         // 装备的耐久上限
         public int Hp;              // 药补的 HP、MP
         public int Mp;
         public int[] Attr;          // 防御、魔防、攻击、魔法、道术，各有下限和上限
@@ -42,13 +43,13 @@ namespace GameServer
                 {
                     continue;
                 }
-                string[] f = line.Split(' ', 22, StringSplitOptions.RemoveEmptyEntries);
+                string[] f = line.Split(' ', 23, StringSplitOptions.RemoveEmptyEntries);
                 ItemDef def = new ItemDef { Id = int.Parse(f[0]), Name = f[1], Icon = int.Parse(f[2]), Price = int.Parse(f[3]),
                     NeedLevel = int.Parse(f[4]), Quality = int.Parse(f[5]), Overlay = int.Parse(f[6]), Action = int.Parse(f[7]),
-                    Hp = int.Parse(f[8]), Mp = int.Parse(f[9]), Attr = new int[10], Power = int.Parse(f[20]), Desp = f[21] };
+                    DuraMax = int.Parse(f[8]), Hp = int.Parse(f[9]), Mp = int.Parse(f[10]), Attr = new int[10], Power = int.Parse(f[21]), Desp = f[22] };
                 for (int i = 0; i < 10; i++)
                 {
-                    def.Attr[i] = int.Parse(f[10 + i]);
+                    def.Attr[i] = int.Parse(f[11 + i]);
                 }
                 table.mDefs[def.Id] = def;
             }

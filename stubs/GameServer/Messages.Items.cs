@@ -39,9 +39,9 @@ namespace GameServer
             ba.writeInt(def.Id);
             ba.writeInt(def.Icon);
             ba.writeInt(def.Price);
-            ba.writeInt(0);                 // 特效、重量、耐久上限
+            ba.writeInt(0);                 // 特效、重量
             ba.writeInt(0);
-            ba.writeInt(0);
+            ba.writeInt(def.DuraMax);
             ba.writeInt(0);                 // 需要：等级
             ba.writeInt(def.NeedLevel);
             ba.writeInt(0);

@@ -22,7 +22,8 @@ namespace UnityEngine
 
         // A prefab whose root carries the scripts named in 'scripts', one a line ('#' starts a comment); a line
         // "Script.field = path, ..." places what the field holds where the prefab had it: an array or list field gets
-        // the objects at those paths under the root, one element a path; another field's object moves to its path;
+        // the objects at those paths under the root, one element a path; another field's object moves to its path (or
+        // links to the object already there);
         // nothing after '=': the prefab left the field empty; a field of a value type or string gets the value written.
         // A line "!path": the object there was saved hidden; "path @ x, y, z": its local position.
         // A line "path: Script, ..." puts scripts on the object at path; "path/Script.field = ..." wires one of them.
@@ -104,6 +105,14 @@ namespace UnityEngine
                 Object held = (Object)f.GetValue(script);
                 Transform t = held is GameObject ? ((GameObject)held).transform : ((Component)held).transform;
                 string path = paths[0].Trim();
+                Transform there = root.transform.FindExisting(path);
+                if (there != null && there != t)
+                {
+                    // An object the prefab already holds there: the field links to it.
+                    f.SetValue(script, f.FieldType == typeof(GameObject) ? there.gameObject : f.FieldType == typeof(Transform) ? (Object)there : Part(there.gameObject, f.FieldType));
+                    Engine.DestroyImmediate(t.gameObject);
+                    return;
+                }
                 int slash = path.LastIndexOf('/');
                 t.SetParent(slash < 0 ? root.transform : root.transform.Find(path.Substring(0, slash)), false);
                 t.name = path.Substring(slash + 1);

@@ -82,6 +82,7 @@ public class Attribute : MonoBehaviour
         Label_Accuracy.text = c.mAccuracy.ToString();
         Label_Dodge.text = c.mDodge.ToString();
         Label_YuanShen.text = c.yuanshenlevel > 0 ? c.yuanshenlevel + "级" : string.Empty;
+        GetComponentInChildren<RebirthPanel>().SetDate();
     }
 
     /// <summary>
