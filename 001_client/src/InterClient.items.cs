@@ -11,29 +11,7 @@ namespace InterMsg
             int oldAllce = chr.mAllce;
             chr.mLevel = msg.readInt();
             chr.mRebornLevel = msg.readInt();
-            chr.mHp = msg.readInt();
-            chr.mMaxHp = msg.readInt();
-            chr.mMp = msg.readInt();
-            chr.mMaxMp = msg.readInt();
-            chr.mExperience = msg.readInt();
-            chr.mExperienceNext = msg.readInt();
-            chr.mGameMoney = msg.readInt();
-            chr.mGameMoneyBind = msg.readInt();
-            chr.mVCoin = msg.readInt();
-            chr.mVCoinBind = msg.readInt();
-            chr.mAC = msg.readInt();
-            chr.mMaxAC = msg.readInt();
-            chr.mMAC = msg.readInt();
-            chr.mMaxMAC = msg.readInt();
-            chr.mDC = msg.readInt();
-            chr.mMaxDC = msg.readInt();
-            chr.mMC = msg.readInt();
-            chr.mMaxMC = msg.readInt();
-            chr.mSC = msg.readInt();
-            chr.mMaxSC = msg.readInt();
-            chr.mAccuracy = msg.readInt();
-            chr.mDodge = msg.readInt();
-            chr.mAllce = msg.readInt();
+            readAttributes(msg, chr);
             chr.mBagSlotAdd = msg.readInt();
             chr.mDepotSlotAdd = msg.readInt();
             chr.mAddAttrPoint = msg.readInt();
@@ -66,6 +44,34 @@ namespace InterMsg
             pDic.Add("oldAllce", oldAllce);
             pDic.Add("newAllce", chr.mAllce);
             InterClientEvent.Call_UPDATE_ATTRIBUTE(pDic);
+        }
+
+        // HP MP、经验、金币元宝、攻防、准确敏捷、战斗力：主角和属性改变的消息里同一段
+        private void readAttributes(ByteArray msg, InterCharacter chr)
+        {
+            chr.mHp = msg.readInt();
+            chr.mMaxHp = msg.readInt();
+            chr.mMp = msg.readInt();
+            chr.mMaxMp = msg.readInt();
+            chr.mExperience = msg.readInt();
+            chr.mExperienceNext = msg.readInt();
+            chr.mGameMoney = msg.readInt();
+            chr.mGameMoneyBind = msg.readInt();
+            chr.mVCoin = msg.readInt();
+            chr.mVCoinBind = msg.readInt();
+            chr.mAC = msg.readInt();
+            chr.mMaxAC = msg.readInt();
+            chr.mMAC = msg.readInt();
+            chr.mMaxMAC = msg.readInt();
+            chr.mDC = msg.readInt();
+            chr.mMaxDC = msg.readInt();
+            chr.mMC = msg.readInt();
+            chr.mMaxMC = msg.readInt();
+            chr.mSC = msg.readInt();
+            chr.mMaxSC = msg.readInt();
+            chr.mAccuracy = msg.readInt();
+            chr.mDodge = msg.readInt();
+            chr.mAllce = msg.readInt();//战斗力
         }
     }
 }

@@ -160,11 +160,11 @@ namespace GameServer
                 chr.Items.TryGetValue(to, out other);
                 int begin, size;
                 chr.Range(to, out begin, out size);
-                if (to < 0 ? !fits(item, to) : size == 0 || begin == Character.TREASURE_BEGIN)
+                if (to < 0 ? !fits(chr, item, to) : size == 0 || begin == Character.TREASURE_BEGIN)
                 {
                     return false;
                 }
-                if (other != null && (from < 0 ? !fits(other, from) : from >= Character.TREASURE_BEGIN))
+                if (other != null && (from < 0 ? !fits(chr, other, from) : from >= Character.TREASURE_BEGIN))
                 {
                     return false;
                 }
@@ -187,11 +187,12 @@ namespace GameServer
             }
         }
 
-        // 装备能不能穿在 slot 那一格：戒指、手镯左右两格都行
-        private bool fits(Item item, int slot)
+        // 装备能不能穿在 slot 那一格（戒指、手镯左右两格都行），等级够不够
+        private bool fits(Character chr, Item item, int slot)
         {
             ItemDef def = ItemTable.Find(item.TypeId);
-            return def != null && def.Slot != 0 && (slot == def.Slot || ((def.Slot == -10 || def.Slot == -12) && slot == def.Slot - 1));
+            return def != null && def.Slot != 0 && def.NeedLevel <= chr.Level
+                && (slot == def.Slot || ((def.Slot == -10 || def.Slot == -12) && slot == def.Slot - 1));
         }
 
         // 整理 begin 那一段：同样的物品叠满，按编号排在前面
@@ -265,7 +266,7 @@ namespace GameServer
                 {
                     return false;
                 }
-                if (def.Slot != 0 && def.NeedLevel <= chr.Level)
+                if (def.Slot != 0)
                 {
                     int slot = chr.Items.ContainsKey(def.Slot) && (def.Slot == -10 || def.Slot == -12) && !chr.Items.ContainsKey(def.Slot - 1) ? def.Slot - 1 : def.Slot;
                     return Exchange(chr, position, slot);

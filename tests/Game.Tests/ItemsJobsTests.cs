@@ -1,0 +1,225 @@
+using GameServer;
+using InterMsg;
+using Player;
+using UnityEngine;
+using Xunit;
+
+// The items jobs through the Player's scene and the server stand-in: the bag (listing, move by drag, split, sort, a
+// potion used), equipping, item tips, attributes and rebirth, the depot and the treasure depot; then the refusals the
+// jobs rest on (a bound item dropped, a full depot or bag, rebirth below its level, equipment above it).
+[Collection("InterClientEvent")]
+public class ItemsJobsTests : PlayerScene
+{
+    private const string Bag = "UI/_BGController/EquipPanel(Clone)";
+    private const string Role = "UI/_BGController/AttributePanel(Clone)";
+    private const string Rebirth = Role + "/RebirthPanel";
+
+    private readonly Character mChr;
+
+    // The starting bag: 0 金创药(小)×20, 1 魔法药(小)×10, 2 金创药(中)×5, 3 鹿血×3 (bound), 4 木剑 (bound), 5 青铜剑,
+    // 6 布衣, 7 青铜头盔, 8 黑铁矿石×10, 9 红宝石一级×2.
+    public ItemsJobsTests()
+    {
+        mHost.World.CreateCharacter("c1w_tester", "勇士", 100, 200);
+        mChr = mHost.World.Find("c1w_tester", "勇士");
+    }
+
+    [Fact]
+    public void The_bag_lists_the_server_s_items_and_moves_splits_sorts_them_there()
+    {
+        EnterWorld();
+        OpenBag();
+        Assert.Contains("CoinLabel  UILabel: \"10000\"", Commands.Show(Bag));
+        Assert.Contains("TheLabel  UILabel: \"20\"", Commands.Show(Bag + "/ItemPanel/Item0"));
+
+        Do("drag " + Bag + "/ItemPanel/Item0 520 -104");
+        Until(() => Has(15, 10042) && !mChr.Items.ContainsKey(0));
+        Until(Bag + "/ItemPanel/Item9", "\"20\"");
+
+        Do("send " + Bag + "/ItemPanel/Item9 OnClick");
+        Do("send " + Bag + " Divide_Click");
+        Engine.RunFor(0.2f);
+        Do("send " + Bag + " enterDivide");
+        Until(() => Has(0, 10042) && mChr.Items[0].Count == 1 && mChr.Items[15].Count == 19);
+
+        Do("send " + Bag + " arrange");
+        Until(() => !mChr.Items.ContainsKey(15) && mChr.Items[0].Count == 20 && Has(9, 130001));
+        Until(() => Global.mInterClient.mMainCharacter.mItems.Count == 10 && !Global.mInterClient.mMainCharacter.mItems.ContainsKey(15));
+    }
+
+    [Fact]
+    public void A_potion_used_from_the_bag_restores_hp()
+    {
+        mChr.Hp = 10;
+        EnterWorld();
+        OpenBag();
+        Do("send " + Bag + "/ItemPanel/Item0 OnClick");
+        Do("send " + Bag + " Use_Click");
+        Until(() => Global.mInterClient.mMainCharacter.mHp == 40);
+        Assert.Equal(19, mChr.Items[0].Count);
+    }
+
+    [Fact]
+    public void A_weapon_put_on_moves_to_its_slot_and_raises_the_attributes()
+    {
+        EnterWorld();
+        Do("send UI/mShortcutBar/Items/RoleButton OnClick");
+        Until(Role + "/Label_DC", "0 - 2");
+        OpenBag();
+        Do("send " + Bag + "/ItemPanel/Item4 OnClick");
+        Do("send " + Bag + " Use_Click");
+        Until(() => Has(InterItem.ITEM_WEAPON_POSITION, 20001) && !mChr.Items.ContainsKey(4));
+
+        Do("send UI/mShortcutBar/Items/RoleButton OnClick");
+        Until(Role + "/Label_DC", "2 - 7");
+        Assert.Contains("Label_Power  UILabel: \"108\"", Commands.Show(Role));
+        Assert.True(Shown(Role + "/EquipGrid/-4"));
+
+        // The bronze sword needs level 5: the level 1 character cannot put it on.
+        Global.mInterClient.BagUseItem(5, 20002, 1);
+        Global.mInterClient.ItemPositionExchange(5, InterItem.ITEM_WEAPON_POSITION);
+        Engine.RunFor(1f);
+        Assert.True(Has(5, 20002) && Has(InterItem.ITEM_WEAPON_POSITION, 20001));
+    }
+
+    [Fact]
+    public void Tapping_an_item_shows_its_tip_compared_with_what_is_worn()
+    {
+        mHost.World.Exchange(mChr, 4, InterItem.ITEM_WEAPON_POSITION);
+        EnterWorld();
+        OpenBag();
+        Do("send " + Bag + "/ItemPanel/Item4 OnClick");
+        string tip = Until(Bag + "/ShowPanel/Label_name", "青铜剑");
+        Assert.Contains("物攻", tip);
+        Assert.Contains("需要等级: 5", tip);
+        Assert.Contains("已装备的道具", Until(Bag + "/ShowPanel/mLabel_name", "木剑"));
+    }
+
+    [Fact]
+    public void Rebirth_gives_points_that_spent_raise_the_attributes()
+    {
+        EnterWorld();
+        Do("send UI/mShortcutBar/Items/RoleButton OnClick");
+        Until(Rebirth + "/Label_nextLevel", "\"1\"");
+        Do("send " + Rebirth + " EnterReb");
+        Until(Rebirth + "/Label_Surplus", "\"10\"");
+        Assert.Contains("1L[1转]", Commands.Show(Role + "/Label_Level"));
+        Assert.Equal(9000, mChr.GameMoney);
+
+        Do("send " + Rebirth + "/HP/Add OnClick");
+        Do("type " + Rebirth + "/Label_AddsInput 4");
+        Do("send " + Rebirth + " EnterAddPanel");
+        Do("send " + Rebirth + "/DC/Add OnClick");
+        Do("type " + Rebirth + "/Label_AddsInput 6");
+        Do("send " + Rebirth + " EnterAddPanel");
+        Do("send " + Rebirth + " EnterPoint");
+        Until(Role + "/Label_HP", "44/48");
+        Assert.Contains("Label_DC  UILabel: \"6 - 8\"", Commands.Show(Role));
+        Assert.Contains("Label_Surplus  UILabel: \"0\"", Commands.Show(Rebirth));
+
+        // The next rebirth needs level 11: refused on the panel, and by the server when asked anyway.
+        Do("send " + Rebirth + " EnterReb");
+        Global.mInterClient.RebornUpdate(201, 0);
+        Engine.RunFor(1f);
+        Assert.Equal(1, mChr.RebornLevel);
+        Assert.Contains("\"11\"", Commands.Show(Rebirth + "/Label_nextLevel"));
+    }
+
+    [Fact]
+    public void An_item_put_in_the_depot_comes_back_out()
+    {
+        EnterWorld();
+        OpenBag();
+        Do("send " + Bag + "/ItemPanel/Item6 OnClick");
+        Do("send " + Bag + " PutToDepot");
+        Until(() => Has(Character.DEPOT_BEGIN, 30001) && !mChr.Items.ContainsKey(6));
+
+        Do("send " + Bag + " VIP_openDepot");
+        Until(Bag + "/mTitle", "cankubt");
+        Until(() => Shown(Bag + "/ItemPanel/Item0"));
+        Do("send " + Bag + "/ItemPanel/Item0 OnClick");
+        Do("send " + Bag + " PutToEquip");
+        Until(() => Has(6, 30001) && !mChr.Items.ContainsKey(Character.DEPOT_BEGIN));
+        Until(() => !Shown(Bag + "/ItemPanel/Item0"));
+    }
+
+    [Fact]
+    public void The_treasure_depot_hands_its_items_to_the_bag()
+    {
+        Assert.True(mHost.World.GiveTreasure(mChr, 130011, 3));
+        EnterWorld();
+        // What the treasure hunt panel's depot button (Bonus.BounsDepot) sends.
+        Global.mUIReceive.SendMessage("uiToui", new GarteRel.Msgparam { msgType = UIMsgType.OPENBONUSDEPOT });
+        Until(Bag + "/mTitle", "xunbaock");
+        Until(Bag + "/ItemPanel/Item0", "\"3\"");
+        Do("send " + Bag + " GetBonusItem");
+        Until(() => Has(10, 130011) && !mChr.Items.ContainsKey(Character.TREASURE_BEGIN));
+        Until(() => !Shown(Bag + "/ItemPanel/Item0"));
+    }
+
+    [Fact]
+    public void A_bound_item_is_not_dropped()
+    {
+        EnterWorld();
+        OpenBag();
+        Do("send " + Bag + "/ItemPanel/Item3 OnClick");
+        Do("send " + Bag + " Discard_Click");
+        Until("UI/_ChatMessage", "亲，绑定物品不能丢弃哦！");
+        Assert.False(Shown(Bag + "/DiscardPanel"));
+
+        // Asked anyway, the server keeps it; an unbound item goes.
+        Global.mInterClient.DropItem(3, 10051);
+        Global.mInterClient.DropItem(1, 10043);
+        Until(() => !mChr.Items.ContainsKey(1));
+        Assert.True(Has(3, 10051));
+    }
+
+    [Fact]
+    public void A_full_depot_refuses_what_is_put_in()
+    {
+        FillDepot();
+        EnterWorld();
+        OpenBag();
+        Do("send " + Bag + "/ItemPanel/Item0 OnClick");
+        Do("send " + Bag + " PutToDepot");
+        Until("UI/_ChatMessage", "仓库已满,无法存入");
+        Assert.True(Has(0, 10042));
+    }
+
+    [Fact]
+    public void A_full_bag_refuses_what_is_taken_out_of_the_depot_and_the_server_gives_nothing_more()
+    {
+        FillDepot();
+        Assert.True(mHost.World.GiveItem(mChr, 19027, 99 * 39, 0));
+        Assert.False(mHost.World.GiveItem(mChr, 19027, 1, 0));
+        EnterWorld();
+        OpenBag();
+        Do("send " + Bag + " VIP_openDepot");
+        Until(() => Shown(Bag + "/ItemPanel/Item0") && Commands.Show(Bag + "/mTitle").Contains("cankubt"));
+        Do("send " + Bag + "/ItemPanel/Item0 OnClick");
+        Do("send " + Bag + " PutToEquip");
+        Until("UI/_ChatMessage", "背包已满,无法取出");
+        Assert.Equal(Character.BAG_SIZE + Character.DEPOT_SIZE, mChr.Items.Count);
+    }
+
+    private void FillDepot()
+    {
+        for (int i = 0; i < Character.DEPOT_SIZE; i++)
+        {
+            mChr.Items[Character.DEPOT_BEGIN + i] = new GameServer.Item { Position = Character.DEPOT_BEGIN + i, TypeId = 19022 };
+        }
+    }
+
+    private void OpenBag()
+    {
+        Do("send UI/mShortcutBar/Items/EquipButton OnClick");
+        Until(() => Shown(Bag + "/ItemPanel/Item0") && Commands.Show(Bag + "/mTitle").Contains("beibao"));
+        Engine.RunFor(0.2f);    // the cells' first frame (their Start)
+    }
+
+    private bool Has(int position, int typeId)
+    {
+        GameServer.Item item;
+        return mChr.Items.TryGetValue(position, out item) && item.TypeId == typeId;
+    }
+}
