@@ -75,11 +75,16 @@ public class ItemsJobsTests : PlayerScene
         Assert.Contains("Label_Power  UILabel: \"108\"", Commands.Show(Role));
         Assert.True(Shown(Role + "/EquipGrid/-4"));
 
-        // The bronze sword needs level 5: the level 1 character cannot put it on.
+        // The bronze sword needs level 5: the level 1 character cannot put it on; at level 5 it takes the wooden
+        // sword's place, which goes back to the bag where the bronze one was.
         Global.mInterClient.BagUseItem(5, 20002, 1);
         Global.mInterClient.ItemPositionExchange(5, InterItem.ITEM_WEAPON_POSITION);
         Engine.RunFor(1f);
         Assert.True(Has(5, 20002) && Has(InterItem.ITEM_WEAPON_POSITION, 20001));
+        mChr.Level = 5;
+        Global.mInterClient.BagUseItem(5, 20002, 1);
+        Until(() => Has(5, 20001) && Has(InterItem.ITEM_WEAPON_POSITION, 20002));
+        Until(Role + "/Label_DC", "5 - 12");
     }
 
     [Fact]
@@ -136,6 +141,13 @@ public class ItemsJobsTests : PlayerScene
 
         Do("send " + Bag + " VIP_openDepot");
         Until(Bag + "/mTitle", "cankubt");
+        // Two more depot cells, 200 gold each.
+        Do("send " + Bag + " UpLvDepot");
+        Do("type " + Bag + "/UpLvNum 2");
+        Engine.RunFor(0.3f);
+        Do("send " + Bag + " SureButton_Click");
+        Until(() => mChr.DepotSlotAdd == 2 && Global.mInterClient.mMainCharacter.mDepotSlotAdd == 2);
+        Assert.Equal(GameWorld.START_MONEY - 2 * GameWorld.DEPOT_SLOT_PRICE, mChr.GameMoney);
         Until(() => Shown(Bag + "/ItemPanel/Item0"));
         Do("send " + Bag + "/ItemPanel/Item0 OnClick");
         Do("send " + Bag + " PutToEquip");
