@@ -179,11 +179,14 @@ public class ItemsJobsTests : PlayerScene
         Until("UI/_ChatMessage", "亲，绑定物品不能丢弃哦！");
         Assert.False(Shown(Bag + "/DiscardPanel"));
 
-        // Asked anyway, the server keeps it; an unbound item goes.
+        // Asked anyway, the server keeps it; an unbound item goes. Destroying is allowed for a bound item too.
         Global.mInterClient.DropItem(3, 10051);
         Global.mInterClient.DropItem(1, 10043);
         Until(() => !mChr.Items.ContainsKey(1));
         Assert.True(Has(3, 10051));
+        Do("send " + Bag + " Destroy_Click");
+        Do("send " + Bag + " enterDestroy");
+        Until(() => !mChr.Items.ContainsKey(3));
     }
 
     [Fact]
