@@ -128,6 +128,14 @@ public class ItemsJobsTests : PlayerScene
         Engine.RunFor(1f);
         Assert.Equal(1, mChr.RebornLevel);
         Assert.Contains("\"11\"", Commands.Show(Rebirth + "/Label_nextLevel"));
+
+        // Clearing the points costs 999 vcoin (given here by the test itself): the ten points come back.
+        mHost.World.AddVcoin(mChr, GameWorld.REBORN_VCOIN);
+        Until(() => Global.mInterClient.mMainCharacter.mVCoin == GameWorld.REBORN_VCOIN);
+        Do("send " + Rebirth + " EnterClearPoint");
+        Until(Rebirth + "/Label_Surplus", "\"10\"");
+        Assert.Contains("Label_HP  UILabel: \"44/44\"", Commands.Show(Role));
+        Assert.Equal(0, mChr.Vcoin);
     }
 
     [Fact]
