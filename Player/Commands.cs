@@ -2,6 +2,7 @@
 //   send PATH METHOD [ARG]  a button wired to METHOD on the object at PATH (ARG: the path of the button's object, or text)
 //   type PATH TEXT          TEXT into the UIInput (or label) at PATH
 //   wait SECONDS            run frames for that long
+//   drag PATH DX DY         press the object at PATH, hold it half a second, move it by (DX, DY) and let go
 //   show [PATH]             the active objects under PATH (all roots if none), with their texts and sprites
 //   drag PATH DX DY SECONDS a finger pressed on the object at PATH, dragged by (DX, DY) pixels, held SECONDS, released
 //   tap X Y PATH METHOD [ARG]  a finger at screen point (X, Y), then what send does: the touched object's message
@@ -169,7 +170,8 @@ namespace Player
             return float.Parse(text, NumberStyles.Float, CultureInfo.InvariantCulture);
         }
 
-        // As NGUI does for a finger on a collider: OnPress(true), OnDrag(delta), frames while held, OnPress(false).
+        // As NGUI does for a finger on a collider: OnPress(true), a rest (a bag cell is picked up), OnDrag(delta), frames
+        // while held, OnPress(false).
         static void Drag(string[] words, TextWriter output)
         {
             if (words.Length < 5)
@@ -181,6 +183,7 @@ namespace Player
             if (go == null)
                 return;
             go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+            Engine.RunFor(0.5f);
             go.SendMessage("OnDrag", new Vector2(Number(words[2]), Number(words[3])), SendMessageOptions.DontRequireReceiver);
             Engine.RunFor(Number(words[4]));
             go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);

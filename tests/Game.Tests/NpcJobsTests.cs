@@ -140,7 +140,7 @@ public class NpcJobsTests : PlayerScene
         }
     }
 
-    [Fact(Skip = "needs the bag panel's bundle (EquipPanel.assetbundle) of issue 15, which the sell panel loads: passes once branch i15 is merged; drop this Skip then")]
+    [Fact]
     public void Selling_at_the_shop_NPC_takes_the_item_and_pays_a_third_of_its_price()
     {
         EnterWorld();
