@@ -203,13 +203,6 @@ public class MoveJobsTests : PlayerScene
         Until(() => Shown(NpcMapPanel + "/mMapList/ItemPanel"));
     }
 
-    private void EnterWorld()
-    {
-        ToCharacterSelect();
-        Engine.RunFor(0.5f);
-        Do("send " + Select + " StartGame");
-        Until(() => mUI._DisplayGround.initflag == 2 && mUI.loadingPanel == null);
-    }
 
     // Another player's game client, as bare as the server stand-in needs: frames as InterClient.SendMsg writes them.
     private sealed class OtherPlayer : IDisposable

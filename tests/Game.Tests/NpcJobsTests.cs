@@ -175,13 +175,6 @@ public class NpcJobsTests : PlayerScene
         Do("send " + Mall + " SureButton_Click");
     }
 
-    private void EnterWorld()
-    {
-        ToCharacterSelect();
-        Engine.RunFor(0.5f);
-        Do("send " + Select + " StartGame");
-        Until(() => mUI._DisplayGround.initflag == 2 && mUI.loadingPanel == null);
-    }
 
     // 新角色任务栏里的链接：走到新手指导员跟前，交了开头的任务，他给的任务的链接
     private static void ToGuide()

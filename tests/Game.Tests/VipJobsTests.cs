@@ -255,11 +255,4 @@ public class VipJobsTests : PlayerScene
         }
     }
 
-    private void EnterWorld()
-    {
-        ToCharacterSelect();
-        Engine.RunFor(0.5f);
-        Do("send " + Select + " StartGame");
-        Until(() => mUI._DisplayGround.initflag == 2 && mUI.loadingPanel == null);
-    }
 }
