@@ -73,6 +73,34 @@ namespace Player
             set.mKey = "Set";
             hub.mShortcutBar.ItemButton.Add(set);
             game.AddComponent<GameMsgReceive>();
+            // The skill wheel as the scene held it (RotaryContrillers.ButtonTrans): three buttons on each of its faces, the
+            // special button, the attack button in the middle; their links set as the scene set them (off the
+            // placeholder tree meanwhile, so that none is filled with a blank copy); the hook button showing "guaji".
+            RotaryContrillers rotary = hub.Rotary;
+            Transform[] faces = { rotary.ButtonRotary_1, rotary.ButtonRotary_3, rotary.ButtonRotary_2 };
+            for (int i = 0; i < 11; i++)
+            {
+                GameObject button = i < 9 ? new GameObject("Button" + (i % 3 + 1)) : i == 9 ? rotary.SpecialButton : rotary.AttackButton;
+                Transform parent = i < 9 ? faces[i / 3] : button.transform.parent;
+                button.transform.parent = null;
+                RotaryButton rb = button.AddComponent<RotaryButton>();
+                rb._RotaryContrillers = rotary;
+                rb.Maskbg = new GameObject("Maskbg");
+                rb.Maskbg.transform.parent = button.transform;
+                rb.mCDMask = new GameObject("mCDMask").AddComponent<UISlider>();
+                rb.mCDMask.transform.parent = button.transform;
+                rb.iSpecialButton = i == 9;
+                rb.isRotateContriller = i < 10;
+                if (i == 10)
+                {
+                    AttactButton attack = button.AddComponent<AttactButton>();
+                    attack._rotaryContrillers = rotary;
+                    attack._rotaryButton = rb;
+                }
+                button.transform.parent = parent;
+                rotary.ButtonTrans.Add(rb);
+            }
+            game.GetComponent<HookController>().mHookButtonSP.spriteName = "guaji";
             Engine.MarkPrefabLike(login);
             LoginController loginController = login.AddComponent<LoginController>();
             // Hidden in the scene until the code shows them.

@@ -156,6 +156,13 @@ namespace InterMsg
             { InterCommand.NOTIFY_PKSTATE_CHANGE, (c, m) => c.netNotifyPKStateChange(m) },
             { InterCommand.NOTIFY_MAP_ITEM_OWNER, (c, m) => c.netNotifyMapItemOwner(m) },
             { InterCommand.NOTIFY_ITEM_CHANGE, (c, m) => c.netNotifyItemChange(m) },
+            { InterCommand.NOTIFY_SKILL_DESP, (c, m) => c.netNotifySkillDesp(m) },
+            { InterCommand.NOTIFY_USE_SKILL, (c, m) => c.netNotifyUseSkill(m) },
+            { InterCommand.NOTIFY_INJURY, (c, m) => c.netNotifyInjury(m) },
+            { InterCommand.NOTIFY_DIE, (c, m) => c.netNotifyDie(m) },
+            { InterCommand.NOTIFY_RELIVE, (c, m) => c.netNotifyRelive(m) },
+            { InterCommand.NOTIFY_FORCE_MOVE, (c, m) => c.netNotifyForceMove(m) },
+            { InterCommand.RES_CHANGE_ATTACK_MODE, (c, m) => c.netResChangeAttackMode(m) },
         };
 
         private readonly object mDispatchLock = new object();

@@ -155,5 +155,14 @@ namespace InterMsg
         public const int NOTIFY_PKSTATE_CHANGE = 0x5074;
         public const int NOTIFY_MAP_ITEM_OWNER = 0x5075;
         public const int NOTIFY_ITEM_CHANGE = 0x5076;
+
+        // 战斗：技能定义、别人的技能、受伤、死亡、复活、强制移动，攻击模式的回应
+        public const int NOTIFY_SKILL_DESP = 0x5077;
+        public const int NOTIFY_USE_SKILL = 0x5078;
+        public const int NOTIFY_INJURY = 0x5079;
+        public const int NOTIFY_DIE = 0x507A;
+        public const int NOTIFY_RELIVE = 0x507B;
+        public const int NOTIFY_FORCE_MOVE = 0x507C;
+        public const int RES_CHANGE_ATTACK_MODE = 0x4300;  // ChangeAttackMode
     }
 }

@@ -244,6 +244,12 @@ namespace GameServer
                 case PING:
                     Send(Messages.New(InterCommand.RES_PING));
                     break;
+                case USE_SKILL:
+                    if (chr != null) handleUseSkill(chr, req);
+                    break;
+                case CHANGE_ATTACK_MODE:
+                    if (chr != null) handleChangeAttackMode(chr, req);
+                    break;
                 default:
                     Console.Error.WriteLine("GameServer: request 0x" + cmd.ToString("X4") + " not served by the stand-in");
                     break;

@@ -100,6 +100,7 @@ namespace GameServer
             lock (mLock)
             {
                 leave(conn);
+                conn.Send(Messages.SkillDesp());
                 conn.Send(Messages.MainCharacter(chr));
                 conn.Send(Messages.Result(InterCommand.RES_ENTER_GAME, 100));
                 conn.Send(Messages.MapEnter(Map, chr));

@@ -103,7 +103,7 @@ namespace GameServer
             ba.writeInt(0);
             ba.writeInt(0);                 // 计时误差
             WriteString(ba, "");            // 行会
-            ba.writeInt(0);                 // 技能：替身没有技能系统，角色一个也没学会
+            WriteSkills(ba, chr);
             return ba;
         }
 

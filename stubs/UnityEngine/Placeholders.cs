@@ -159,6 +159,9 @@ namespace UnityEngine
                 return owner.transform.Find(name);
             if (type.IsAbstract || type == typeof(Object))
                 return null;
+            // A field of the owner's own kind links to another such object met at run time (a target), never a part.
+            if (type.IsInstanceOfType(owner))
+                return null;
             if (typeof(Component).IsAssignableFrom(type))
             {
                 MonoBehaviour scene = Engine.SceneScript(type);

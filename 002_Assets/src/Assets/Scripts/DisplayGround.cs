@@ -48,6 +48,8 @@ public class DisplayGround : MonoBehaviour
 		DisplayMap.mLogicWidth = mapdata.mLogicWidth;
 		DisplayMap.mLogicHeight = mapdata.mLogicHeight;
 		DisplayMap.ChangeMapLoading = false;
+		//换地图时 GameMsgReceive 让主角停手 (mIsStopDoingSth), 新地图出来了就可以再打怪、挂机
+		DisplayMap.mIsStopDoingSth = false;
 		initflag = 2;
 		isingame = true;
 		ExpSave = -1;

@@ -1,0 +1,185 @@
+// Stand-in for the game server's fighting: skills used on monsters (range, MP, the skills the character has), the
+// monsters' HP, their hitting back, death, and the relive at the town point.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using InterMsg;
+
+namespace GameServer
+{
+    // 技能表 data/skills.txt 的一行
+    public class SkillDef
+    {
+        public int Id;
+        public int Job;             // 100 战士 101 法师 102 道士（由编号段定）
+        public int Spell;
+        public int SpellDef;
+        public int[] Train = new int[3];
+        public bool Start;
+
+        private static Dictionary<int, SkillDef> sAll;
+
+        public static Dictionary<int, SkillDef> All
+        {
+            get
+            {
+                if (sAll == null)
+                {
+                    Dictionary<int, SkillDef> all = new Dictionary<int, SkillDef>();
+                    foreach (string raw in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "data", "skills.txt")))
+                    {
+                        string[] f = raw.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                        if (f.Length < 7 || f[0] != "skill")
+                        {
+                            continue;
+                        }
+                        SkillDef def = new SkillDef { Id = int.Parse(f[1]), Spell = int.Parse(f[2]), SpellDef = int.Parse(f[3]) };
+                        def.Job = def.Id < 400 ? 100 : def.Id < 500 ? 101 : 102;
+                        for (int i = 0; i < 3; i++)
+                        {
+                            def.Train[i] = int.Parse(f[4 + i]);
+                        }
+                        def.Start = f.Length > 7 && f[7] == "start";
+                        all[def.Id] = def;
+                    }
+                    sAll = all;
+                }
+                return sAll;
+            }
+        }
+
+        // 所需魔法 = spell_def + spell * (等级 + 1) / 4（RotaryButton.ClickHander 的算法）
+        public int Cost(int level)
+        {
+            return SpellDef + Spell * (level + 1) / 4;
+        }
+    }
+
+    public partial class GameWorld
+    {
+        public const int NORMAL_ATTACK = 100;
+        public const int RELIVE_DELAY_MS = 3000;    // 死后无人选择时，过这么久在回城点复活
+
+        // UseSkill 的结果（RES_USE_SKILL 的 skill_param）：0 成功，1 已死亡，2 没学会，3 魔法不足，4 没有目标，5 太远
+        public int UseSkill(GameConnection conn, int skill, uint targetId)
+        {
+            lock (mLock)
+            {
+                Character chr = mInGame[conn];
+                if (chr.Dead)
+                {
+                    return 1;
+                }
+                int cost = 0;
+                if (skill != NORMAL_ATTACK)
+                {
+                    SkillDef def;
+                    if (!chr.Skills.ContainsKey(skill) || !SkillDef.All.TryGetValue(skill, out def))
+                    {
+                        return 2;
+                    }
+                    cost = def.Cost(chr.Skills[skill]);
+                    if (chr.Mp < cost)
+                    {
+                        return 3;
+                    }
+                }
+                MapObject target = Map.Monsters.Find(m => m.Id == targetId);
+                if (target == null)
+                {
+                    return 4;
+                }
+                int range = InterSkill.IsNearSkill(skill) ? 1 : 8;
+                if (Math.Abs(target.X - chr.X) > range || Math.Abs(target.Y - chr.Y) > range)
+                {
+                    return 5;
+                }
+                if (cost > 0)
+                {
+                    chr.Mp -= cost;
+                    conn.Send(Messages.HpMp(chr, 0));
+                }
+                sendOthers(conn, Messages.UseSkill(chr.Id, skill, target.X, target.Y, target.Id));
+                sendAll(Messages.PlayEffect(chr.Id, skill, target.X, target.Y, target.Id));
+                int damage = Math.Max(1, chr.AttackMax);
+                target.Hp = Math.Max(0, target.Hp - damage);
+                if (target.Hp > 0)
+                {
+                    sendAll(Messages.Injury(target.Id, target.Hp, damage, chr.Id));
+                    hitBack(conn, chr, target);
+                }
+                else
+                {
+                    Map.Monsters.Remove(target);
+                    sendAll(Messages.Die(target.Id, chr.Id, damage));
+                    sendAll(Messages.Bye(target.Id));
+                }
+                return 0;
+            }
+        }
+
+        // 被打的怪还手一次：伤害为（等级 + 1）/ 2；主角血到 0 时死去，稍后在回城点复活
+        private void hitBack(GameConnection conn, Character chr, MapObject monster)
+        {
+            int damage = (monster.Level + 1) / 2;
+            chr.Hp = Math.Max(0, chr.Hp - damage);
+            if (chr.Hp > 0)
+            {
+                sendAll(Messages.Injury(chr.Id, chr.Hp, damage, monster.Id));
+                conn.Send(Messages.HpMp(chr, -damage));
+                return;
+            }
+            chr.Dead = true;
+            sendAll(Messages.Die(chr.Id, monster.Id, damage));
+            conn.Send(Messages.HpMp(chr, -damage));
+            Timer timer = null;
+            timer = new Timer(_ =>
+            {
+                timer.Dispose();
+                relive(conn, chr);
+            }, null, RELIVE_DELAY_MS, Timeout.Infinite);
+        }
+
+        private void relive(GameConnection conn, Character chr)
+        {
+            lock (mLock)
+            {
+                chr.Dead = false;
+                chr.Hp = chr.MaxHp;
+                chr.Mp = chr.MaxMp;
+                chr.X = Map.StartX;
+                chr.Y = Map.StartY;
+                if (!mInGame.ContainsKey(conn) || mInGame[conn] != chr)
+                {
+                    return;
+                }
+                sendAll(Messages.Relive(chr));
+                sendAll(Messages.ForceMove(chr));
+                conn.Send(Messages.HpMp(chr, chr.Hp));
+            }
+        }
+
+        // 0 成功；1 没有这个模式（AttackMode：100 全体 … 105 阵营）
+        public int ChangeAttackMode(GameConnection conn, int mode)
+        {
+            lock (mLock)
+            {
+                if (mode < 100 || mode > 105)
+                {
+                    return 1;
+                }
+                mInGame[conn].AttackMode = mode;
+                return 0;
+            }
+        }
+
+        private void sendAll(ByteArray msg)
+        {
+            foreach (GameConnection other in mInGame.Keys)
+            {
+                other.Send(msg);
+            }
+        }
+    }
+}
