@@ -156,6 +156,7 @@ namespace InterMsg
             { InterCommand.NOTIFY_PKSTATE_CHANGE, (c, m) => c.netNotifyPKStateChange(m) },
             { InterCommand.NOTIFY_MAP_ITEM_OWNER, (c, m) => c.netNotifyMapItemOwner(m) },
             { InterCommand.NOTIFY_ITEM_CHANGE, (c, m) => c.netNotifyItemChange(m) },
+            { InterCommand.NOTIFY_ATTRIBUTE_CHANGE, (c, m) => c.netNotifyAttributeChange(m) },
             { InterCommand.NOTIFY_SKILL_DESP, (c, m) => c.netNotifySkillDesp(m) },
             { InterCommand.NOTIFY_USE_SKILL, (c, m) => c.netNotifyUseSkill(m) },
             { InterCommand.NOTIFY_INJURY, (c, m) => c.netNotifyInjury(m) },
