@@ -66,12 +66,15 @@ namespace Player
             Engine.MarkPrefabLike(ui);
             ui.AddComponent<AudioSource>();
             UIMsgReceive hub = ui.AddComponent<UIMsgReceive>();
-            // The shortcut bar's settings button among its item buttons (what ShortcutSendMsg's key "Set" opens).
-            GameObject setButton = new GameObject("SetButton");
-            setButton.transform.parent = hub.mShortcutBar.Items.transform;
-            ShortcutSendMsg set = setButton.AddComponent<ShortcutSendMsg>();
-            set.mKey = "Set";
-            hub.mShortcutBar.ItemButton.Add(set);
+            // The shortcut bar's settings and skill buttons among its item buttons (what ShortcutSendMsg's keys open).
+            foreach (string key in new[] { "Set", "Skill" })
+            {
+                GameObject button = new GameObject(key + "Button");
+                button.transform.parent = hub.mShortcutBar.Items.transform;
+                ShortcutSendMsg shortcut = button.AddComponent<ShortcutSendMsg>();
+                shortcut.mKey = key;
+                hub.mShortcutBar.ItemButton.Add(shortcut);
+            }
             game.AddComponent<GameMsgReceive>();
             // The skill wheel as the scene held it (RotaryContrillers.ButtonTrans): three buttons on each of its faces, the
             // special button, the attack button in the middle; their links set as the scene set them (off the

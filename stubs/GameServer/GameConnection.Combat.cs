@@ -7,6 +7,7 @@ namespace GameServer
     {
         private const int USE_SKILL = 0x3250;
         private const int CHANGE_ATTACK_MODE = 0x3300;
+        private const int PICK_UP = 0x3240;
 
         private void handleUseSkill(Character chr, ByteArray req)
         {
@@ -21,6 +22,12 @@ namespace GameServer
         {
             int mode = req.readInt();
             Send(Messages.AttackModeResult(mHost.World.ChangeAttackMode(this, mode), chr.AttackMode));
+        }
+    
+        // 拾取没有回应消息：捡到的物品由 NOTIFY_ITEM_CHANGE 进背包，地上的由 NOTIFY_MAP_BYE 消失
+        private void handlePickUp(Character chr, ByteArray req)
+        {
+            mHost.World.PickUp(this, req.readUnsignedInt());
         }
     }
 }

@@ -253,6 +253,9 @@ namespace GameServer
                 case CHANGE_ATTACK_MODE:
                     if (chr != null) handleChangeAttackMode(chr, req);
                     break;
+                case PICK_UP:
+                    if (chr != null) handlePickUp(chr, req);
+                    break;
                 default:
                     Console.Error.WriteLine("GameServer: request 0x" + cmd.ToString("X4") + " not served by the stand-in");
                     break;

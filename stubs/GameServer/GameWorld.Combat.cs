@@ -56,9 +56,25 @@ namespace GameServer
         }
     }
 
+    // 地上的物品（怪物掉的）
+    public class GroundItem
+    {
+        public uint Id;
+        public int TypeId;
+        public string Name;
+        public int X;
+        public int Y;
+        public uint Owner;          // 打死怪物的人：只有他能捡
+    }
+
     public partial class GameWorld
     {
         public const int NORMAL_ATTACK = 100;
+        public const int EXP_PER_LEVEL = 10;        // 打死怪物得到的经验 = 怪物等级 × 10
+
+        public readonly Dictionary<uint, GroundItem> GroundItems = new Dictionary<uint, GroundItem>();
+        private uint mNextGroundId = 0x40000000;
+        private Dictionary<string, int> mDrops;
         public const int RELIVE_DELAY_MS = 3000;    // 死后无人选择时，过这么久在回城点复活
 
         // UseSkill 的结果（RES_USE_SKILL 的 skill_param）：0 成功，1 已死亡，2 没学会，3 魔法不足，4 没有目标，5 太远
@@ -114,7 +130,80 @@ namespace GameServer
                     Map.Monsters.Remove(target);
                     sendAll(Messages.Die(target.Id, chr.Id, damage));
                     sendAll(Messages.Bye(target.Id));
+                    drop(chr, target);
+                    gainExp(chr, target.Level * EXP_PER_LEVEL);
                 }
+                return 0;
+            }
+        }
+
+        // 怪物倒下的格子留下 drops.txt 里它的物品，归打死它的人
+        private void drop(Character chr, MapObject monster)
+        {
+            if (mDrops == null)
+            {
+                mDrops = new Dictionary<string, int>();
+                foreach (string raw in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "data", "drops.txt")))
+                {
+                    string[] f = raw.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                    if (f.Length == 3 && f[0] == "drop")
+                    {
+                        mDrops[f[1]] = int.Parse(f[2]);
+                    }
+                }
+            }
+            int typeId;
+            ItemDef def;
+            if (!mDrops.TryGetValue(monster.Name, out typeId) || (def = ItemTable.Find(typeId)) == null)
+            {
+                return;
+            }
+            GroundItem item = new GroundItem { Id = mNextGroundId++, TypeId = typeId, Name = def.Name, X = monster.X, Y = monster.Y, Owner = chr.Id };
+            GroundItems.Add(item.Id, item);
+            sendAll(Messages.GroundItem(item));
+            sendAll(Messages.MapItemOwner(item));
+        }
+
+        // 经验够了就升级（升级时 HP、MP 满，放升级特效 602）
+        private void gainExp(Character chr, int exp)
+        {
+            chr.Exp += exp;
+            while (chr.Exp >= chr.ExpNext)
+            {
+                chr.Exp -= chr.ExpNext;
+                chr.Level++;
+                chr.Hp = chr.MaxHp;
+                chr.Mp = chr.MaxMp;
+                sendAll(Messages.PlayEffect(chr.Id, 602, chr.X, chr.Y, chr.Id));
+            }
+            SendAttributes(chr);
+        }
+
+        // 拾取：0 成功；1 没有这件物品，2 不是自己的，3 不在脚下，4 背包满了
+        public int PickUp(GameConnection conn, uint itemId)
+        {
+            lock (mLock)
+            {
+                Character chr = mInGame[conn];
+                GroundItem item;
+                if (!GroundItems.TryGetValue(itemId, out item))
+                {
+                    return 1;
+                }
+                if (item.Owner != chr.Id)
+                {
+                    return 2;
+                }
+                if (Math.Abs(item.X - chr.X) > 1 || Math.Abs(item.Y - chr.Y) > 1)
+                {
+                    return 3;
+                }
+                if (!GiveItem(chr, item.TypeId, 1, 0))
+                {
+                    return 4;
+                }
+                GroundItems.Remove(itemId);
+                sendAll(Messages.Bye(itemId));
                 return 0;
             }
         }

@@ -117,5 +117,20 @@ namespace GameServer
             ba.writeInt(mode);
             return ba;
         }
+    
+        // 地上的物品：类型 503，衣服一栏是物品编号；谁的（别人捡不了）和编号由 NOTIFY_MAP_ITEM_OWNER 给出
+        public static ByteArray GroundItem(GroundItem item)
+        {
+            return Meet(item.Id, 503, item.Name, item.X, item.Y, 0, 0, 0, 0, 0, 0, 0, 0, item.TypeId);
+        }
+
+        public static ByteArray MapItemOwner(GroundItem item)
+        {
+            ByteArray ba = New(InterCommand.NOTIFY_MAP_ITEM_OWNER);
+            ba.writeUnsignedInt(item.Id);
+            ba.writeUnsignedInt(item.Owner);
+            ba.writeInt(item.TypeId);
+            return ba;
+        }
     }
 }

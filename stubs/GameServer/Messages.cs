@@ -170,7 +170,7 @@ namespace GameServer
         }
 
         private static ByteArray Meet(uint id, int type, string name, int x, int y, int dir, int level, int job, int gender,
-            int hp, int maxHp, int mp, int maxMp)
+            int hp, int maxHp, int mp, int maxMp, int cloth = 0)
         {
             ByteArray ba = New(InterCommand.NOTIFY_MAP_MEET);
             ba.writeUnsignedInt(id);
@@ -187,7 +187,7 @@ namespace GameServer
             ba.writeInt(maxHp);
             ba.writeInt(mp);
             ba.writeInt(maxMp);
-            ba.writeInt(0);                 // 衣服、武器、翅膀、坐骑、特效
+            ba.writeInt(cloth);             // 衣服（地上的物品：它的编号）、武器、翅膀、坐骑、特效
             ba.writeInt(0);
             ba.writeInt(0);
             ba.writeInt(0);

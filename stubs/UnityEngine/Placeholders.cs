@@ -10,6 +10,8 @@ namespace UnityEngine
         // How deep filled-in fields go (a component field's child gets its own fields filled, and so on).
         const int MaxDepth = 3;
         static int sDepth;
+        // The scripts named on the roots of loaded .assetbundle prefabs (the panels).
+        static readonly System.Collections.Generic.HashSet<Type> sBundleScripts = new System.Collections.Generic.HashSet<Type>();
 
         // A prefab asset standing for a missing one: not in the scene, and a placeholder tree.
         internal static GameObject Prefab(string name)
@@ -43,7 +45,10 @@ namespace UnityEngine
                 }
                 Type type = ScriptType(script);
                 if (type != null)
+                {
+                    sBundleScripts.Add(type);
                     go.AddComponent(type);
+                }
                 else
                     Debug.LogError("The referenced script (" + script + ") on prefab " + name + " is missing!");
             }
@@ -159,8 +164,9 @@ namespace UnityEngine
                 return owner.transform.Find(name);
             if (type.IsAbstract || type == typeof(Object))
                 return null;
-            // A field of the owner's own kind links to another such object met at run time (a target), never a part.
-            if (type.IsInstanceOfType(owner))
+            // A field of the owner's own kind links to another such object met at run time (a target), and a field of a
+            // bundle's root script type to the open panel (its code sets them): never a part of their own.
+            if (type.IsInstanceOfType(owner) || sBundleScripts.Contains(type))
                 return null;
             if (typeof(Component).IsAssignableFrom(type))
             {

@@ -91,6 +91,40 @@ public class XmlDataParse : MonoBehaviour
 		{
 			mPointer.transform.localPosition = new Vector3(DisplayMap.mLastFindMapX * 48 + 24, -DisplayMap.mLastFindMapY * 32 - 16, -1f);
 		}
+		if (BeginPickUp && DisplayMap.mTarget != null && DisplayMap.mIsPickUpItem == 0)
+		{
+			GotoNearestItem();
+		}
+	}
+
+	/// <summary>
+	/// 按了拾取: 走向最近的自己能捡的地上物品 (到了由 GameMsgReceive.processGotoEnd 拾取), 地上没有了就停
+	/// </summary>
+	void GotoNearestItem()
+	{
+		InterGhost nearest = null;
+		int x = DisplayMap.mTarget.mLogicPositionX;
+		int y = DisplayMap.mTarget.mLogicPositionY;
+		lock (Global.mInterClient.mMap.mGhosts)
+		{
+			foreach (InterGhost g in Global.mInterClient.mMap.mGhosts.Values)
+			{
+				if (g.mType == ModeCommand.INTER_OBJECT_TYPE_ITEM && (g.mMapItemOwner == 0 || g.mMapItemOwner == Global.mInterClient.mMainCharacter.mID)
+				    && (nearest == null || Mathf.Abs(g.mX - x) + Mathf.Abs(g.mY - y) < Mathf.Abs(nearest.mX - x) + Mathf.Abs(nearest.mY - y)))
+				{
+					nearest = g;
+				}
+			}
+		}
+		if (nearest == null)
+		{
+			BeginPickUp = false;
+			return;
+		}
+		DisplayMap.mLastFindTargetName = nearest.mName;
+		DisplayMap.mLastFindTargetID = nearest.mID;
+		DisplayMap.mIsPickUpItem = 1;
+		DisplayMap.mTarget.Goto(nearest.mX, nearest.mY, 0);
 	}
 
 	void SendUI(int msg_type, object param)

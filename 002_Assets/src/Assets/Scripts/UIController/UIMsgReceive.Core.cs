@@ -372,6 +372,7 @@ public partial class UIMsgReceive : MonoBehaviour
 		StartCoroutine(AssetLoader(assetQueue));
 		initPathState();
 		BridgeInterEvent();
+		SkillParam.Init();		//技能名 (技能面板、技能激活提示读它)
 	}
 
 	void Start()
