@@ -5,39 +5,185 @@ using Player;
 using UnityEngine;
 using Xunit;
 
-// Fighting through the Player's scene and the server stand-in: a mage of the account enters the world; the attack
-// button finds the nearest monster, walks to it and hits it until the server reports it dead and gone.
+// Fighting through the Player's scene and the server stand-in: a mage of the account enters the world. The attack
+// button and a wheel skill fight the nearest monster until it dies and leaves its item; the pick-up button brings the
+// item into the bag; the skill panel puts a skill on the wheel; the left-top changes the attack mode; a monster's
+// counter-attack kills the hero, who is relived at the town point; the hook button fights on its own until pressed again.
 [Collection("InterClientEvent")]
 public class CombatJobsTests : PlayerScene
 {
     private const string Rotary = "UI/Rotary";
+    private const string Wheel1 = Rotary + "/ButtonRotary_1/Button1";
+    private const string PickUp = Rotary + "/ButtonRotary_1/Button3";      // ButtonTrans[2]: 800, the pick-up button
+    private const string SkillItem = "UI/_BGController/SkillPanel(Clone)/ItemPanel/Item炽焰法球";
+    private const string Revival = "UI/Windows/RevivalPanel(Clone)";
+    private const int FIREBALL = 401;
+
+    private readonly Character mHero;
+    private int mMonsters;
 
     public CombatJobsTests()
     {
         mHost.World.CreateCharacter("c1w_tester", "法师", 101, 200);
+        mHero = mHost.World.Find("c1w_tester", "法师");
+        // Into the world among the chickens (19,18 22,19 15,21), away from the town point.
+        mHero.X = 20;
+        mHero.Y = 17;
     }
 
     [Fact]
-    public void The_attack_button_fights_the_nearest_monster_until_it_dies_and_is_gone()
+    public void The_attack_button_fights_the_nearest_monster_until_it_dies_and_leaves_its_item()
     {
         EnterWorld();
-        int monsters = mHost.World.Map.Monsters.Count;
         Do("send " + Rotary + "/AttackButton OnClick");
-        // Hurt: the client shows its HP below the full; dead: the server drops it and the client forgets it.
-        Until(() => mHost.World.Map.Monsters.Exists(m => m.Hp < m.MaxHp) || mHost.World.Map.Monsters.Count < monsters);
-        Until(() => mHost.World.Map.Monsters.Count == monsters - 1);
-        Until(() => Global.mInterClient.mMap.mGhosts.Values.Count(g => g.mType == 502) == monsters - 1);
-        Character hero = mHost.World.Find("c1w_tester", "法师");
-        Assert.True(hero.Hp < hero.MaxHp);
-        Until(() => Global.mInterClient.mMainCharacter.mHp == hero.Hp);
+        // Hurt on the client (the HP it shows below the full), then dead: the server drops it, the client forgets it.
+        Until(() => Ghosts(502).Any(g => g.mHp < g.mMaxHp));
+        Until(() => mHost.World.Map.Monsters.Count == mMonsters - 1 && Ghosts(502).Count() == mMonsters - 1);
+        Until(() => Ghosts(503).Count() == 1);
+        Assert.True(mHero.Hp < mHero.MaxHp);
+        Until(() => Global.mInterClient.mMainCharacter.mHp == mHero.Hp);
     }
 
-    // Start the character on the select panel: the map is in and the loading panel gone.
+    [Fact]
+    public void The_pick_up_button_brings_the_dropped_item_into_the_bag()
+    {
+        EnterWorld();
+        KillOne();
+        InterGhost item = Ghosts(503).Single();
+        int before = BagCount(item.mCloth);
+        Do("send " + PickUp + " ClickHander");
+        Until(() => Ghosts(503).Count() == 0 && BagCount(item.mCloth) == before + 1);
+        Assert.Empty(mHost.World.GroundItems);
+        Assert.Equal(before + 1, mHost.World.CountItem(mHero, item.mCloth));
+    }
+
+    [Fact]
+    public void A_full_bag_picks_nothing_up()
+    {
+        EnterWorld();
+        KillOne();
+        for (int pos = 0; pos < Character.BAG_SIZE; pos++)
+        {
+            if (!mHero.Items.ContainsKey(pos))
+            {
+                mHost.World.GiveItem(mHero, 20002, 1, 0);   // a weapon: one to a cell
+            }
+        }
+        Until(() => Global.mInterClient.mMainCharacter.mItems.Values.Count(i => InterItemDef.IsPosInBag(((InterItem)i).mPosition)) == Character.BAG_SIZE);
+        Do("send " + PickUp + " ClickHander");
+        Engine.RunFor(2f);
+        Assert.False(XmlDataParse.BeginPickUp);
+        Assert.Single(mHost.World.GroundItems);
+        Assert.Single(Ghosts(503));
+    }
+
+    [Fact]
+    public void A_skill_put_on_the_wheel_from_the_skill_panel_is_cast_and_spends_MP()
+    {
+        EnterWorld();
+        PutFireballOnTheWheel();
+        Assert.Contains("OtherSpr  UISprite: xiexia_a", Commands.Show(SkillItem));
+        Do("send " + Wheel1 + " ClickHander");
+        Until(() => mHero.Mp < mHero.MaxMp);
+        Until(() => Global.mInterClient.mMainCharacter.mMp == mHero.Mp);
+        Until("Main Camera/EXP", "Label_Magic  UILabel: \"" + mHero.Mp + "/" + mHero.MaxMp + "\"");
+    }
+
+    [Fact]
+    public void Not_enough_MP_casts_nothing()
+    {
+        EnterWorld();
+        PutFireballOnTheWheel();
+        // One tap casts until the MP runs short (then plain attacks) and the monster dies.
+        Do("send " + Wheel1 + " ClickHander");
+        Until(() => mHost.World.Map.Monsters.Count == mMonsters - 1 && DisplayMap.mTarget.AttackTarget == null);
+        int mp = Global.mInterClient.mMainCharacter.mMp;
+        Assert.True(mp < SkillDef.All[FIREBALL].Cost(0));
+        Do("send " + Wheel1 + " ClickHander");
+        Engine.RunFor(2f);
+        Assert.Null(DisplayMap.mTarget.AttackTarget);
+        Assert.Equal(mp, mHero.Mp);
+        Assert.Equal(mMonsters - 1, mHost.World.Map.Monsters.Count);
+    }
+
+    [Fact]
+    public void The_attack_mode_button_changes_the_mode_shown_on_the_left_top()
+    {
+        EnterWorld();
+        Do("send " + Rotary + "/_LeftTopController modeButton 5.PeaceButton");
+        Until("Main Camera/_LeftTopController/PeaceMode", "heping");
+        Assert.Equal((int)AttackMode.ATTACKMODE_PEACE, mHero.AttackMode);
+        Assert.Equal((int)AttackMode.ATTACKMODE_PEACE, Global.mInterClient.mMainCharacter.mAttackMode);
+    }
+
+    [Fact]
+    public void A_counter_attack_kills_the_hero_who_is_relived_at_the_town_point_with_full_HP()
+    {
+        EnterWorld();
+        mHero.Hp = 1;
+        Do("send " + Rotary + "/AttackButton OnClick");
+        Until(() => Shown(Revival) && Global.mInterClient.mMainCharacter.mDead == 1);
+        // Relived where the town point is (the hero may walk off again at once: the client's goto end resumes the fight).
+        MapData map = mHost.World.Map;
+        Until(() => !Shown(Revival) && Global.mInterClient.mMainCharacter.mHp == mHero.MaxHp
+            && DisplayMap.mTarget.mLogicPositionX == map.StartX && DisplayMap.mTarget.mLogicPositionY == map.StartY);
+        Until("Main Camera/EXP", "Label_Lift  UILabel: \"" + mHero.MaxHp + "/" + mHero.MaxHp + "\"");
+    }
+
+    [Fact]
+    public void The_hook_button_fights_without_taps_until_pressed_again()
+    {
+        EnterWorld();
+        Do("send Game Hook");
+        Until(() => mHost.World.Map.Monsters.Count < mMonsters);
+        Do("send Game Hook");
+        Until(() => DisplayMap.mAutoFightState == 0 && Commands.Show("Game/mHookButtonSP").Contains("guaji"));
+        int left = mHost.World.Map.Monsters.Count;
+        Engine.RunFor(2f);
+        Assert.Equal(left, mHost.World.Map.Monsters.Count);
+        Assert.False(DisplayMap.mStartAutoFight);
+    }
+
     private void EnterWorld()
     {
         ToCharacterSelect();
         Engine.RunFor(0.5f);
         Do("send " + Select + " StartGame");
         Until(() => mUI._DisplayGround.initflag == 2 && mUI.loadingPanel == null);
+        mMonsters = mHost.World.Map.Monsters.Count;
+        Until(() => Ghosts(502).Count() == mMonsters);
+    }
+
+    private void KillOne()
+    {
+        Do("send " + Rotary + "/AttackButton OnClick");
+        Until(() => Ghosts(503).Count() == 1 && DisplayMap.mTarget.AttackTarget == null);
+    }
+
+    // The shortcut bar's skill button, the skill's 装备 button, then the wheel's first place.
+    private void PutFireballOnTheWheel()
+    {
+        Do("send UI/mShortcutBar/Items/SkillButton OnClick");
+        Until(() => Shown(SkillItem));
+        Do("send " + SkillItem + " FitOutSkill");
+        Do("send " + Wheel1 + " OnClick");
+        Until(() => mUI.Rotary.ButtonTrans[0].ButtonID == FIREBALL);
+    }
+
+    private static System.Collections.Generic.IEnumerable<InterGhost> Ghosts(int type)
+    {
+        lock (Global.mInterClient.mMap.mGhosts)
+        {
+            return Global.mInterClient.mMap.mGhosts.Values.Where(g => g.mType == type).ToList();
+        }
+    }
+
+    private static int BagCount(int typeId)
+    {
+        lock (Global.mInterClient.mMainCharacter.mItems)
+        {
+            return Global.mInterClient.mMainCharacter.mItems.Values.Cast<InterItem>()
+                .Where(i => i.mTypeID == typeId && InterItemDef.IsPosInBag(i.mPosition)).Sum(i => i.mZipNum);
+        }
     }
 }
