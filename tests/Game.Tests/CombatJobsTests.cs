@@ -69,7 +69,7 @@ public class CombatJobsTests : PlayerScene
                 mHost.World.GiveItem(mHero, 20002, 1, 0);   // a weapon: one to a cell
             }
         }
-        Until(() => Global.mInterClient.mMainCharacter.mItems.Values.Count(i => InterItemDef.IsPosInBag(((InterItem)i).mPosition)) == Character.BAG_SIZE);
+        Until(() => BagItems().Count() == Character.BAG_SIZE);
         Do("send " + PickUp + " ClickHander");
         Engine.RunFor(2f);
         Assert.False(XmlDataParse.BeginPickUp);
@@ -121,13 +121,17 @@ public class CombatJobsTests : PlayerScene
     {
         EnterWorld();
         mHero.Hp = 1;
+        System.Collections.Generic.Dictionary<object, object> moved = null;
+        System.Action<object> forceMove = p => moved = (System.Collections.Generic.Dictionary<object, object>)p;
+        InterClientEvent.INTER_FORCE_MOVE += forceMove;
         Do("send " + Rotary + "/AttackButton OnClick");
         Until(() => Shown(Revival) && Global.mInterClient.mMainCharacter.mDead == 1);
-        // Relived where the town point is (the hero may walk off again at once: the client's goto end resumes the fight).
-        MapData map = mHost.World.Map;
+        // Relived at the town point with full HP (the goto end of that move may send him back to the fight at once).
         Until(() => !Shown(Revival) && Global.mInterClient.mMainCharacter.mHp == mHero.MaxHp
-            && DisplayMap.mTarget.mLogicPositionX == map.StartX && DisplayMap.mTarget.mLogicPositionY == map.StartY);
-        Until("Main Camera/EXP", "Label_Lift  UILabel: \"" + mHero.MaxHp + "/" + mHero.MaxHp + "\"");
+            && Commands.Show("Main Camera/EXP").Contains("Label_Lift  UILabel: \"" + mHero.MaxHp + "/" + mHero.MaxHp + "\""));
+        Assert.Equal(mHost.World.Map.StartX, (int)moved["newx"]);
+        Assert.Equal(mHost.World.Map.StartY, (int)moved["newy"]);
+        InterClientEvent.INTER_FORCE_MOVE -= forceMove;
     }
 
     [Fact]
@@ -178,12 +182,16 @@ public class CombatJobsTests : PlayerScene
         }
     }
 
-    private static int BagCount(int typeId)
+    private static System.Collections.Generic.List<InterItem> BagItems()
     {
         lock (Global.mInterClient.mMainCharacter.mItems)
         {
-            return Global.mInterClient.mMainCharacter.mItems.Values.Cast<InterItem>()
-                .Where(i => i.mTypeID == typeId && InterItemDef.IsPosInBag(i.mPosition)).Sum(i => i.mZipNum);
+            return Global.mInterClient.mMainCharacter.mItems.Values.Cast<InterItem>().Where(i => InterItemDef.IsPosInBag(i.mPosition)).ToList();
         }
+    }
+
+    private static int BagCount(int typeId)
+    {
+        return BagItems().Where(i => i.mTypeID == typeId).Sum(i => i.mZipNum);
     }
 }

@@ -124,7 +124,9 @@ public class XmlDataParse : MonoBehaviour
 		DisplayMap.mLastFindTargetName = nearest.mName;
 		DisplayMap.mLastFindTargetID = nearest.mID;
 		DisplayMap.mIsPickUpItem = 1;
-		DisplayMap.mTarget.Goto(nearest.mX, nearest.mY, 0);
+		//物品所在格走不进去时走到它旁边 (HookController.CanPickUpItem 也这样)
+		Vector2 point = DisplayMap.GetBlockLogic(nearest.mX, nearest.mY) > 0 ? DisplayMap.FindPointToGo(nearest.mX, nearest.mY) : new Vector2(nearest.mX, nearest.mY);
+		DisplayMap.mTarget.Goto((int)point.x, (int)point.y, 0);
 	}
 
 	void SendUI(int msg_type, object param)
