@@ -34,7 +34,7 @@ public class CombatJobsTests : PlayerScene
     [Fact]
     public void The_attack_button_fights_the_nearest_monster_until_it_dies_and_leaves_its_item()
     {
-        EnterWorld();
+        EnterAmongMonsters();
         Do("send " + Rotary + "/AttackButton OnClick");
         // Hurt on the client (the HP it shows below the full), then dead: the server drops it, the client forgets it.
         Until(() => Ghosts(502).Any(g => g.mHp < g.mMaxHp));
@@ -47,7 +47,7 @@ public class CombatJobsTests : PlayerScene
     [Fact]
     public void The_pick_up_button_brings_the_dropped_item_into_the_bag()
     {
-        EnterWorld();
+        EnterAmongMonsters();
         KillOne();
         InterGhost item = Ghosts(503).Single();
         int before = BagCount(item.mCloth);
@@ -60,7 +60,7 @@ public class CombatJobsTests : PlayerScene
     [Fact]
     public void A_full_bag_picks_nothing_up()
     {
-        EnterWorld();
+        EnterAmongMonsters();
         KillOne();
         for (int pos = 0; pos < Character.BAG_SIZE; pos++)
         {
@@ -80,7 +80,7 @@ public class CombatJobsTests : PlayerScene
     [Fact]
     public void A_skill_put_on_the_wheel_from_the_skill_panel_is_cast_and_spends_MP()
     {
-        EnterWorld();
+        EnterAmongMonsters();
         PutFireballOnTheWheel();
         Assert.Contains("OtherSpr  UISprite: xiexia_a", Commands.Show(SkillItem));
         Do("send " + Wheel1 + " ClickHander");
@@ -92,7 +92,7 @@ public class CombatJobsTests : PlayerScene
     [Fact]
     public void Not_enough_MP_casts_nothing()
     {
-        EnterWorld();
+        EnterAmongMonsters();
         PutFireballOnTheWheel();
         // One tap casts until the MP runs short (then plain attacks) and the monster dies.
         Do("send " + Wheel1 + " ClickHander");
@@ -109,7 +109,7 @@ public class CombatJobsTests : PlayerScene
     [Fact]
     public void The_attack_mode_button_changes_the_mode_shown_on_the_left_top()
     {
-        EnterWorld();
+        EnterAmongMonsters();
         Do("send " + Rotary + "/_LeftTopController modeButton 5.PeaceButton");
         Until("Main Camera/_LeftTopController/PeaceMode", "heping");
         Assert.Equal((int)AttackMode.ATTACKMODE_PEACE, mHero.AttackMode);
@@ -119,7 +119,7 @@ public class CombatJobsTests : PlayerScene
     [Fact]
     public void A_counter_attack_kills_the_hero_who_is_relived_at_the_town_point_with_full_HP()
     {
-        EnterWorld();
+        EnterAmongMonsters();
         mHero.Hp = 1;
         System.Collections.Generic.Dictionary<object, object> moved = null;
         System.Action<object> forceMove = p => moved = (System.Collections.Generic.Dictionary<object, object>)p;
@@ -137,7 +137,7 @@ public class CombatJobsTests : PlayerScene
     [Fact]
     public void The_hook_button_fights_without_taps_until_pressed_again()
     {
-        EnterWorld();
+        EnterAmongMonsters();
         Do("send Game Hook");
         Until(() => mHost.World.Map.Monsters.Count < mMonsters);
         Do("send Game Hook");
@@ -148,7 +148,7 @@ public class CombatJobsTests : PlayerScene
         Assert.False(DisplayMap.mStartAutoFight);
     }
 
-    private void EnterWorld()
+    private void EnterAmongMonsters()
     {
         ToCharacterSelect();
         Engine.RunFor(0.5f);
