@@ -123,7 +123,10 @@ namespace GameServer
                 if (target.Hp > 0)
                 {
                     sendAll(Messages.Injury(target.Id, target.Hp, damage, chr.Id));
-                    hitBack(conn, chr, target);
+                    if (Math.Abs(target.X - chr.X) <= 1 && Math.Abs(target.Y - chr.Y) <= 1)
+                    {
+                        hitBack(conn, chr, target);
+                    }
                 }
                 else
                 {
@@ -208,7 +211,7 @@ namespace GameServer
             }
         }
 
-        // 被打的怪还手一次：伤害为（等级 + 1）/ 2；主角血到 0 时死去，稍后在回城点复活
+        // 被打的怪够得着就还手一次（打它的人在身旁）：伤害为（等级 + 1）/ 2；主角血到 0 时死去，稍后在回城点复活
         private void hitBack(GameConnection conn, Character chr, MapObject monster)
         {
             int damage = (monster.Level + 1) / 2;
