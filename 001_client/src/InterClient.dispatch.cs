@@ -173,6 +173,13 @@ namespace InterMsg
             { InterCommand.NOTIFY_GUILD_CHAT, (c, m) => c.netNotifyGuildChat(m) },
             { InterCommand.NOTIFY_HORN_CHAT, (c, m) => c.netNotifyHornChat(m) },
             { InterCommand.NOTIFY_SYSTEM_CHAT, (c, m) => c.netNotifySystemChat(m) },
+            { InterCommand.NOTIFY_SKILL_DESP, (c, m) => c.netNotifySkillDesp(m) },
+            { InterCommand.NOTIFY_USE_SKILL, (c, m) => c.netNotifyUseSkill(m) },
+            { InterCommand.NOTIFY_INJURY, (c, m) => c.netNotifyInjury(m) },
+            { InterCommand.NOTIFY_DIE, (c, m) => c.netNotifyDie(m) },
+            { InterCommand.NOTIFY_RELIVE, (c, m) => c.netNotifyRelive(m) },
+            { InterCommand.NOTIFY_FORCE_MOVE, (c, m) => c.netNotifyForceMove(m) },
+            { InterCommand.RES_CHANGE_ATTACK_MODE, (c, m) => c.netResChangeAttackMode(m) },
         };
 
         private readonly object mDispatchLock = new object();

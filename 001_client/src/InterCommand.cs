@@ -178,5 +178,13 @@ namespace InterMsg
         public const int NOTIFY_HORN_CHAT = 0x5082;
         public const int NOTIFY_SYSTEM_CHAT = 0x5083;
         // VIP、充值与礼包面板：脚本窗口 (issue 20)
+        // 战斗（issue 14）：技能定义、别人的技能、受伤、死亡、复活、强制移动，攻击模式的回应
+        public const int NOTIFY_SKILL_DESP = 0x5085;
+        public const int NOTIFY_USE_SKILL = 0x5086;
+        public const int NOTIFY_INJURY = 0x5087;
+        public const int NOTIFY_DIE = 0x5088;
+        public const int NOTIFY_RELIVE = 0x5089;
+        public const int NOTIFY_FORCE_MOVE = 0x5084;
+        public const int RES_CHANGE_ATTACK_MODE = 0x4300;  // ChangeAttackMode
     }
 }

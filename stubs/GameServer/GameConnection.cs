@@ -323,6 +323,15 @@ namespace GameServer
                         handleNpc(cmd, req);
                     }
                     break;
+                case USE_SKILL:
+                    if (chr != null) handleUseSkill(chr, req);
+                    break;
+                case CHANGE_ATTACK_MODE:
+                    if (chr != null) handleChangeAttackMode(chr, req);
+                    break;
+                case PICK_UP:
+                    if (chr != null) handlePickUp(chr, req);
+                    break;
                 default:
                     Console.Error.WriteLine("GameServer: request 0x" + cmd.ToString("X4") + " not served by the stand-in");
                     break;

@@ -102,6 +102,7 @@ namespace GameServer
             lock (mLock)
             {
                 leave(conn);
+                conn.Send(Messages.SkillDesp());
                 conn.Send(Messages.MainCharacter(chr));
                 conn.Send(Messages.Result(InterCommand.RES_ENTER_GAME, 100));
                 mInGame.Add(conn, chr);

@@ -11,6 +11,8 @@ namespace UnityEngine
         // How deep filled-in fields go (a component field's child gets its own fields filled, and so on).
         const int MaxDepth = 3;
         static int sDepth;
+        // The scripts named on the roots of loaded .assetbundle prefabs (the panels).
+        static readonly System.Collections.Generic.HashSet<Type> sBundleScripts = new System.Collections.Generic.HashSet<Type>();
 
         // A prefab asset standing for a missing one: not in the scene, and a placeholder tree.
         internal static GameObject Prefab(string name)
@@ -61,7 +63,11 @@ namespace UnityEngine
                 {
                     Type type = ScriptType(each.Trim());
                     if (type != null)
+                    {
+                        if (holder == go)
+                            sBundleScripts.Add(type);
                         holder.AddComponent(type);
+                    }
                     else
                         Debug.LogError("The referenced script (" + each.Trim() + ") on prefab " + name + " is missing!");
                 }
@@ -210,6 +216,9 @@ namespace UnityEngine
                 return owner.transform.Find(name);
             if (type.IsAbstract || type == typeof(Object))
                 return null;
+            // A field of the owner's own kind links to another such object met at run time (a target): never a part.
+            if (type.IsInstanceOfType(owner))
+                return null;
             if (typeof(Component).IsAssignableFrom(type))
             {
                 // The prefab's own script of that type, on the object or above it (project scripts only).
@@ -217,6 +226,9 @@ namespace UnityEngine
                     foreach (Component c in t.gameObject.mComponents)
                         if (type.IsInstanceOfType(c))
                             return c;
+                // Elsewhere, a field of a bundle's root script type links to the open panel (its code sets it).
+                if (sBundleScripts.Contains(type))
+                    return null;
                 MonoBehaviour scene = Engine.SceneScript(type);
                 return scene != null ? scene : Part(owner.transform.Find(name).gameObject, type);
             }
