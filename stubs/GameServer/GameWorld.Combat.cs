@@ -135,6 +135,7 @@ namespace GameServer
                     sendAll(Messages.Bye(target.Id));
                     drop(chr, target);
                     gainExp(chr, target.Level * EXP_PER_LEVEL);
+                    TaskKill(chr, target.Name);
                 }
                 return 0;
             }
