@@ -83,6 +83,9 @@ namespace Player
                         Send(tap[3], tap[4], output);
                     }
                     return true;
+                case "hero":
+                    Hero.Tap(line.Trim().Substring(4).Trim(), output);
+                    return true;
                 case "type":
                     if (words.Length < 2)
                         output.WriteLine("type PATH TEXT");

@@ -68,6 +68,7 @@ public class SocialJobsTests : PlayerScene
         // My guild again: the notice comes from the server; then the other member asks for it too.
         Do("send " + GuildPanel + " GuildList_Click");
         Do("send " + GuildPanel + " MyGuild_Click");
+        Until(() => Global.mInterClient.mGuildList[guild].mNotice == "今晚攻城");
         Until(GuildPanel + "/MyPanel/1_myguild(Clone)/mGuildNoticeInput", "今晚攻城");
         mOther.GetGuildInfo(guild, 0);
         Until(() => mOther.mGuildList.ContainsKey(guild) && mOther.mGuildList[guild].mNotice == "今晚攻城");
@@ -85,6 +86,42 @@ public class SocialJobsTests : PlayerScene
         Do("send UI/mShortcutBar/Items/GuildButton OnClick");
         Engine.RunFor(1f);
         Assert.Null(mUI.guildPanel);
+    }
+
+    [Fact]
+    public void A_team_is_formed_by_invitation_and_left()
+    {
+        mOther = OtherEnters();
+        EnterWorld();
+        Do("send UI/mShortcutBar/Items/TeamButton OnClick");
+        Until(() => mUI.teamPanel != null);
+        mOther.CreateGroup(0);
+        Until(() => mOther.mMainCharacter.mGroupID != 0);
+        mOther.FastTeam(Hero);
+        Until(() => mUI.teaminvitePanel != null);
+        Assert.Contains("邀请你加入队伍", Commands.Show("UI/Windows/TeamInvitePanel(Clone)"));
+
+        Do("send UI/Windows/TeamInvitePanel(Clone) AgreeJoinGroup");
+        string team = Until("UI/_BGController/TeamPanel(Clone)/TeamItem", "NAME  UILabel: \"" + Hero + "\"");
+        Assert.Contains("NAME  UILabel: \"" + Other + "\"", team);
+        Assert.Equal(Other, Global.mInterClient.mMainCharacter.mGroupLeader);
+        Until(() => mOther.mMainCharacter.mGroupMembers.Count == 2);
+
+        Do("send UI/_BGController/TeamPanel(Clone) Leave_Team");
+        Until(() => Global.mInterClient.mMainCharacter.mGroupID == 0 && mOther.mMainCharacter.mGroupMembers.Count == 1);
+        Assert.DoesNotContain("NAME", Commands.Show("UI/_BGController/TeamPanel(Clone)/TeamItem"));
+    }
+
+    [Fact]
+    public void Inviting_oneself_to_a_team_is_refused()
+    {
+        EnterWorld();
+        Global.mInterClient.FastTeam(Hero);
+        Global.mInterClient.CreateGroup(0);
+        Until(() => Global.mInterClient.mMainCharacter.mGroupID != 0);
+        Engine.RunFor(0.5f);
+        Assert.Null(mUI.teaminvitePanel);
+        Assert.Single(Global.mInterClient.mMainCharacter.mGroupMembers);
     }
 
     // Both characters at that level before they enter.
