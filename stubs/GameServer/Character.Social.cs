@@ -1,4 +1,4 @@
-// Stand-in for the game server's character records: what guilds and teams keep of a character.
+// Stand-in for the game server's character records: what guilds, teams and trades keep of a character.
 namespace GameServer
 {
     public partial class Character
@@ -8,5 +8,7 @@ namespace GameServer
         public int MemberDonation;          // 对行会的捐献
         public int LastLogin;               // 最近登录（Unix 秒）
         public Group Group;
+        public Trade Trade;
+        public string TradeInviter;         // 邀请他交易的人
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the game server's answers to the guild and team requests (GameWorld.Social keeps the state).
+// Stand-in for the game server's answers to the guild, team and trade requests (GameWorld.Social and GameWorld.Trade keep the state).
 using InterMsg;
 
 namespace GameServer
@@ -22,8 +22,15 @@ namespace GameServer
         private const int GROUP_SET_LEADER = 0x3860;
         private const int GROUP_KICK_MEMBER = 0x3880;
         private const int FAST_TEAM = 0x3FF3;
+        private const int TRADE_INVITE = 0x3500;
+        private const int AGREE_TRADE_INVITE = 0x3510;
+        private const int CLOSE_TRADE = 0x3520;
+        private const int TRADE_SUBMIT = 0x3530;
+        private const int TRADE_ADD_GAME_MONEY = 0x3540;
+        private const int TRADE_ADD_VCOIN = 0x3560;
+        private const int TRADE_ADD_ITEM = 0x35A0;
 
-        // 行会、组队的请求（进入游戏后）
+        // 行会、组队、交易的请求（进入游戏后）
         private void handleSocial(int cmd, ByteArray req)
         {
             GameWorld world = mHost.World;
@@ -93,6 +100,28 @@ namespace GameServer
                     break;
                 case LEAVE_GROUP:
                     world.LeaveGroup(this);
+                    break;
+                case TRADE_INVITE:
+                    world.TradeInvite(this, Messages.ReadString(req));
+                    break;
+                case AGREE_TRADE_INVITE:
+                    world.AgreeTradeInvite(this, Messages.ReadString(req));
+                    break;
+                case TRADE_ADD_ITEM:
+                    {
+                        int pos = req.readInt();
+                        world.TradeAddItem(this, pos, req.readInt());
+                    }
+                    break;
+                case TRADE_ADD_GAME_MONEY:
+                case TRADE_ADD_VCOIN:
+                    world.TradeAddMoney(this, req.readInt(), cmd == TRADE_ADD_VCOIN);
+                    break;
+                case TRADE_SUBMIT:
+                    world.TradeSubmit(this);
+                    break;
+                case CLOSE_TRADE:
+                    world.CloseTrade(this);
                     break;
             }
         }

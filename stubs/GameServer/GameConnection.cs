@@ -247,6 +247,8 @@ namespace GameServer
                 case LIST_GUILD: case GET_GUILD_INFO: case CREATE_GUILD: case JOIN_GUILD: case SET_GUILD_INFO: case LIST_GUILD_MEMBER:
                 case CHANGE_GUILD_MEMBER_TITLE: case LEAVE_GUILD: case DONATE: case CREATE_GROUP: case LEAVE_GROUP: case JOIN_GROUP:
                 case AGREE_JOIN_GROUP: case AGREE_INVITE_GROUP: case GROUP_SET_LEADER: case GROUP_KICK_MEMBER: case FAST_TEAM:
+                case TRADE_INVITE: case AGREE_TRADE_INVITE: case CLOSE_TRADE: case TRADE_SUBMIT: case TRADE_ADD_GAME_MONEY:
+                case TRADE_ADD_VCOIN: case TRADE_ADD_ITEM:
                     if (chr != null)
                     {
                         handleSocial(cmd, req);

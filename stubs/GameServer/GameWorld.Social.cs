@@ -1,4 +1,4 @@
-// Stand-in for the game server's guilds and teams: kept in memory, computed from the characters the world holds.
+// Stand-in for the game server's guilds and teams (trades: GameWorld.Trade): kept in memory, computed from the characters the world holds.
 using System;
 using System.Collections.Generic;
 using InterMsg;
@@ -74,6 +74,10 @@ namespace GameServer
             if (chr.Group != null)
             {
                 sendGroupInfo(chr.Group);
+            }
+            if (chr.Trade != null)
+            {
+                closeTrade(chr.Trade);
             }
         }
 

@@ -1,6 +1,7 @@
 // Stands in for the game's missing art and prefabs: blank objects and assets made as the prefab would have held them.
 using System;
 using System.Collections;
+using System.Globalization;
 using System.Reflection;
 
 namespace UnityEngine
@@ -21,9 +22,11 @@ namespace UnityEngine
 
         // A prefab whose root carries the scripts named in 'scripts', one a line ('#' starts a comment); a line
         // "Script.field = path, ..." places what the field holds where the prefab had it: an array or list field gets
-        // the objects at those paths under the root, one element a path; another field's object moves to its path, and
-        // with no path the field was empty in the prefab (the script makes it later).
-        // A line "!path": the object there was saved hidden.
+        // the objects at those paths under the root, one element a path; another field's object moves to its path (or
+        // links to the object already there);
+        // nothing after '=': the prefab left the field empty; a field of a value type or string gets the value written.
+        // A line "!path": the object there was saved hidden; "path @ x, y, z": its local position.
+        // A line "path: Script, ..." puts scripts on the object at path; "path/Script.field = ..." wires one of them.
         internal static GameObject Prefab(string name, string scripts)
         {
             GameObject go = Prefab(name);
@@ -42,11 +45,24 @@ namespace UnityEngine
                     go.transform.Find(script.Substring(1).Trim()).gameObject.SetActive(false);
                     continue;
                 }
-                Type type = ScriptType(script);
-                if (type != null)
-                    go.AddComponent(type);
-                else
-                    Debug.LogError("The referenced script (" + script + ") on prefab " + name + " is missing!");
+                int at = script.IndexOf('@');
+                if (at > 0)
+                {
+                    string[] xyz = script.Substring(at + 1).Split(',');
+                    go.transform.Find(script.Substring(0, at).Trim()).localPosition = new Vector3(float.Parse(xyz[0], CultureInfo.InvariantCulture),
+                        float.Parse(xyz[1], CultureInfo.InvariantCulture), float.Parse(xyz[2], CultureInfo.InvariantCulture));
+                    continue;
+                }
+                int colon = script.IndexOf(':');
+                GameObject holder = colon < 0 ? go : go.transform.Find(script.Substring(0, colon).Trim()).gameObject;
+                foreach (string each in script.Substring(colon + 1).Split(','))
+                {
+                    Type type = ScriptType(each.Trim());
+                    if (type != null)
+                        holder.AddComponent(type);
+                    else
+                        Debug.LogError("The referenced script (" + each.Trim() + ") on prefab " + name + " is missing!");
+                }
             }
             return go;
         }
@@ -54,29 +70,47 @@ namespace UnityEngine
         static void Wire(GameObject root, string line)
         {
             int eq = line.IndexOf('=');
-            string[] target = line.Substring(0, eq).Trim().Split('.');
+            string left = line.Substring(0, eq).Trim();
+            int slash0 = left.LastIndexOf('/');
+            GameObject holder = slash0 < 0 ? root : root.transform.Find(left.Substring(0, slash0)).gameObject;
+            string[] target = left.Substring(slash0 + 1).Split('.');
             Component script = null;
-            foreach (Component c in root.mComponents)
+            foreach (Component c in holder.mComponents)
                 if (c.GetType().Name == target[0])
                     script = c;
             FieldInfo f = script == null || target.Length != 2 ? null
                 : script.GetType().GetField(target[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             if (f == null)
             {
-                Debug.LogError("Prefab " + root.name + ": no field " + line.Substring(0, eq).Trim() + " to place");
+                Debug.LogError("Prefab " + root.name + ": no field " + left + " to place");
+                return;
+            }
+            if (line.Substring(eq + 1).Trim().Length == 0)
+            {
+                Object filled = (Object)f.GetValue(script);
+                if (filled != null)
+                    Engine.DestroyImmediate(filled is Component ? ((Component)filled).gameObject : filled);
+                f.SetValue(script, null);
                 return;
             }
             string[] paths = line.Substring(eq + 1).Split(',');
             bool array = f.FieldType.IsArray;
+            if (!array && !typeof(Object).IsAssignableFrom(f.FieldType) && !typeof(IList).IsAssignableFrom(f.FieldType))
+            {
+                f.SetValue(script, Convert.ChangeType(line.Substring(eq + 1).Trim(), f.FieldType, CultureInfo.InvariantCulture));
+                return;
+            }
             if (!array && !typeof(IList).IsAssignableFrom(f.FieldType))
             {
                 Object held = (Object)f.GetValue(script);
                 Transform t = held is GameObject ? ((GameObject)held).transform : ((Component)held).transform;
                 string path = paths[0].Trim();
-                if (path.Length == 0)
+                Transform there = root.transform.FindExisting(path);
+                if (there != null && there != t)
                 {
+                    // An object the prefab already holds there: the field links to it.
+                    f.SetValue(script, f.FieldType == typeof(GameObject) ? there.gameObject : f.FieldType == typeof(Transform) ? (Object)there : Part(there.gameObject, f.FieldType));
                     Engine.DestroyImmediate(t.gameObject);
-                    f.SetValue(script, null);
                     return;
                 }
                 int slash = path.LastIndexOf('/');
@@ -168,6 +202,11 @@ namespace UnityEngine
                 return null;
             if (typeof(Component).IsAssignableFrom(type))
             {
+                // The prefab's own script of that type, on the object or above it (project scripts only).
+                for (Transform t = owner.transform; t != null && type.Assembly.GetName().Name == "Assembly-CSharp"; t = t.parent)
+                    foreach (Component c in t.gameObject.mComponents)
+                        if (type.IsInstanceOfType(c))
+                            return c;
                 MonoBehaviour scene = Engine.SceneScript(type);
                 return scene != null ? scene : Part(owner.transform.Find(name).gameObject, type);
             }

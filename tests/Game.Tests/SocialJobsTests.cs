@@ -124,6 +124,61 @@ public class SocialJobsTests : PlayerScene
         Assert.Single(Global.mInterClient.mMainCharacter.mGroupMembers);
     }
 
+    [Fact]
+    public void A_trade_moves_an_item_one_way_and_gold_the_other()
+    {
+        TradeOpened();
+        PutItem(5);
+        mOther.TradeAddGameMoney(500);
+        Until(() => Global.mInterClient.mMainCharacter.mTradeDesGameMoney == 500 && mOther.mMainCharacter.mDesTradeItems.Count == 1);
+        Do("send " + TradePanel + " EnterTransa");
+        mOther.TradeSubmit();
+        Until(() => mUI.TransactionPanel == null && Global.mInterClient.mMainCharacter.mGameMoney == GameWorld.START_MONEY + 500);
+
+        Assert.False(Global.mInterClient.mMainCharacter.mItems.ContainsKey(5));
+        Until(() => mOther.mMainCharacter.mGameMoney == GameWorld.START_MONEY - 500);
+        Assert.Equal(1, mHost.World.CountItem(mHost.World.Find("other", Other), 20002));
+    }
+
+    [Fact]
+    public void A_bound_item_stays_out_of_a_trade_and_a_cancelled_trade_moves_nothing()
+    {
+        TradeOpened();
+        PutItem(3);                                     // 鹿血，绑定的：界面不放
+        Global.mInterClient.TradeAddItem(3, 10051);     // 服务器也不收
+        PutItem(5);
+        mOther.TradeAddGameMoney(500);
+        Until(() => Global.mInterClient.mMainCharacter.mTradeDesGameMoney == 500 && mOther.mMainCharacter.mDesTradeItems.Count == 1);
+        Assert.True(mOther.mMainCharacter.mDesTradeItems.ContainsKey(5));
+
+        Do("send " + TradePanel + " CloseTransa");
+        Until(() => mUI.TransactionPanel == null && mOther.mMainCharacter.mTradeTarget == "");
+        Character hero = mHost.World.Find("c1w_tester", Hero);
+        Assert.Equal((GameWorld.START_MONEY, 1), (hero.GameMoney, mHost.World.CountItem(hero, 20002)));
+        Assert.Equal(GameWorld.START_MONEY, mHost.World.Find("other", Other).GameMoney);
+    }
+
+    private const string TradePanel = "UI/_BGController/TransactionPanel(Clone)";
+
+    // The other player invites the hero to trade; the hero accepts on the confirm panel: the trade panel opens.
+    private void TradeOpened()
+    {
+        mOther = OtherEnters();
+        EnterWorld();
+        mOther.TradeInvite(Hero);
+        Until(() => Shown("UI/OplayerS/ConfirmPanel(Clone)"));
+        Do("send UI/OplayerS EnterRequest");
+
+        Until(() => mUI.TransactionPanel != null && Shown(TradePanel + "/EquipItemPanel/Item5"));
+    }
+
+    // A tap on the bag item at that position, then the button that puts it in the trade.
+    private static void PutItem(int position)
+    {
+        Do("send " + TradePanel + " showPanel " + TradePanel + "/EquipItemPanel/Item" + position);
+        Do("send " + TradePanel + " PutToTransaction");
+    }
+
     // Both characters at that level before they enter.
     private void Levels(int level)
     {

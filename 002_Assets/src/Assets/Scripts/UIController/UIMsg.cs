@@ -34,6 +34,7 @@ public class UIMsg
     public const int m_UI_MESSAGE_CHANGE_FRIENDSTATUS = UIMsgType.ADDFRIEND;
     public const int m_UI_MESSAGE_REVIEW_OTHER_PLAYER = UIMsgType.OPEN_OTHER_EQUIP;
     public const int m_UI_MESSAGE_DESTROY_OTHER_PLAYER = UIMsgType.QUIT_OTHER_EQUIP;
+    public const int m_UI_MESSAGE_DESTROY_TRANSACTION = UIMsgType.QUITTRADEPANEL;	// Transaction: the trade is over
     public const int m_UI_MESSAGE_CREATE_TEAM = UIMsgType.SHOWTEAMPANEL;
     public const int m_UI_MESSAGE_DESTROY_TEAM = UIMsgType.QUITTEAMPANEL;
     public const int m_UI_MESSAGE_CHANGE_TEAMSTATUS = UIMsgType.INVITEJOINTEAM;

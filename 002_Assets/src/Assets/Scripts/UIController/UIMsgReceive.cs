@@ -510,6 +510,11 @@ public partial class UIMsgReceive : MonoBehaviour
 				}
 			}
 			break;
+			case UIMsg.m_UI_MESSAGE_DESTROY_TRANSACTION:
+			{
+				 PanelOut(true);
+			}
+			break;
 			//组队面板
 			case UIMsg.m_UI_MESSAGE_CREATE_TEAM:
 			{
