@@ -174,8 +174,9 @@ namespace GameServer
                 foreach (int pos in trade.Items[side])
                 {
                     Item item = chr.Items[pos];
-                    TakeItem(chr, pos, item.Count);
-                    GiveItem(other, item.TypeId, item.Count, item.Flags);
+                    int count = item.Count;
+                    TakeItem(chr, pos, count);
+                    GiveItem(other, item.TypeId, count, item.Flags);
                 }
                 if (trade.Money[side] > 0)
                 {

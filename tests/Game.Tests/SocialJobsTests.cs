@@ -137,7 +137,7 @@ public class SocialJobsTests : PlayerScene
 
         Assert.False(Global.mInterClient.mMainCharacter.mItems.ContainsKey(5));
         Until(() => mOther.mMainCharacter.mGameMoney == GameWorld.START_MONEY - 500);
-        Assert.Equal(1, mHost.World.CountItem(mHost.World.Find("other", Other), 20002));
+        Assert.Equal(2, mHost.World.CountItem(mHost.World.Find("other", Other), 20002));     // his own and the one he got
     }
 
     [Fact]
