@@ -109,7 +109,7 @@ public class SocialJobsTests : PlayerScene
 
         Do("send UI/_BGController/TeamPanel(Clone) Leave_Team");
         Until(() => Global.mInterClient.mMainCharacter.mGroupID == 0 && mOther.mMainCharacter.mGroupMembers.Count == 1);
-        Assert.DoesNotContain("NAME", Commands.Show("UI/_BGController/TeamPanel(Clone)/TeamItem"));
+        Until(() => !Commands.Show("UI/_BGController/TeamPanel(Clone)/TeamItem").Contains("NAME"));
     }
 
     [Fact]
