@@ -12,12 +12,7 @@ namespace InterMsg
             Dictionary<string, InterGuild> list = new Dictionary<string, InterGuild>();
             for (int i = 0; i < count; i++)
             {
-                InterGuild guild = guildOf(readString(msg));
-                guild.mMasterName = readString(msg);
-                guild.mLevel = msg.readInt();
-                guild.mDonation = msg.readInt();
-                guild.mMemberNumber = msg.readInt();
-                guild.Member_Max = msg.readInt();
+                InterGuild guild = readGuild(msg);
                 list[guild.mName] = guild;
             }
             mGuildList = list;
@@ -27,12 +22,7 @@ namespace InterMsg
         // 一个行会的详情（我的行会）
         private void netResGetGuildInfo(ByteArray msg)
         {
-            InterGuild guild = guildOf(readString(msg));
-            guild.mMasterName = readString(msg);
-            guild.mLevel = msg.readInt();
-            guild.mDonation = msg.readInt();
-            guild.mMemberNumber = msg.readInt();
-            guild.Member_Max = msg.readInt();
+            InterGuild guild = readGuild(msg);
             guild.IsKingGuild = msg.readInt();
             guild.mMydonation = msg.readInt();
             guild.mDesp = readString(msg);
@@ -81,6 +71,18 @@ namespace InterMsg
             mMainCharacter.GuildDonation = msg.readInt();
             mMainCharacter.MemberDonation = msg.readInt();
             InterClientEvent.Call_GUILD_INFO(null);
+        }
+
+        // 行会名、会长、等级、繁荣度、人数、人数上限
+        private InterGuild readGuild(ByteArray msg)
+        {
+            InterGuild guild = guildOf(readString(msg));
+            guild.mMasterName = readString(msg);
+            guild.mLevel = msg.readInt();
+            guild.mDonation = msg.readInt();
+            guild.mMemberNumber = msg.readInt();
+            guild.Member_Max = msg.readInt();
+            return guild;
         }
 
         private InterGuild guildOf(string name)

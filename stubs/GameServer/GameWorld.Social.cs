@@ -264,12 +264,18 @@ namespace GameServer
 
         private void sendGuildInfo(Character chr)
         {
-            GameConnection conn = connOf(chr);
             Guild guild;
             mGuilds.TryGetValue(chr.GuildName, out guild);
+            sendTo(chr, Messages.MainGuildInfo(chr, guild));
+        }
+
+        // 发给这个角色，他在线时
+        private void sendTo(Character chr, ByteArray msg)
+        {
+            GameConnection conn = connOf(chr);
             if (conn != null)
             {
-                conn.Send(Messages.MainGuildInfo(chr, guild));
+                conn.Send(msg);
             }
         }
 
@@ -425,22 +431,14 @@ namespace GameServer
                 group.Leader = group.Members[0];
             }
             sendGroupInfo(group);
-            GameConnection conn = connOf(chr);
-            if (conn != null)
-            {
-                conn.Send(Messages.GroupInfo(null, mInGame));
-            }
+            sendTo(chr, Messages.GroupInfo(null, mInGame));
         }
 
         private void sendGroupInfo(Group group)
         {
             foreach (Character member in group.Members)
             {
-                GameConnection conn = connOf(member);
-                if (conn != null)
-                {
-                    conn.Send(Messages.GroupInfo(group, mInGame));
-                }
+                sendTo(member, Messages.GroupInfo(group, mInGame));
             }
         }
 

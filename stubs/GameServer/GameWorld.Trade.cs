@@ -83,8 +83,8 @@ namespace GameServer
                 }
                 trade.Items[side].Add(position);
                 ItemDef def = ItemTable.Find(item.TypeId);
-                connOf(chr).Send(Messages.TradeItem(100, item, def));
-                connOf(trade.Side[1 - side]).Send(Messages.TradeItem(101, item, def));
+                sendTo(chr, Messages.TradeItem(100, item, def));
+                sendTo(trade.Side[1 - side], Messages.TradeItem(101, item, def));
                 changed(trade);
                 return true;
             }
@@ -204,11 +204,7 @@ namespace GameServer
             foreach (Character chr in trade.Side)
             {
                 chr.Trade = null;
-                GameConnection conn = connOf(chr);
-                if (conn != null)
-                {
-                    conn.Send(Messages.TradeInfo(chr, null));
-                }
+                sendTo(chr, Messages.TradeInfo(chr, null));
             }
         }
 
@@ -216,11 +212,7 @@ namespace GameServer
         {
             foreach (Character chr in trade.Side)
             {
-                GameConnection conn = connOf(chr);
-                if (conn != null)
-                {
-                    conn.Send(Messages.TradeInfo(chr, trade));
-                }
+                sendTo(chr, Messages.TradeInfo(chr, trade));
             }
         }
     }

@@ -12,26 +12,27 @@ namespace GameServer
             ba.writeInt(guilds.Count);
             foreach (Guild guild in guilds)
             {
-                WriteString(ba, guild.Name);
-                WriteString(ba, guild.Master != null ? guild.Master.Name : "");
-                ba.writeInt(guild.Level);
-                ba.writeInt(guild.Donation);
-                ba.writeInt(guild.MemberNumber);
-                ba.writeInt(Guild.MEMBER_MAX);
+                writeGuild(ba, guild);
             }
             return ba;
         }
 
-        // 行会详情；我的贡献是问的人自己的
-        public static ByteArray GuildInfo(Guild guild, Character asker)
+        // 行会名、会长、等级、繁荣度、人数、人数上限
+        private static void writeGuild(ByteArray ba, Guild guild)
         {
-            ByteArray ba = New(InterCommand.RES_GET_GUILD_INFO);
             WriteString(ba, guild.Name);
             WriteString(ba, guild.Master != null ? guild.Master.Name : "");
             ba.writeInt(guild.Level);
             ba.writeInt(guild.Donation);
             ba.writeInt(guild.MemberNumber);
             ba.writeInt(Guild.MEMBER_MAX);
+        }
+
+        // 行会详情；我的贡献是问的人自己的
+        public static ByteArray GuildInfo(Guild guild, Character asker)
+        {
+            ByteArray ba = New(InterCommand.RES_GET_GUILD_INFO);
+            writeGuild(ba, guild);
             ba.writeInt(0);                 // 没有占领皇城
             ba.writeInt(asker.GuildName == guild.Name ? asker.MemberDonation : 0);
             WriteString(ba, guild.Desp);

@@ -78,4 +78,13 @@ public abstract class PlayerScene : IDisposable
         Do("send " + Panel + " OtherEnterGame");
         Until(() => mUI.selectCharacterPanel != null);
     }
+
+    // Start the character on the select panel: the map is in and the loading panel gone.
+    protected void EnterWorld()
+    {
+        ToCharacterSelect();
+        Engine.RunFor(0.5f);
+        Do("send " + Select + " StartGame");
+        Until(() => mUI._DisplayGround.initflag == 2 && mUI.loadingPanel == null);
+    }
 }

@@ -222,12 +222,4 @@ public class SocialJobsTests : PlayerScene
         }
         Assert.True(done());
     }
-
-    private void EnterWorld()
-    {
-        ToCharacterSelect();
-        Engine.RunFor(0.5f);
-        Do("send " + Select + " StartGame");
-        Until(() => mUI._DisplayGround.initflag == 2 && mUI.loadingPanel == null);
-    }
 }

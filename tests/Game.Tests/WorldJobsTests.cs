@@ -72,15 +72,6 @@ public class WorldJobsTests : PlayerScene
         Assert.Contains("ConnectAgainTips(Clone)", Commands.Show(Login));
     }
 
-    // Start the character on the select panel: the map is in and the loading panel gone.
-    private void EnterWorld()
-    {
-        ToCharacterSelect();
-        Engine.RunFor(0.5f);
-        Do("send " + Select + " StartGame");
-        Until(() => mUI._DisplayGround.initflag == 2 && mUI.loadingPanel == null);
-    }
-
     private void OpenSettings()
     {
         Do("send UI/mShortcutBar/Items/SetButton OnClick");
