@@ -29,8 +29,9 @@ namespace GameServer
         private const int TRADE_ADD_GAME_MONEY = 0x3540;
         private const int TRADE_ADD_VCOIN = 0x3560;
         private const int TRADE_ADD_ITEM = 0x35A0;
+        private const int INFO_PLAYER = 0x3290;
 
-        // 行会、组队、交易的请求（进入游戏后）
+        // 查看别的玩家，行会、组队、交易的请求（进入游戏后）
         private void handleSocial(int cmd, ByteArray req)
         {
             GameWorld world = mHost.World;
@@ -122,6 +123,9 @@ namespace GameServer
                     break;
                 case CLOSE_TRADE:
                     world.CloseTrade(this);
+                    break;
+                case INFO_PLAYER:
+                    world.InfoPlayer(this, Messages.ReadString(req));
                     break;
             }
         }

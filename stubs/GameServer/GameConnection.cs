@@ -248,7 +248,7 @@ namespace GameServer
                 case CHANGE_GUILD_MEMBER_TITLE: case LEAVE_GUILD: case DONATE: case CREATE_GROUP: case LEAVE_GROUP: case JOIN_GROUP:
                 case AGREE_JOIN_GROUP: case AGREE_INVITE_GROUP: case GROUP_SET_LEADER: case GROUP_KICK_MEMBER: case FAST_TEAM:
                 case TRADE_INVITE: case AGREE_TRADE_INVITE: case CLOSE_TRADE: case TRADE_SUBMIT: case TRADE_ADD_GAME_MONEY:
-                case TRADE_ADD_VCOIN: case TRADE_ADD_ITEM:
+                case TRADE_ADD_VCOIN: case TRADE_ADD_ITEM: case INFO_PLAYER:
                     if (chr != null)
                     {
                         handleSocial(cmd, req);

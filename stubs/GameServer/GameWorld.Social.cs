@@ -58,6 +58,30 @@ namespace GameServer
             }
         }
 
+        // 查看别的玩家：他的资料和身上的装备（装备的定义先给）
+        public bool InfoPlayer(GameConnection conn, string name)
+        {
+            lock (mLock)
+            {
+                Character chr = byName(name);
+                if (chr == null)
+                {
+                    return false;
+                }
+                conn.Send(Messages.InfoPlayer(chr, chr.EquipAttr(ItemTable)));
+                foreach (Item item in chr.Items.Values)
+                {
+                    ItemDef def = item.Position < 0 ? ItemTable.Find(item.TypeId) : null;
+                    if (def != null)
+                    {
+                        conn.Send(Messages.ItemDesp(def));
+                        conn.Send(Messages.InfoItem(chr.Id, item, def));
+                    }
+                }
+                return true;
+            }
+        }
+
         // 进入游戏：他的行会职位和队伍；离开：队友看到他离线
         private void enterSocial(Character chr)
         {

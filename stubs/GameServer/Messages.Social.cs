@@ -106,5 +106,52 @@ namespace GameServer
             WriteString(ba, name);
             return ba;
         }
+
+        // 查看别的玩家：他的名字、行会、性别、金币、职业、血蓝上限、身上装备加起来的属性、等级、战斗力
+        public static ByteArray InfoPlayer(Character chr, int[] attr)
+        {
+            ByteArray ba = New(InterCommand.RES_INFO_PLAYER);
+            ba.writeUnsignedInt(chr.Id);
+            WriteString(ba, chr.Name);
+            WriteString(ba, chr.GuildName);
+            ba.writeInt(chr.GuildTitle);
+            WriteString(ba, "");            // 国家
+            ba.writeInt(chr.Gender);
+            ba.writeInt(chr.GameMoney);
+            ba.writeInt(chr.RebornLevel);
+            ba.writeInt(0);                 // VIP
+            ba.writeInt(chr.Job);
+            ba.writeInt(0);                 // 幸运
+            ba.writeInt(chr.MaxHp);
+            ba.writeInt(chr.MaxMp);
+            for (int i = 0; i < 10; i++)    // AC MAC DC MC SC 的下限和上限
+            {
+                ba.writeInt(attr[i]);
+            }
+            ba.writeInt(5 + chr.Level);     // 准确、敏捷
+            ba.writeInt(chr.Level);
+            ba.writeInt(0);                 // 时装等级、元神等级、装备剩余时间提示
+            ba.writeInt(0);
+            ba.writeInt(0);
+            ba.writeInt(chr.Level);
+            ba.writeInt(chr.MaxHp + chr.MaxMp + chr.AttackMax * 10 + attr[10]);
+            return ba;
+        }
+
+        // 别的玩家身上的一件装备（查看他时）：同背包格子的样子，前面是他的编号，没有有效期两项
+        public static ByteArray InfoItem(uint id, Item item, ItemDef def)
+        {
+            ByteArray ba = New(InterCommand.NOTIFY_INFO_ITEM_CHANGE);
+            ba.writeUnsignedInt(id);
+            byte[] change = ItemChange(item.Position, item, def).bytes;
+            for (int i = 2; i < change.Length; i++)
+            {
+                if (i < 2 + 4 * 5 || i >= 2 + 4 * 7)     // 位置、类型、子类型、耐久两项之后跳过有效期、剩余时间
+                {
+                    ba.writeByte(change[i]);
+                }
+            }
+            return ba;
+        }
     }
 }

@@ -36,6 +36,20 @@ public class SocialJobsTests : PlayerScene
     }
 
     [Fact]
+    public void A_tap_on_the_other_hero_opens_his_panel_and_his_equipment()
+    {
+        mOther = OtherEnters();
+        EnterWorld();
+        Until(() => { Do("hero " + Other); return Shown("UI/OplayerS/PortraitPanel"); });
+        Assert.Contains(Other, Commands.Show("UI/OplayerS/Label_name"));
+        Do("send UI/OplayerS CheckEquip");
+        Until("UI/_BGController/OtherPlayerProperty(Clone)/Label_Name", Other);
+        Character other = mHost.World.Find("other", Other);
+        Assert.Contains("Label_Power  UILabel: \"" + (other.MaxHp + other.MaxMp + other.AttackMax * 10) + "\"",
+            Commands.Show("UI/_BGController/OtherPlayerProperty(Clone)"));
+    }
+
+    [Fact]
     public void A_guild_is_created_joined_after_approval_given_a_notice_and_a_donation()
     {
         Levels(12);
