@@ -94,6 +94,32 @@ public class SocialJobsTests : PlayerScene
     }
 
     [Fact]
+    public void A_guild_with_an_empty_or_taken_name_is_not_created()
+    {
+        Levels(12);
+        mOther = OtherEnters();
+        EnterWorld();
+        string taken = "【" + DisplayMap.mGameArea + "区】天下";
+        mOther.CreateGuild(taken, 0);
+        Until(() => mOther.mMainCharacter.mGuildTitle == 1000);
+        Do("send UI/mShortcutBar/Items/GuildButton OnClick");
+        Until(GuildPanel + "/MyPanel/4_guildlist(Clone)/GuildListItem", "GUILDHUIZHANG  UILabel: \"" + Other + "\"");
+        foreach (string name in new[] { "", "天下" })
+        {
+            Do("send " + GuildPanel + " CreatGuild_Click");
+            Do("type " + GuildPanel + "/MyPanel/5_creatguild(Clone)/NameInput " + name);
+            Do("send " + GuildPanel + "/MyPanel/5_creatguild(Clone) Sure");
+            // The server has answered the create once it answers a later question on the same connection.
+            Global.mInterClient.mGuildList.Remove(taken);
+            Global.mInterClient.GetGuildInfo(taken, 0);
+            Until(() => Global.mInterClient.mGuildList.ContainsKey(taken));
+            Assert.Equal("", Global.mInterClient.mMainCharacter.mGuildName);
+            Assert.Equal("", mHost.World.Find("c1w_tester", Hero).GuildName);
+            Assert.True(Shown(GuildPanel + "/MyPanel/4_guildlist(Clone)"));
+        }
+    }
+
+    [Fact]
     public void The_guild_panel_stays_shut_below_level_ten()
     {
         EnterWorld();
