@@ -8,6 +8,7 @@ namespace GameServer
         public int MemberDonation;          // 对行会的捐献
         public int LastLogin;               // 最近登录（Unix 秒）
         public Group Group;
+        public int GroupInvite;             // 邀请他入的队伍
         public Trade Trade;
         public string TradeInviter;         // 邀请他交易的人
     }

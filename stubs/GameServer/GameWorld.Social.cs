@@ -331,22 +331,25 @@ namespace GameServer
                     return false;
                 }
                 Group group = chr.Group ?? newGroup(chr);
+                target.GroupInvite = group.Id;
                 to.Send(Messages.InviteGroup(chr.Name, group.Id));
                 return true;
             }
         }
 
-        // 被邀请的人同意
+        // 被邀请的人同意（要有那一队的邀请）
         public bool AgreeInviteGroup(GameConnection conn, string leader, int groupId)
         {
             lock (mLock)
             {
                 Character chr = mInGame[conn];
                 Character lead = byName(leader);
-                if (chr.Group != null || lead == null || lead.Group == null || lead.Group.Id != groupId || lead.Group.Leader != lead)
+                if (chr.Group != null || lead == null || lead.Group == null || lead.Group.Id != groupId || lead.Group.Leader != lead
+                    || chr.GroupInvite != groupId)
                 {
                     return false;
                 }
+                chr.GroupInvite = 0;
                 joinGroup(chr, lead.Group);
                 return true;
             }

@@ -153,6 +153,30 @@ public class SocialJobsTests : PlayerScene
     }
 
     [Fact]
+    public void The_leader_invites_from_the_other_players_panel_hands_the_lead_over_and_is_kicked_out()
+    {
+        mOther = OtherEnters();
+        EnterWorld();
+        Do("send UI/mShortcutBar/Items/TeamButton OnClick");
+        Until(() => mUI.teamPanel != null);
+        Do("send UI/_BGController/TeamPanel(Clone) Creat_Team");
+        Until(() => Global.mInterClient.mMainCharacter.mGroupID != 0);
+        int group = Global.mInterClient.mMainCharacter.mGroupID;
+        mOther.AgreeInviteGroup(Hero, group);           // 没有邀请：不收
+        Until(() => { Do("hero " + Other); return Shown("UI/OplayerS/PortraitPanel"); });
+        Do("send UI/OplayerS Team");
+        Until(() => mOther.mMainCharacter.mGroupID == 0 && mHost.World.Find("other", Other).GroupInvite == group);
+        mOther.AgreeInviteGroup(Hero, group);
+        Until("UI/_BGController/TeamPanel(Clone)/TeamItem", "NAME  UILabel: \"" + Other + "\"");
+
+        Do("send UI/_BGController/TeamPanel(Clone)/TeamItem/" + Other + " OnClick");
+        Do("send UI/_BGController/TeamPanel(Clone) Transfer_Captain");
+        Until(() => Global.mInterClient.mMainCharacter.mGroupLeader == Other && mOther.mMainCharacter.mGroupLeader == Other);
+        mOther.GroupKickMember(Hero);
+        Until(() => Global.mInterClient.mMainCharacter.mGroupID == 0 && mOther.mMainCharacter.mGroupMembers.Count == 1);
+    }
+
+    [Fact]
     public void Inviting_oneself_to_a_team_is_refused()
     {
         EnterWorld();
