@@ -1,4 +1,4 @@
-// Stand-in for the game server's guilds and teams: kept in memory, computed from the characters the world holds.
+// Stand-in for the game server's guilds and teams (trades: GameWorld.Trade): kept in memory, computed from the characters the world holds.
 using System;
 using System.Collections.Generic;
 using InterMsg;
@@ -58,6 +58,30 @@ namespace GameServer
             }
         }
 
+        // 查看别的玩家：他的资料和身上的装备（装备的定义先给）
+        public bool InfoPlayer(GameConnection conn, string name)
+        {
+            lock (mLock)
+            {
+                Character chr = characterNamed(name);
+                if (chr == null)
+                {
+                    return false;
+                }
+                conn.Send(Messages.InfoPlayer(chr, chr.EquipAttr(ItemTable)));
+                foreach (Item item in chr.Items.Values)
+                {
+                    ItemDef def = item.Position < 0 ? ItemTable.Find(item.TypeId) : null;
+                    if (def != null)
+                    {
+                        conn.Send(Messages.ItemDesp(def));
+                        conn.Send(Messages.InfoItem(chr.Id, item, def));
+                    }
+                }
+                return true;
+            }
+        }
+
         // 进入游戏：他的行会职位和队伍；离开：队友看到他离线
         private void enterSocial(Character chr)
         {
@@ -74,6 +98,10 @@ namespace GameServer
             if (chr.Group != null)
             {
                 sendGroupInfo(chr.Group);
+            }
+            if (chr.Trade != null)
+            {
+                closeTrade(chr.Trade);
             }
         }
 
@@ -260,12 +288,18 @@ namespace GameServer
 
         private void sendGuildInfo(Character chr)
         {
-            GameConnection conn = connOf(chr);
             Guild guild;
             mGuilds.TryGetValue(chr.GuildName, out guild);
+            sendTo(chr, Messages.MainGuildInfo(chr, guild));
+        }
+
+        // 发给这个角色，他在线时
+        private void sendTo(Character chr, ByteArray msg)
+        {
+            GameConnection conn = connOf(chr);
             if (conn != null)
             {
-                conn.Send(Messages.MainGuildInfo(chr, guild));
+                conn.Send(msg);
             }
         }
 
@@ -297,22 +331,25 @@ namespace GameServer
                     return false;
                 }
                 Group group = chr.Group ?? newGroup(chr);
+                target.GroupInvite = group.Id;
                 to.Send(Messages.InviteGroup(chr.Name, group.Id));
                 return true;
             }
         }
 
-        // 被邀请的人同意
+        // 被邀请的人同意（要有那一队的邀请）
         public bool AgreeInviteGroup(GameConnection conn, string leader, int groupId)
         {
             lock (mLock)
             {
                 Character chr = mInGame[conn];
                 Character lead = characterNamed(leader);
-                if (chr.Group != null || lead == null || lead.Group == null || lead.Group.Id != groupId || lead.Group.Leader != lead)
+                if (chr.Group != null || lead == null || lead.Group == null || lead.Group.Id != groupId || lead.Group.Leader != lead
+                    || chr.GroupInvite != groupId)
                 {
                     return false;
                 }
+                chr.GroupInvite = 0;
                 joinGroup(chr, lead.Group);
                 return true;
             }
@@ -421,22 +458,14 @@ namespace GameServer
                 group.Leader = group.Members[0];
             }
             sendGroupInfo(group);
-            GameConnection conn = connOf(chr);
-            if (conn != null)
-            {
-                conn.Send(Messages.GroupInfo(null, mInGame));
-            }
+            sendTo(chr, Messages.GroupInfo(null, mInGame));
         }
 
         private void sendGroupInfo(Group group)
         {
             foreach (Character member in group.Members)
             {
-                GameConnection conn = connOf(member);
-                if (conn != null)
-                {
-                    conn.Send(Messages.GroupInfo(group, mInGame));
-                }
+                sendTo(member, Messages.GroupInfo(group, mInGame));
             }
         }
 

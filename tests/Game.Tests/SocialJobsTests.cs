@@ -36,6 +36,20 @@ public class SocialJobsTests : PlayerScene
     }
 
     [Fact]
+    public void A_tap_on_the_other_hero_opens_his_panel_and_his_equipment()
+    {
+        mOther = OtherEnters();
+        EnterWorld();
+        Until(() => { Do("hero " + Other); return Shown("UI/OplayerS/PortraitPanel"); });
+        Assert.Contains(Other, Commands.Show("UI/OplayerS/Label_name"));
+        Do("send UI/OplayerS CheckEquip");
+        Until("UI/_BGController/OtherPlayerProperty(Clone)/Label_Name", Other);
+        Character other = mHost.World.Find("other", Other);
+        Assert.Contains("Label_Power  UILabel: \"" + (other.MaxHp + other.MaxMp + other.AttackMax * 10) + "\"",
+            Commands.Show("UI/_BGController/OtherPlayerProperty(Clone)"));
+    }
+
+    [Fact]
     public void A_guild_is_created_joined_after_approval_given_a_notice_and_a_donation()
     {
         Levels(12);
@@ -68,6 +82,7 @@ public class SocialJobsTests : PlayerScene
         // My guild again: the notice comes from the server; then the other member asks for it too.
         Do("send " + GuildPanel + " GuildList_Click");
         Do("send " + GuildPanel + " MyGuild_Click");
+        Until(() => Global.mInterClient.mGuildList[guild].mNotice == "今晚攻城");
         Until(GuildPanel + "/MyPanel/1_myguild(Clone)/mGuildNoticeInput", "今晚攻城");
         mOther.GetGuildInfo(guild, 0);
         Until(() => mOther.mGuildList.ContainsKey(guild) && mOther.mGuildList[guild].mNotice == "今晚攻城");
@@ -79,12 +94,153 @@ public class SocialJobsTests : PlayerScene
     }
 
     [Fact]
+    public void A_guild_with_an_empty_or_taken_name_is_not_created()
+    {
+        Levels(12);
+        mOther = OtherEnters();
+        EnterWorld();
+        string taken = "【" + DisplayMap.mGameArea + "区】天下";
+        mOther.CreateGuild(taken, 0);
+        Until(() => mOther.mMainCharacter.mGuildTitle == 1000);
+        Do("send UI/mShortcutBar/Items/GuildButton OnClick");
+        Until(GuildPanel + "/MyPanel/4_guildlist(Clone)/GuildListItem", "GUILDHUIZHANG  UILabel: \"" + Other + "\"");
+        foreach (string name in new[] { "", "天下" })
+        {
+            Do("send " + GuildPanel + " CreatGuild_Click");
+            Do("type " + GuildPanel + "/MyPanel/5_creatguild(Clone)/NameInput " + name);
+            Do("send " + GuildPanel + "/MyPanel/5_creatguild(Clone) Sure");
+            // The server has answered the create once it answers a later question on the same connection.
+            Global.mInterClient.mGuildList.Remove(taken);
+            Global.mInterClient.GetGuildInfo(taken, 0);
+            Until(() => Global.mInterClient.mGuildList.ContainsKey(taken));
+            Assert.Equal("", Global.mInterClient.mMainCharacter.mGuildName);
+            Assert.Equal("", mHost.World.Find("c1w_tester", Hero).GuildName);
+            Assert.True(Shown(GuildPanel + "/MyPanel/4_guildlist(Clone)"));
+        }
+    }
+
+    [Fact]
     public void The_guild_panel_stays_shut_below_level_ten()
     {
         EnterWorld();
         Do("send UI/mShortcutBar/Items/GuildButton OnClick");
         Engine.RunFor(1f);
         Assert.Null(mUI.guildPanel);
+    }
+
+    [Fact]
+    public void A_team_is_formed_by_invitation_and_left()
+    {
+        mOther = OtherEnters();
+        EnterWorld();
+        Do("send UI/mShortcutBar/Items/TeamButton OnClick");
+        Until(() => mUI.teamPanel != null);
+        mOther.CreateGroup(0);
+        Until(() => mOther.mMainCharacter.mGroupID != 0);
+        mOther.FastTeam(Hero);
+        Until(() => mUI.teaminvitePanel != null);
+        Assert.Contains("邀请你加入队伍", Commands.Show("UI/Windows/TeamInvitePanel(Clone)"));
+
+        Do("send UI/Windows/TeamInvitePanel(Clone) AgreeJoinGroup");
+        string team = Until("UI/_BGController/TeamPanel(Clone)/TeamItem", "NAME  UILabel: \"" + Hero + "\"");
+        Assert.Contains("NAME  UILabel: \"" + Other + "\"", team);
+        Assert.Equal(Other, Global.mInterClient.mMainCharacter.mGroupLeader);
+        Until(() => mOther.mMainCharacter.mGroupMembers.Count == 2);
+
+        Do("send UI/_BGController/TeamPanel(Clone) Leave_Team");
+        Until(() => Global.mInterClient.mMainCharacter.mGroupID == 0 && mOther.mMainCharacter.mGroupMembers.Count == 1);
+        Until(() => !Commands.Show("UI/_BGController/TeamPanel(Clone)/TeamItem").Contains("NAME"));
+    }
+
+    [Fact]
+    public void The_leader_invites_from_the_other_players_panel_hands_the_lead_over_and_is_kicked_out()
+    {
+        mOther = OtherEnters();
+        EnterWorld();
+        Do("send UI/mShortcutBar/Items/TeamButton OnClick");
+        Until(() => mUI.teamPanel != null);
+        Do("send UI/_BGController/TeamPanel(Clone) Creat_Team");
+        Until(() => Global.mInterClient.mMainCharacter.mGroupID != 0);
+        int group = Global.mInterClient.mMainCharacter.mGroupID;
+        mOther.AgreeInviteGroup(Hero, group);           // 没有邀请：不收
+        Until(() => { Do("hero " + Other); return Shown("UI/OplayerS/PortraitPanel"); });
+        Do("send UI/OplayerS Team");
+        Until(() => mOther.mMainCharacter.mGroupID == 0 && mHost.World.Find("other", Other).GroupInvite == group);
+        mOther.AgreeInviteGroup(Hero, group);
+        Until("UI/_BGController/TeamPanel(Clone)/TeamItem", "NAME  UILabel: \"" + Other + "\"");
+
+        Do("send UI/_BGController/TeamPanel(Clone)/TeamItem/" + Other + " OnClick");
+        Do("send UI/_BGController/TeamPanel(Clone) Transfer_Captain");
+        Until(() => Global.mInterClient.mMainCharacter.mGroupLeader == Other && mOther.mMainCharacter.mGroupLeader == Other);
+        mOther.GroupKickMember(Hero);
+        Until(() => Global.mInterClient.mMainCharacter.mGroupID == 0 && mOther.mMainCharacter.mGroupMembers.Count == 1);
+    }
+
+    [Fact]
+    public void Inviting_oneself_to_a_team_is_refused()
+    {
+        EnterWorld();
+        Global.mInterClient.FastTeam(Hero);
+        Global.mInterClient.CreateGroup(0);
+        Until(() => Global.mInterClient.mMainCharacter.mGroupID != 0);
+        Engine.RunFor(0.5f);
+        Assert.Null(mUI.teaminvitePanel);
+        Assert.Single(Global.mInterClient.mMainCharacter.mGroupMembers);
+    }
+
+    [Fact]
+    public void A_trade_moves_an_item_one_way_and_gold_the_other()
+    {
+        TradeOpened();
+        PutItem(5);
+        mOther.TradeAddGameMoney(500);
+        Until(() => Global.mInterClient.mMainCharacter.mTradeDesGameMoney == 500 && mOther.mMainCharacter.mDesTradeItems.Count == 1);
+        Do("send " + TradePanel + " EnterTransa");
+        mOther.TradeSubmit();
+        Until(() => mUI.TransactionPanel == null && Global.mInterClient.mMainCharacter.mGameMoney == GameWorld.START_MONEY + 500);
+
+        Assert.False(Global.mInterClient.mMainCharacter.mItems.ContainsKey(5));
+        Until(() => mOther.mMainCharacter.mGameMoney == GameWorld.START_MONEY - 500);
+        Assert.Equal(2, mHost.World.CountItem(mHost.World.Find("other", Other), 20002));     // his own and the one he got
+    }
+
+    [Fact]
+    public void A_bound_item_stays_out_of_a_trade_and_a_cancelled_trade_moves_nothing()
+    {
+        TradeOpened();
+        PutItem(3);                                     // 鹿血，绑定的：界面不放
+        Global.mInterClient.TradeAddItem(3, 10051);     // 服务器也不收
+        PutItem(5);
+        mOther.TradeAddGameMoney(500);
+        Until(() => Global.mInterClient.mMainCharacter.mTradeDesGameMoney == 500 && mOther.mMainCharacter.mDesTradeItems.Count == 1);
+        Assert.True(mOther.mMainCharacter.mDesTradeItems.ContainsKey(5));
+
+        Do("send " + TradePanel + " CloseTransa");
+        Until(() => mUI.TransactionPanel == null && mOther.mMainCharacter.mTradeTarget == "");
+        Character hero = mHost.World.Find("c1w_tester", Hero);
+        Assert.Equal((GameWorld.START_MONEY, 1), (hero.GameMoney, mHost.World.CountItem(hero, 20002)));
+        Assert.Equal(GameWorld.START_MONEY, mHost.World.Find("other", Other).GameMoney);
+    }
+
+    private const string TradePanel = "UI/_BGController/TransactionPanel(Clone)";
+
+    // The other player invites the hero to trade; the hero accepts on the confirm panel: the trade panel opens.
+    private void TradeOpened()
+    {
+        mOther = OtherEnters();
+        EnterWorld();
+        mOther.TradeInvite(Hero);
+        Until(() => Shown("UI/OplayerS/ConfirmPanel(Clone)"));
+        Do("send UI/OplayerS EnterRequest");
+
+        Until(() => mUI.TransactionPanel != null && Shown(TradePanel + "/EquipItemPanel/Item5"));
+    }
+
+    // A tap on the bag item at that position, then the button that puts it in the trade.
+    private static void PutItem(int position)
+    {
+        Do("send " + TradePanel + " showPanel " + TradePanel + "/EquipItemPanel/Item" + position);
+        Do("send " + TradePanel + " PutToTransaction");
     }
 
     // Both characters at that level before they enter.
@@ -130,5 +286,4 @@ public class SocialJobsTests : PlayerScene
         }
         Assert.True(done());
     }
-
 }
