@@ -67,7 +67,7 @@ namespace Player
             ui.AddComponent<AudioSource>();
             UIMsgReceive hub = ui.AddComponent<UIMsgReceive>();
             // The shortcut bar's settings, mall, guild, team, chat, friends and ranking buttons among its item buttons (what ShortcutSendMsg's keys open).
-            foreach (string key in new[] { "Set", "Mall", "Guild", "Team", "Chat", "Friends", "Ranking" })
+            foreach (string key in new[] { "Set", "Mall", "Guild", "Team", "Chat", "Friends", "Ranking", "Furnace", "Wing", "Mount" })
             {
                 GameObject button = new GameObject(key + "Button");
                 button.transform.parent = hub.mShortcutBar.Items.transform;

@@ -303,6 +303,12 @@ namespace GameServer
                         handleNpc(cmd, req);
                     }
                     break;
+                case REQ_EQUIP_DATA: case UPGRADE_EQUIP: case REQ_FAST:
+                    if (chr != null)
+                    {
+                        furnace(cmd, chr, req);
+                    }
+                    break;
                 default:
                     Console.Error.WriteLine("GameServer: request 0x" + cmd.ToString("X4") + " not served by the stand-in");
                     break;

@@ -67,6 +67,7 @@ namespace GameServer
                 chr.Hp = chr.MaxHp;
                 chr.Mp = chr.MaxMp;
                 startItems(chr);
+                startFurnace(chr);
                 chars.Add(chr);
                 return 100;
             }
@@ -107,6 +108,7 @@ namespace GameServer
                 sendMap(conn, MapOf(chr));
                 enterItems(conn, chr);
                 enterSocial(chr);
+                enterFurnace(conn, chr);
             }
         }
 

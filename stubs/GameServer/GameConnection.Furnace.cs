@@ -1,0 +1,75 @@
+// Stand-in for the game server's answers to the furnace: strengthening (one try, one-key), each computed from the
+// character's stones, bound gold and slot levels.
+using InterMsg;
+
+namespace GameServer
+{
+    public partial class GameConnection
+    {
+        private const int REQ_EQUIP_DATA = 0x34C3;
+        private const int UPGRADE_EQUIP = 0x3A10;
+        private const int REQ_FAST = 0x3FD6;
+
+        private void furnace(int cmd, Character chr, ByteArray req)
+        {
+            GameWorld world = mHost.World;
+            int pos = req.readInt();
+            switch (cmd)
+            {
+                case REQ_EQUIP_DATA:
+                    req.readInt();                      // 客户端记的等级
+                    if (GameWorld.StrengthenSlot(chr, pos))
+                    {
+                        Send(Messages.EquipData(pos, world.StrengthenLevel(chr, pos)));
+                    }
+                    break;
+                case UPGRADE_EQUIP:
+                    req.readInt();                      // 保护符的位置
+                    strengthenResult(chr, pos, world.Strengthen(chr, pos));
+                    break;
+                case REQ_FAST:
+                    {
+                        req.readInt();                  // 用、买保护符的几率
+                        req.readInt();
+                        int times = req.readInt();
+                        int gold = 0, stones = 0, count = 0, res = 100;
+                        for (; count < times && (res == 100 || res == 101); count++)
+                        {
+                            int level = world.StrengthenLevel(chr, pos);
+                            res = world.Strengthen(chr, pos);
+                            if (res == 100 || res == 101)
+                            {
+                                gold += GameWorld.StrengthenGold(level);
+                                stones += GameWorld.StrengthenStones(level);
+                            }
+                            else
+                            {
+                                break;
+                            }
+                        }
+                        Send(Messages.FastStrengthen(pos, world.StrengthenLevel(chr, pos), gold, stones, count));
+                        if (GameWorld.StrengthenSlot(chr, pos))
+                        {
+                            Send(Messages.EquipData(pos, world.StrengthenLevel(chr, pos)));
+                        }
+                    }
+                    break;
+            }
+        }
+
+        // 强化的结果：绑金不够是 RES_UPGRADE_NOGOLD，别的是 RES_UPGRADE_EQUIP，再给那一栏的下一级
+        private void strengthenResult(Character chr, int pos, int res)
+        {
+            if (res == 105)
+            {
+                Send(Messages.Int(InterCommand.RES_UPGRADE_NOGOLD, GameWorld.STRENGTHEN_STONE));
+                return;
+            }
+            Send(Messages.Result(InterCommand.RES_UPGRADE_EQUIP, res));
+            if (GameWorld.StrengthenSlot(chr, pos))
+            {
+                Send(Messages.EquipData(pos, mHost.World.StrengthenLevel(chr, pos)));
+            }
+        }
+    }
+}

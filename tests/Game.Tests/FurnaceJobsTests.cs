@@ -1,0 +1,66 @@
+using GameServer;
+using Player;
+using UnityEngine;
+using Xunit;
+
+// The furnace (strengthening, gems, polishing and washing, super-equip compose, the ring), the wing and the mount,
+// through the Player's scene and the server stand-in: each opens from its shortcut and changes what the server keeps
+// from the character's materials.
+[Collection("InterClientEvent")]
+public class FurnaceJobsTests : PlayerScene
+{
+    private const string Smelter = "UI/_BGController/smelterBar(Clone)/SmelterPanel";
+    private readonly Character mChr;
+
+    public FurnaceJobsTests()
+    {
+        mHost.World.CreateCharacter("c1w_tester", "勇士", 100, 200);
+        mChr = mHost.World.Find("c1w_tester", "勇士");
+    }
+
+    [Fact]
+    public void Strengthening_raises_the_weapon_slot_and_spends_the_stone_and_bound_gold()
+    {
+        EnterWorld();
+        OpenFurnace();
+        string panel = Smelter + "/EquipIntensifyPanel(Clone)";
+        Until(panel + "/Info", "Stone  UILabel: \"1个强化石\"");
+        Do("send " + panel + " ItemIntensify");
+        Until(panel + "/Equips/Weapon", "[强化1级]");
+        Until(panel + "/Info", "Stone  UILabel: \"2个强化石\"");
+        Assert.Equal(1, mHost.World.StrengthenLevel(mChr, 100));
+        Assert.Equal(9, mHost.World.CountItem(mChr, GameWorld.STRENGTHEN_STONE));
+        Assert.Equal(GameWorld.START_MONEY_BIND - 100, mChr.GameMoneyBind);
+        Until(() => Global.mInterClient.mMainCharacter.mGameMoneyBind == GameWorld.START_MONEY_BIND - 100);
+    }
+
+    [Fact]
+    public void Strengthening_is_refused_above_the_hero_level_and_without_stones_or_bound_gold()
+    {
+        Assert.Equal(104, mHost.World.Strengthen(mChr, 200));
+        Assert.Equal(100, mHost.World.Strengthen(mChr, 112));
+        Assert.Equal(103, mHost.World.Strengthen(mChr, 112));
+        mChr.Level = 10;
+        mChr.GameMoneyBind = GameWorld.StrengthenGold(1) - 1;
+        Assert.Equal(105, mHost.World.Strengthen(mChr, 112));
+        mChr.GameMoneyBind = 100000;
+        mHost.World.TakeItemType(mChr, GameWorld.STRENGTHEN_STONE, mHost.World.CountItem(mChr, GameWorld.STRENGTHEN_STONE) - 1);
+        Assert.Equal(102, mHost.World.Strengthen(mChr, 112));
+        Assert.Equal(1, mHost.World.StrengthenLevel(mChr, 112));
+        Assert.Equal(1, mHost.World.CountItem(mChr, GameWorld.STRENGTHEN_STONE));
+    }
+
+    private void OpenFurnace()
+    {
+        Do("send UI/mShortcutBar/Items/FurnaceButton OnClick");
+        Until(() => mUI.smelterPanel != null);
+    }
+
+    private void EnterWorld()
+    {
+        ToCharacterSelect();
+        Engine.RunFor(0.5f);
+        Do("send " + Select + " StartGame");
+        Until(() => mUI._DisplayGround.initflag == 2 && mUI.loadingPanel == null);
+    }
+}
