@@ -9,6 +9,7 @@ namespace GameServer
         private const int REQ_EQUIP_DATA = 0x34C3;
         private const int UPGRADE_EQUIP = 0x3A10;
         private const int REQ_FAST = 0x3FD6;
+        private const int GEM_STONE_FUSION = 0x3A12;
 
         private void furnace(int cmd, Character chr, ByteArray req)
         {
@@ -52,6 +53,14 @@ namespace GameServer
                         {
                             Send(Messages.EquipData(pos, world.StrengthenLevel(chr, pos)));
                         }
+                    }
+                    break;
+                case GEM_STONE_FUSION:
+                    {
+                        int pos2 = req.readInt();
+                        int gem = req.readInt();
+                        req.readInt();                  // 幸运符的位置
+                        Send(Messages.GemFusion(gem, pos, world.GemFusion(chr, pos, pos2, gem)));
                     }
                     break;
             }

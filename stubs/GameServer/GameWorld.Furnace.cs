@@ -9,8 +9,11 @@ namespace GameServer
     {
         public const int STRENGTHEN_STONE = 19016;      // 强化面板按名字“强化石”数背包里的石头
         public const int START_MONEY_BIND = 5000;
-        // 新角色熔炉用的材料：强化石
-        private static readonly int[,] START_FURNACE = { { STRENGTHEN_STONE, 10, 0 } };
+        public const int GEM_CHIP = 139000;             // 宝石碎片：每种宝石最低一级的材料
+        // 新角色熔炉用的材料：强化石、宝石碎片
+        private static readonly int[,] START_FURNACE = { { STRENGTHEN_STONE, 10, 0 }, { GEM_CHIP, 2, 0 } };
+        // 宝石合成的成功率，按合成出的宝石的级（编号的个位），同合成面板上显示的
+        private static readonly int[] GEM_PROB = { 100, 90, 80, 50, 30, 20, 10, 10, 10, 10 };
         private readonly Random mFurnaceRandom = new Random();
 
         private void startFurnace(Character chr)
@@ -99,6 +102,41 @@ namespace GameServer
                 }
                 SendAttributes(chr);
                 return ok ? 100 : 101;
+            }
+        }
+    
+        // 宝石合成的材料：同色低一级的宝石，最低一级用宝石碎片
+        public static int GemMaterial(int gem)
+        {
+            return gem % 10 == 0 ? GEM_CHIP : gem - 1;
+        }
+
+        // 两颗材料（背包里的两格，或同一格里的两颗）合成 gem：100 成功，101 没成（材料照花），102 材料不对或不够，103 背包满了
+        public int GemFusion(Character chr, int pos1, int pos2, int gem)
+        {
+            lock (mLock)
+            {
+                Item one, two;
+                int material = GemMaterial(gem);
+                if (ItemTable.Find(gem) == null || gem < 130000 || gem >= GEM_CHIP || !chr.Items.TryGetValue(pos1, out one) || !chr.Items.TryGetValue(pos2, out two)
+                    || one.TypeId != material || two.TypeId != material || pos1 < 0 || pos1 >= Character.BAG_SIZE || pos2 < 0 || pos2 >= Character.BAG_SIZE
+                    || (pos1 == pos2 && one.Count < 2))
+                {
+                    return 102;
+                }
+                bool frees = pos1 == pos2 ? one.Count == 2 : one.Count == 1 || two.Count == 1;
+                if (room(chr, gem, 0, 0) < 1 && !frees)
+                {
+                    return 103;
+                }
+                TakeItem(chr, pos1, 1);
+                TakeItem(chr, pos2, 1);
+                if (mFurnaceRandom.Next(100) >= GEM_PROB[gem % 10])
+                {
+                    return 101;
+                }
+                GiveItem(chr, gem, 1, 0);
+                return 100;
             }
         }
     }

@@ -51,5 +51,15 @@ namespace GameServer
             ba.writeInt(count);
             return ba;
         }
+    
+        // 宝石合成的结果：宝石、材料的位置、结果
+        public static ByteArray GemFusion(int gem, int pos, int res)
+        {
+            ByteArray ba = New(InterCommand.RES_GEM_STONE_FUSION);
+            ba.writeInt(gem);
+            ba.writeInt(pos);
+            ba.writeInt(res);
+            return ba;
+        }
     }
 }

@@ -50,6 +50,50 @@ public class FurnaceJobsTests : PlayerScene
         Assert.Equal(1, mHost.World.CountItem(mChr, GameWorld.STRENGTHEN_STONE));
     }
 
+    [Fact]
+    public void Two_gem_chips_make_the_first_red_gem_in_the_bag()
+    {
+        EnterWorld();
+        OpenFurnace();
+        string bar = "send UI/_BGController/smelterBar(Clone) ";
+        // 第一次打开时图标才下载；再打开一次，材料的图标在了
+        Do(bar + "ShowBsHcUI");
+        Until(() => System.IO.File.Exists(Global.APP_Path + "/cache/data/i/139000.jpg"));
+        Do(bar + "ShowBsXqUI");
+        Do(bar + "ShowBsHcUI");
+        Until(Smelter + "/GemCompoundPanel(Clone)/GemListPanel/Gem0", "红宝石零级");
+        Do("send " + Smelter + "/GemCompoundPanel(Clone) GemCompound_Click");
+        Until(() => mHost.World.CountItem(mChr, 130000) == 1);
+        Assert.Equal(0, mHost.World.CountItem(mChr, GameWorld.GEM_CHIP));
+        Do(bar + "ShowBsXqUI");
+        string list = Until(Smelter + "/GemStoneInlayPanel(Clone)/KeXiangqianBs", "Num  UILabel: \"1\"");
+        Assert.Contains("Num  UILabel: \"2\"", list);
+    }
+
+    [Fact]
+    public void A_gem_needs_two_of_the_gem_below_it_and_room_in_the_bag()
+    {
+        int chips = FirstPosition(GameWorld.GEM_CHIP);
+        int reds = FirstPosition(130001);
+        Assert.Equal(102, mHost.World.GemFusion(mChr, reds, reds, 130003));
+        Assert.Equal(102, mHost.World.GemFusion(mChr, chips, reds, 130000));
+        Assert.Equal(100, mHost.World.GemFusion(mChr, chips, chips, 130000));
+        Assert.Equal(102, mHost.World.GemFusion(mChr, chips, chips, 130000));
+        Assert.Equal(1, mHost.World.CountItem(mChr, 130000));
+    }
+
+    private int FirstPosition(int typeId)
+    {
+        foreach (GameServer.Item item in mChr.Items.Values)
+        {
+            if (item.TypeId == typeId)
+            {
+                return item.Position;
+            }
+        }
+        return -1;
+    }
+
     private void OpenFurnace()
     {
         Do("send UI/mShortcutBar/Items/FurnaceButton OnClick");
