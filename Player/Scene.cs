@@ -19,8 +19,9 @@ namespace Player
             Engine.Reset();
             // The game's statics as a new process has them, where a scene loaded before in this process (tests load
             // several) changed them: each scene's game hub adds its handler for the loaded world data, the world display
-            // starts once, a disconnect in the world leaves the automatic login on.
+            // starts once, a disconnect in the world leaves the automatic login on, the files loaded are not asked again.
             GarteRel.GarteRelEvent.ENTERGAMEOK = null;
+            Global.netload = new GarteRel.NetLoadData();
             DisplayMap.isStart = false;
             DisplayMap.mIsAutoLogin = false;
             Application.dataPath = AppContext.BaseDirectory;

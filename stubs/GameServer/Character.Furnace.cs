@@ -3,6 +3,12 @@ using System.Collections.Generic;
 
 namespace GameServer
 {
+    public partial class Item
+    {
+        public readonly int[] Add = new int[5];     // 抛光随出的附加属性：防御、魔防、攻击、魔法、道术
+        public readonly int[] Stones = new int[4];  // 镶嵌的四颗宝石
+    }
+
     public partial class Character
     {
         public readonly Dictionary<int, int> Strengthen = new Dictionary<int, int>();     // 强化的装备栏（100*(职业+1)+栏位）→ 等级

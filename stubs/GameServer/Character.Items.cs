@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace GameServer
 {
-    public class Item
+    public partial class Item
     {
         public int Position;        // 背包 0–48，身上负数，仓库 1000 起，寻宝仓库 2000–2359
         public int TypeId;

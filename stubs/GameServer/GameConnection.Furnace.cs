@@ -1,5 +1,6 @@
 // Stand-in for the game server's answers to the furnace: strengthening (one try, one-key), each computed from the
 // character's stones, bound gold and slot levels.
+using System;
 using InterMsg;
 
 namespace GameServer
@@ -10,6 +11,10 @@ namespace GameServer
         private const int UPGRADE_EQUIP = 0x3A10;
         private const int REQ_FAST = 0x3FD6;
         private const int GEM_STONE_FUSION = 0x3A12;
+        private const int GEM_STONE_INLAY = 0x3A14;
+        private const int DESTROY_STONE = 0x34C4;
+        private const int RERAND_ADD = 0x3A20;
+        private const int EQUIP_CLEAN = 0x3A60;
 
         private void furnace(int cmd, Character chr, ByteArray req)
         {
@@ -62,6 +67,35 @@ namespace GameServer
                         req.readInt();                  // 幸运符的位置
                         Send(Messages.GemFusion(gem, pos, world.GemFusion(chr, pos, pos2, gem)));
                     }
+                    break;
+                case GEM_STONE_INLAY:
+                    {
+                        int[] gems = { pos, req.readInt(), req.readInt(), req.readInt() };
+                        int equipPos = req.readInt();
+                        Item first;
+                        chr.Items.TryGetValue(Array.Find(gems, p => p >= 0), out first);
+                        int type = first != null ? first.TypeId : 0;
+                        Send(Messages.GemInlay(type, equipPos, world.GemInlay(chr, gems, equipPos)));
+                    }
+                    break;
+                case DESTROY_STONE:
+                    {
+                        int hole = req.readInt() / 100 - 32;    // 3200、3300、3400、3500：第一到第四个孔
+                        Send(Messages.GemInlay(0, pos, world.GemTakeOff(chr, pos, hole)));
+                    }
+                    break;
+                case RERAND_ADD:
+                    {
+                        int attr = world.Polish(chr, pos, req.readInt());
+                        Send(Messages.Result(InterCommand.RES_RERANDADD, attr >= 0 ? 100 : 101));
+                        if (attr >= 0)
+                        {
+                            Send(Messages.WashAdd(GameWorld.ADD_NAMES[attr], chr.Items[pos].Add[attr]));
+                        }
+                    }
+                    break;
+                case EQUIP_CLEAN:
+                    Send(Messages.Result(InterCommand.RES_CLEAN, world.CleanAdd(chr, pos) ? 100 : 101));
                     break;
             }
         }

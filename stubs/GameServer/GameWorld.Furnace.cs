@@ -12,6 +12,9 @@ namespace GameServer
         public const int GEM_CHIP = 139000;             // 宝石碎片：每种宝石最低一级的材料
         // 新角色熔炉用的材料：强化石、宝石碎片
         private static readonly int[,] START_FURNACE = { { STRENGTHEN_STONE, 10, 0 }, { GEM_CHIP, 2, 0 } };
+        // 新角色戴着的头盔（镶嵌、抛光要身上的装备）
+        public const int START_HELMET = 40001;
+        public static readonly string[] ADD_NAMES = { "防御", "魔防", "攻击", "魔法", "道术" };
         // 宝石合成的成功率，按合成出的宝石的级（编号的个位），同合成面板上显示的
         private static readonly int[] GEM_PROB = { 100, 90, 80, 50, 30, 20, 10, 10, 10, 10 };
         private readonly Random mFurnaceRandom = new Random();
@@ -23,6 +26,8 @@ namespace GameServer
             {
                 add(chr, START_FURNACE[i, 0], START_FURNACE[i, 1], START_FURNACE[i, 2], 0);
             }
+            int helmet = ItemTable.Find(START_HELMET).Slot;
+            chr.Items[helmet] = new Item { Position = helmet, TypeId = START_HELMET };
         }
 
         // 进入地图时：强化过的装备栏
@@ -137,6 +142,104 @@ namespace GameServer
                 }
                 GiveItem(chr, gem, 1, 0);
                 return 100;
+            }
+        }
+    
+        // 镶嵌：背包里的宝石（每孔一个位置，-1 不镶）放进身上那件装备的空孔：100 成功，102 宝石、孔或装备不对
+        public int GemInlay(Character chr, int[] gems, int equipPos)
+        {
+            lock (mLock)
+            {
+                Item equip;
+                if (equipPos >= -1 || !chr.Items.TryGetValue(equipPos, out equip))
+                {
+                    return 102;
+                }
+                int count = 0;
+                for (int i = 0; i < 4; i++)
+                {
+                    Item gem;
+                    if (gems[i] < 0)
+                    {
+                        continue;
+                    }
+                    if (equip.Stones[i] != 0 || gems[i] >= Character.BAG_SIZE || !chr.Items.TryGetValue(gems[i], out gem) || gem.TypeId < 130000 || gem.TypeId >= GEM_CHIP
+                        || Array.FindAll(gems, p => p == gems[i]).Length > gem.Count)
+                    {
+                        return 102;
+                    }
+                    count++;
+                }
+                if (count == 0)
+                {
+                    return 102;
+                }
+                for (int i = 0; i < 4; i++)
+                {
+                    if (gems[i] >= 0)
+                    {
+                        equip.Stones[i] = chr.Items[gems[i]].TypeId;
+                        TakeItem(chr, gems[i], 1);
+                    }
+                }
+                sendItem(chr, equipPos);
+                return 100;
+            }
+        }
+
+        // 卸下宝石（孔 0–3）回到背包：100 成功，102 那个孔空着，103 背包满了
+        public int GemTakeOff(Character chr, int equipPos, int hole)
+        {
+            lock (mLock)
+            {
+                Item equip;
+                if (equipPos >= -1 || hole < 0 || hole > 3 || !chr.Items.TryGetValue(equipPos, out equip) || equip.Stones[hole] == 0)
+                {
+                    return 102;
+                }
+                if (!GiveItem(chr, equip.Stones[hole], 1, 0))
+                {
+                    return 103;
+                }
+                equip.Stones[hole] = 0;
+                sendItem(chr, equipPos);
+                return 100;
+            }
+        }
+
+        // 抛光：花背包里的一块强化石，身上那件装备的附加属性重随一条（哪一条、加几都随机）；返回那一条，-1 是装备或强化石不对
+        public int Polish(Character chr, int equipPos, int stonePos)
+        {
+            lock (mLock)
+            {
+                Item equip, stone;
+                if (equipPos >= -1 || !chr.Items.TryGetValue(equipPos, out equip) || stonePos < 0 || stonePos >= Character.BAG_SIZE
+                    || !chr.Items.TryGetValue(stonePos, out stone) || stone.TypeId < 19016 || stone.TypeId > 19020)
+                {
+                    return -1;
+                }
+                TakeItem(chr, stonePos, 1);
+                Array.Clear(equip.Add, 0, equip.Add.Length);
+                int attr = mFurnaceRandom.Next(equip.Add.Length);
+                equip.Add[attr] = 1 + mFurnaceRandom.Next(3);
+                sendItem(chr, equipPos);
+                return attr;
+            }
+        }
+
+        // 还原：附加属性清掉；false 是没有那件装备
+        public bool CleanAdd(Character chr, int equipPos)
+        {
+            lock (mLock)
+            {
+                Item equip;
+                if (equipPos >= -1 || !chr.Items.TryGetValue(equipPos, out equip))
+                {
+                    return false;
+                }
+                Array.Clear(equip.Add, 0, equip.Add.Length);
+                sendItem(chr, equipPos);
+                return true;
             }
         }
     }

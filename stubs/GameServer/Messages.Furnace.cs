@@ -61,5 +61,24 @@ namespace GameServer
             ba.writeInt(res);
             return ba;
         }
+    
+        // 镶嵌、卸下宝石的结果：宝石、装备的位置、结果
+        public static ByteArray GemInlay(int gem, int equipPos, int res)
+        {
+            ByteArray ba = New(InterCommand.RES_GEM_STONE_INLAY);
+            ba.writeInt(gem);
+            ba.writeInt(equipPos);
+            ba.writeInt(res);
+            return ba;
+        }
+
+        // 抛光随出的附加属性：属性名、加几
+        public static ByteArray WashAdd(string attr, int add)
+        {
+            ByteArray ba = New(InterCommand.NOTIFY_WASH_ADD);
+            WriteString(ba, attr);
+            ba.writeInt(add);
+            return ba;
+        }
     }
 }

@@ -20,12 +20,12 @@ namespace GameServer
             ba.writeInt(item != null ? item.Flags : 0);
             for (int i = 0; i < 20; i++)    // 等级、强化次数、附加和强化的属性、幸运、显示标志、保护、加 HP MP、洗炼、暴击
             {
-                ba.writeInt(0);
+                ba.writeInt(item != null && i >= 2 && i < 7 ? item.Add[i - 2] : 0);
             }
             ba.writeInt(item != null ? item.Count : 0);
             for (int i = 0; i < 17; i++)    // 宝石四颗、法宝
             {
-                ba.writeInt(0);
+                ba.writeInt(item != null && i < 4 ? item.Stones[i] : 0);
             }
             ba.writeInt(def != null ? def.Power : 0);
             return ba;

@@ -60,7 +60,9 @@ public class FurnaceJobsTests : PlayerScene
         Do(bar + "ShowBsHcUI");
         Until(() => System.IO.File.Exists(Global.APP_Path + "/cache/data/i/139000.jpg"));
         Do(bar + "ShowBsXqUI");
+        Until(() => Tabs().GemStoneInnlayPanel != null);
         Do(bar + "ShowBsHcUI");
+        Until(() => Tabs().GemCompoundPanel != null);
         Until(Smelter + "/GemCompoundPanel(Clone)/GemListPanel/Gem0", "红宝石零级");
         Do("send " + Smelter + "/GemCompoundPanel(Clone) GemCompound_Click");
         Until(() => mHost.World.CountItem(mChr, 130000) == 1);
@@ -80,6 +82,77 @@ public class FurnaceJobsTests : PlayerScene
         Assert.Equal(100, mHost.World.GemFusion(mChr, chips, chips, 130000));
         Assert.Equal(102, mHost.World.GemFusion(mChr, chips, chips, 130000));
         Assert.Equal(1, mHost.World.CountItem(mChr, 130000));
+    }
+
+    [Fact]
+    public void A_gem_from_the_list_is_set_in_the_worn_helmet()
+    {
+        EnterWorld();
+        OpenFurnace();
+        string bar = "send UI/_BGController/smelterBar(Clone) ";
+        string inlay = Smelter + "/GemStoneInlayPanel(Clone)";
+        Do(bar + "ShowBsXqUI");
+        Until(() => System.IO.File.Exists(Global.APP_Path + "/cache/data/i/130001.jpg"));
+        Do(bar + "ShowBsHcUI");
+        Until(() => Tabs().GemCompoundPanel != null);
+        Do(bar + "ShowBsXqUI");
+        Until(() => Tabs().GemStoneInnlayPanel != null);
+        Until(inlay + "/Equips/Equip0", "青铜头盔");
+        Do("send " + inlay + " maozi");
+        Do("send " + inlay + " getGemClickNum 0");
+        Do("send " + inlay + " UseGem");
+        Do("send " + inlay + " GemStoneInlay_Click");
+        Until(() => ClientItem(-8) != null && ClientItem(-8).mStone1 == 130001);
+        Assert.Equal(130001, mChr.Items[-8].Stones[0]);
+        Assert.Equal(1, mHost.World.CountItem(mChr, 130001));
+        Until(inlay + "/KeXiangqianBs", "Num  UILabel: \"1\"");
+    }
+
+    [Fact]
+    public void Polishing_spends_a_stone_and_rolls_the_helmets_added_attribute()
+    {
+        EnterWorld();
+        OpenFurnace();
+        string polished = Smelter + "/EquipPolishedPanel(Clone)";
+        Do("send UI/_BGController/smelterBar(Clone) ShowZbXlUI");
+        Until(polished + "/Label_Equip", "青铜头盔");
+        Do("send " + polished + " Polished_Click");
+        string result = Until(polished + "/Label_Result", " +");
+        int attr = System.Array.FindIndex(mChr.Items[-8].Add, a => a > 0);
+        Assert.Contains(GameWorld.ADD_NAMES[attr] + " +" + mChr.Items[-8].Add[attr], result);
+        Assert.Equal(9, mHost.World.CountItem(mChr, GameWorld.STRENGTHEN_STONE));
+        Do("send " + polished + " Wash_Click");
+        Until(() => System.Array.TrueForAll(mChr.Items[-8].Add, a => a == 0));
+    }
+
+    [Fact]
+    public void Inlay_needs_a_gem_and_an_empty_hole_and_a_gem_taken_off_goes_back_to_the_bag()
+    {
+        int reds = FirstPosition(130001);
+        int chips = FirstPosition(GameWorld.GEM_CHIP);
+        Assert.Equal(102, mHost.World.GemInlay(mChr, new[] { chips, -1, -1, -1 }, -8));
+        Assert.Equal(102, mHost.World.GemInlay(mChr, new[] { reds, -1, -1, -1 }, reds));
+        Assert.Equal(100, mHost.World.GemInlay(mChr, new[] { reds, -1, -1, -1 }, -8));
+        Assert.Equal(102, mHost.World.GemInlay(mChr, new[] { reds, -1, -1, -1 }, -8));
+        Assert.Equal(102, mHost.World.GemTakeOff(mChr, -8, 1));
+        Assert.Equal(100, mHost.World.GemTakeOff(mChr, -8, 0));
+        Assert.Equal(2, mHost.World.CountItem(mChr, 130001));
+        Assert.Equal(0, mChr.Items[-8].Stones[0]);
+        mHost.World.TakeItemType(mChr, GameWorld.STRENGTHEN_STONE, 10);
+        Assert.Equal(-1, mHost.World.Polish(mChr, -8, reds));
+    }
+
+    private Smelter Tabs()
+    {
+        return mUI.smelterPanel.GetComponent<Smelter>();
+    }
+
+    private static InterMsg.InterItem ClientItem(int position)
+    {
+        lock (Global.mInterClient.mMainCharacter.mItems)
+        {
+            return Global.mInterClient.mMainCharacter.mItems.ContainsKey(position) ? (InterMsg.InterItem)Global.mInterClient.mMainCharacter.mItems[position] : null;
+        }
     }
 
     private int FirstPosition(int typeId)
@@ -108,3 +181,4 @@ public class FurnaceJobsTests : PlayerScene
         Until(() => mUI._DisplayGround.initflag == 2 && mUI.loadingPanel == null);
     }
 }
+
