@@ -1,6 +1,7 @@
 // Stand-in for the game server's answers to the furnace: strengthening (one try, one-key), each computed from the
 // character's stones, bound gold and slot levels.
 using System;
+using System.Text;
 using InterMsg;
 
 namespace GameServer
@@ -98,6 +99,39 @@ namespace GameServer
                     Send(Messages.Result(InterCommand.RES_CLEAN, world.CleanAdd(chr, pos) ? 100 : 101));
                     break;
             }
+        }
+
+        // 熔炉的脚本窗口（IconTalk 的键）：神器戒指、翅膀、坐骑；别的键不归这里
+        private bool furnaceTalk(Character chr, string key, string param)
+        {
+            GameWorld world = mHost.World;
+            switch (key)
+            {
+                case "shenqijiezhi":
+                    // 100：戒指表 ##名字_图_碎片数_领取参数_说明##…；hc编号：合成那一个，成了回 图?
+                    if (param == "100")
+                    {
+                        StringBuilder sb = new StringBuilder();
+                        for (int i = 0; i < GameWorld.RINGS.GetLength(0); i++)
+                        {
+                            ItemDef def = world.ItemTable.Find((int)GameWorld.RINGS[i, 0]);
+                            sb.Append("##").Append(def.Name).Append('_').Append(GameWorld.RINGS[i, 1]).Append('_').Append(GameWorld.RINGS[i, 2])
+                                .Append("_hc").Append(def.Id).Append('_').Append(def.Desp).Append("##");
+                        }
+                        Send(Messages.TalkWindow(42, 0, sb + "?"));
+                        return true;
+                    }
+                    for (int i = 0; i < GameWorld.RINGS.GetLength(0); i++)
+                    {
+                        if (param == "hc" + GameWorld.RINGS[i, 0])
+                        {
+                            Send(Messages.TalkWindow(42, 1, world.ComposeRing(chr, i) == 100 ? GameWorld.RINGS[i, 1] + "?" : ""));
+                            return true;
+                        }
+                    }
+                    return false;
+            }
+            return false;
         }
 
         // 强化的结果：绑金不够是 RES_UPGRADE_NOGOLD，别的是 RES_UPGRADE_EQUIP，再给那一栏的下一级

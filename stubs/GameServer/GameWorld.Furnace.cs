@@ -10,8 +10,11 @@ namespace GameServer
         public const int STRENGTHEN_STONE = 19016;      // 强化面板按名字“强化石”数背包里的石头
         public const int START_MONEY_BIND = 5000;
         public const int GEM_CHIP = 139000;             // 宝石碎片：每种宝石最低一级的材料
-        // 新角色熔炉用的材料：强化石、宝石碎片
-        private static readonly int[,] START_FURNACE = { { STRENGTHEN_STONE, 10, 0 }, { GEM_CHIP, 2, 0 } };
+        // 新角色熔炉用的材料：强化石、宝石碎片、戒指碎片
+        public const int RING_CHIP = 19063;             // 戒指碎片：合成神器戒指
+        private static readonly int[,] START_FURNACE = { { STRENGTHEN_STONE, 10, 0 }, { GEM_CHIP, 2, 0 }, { RING_CHIP, 10, 0 } };
+        // 神器戒指：物品编号、图（合成面板上的名字）、要几个碎片
+        public static readonly object[,] RINGS = { { 50101, "fuhuojiezhi", 10 }, { 50102, "hushenjiezhi", 10 }, { 50103, "shixuejiezhi", 10 } };
         // 新角色戴着的头盔（镶嵌、抛光要身上的装备）
         public const int START_HELMET = 40001;
         public static readonly string[] ADD_NAMES = { "防御", "魔防", "攻击", "魔法", "道术" };
@@ -240,6 +243,26 @@ namespace GameServer
                 Array.Clear(equip.Add, 0, equip.Add.Length);
                 sendItem(chr, equipPos);
                 return true;
+            }
+        }
+    
+        // 合成神器戒指（RINGS 的第几个）：碎片换戒指；100 成功，102 碎片不够，103 背包满了
+        public int ComposeRing(Character chr, int ring)
+        {
+            lock (mLock)
+            {
+                int id = (int)RINGS[ring, 0];
+                if (CountItem(chr, RING_CHIP) < (int)RINGS[ring, 2])
+                {
+                    return 102;
+                }
+                if (room(chr, id, 0, 0) < 1)
+                {
+                    return 103;
+                }
+                TakeItemType(chr, RING_CHIP, (int)RINGS[ring, 2]);
+                GiveItem(chr, id, 1, 0);
+                return 100;
             }
         }
     }

@@ -142,6 +142,22 @@ public class FurnaceJobsTests : PlayerScene
         Assert.Equal(-1, mHost.World.Polish(mChr, -8, reds));
     }
 
+    [Fact]
+    public void The_ring_tab_makes_a_ring_from_its_chips()
+    {
+        EnterWorld();
+        OpenFurnace();
+        string ring = Smelter + "/RingPanel(Clone)";
+        Do("send UI/_BGController/smelterBar(Clone) ShowSjHc");
+        Until(ring + "/mShenjieListTran", "hushenjiezhi");
+        Do("send " + ring + " HechengSj");
+        Until(ring + "/mJiezhiPanel", "fuhuojiezhi");
+        Until(ring + "/mMySuipianNumLab", "[00ff00]0[-]");
+        Assert.Equal(1, mHost.World.CountItem(mChr, 50101));
+        Assert.Equal(0, mHost.World.CountItem(mChr, GameWorld.RING_CHIP));
+        Assert.Equal(102, mHost.World.ComposeRing(mChr, 1));
+    }
+
     private Smelter Tabs()
     {
         return mUI.smelterPanel.GetComponent<Smelter>();
