@@ -12,5 +12,19 @@ namespace GameServer
     public partial class Character
     {
         public readonly Dictionary<int, int> Strengthen = new Dictionary<int, int>();     // 强化的装备栏（100*(职业+1)+栏位）→ 等级
+        public int MountType = GameWorld.MOUNT_FIRST;   // 坐骑：阶*10000000 + 星*1000
+        public int MountExp;
+        public bool Mounted;
+
+        // 坐骑的阶（即坐骑的资源号）和星
+        public int MountPhase
+        {
+            get { return MountType / 10000000; }
+        }
+
+        public int MountStar
+        {
+            get { return MountType % 10000000 / 1000; }
+        }
     }
 }

@@ -16,6 +16,8 @@ namespace GameServer
         private const int DESTROY_STONE = 0x34C4;
         private const int RERAND_ADD = 0x3A20;
         private const int EQUIP_CLEAN = 0x3A60;
+        private const int OPERATOR_MOUNT = 0x3FF7;
+        private const int GET_MOUNT_DESP = 0x3FFA;
 
         private void furnace(int cmd, Character chr, ByteArray req)
         {
@@ -95,6 +97,15 @@ namespace GameServer
                         }
                     }
                     break;
+                case GET_MOUNT_DESP:
+                    if (GameWorld.MountTypeValid(pos))
+                    {
+                        Send(Messages.MountDesp(pos));
+                    }
+                    break;
+                case OPERATOR_MOUNT:
+                    world.OperatorMount(chr, pos);
+                    break;
                 case EQUIP_CLEAN:
                     Send(Messages.Result(InterCommand.RES_CLEAN, world.CleanAdd(chr, pos) ? 100 : 101));
                     break;
@@ -130,6 +141,26 @@ namespace GameServer
                         }
                     }
                     return false;
+                case "MountSystem":
+                    // 100：打开坐骑面板（窗口 45 对话 0：有的坐骑类型）；normal：用经验丹升星（对话 1 按钮上的消耗，3 经验变了，4 升星了）
+                    if (param == "100")
+                    {
+                        Send(Messages.TalkWindow(45, 0, chr.MountType + "?"));
+                    }
+                    else if (param == "normal")
+                    {
+                        int res = world.MountUpStar(chr);
+                        Send(Messages.TalkWindow(45, 1, "1_0_" + GameWorld.MOUNT_PILL_EXP + "_normal?"));
+                        if (res == 100 || res == 101)
+                        {
+                            Send(Messages.TalkWindow(45, 3, "?"));
+                        }
+                    }
+                    else
+                    {
+                        return false;
+                    }
+                    return true;
             }
             return false;
         }

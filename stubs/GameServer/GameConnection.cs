@@ -303,7 +303,7 @@ namespace GameServer
                         handleNpc(cmd, req);
                     }
                     break;
-                case REQ_EQUIP_DATA: case UPGRADE_EQUIP: case REQ_FAST: case GEM_STONE_FUSION: case GEM_STONE_INLAY: case DESTROY_STONE: case RERAND_ADD: case EQUIP_CLEAN:
+                case REQ_EQUIP_DATA: case UPGRADE_EQUIP: case REQ_FAST: case GEM_STONE_FUSION: case GEM_STONE_INLAY: case DESTROY_STONE: case RERAND_ADD: case EQUIP_CLEAN: case OPERATOR_MOUNT: case GET_MOUNT_DESP:
                     if (chr != null)
                     {
                         furnace(cmd, chr, req);

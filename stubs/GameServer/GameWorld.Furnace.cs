@@ -1,6 +1,7 @@
 // Stand-in for the game server's furnace: strengthening the equipment slots with stones and bound gold, each level a
 // fixed chance, the materials a new character starts with.
 using System;
+using System.Collections.Generic;
 using InterMsg;
 
 namespace GameServer
@@ -10,9 +11,13 @@ namespace GameServer
         public const int STRENGTHEN_STONE = 19016;      // 强化面板按名字“强化石”数背包里的石头
         public const int START_MONEY_BIND = 5000;
         public const int GEM_CHIP = 139000;             // 宝石碎片：每种宝石最低一级的材料
-        // 新角色熔炉用的材料：强化石、宝石碎片、戒指碎片
+        // 新角色熔炉用的材料：强化石、宝石碎片、戒指碎片、坐骑经验丹
+        public const int MOUNT_FIRST = 10000000;        // 每个角色都有的第一阶坐骑（车驾），0 星
+        public const int MOUNT_MAX_STAR = 5;
+        public const int MOUNT_EXP_PILL = 19070;        // 坐骑经验丹：升星一次用一颗
+        public const int MOUNT_PILL_EXP = 100;
         public const int RING_CHIP = 19063;             // 戒指碎片：合成神器戒指
-        private static readonly int[,] START_FURNACE = { { STRENGTHEN_STONE, 10, 0 }, { GEM_CHIP, 2, 0 }, { RING_CHIP, 10, 0 } };
+        private static readonly int[,] START_FURNACE = { { STRENGTHEN_STONE, 10, 0 }, { GEM_CHIP, 2, 0 }, { RING_CHIP, 10, 0 }, { MOUNT_EXP_PILL, 5, 0 } };
         // 神器戒指：物品编号、图（合成面板上的名字）、要几个碎片
         public static readonly object[,] RINGS = { { 50101, "fuhuojiezhi", 10 }, { 50102, "hushenjiezhi", 10 }, { 50103, "shixuejiezhi", 10 } };
         // 新角色戴着的头盔（镶嵌、抛光要身上的装备）
@@ -33,9 +38,11 @@ namespace GameServer
             chr.Items[helmet] = new Item { Position = helmet, TypeId = START_HELMET };
         }
 
-        // 进入地图时：强化过的装备栏
+        // 进入地图时：坐骑（先给它的定义），强化过的装备栏
         private void enterFurnace(GameConnection conn, Character chr)
         {
+            conn.Send(Messages.MountDesp(chr.MountType));
+            conn.Send(Messages.MountChange(chr));
             foreach (int pos in chr.Strengthen.Keys)
             {
                 conn.Send(Messages.EquipWindow(chr, pos));
@@ -263,6 +270,66 @@ namespace GameServer
                 TakeItemType(chr, RING_CHIP, (int)RINGS[ring, 2]);
                 GiveItem(chr, id, 1, 0);
                 return 100;
+            }
+        }
+    
+        // 坐骑的类型有没有（一阶，0 到最高星）
+        public static bool MountTypeValid(int type)
+        {
+            return type / 10000000 == 1 && type % 1000 == 0 && type % 10000000 / 1000 <= MOUNT_MAX_STAR;
+        }
+
+        // 升星的经验：每一星都是 (星+1)*100
+        public static int MountNextExp(int type)
+        {
+            return (type % 10000000 / 1000 + 1) * 100;
+        }
+
+        // 用一颗坐骑经验丹加经验，满了升一星：100 升星了，101 加了经验，102 没有经验丹，103 已是最高星
+        public int MountUpStar(Character chr)
+        {
+            lock (mLock)
+            {
+                if (chr.MountStar >= MOUNT_MAX_STAR)
+                {
+                    return 103;
+                }
+                if (!TakeItemType(chr, MOUNT_EXP_PILL, 1))
+                {
+                    return 102;
+                }
+                chr.MountExp += MOUNT_PILL_EXP;
+                int res = 101;
+                if (chr.MountExp >= MountNextExp(chr.MountType))
+                {
+                    chr.MountExp -= MountNextExp(chr.MountType);
+                    chr.MountType += 1000;
+                    res = 100;
+                }
+                GameConnection conn = connOf(chr);
+                if (conn != null)
+                {
+                    conn.Send(Messages.MountDesp(chr.MountType));
+                    conn.Send(Messages.MountChange(chr));
+                }
+                return res;
+            }
+        }
+
+        // 骑上（1）或下来（2）：别的玩家也看到；返回骑着没有
+        public bool OperatorMount(Character chr, int op)
+        {
+            lock (mLock)
+            {
+                chr.Mounted = op == 1;
+                foreach (KeyValuePair<GameConnection, Character> kv in mInGame)
+                {
+                    if (kv.Value == chr || MapOf(kv.Value) == MapOf(chr))
+                    {
+                        kv.Key.Send(Messages.OperatorMount(chr));
+                    }
+                }
+                return chr.Mounted;
             }
         }
     }

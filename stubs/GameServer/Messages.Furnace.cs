@@ -80,5 +80,65 @@ namespace GameServer
             ba.writeInt(add);
             return ba;
         }
+    
+        // 坐骑的定义：类型、资源号（阶）、元宝、升星经验、星、要的等级、职业、升阶成的类型、子等级，加的属性（每星加一些），
+        // 再是升级加的属性，名字、说明
+        public static ByteArray MountDesp(int type)
+        {
+            int star = type % 10000000 / 1000;
+            ByteArray ba = New(InterCommand.NOTIFY_MOUNT_DESP);
+            ba.writeInt(type);
+            ba.writeInt(type / 10000000);
+            ba.writeInt(0);
+            ba.writeUnsignedInt((uint)GameWorld.MountNextExp(type));
+            ba.writeInt(star);
+            ba.writeInt(1);
+            ba.writeInt(0);
+            ba.writeInt(0);
+            ba.writeInt(star);
+            int[] add = { 20 + star * 10, 0, 1 + star, 2 + star, 1 + star, 2 + star, 1 + star, 2 + star, 1 + star, 2 + star, 1 + star, 2 + star };
+            foreach (int a in add)          // HP MP，防御、魔防、攻击、魔法、道术的下限和上限
+            {
+                ba.writeInt(a);
+            }
+            for (int i = 0; i < 6; i++)     // 幸运、暴击、准确、敏捷、吸血几率和比例
+            {
+                ba.writeInt(0);
+            }
+            ba.writeInt(10 + star);         // 速度、战斗力
+            ba.writeInt(50 + star * 20);
+            for (int i = 0; i < 19; i++)    // 升级加的属性
+            {
+                ba.writeInt(0);
+            }
+            WriteString(ba, "车驾");
+            WriteString(ba, "第一阶坐骑");
+            return ba;
+        }
+
+        // 主角的坐骑：标志、序号、类型、子等级、经验，自己加的属性（没有）
+        public static ByteArray MountChange(Character chr)
+        {
+            ByteArray ba = New(InterCommand.NOTIFY_MOUNT_CHANGE);
+            ba.writeInt(0);
+            ba.writeInt(1);
+            ba.writeInt(chr.MountType);
+            ba.writeInt(chr.MountStar);
+            ba.writeUnsignedInt((uint)chr.MountExp);
+            for (int i = 0; i < 19; i++)
+            {
+                ba.writeInt(0);
+            }
+            return ba;
+        }
+
+        // 谁骑上（坐骑的资源号）或下来（0）
+        public static ByteArray OperatorMount(Character chr)
+        {
+            ByteArray ba = New(InterCommand.NOTIFY_OPERATOR_MOUNT);
+            ba.writeInt((int)chr.Id);
+            ba.writeInt(chr.Mounted ? chr.MountPhase : 0);
+            return ba;
+        }
     }
 }

@@ -80,10 +80,10 @@ namespace GameServer
             ba.writeInt(0);                 // 绑定元宝
             WriteAttributes(ba, chr);       // AC MAC DC MC SC 准确 敏捷
             ba.writeInt(chr.MaxHp + chr.MaxMp + chr.AttackMax * 10);    // 战斗力
-            ba.writeInt(0);                 // 衣服、武器、翅膀、坐骑、特效、装备特效：身上没有装备
+            ba.writeInt(0);                 // 衣服、武器、翅膀：身上没有装备；坐骑（它的资源号）；特效、装备特效
             ba.writeInt(0);
             ba.writeInt(0);
-            ba.writeInt(0);
+            ba.writeInt(chr.MountPhase);
             ba.writeInt(0);
             ba.writeInt(0);
             ba.writeInt(0);                 // VIP

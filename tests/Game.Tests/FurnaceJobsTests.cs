@@ -158,6 +158,38 @@ public class FurnaceJobsTests : PlayerScene
         Assert.Equal(102, mHost.World.ComposeRing(mChr, 1));
     }
 
+    [Fact]
+    public void A_mount_pill_raises_the_mounts_star_in_the_mount_panel()
+    {
+        EnterWorld();
+        Do("send UI/mShortcutBar/Items/MountButton OnClick");
+        Until("UI/_BGController/MountPanel(Clone)/mNowLife", "\"20\"");
+        Do("send UI/_BGController/MountPanel(Clone) Click_UpStar");
+        Until("UI/_BGController/MountPanel(Clone)/mNowLife", "\"30\"");
+        Assert.Equal(1, mChr.MountStar);
+        Assert.Equal(GameWorld.MOUNT_FIRST + 1000, Global.mInterClient.mMainCharacter.mMounts.mTypeId);
+        Assert.Equal(4, mHost.World.CountItem(mChr, GameWorld.MOUNT_EXP_PILL));
+    }
+
+    [Fact]
+    public void A_star_needs_a_pill_and_stops_at_the_highest()
+    {
+        mHost.World.TakeItemType(mChr, GameWorld.MOUNT_EXP_PILL, 5);
+        Assert.Equal(102, mHost.World.MountUpStar(mChr));
+        // 第 n 星要 n*100 经验，一颗丹 100：到五星共 15 颗
+        mHost.World.GiveItem(mChr, GameWorld.MOUNT_EXP_PILL, 16, 0);
+        Assert.Equal(100, mHost.World.MountUpStar(mChr));
+        Assert.Equal(101, mHost.World.MountUpStar(mChr));
+        Assert.Equal(100, mHost.World.MountUpStar(mChr));
+        for (int i = 3; i < 15; i++)
+        {
+            mHost.World.MountUpStar(mChr);
+        }
+        Assert.Equal(GameWorld.MOUNT_MAX_STAR, mChr.MountStar);
+        Assert.Equal(103, mHost.World.MountUpStar(mChr));
+        Assert.Equal(1, mHost.World.CountItem(mChr, GameWorld.MOUNT_EXP_PILL));
+    }
+
     private Smelter Tabs()
     {
         return mUI.smelterPanel.GetComponent<Smelter>();
