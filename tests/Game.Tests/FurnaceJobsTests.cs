@@ -172,6 +172,23 @@ public class FurnaceJobsTests : PlayerScene
     }
 
     [Fact]
+    public void The_ride_button_gets_the_hero_off_his_mount_and_on_again_through_the_server()
+    {
+        EnterWorld();
+        Do("send UI/mShortcutBar/Items/MountButton OnClick");
+        Until(() => mUI.mount != null);
+        Until(() => Shown("Game/Hero(Clone)/Mount_sprite"));
+        Do("send UI/_BGController/MountPanel(Clone) ChangeMountStatus");
+        Until(() => !Shown("Game/Hero(Clone)/Mount_sprite") && !DisplayMap.mTarget.mSetectMount);
+        Assert.False(mChr.Mounted);
+        System.Reflection.FieldInfo cd = typeof(Mount).GetField("mMountLaunchedCD", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        Until(() => !(bool)cd.GetValue(mUI.mount));
+        Do("send UI/_BGController/MountPanel(Clone) ChangeMountStatus");
+        Until(() => Shown("Game/Hero(Clone)/Mount_sprite") && DisplayMap.mTarget.mSetectMount);
+        Assert.True(mChr.Mounted);
+    }
+
+    [Fact]
     public void A_star_needs_a_pill_and_stops_at_the_highest()
     {
         mHost.World.TakeItemType(mChr, GameWorld.MOUNT_EXP_PILL, 5);
