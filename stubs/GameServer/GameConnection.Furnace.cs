@@ -141,6 +141,28 @@ namespace GameServer
                         }
                     }
                     return false;
+                case "chibang":
+                    // 100：每一级（二到十二级）要的金币#羽灵;…；11级号（1100+级）：戴着的翅膀升到那一级，成了回对话 1
+                    if (param == "100")
+                    {
+                        StringBuilder sb = new StringBuilder();
+                        for (int target = GameWorld.WING_FIRST + 1; target <= GameWorld.WING_LAST; target++)
+                        {
+                            sb.Append(GameWorld.WingCoin(target)).Append("#1;");
+                        }
+                        Send(Messages.TalkWindow(18, 0, sb + "?"));
+                        return true;
+                    }
+                    int level;
+                    if (param.Length == 4 && param.StartsWith("11") && int.TryParse(param, out level))
+                    {
+                        if (world.WingLevelUp(chr, 310000 + level - 1100) == 100)
+                        {
+                            Send(Messages.TalkWindow(18, 1, "?"));
+                        }
+                        return true;
+                    }
+                    return false;
                 case "MountSystem":
                     // 100：打开坐骑面板（窗口 45 对话 0：有的坐骑类型）；normal：用经验丹升星（对话 1 按钮上的消耗，3 经验变了，4 升星了）
                     if (param == "100")

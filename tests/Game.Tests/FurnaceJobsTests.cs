@@ -159,6 +159,33 @@ public class FurnaceJobsTests : PlayerScene
     }
 
     [Fact]
+    public void The_wing_panel_levels_the_worn_wing_up_with_a_feather_and_gold()
+    {
+        EnterWorld();
+        string wing = "UI/_BGController/WingPanel(Clone)";
+        Do("send UI/mShortcutBar/Items/WingButton OnClick");
+        Until(wing + "/TargetName", "二级翅膀");
+        Do("send " + wing + " LevelUp");
+        Until(wing + "/TargetName", "三级翅膀");
+        Assert.Contains("0/1三级羽毛", Commands.Show(wing + "/WingMateriallabel2"));
+        Assert.Equal(GameWorld.WING_FIRST + 1, mChr.Items[GameWorld.WING_POSITION].TypeId);
+        Assert.Equal(GameWorld.START_MONEY - GameWorld.WingCoin(GameWorld.WING_FIRST + 1), mChr.GameMoney);
+        Assert.Equal(0, mHost.World.CountItem(mChr, GameWorld.WING_ESSENCE));
+    }
+
+    [Fact]
+    public void A_wing_level_needs_the_wing_below_it_its_feather_and_the_gold()
+    {
+        Assert.Equal(102, mHost.World.WingLevelUp(mChr, GameWorld.WING_FIRST + 2));
+        mChr.GameMoney = GameWorld.WingCoin(GameWorld.WING_FIRST + 1) - 1;
+        Assert.Equal(105, mHost.World.WingLevelUp(mChr, GameWorld.WING_FIRST + 1));
+        mChr.GameMoney = 100000;
+        Assert.Equal(100, mHost.World.WingLevelUp(mChr, GameWorld.WING_FIRST + 1));
+        Assert.Equal(104, mHost.World.WingLevelUp(mChr, GameWorld.WING_FIRST + 2));
+        Assert.Equal(GameWorld.WING_FIRST + 1, mChr.Items[GameWorld.WING_POSITION].TypeId);
+    }
+
+    [Fact]
     public void A_mount_pill_raises_the_mounts_star_in_the_mount_panel()
     {
         EnterWorld();
