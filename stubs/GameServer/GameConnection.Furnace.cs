@@ -41,20 +41,17 @@ namespace GameServer
                         req.readInt();                  // 用、买保护符的几率
                         req.readInt();
                         int times = req.readInt();
-                        int gold = 0, stones = 0, count = 0, res = 100;
-                        for (; count < times && (res == 100 || res == 101); count++)
+                        int gold = 0, stones = 0, count = 0;
+                        for (; count < times; count++)
                         {
                             int level = world.StrengthenLevel(chr, pos);
-                            res = world.Strengthen(chr, pos);
-                            if (res == 100 || res == 101)
-                            {
-                                gold += GameWorld.StrengthenGold(level);
-                                stones += GameWorld.StrengthenStones(level);
-                            }
-                            else
+                            int res = world.Strengthen(chr, pos);
+                            if (res != 100 && res != 101)
                             {
                                 break;
                             }
+                            gold += GameWorld.StrengthenGold(level);
+                            stones += GameWorld.StrengthenStones(level);
                         }
                         Send(Messages.FastStrengthen(pos, world.StrengthenLevel(chr, pos), gold, stones, count));
                         if (GameWorld.StrengthenSlot(chr, pos))
@@ -68,7 +65,7 @@ namespace GameServer
                         int pos2 = req.readInt();
                         int gem = req.readInt();
                         req.readInt();                  // 幸运符的位置
-                        Send(Messages.GemFusion(gem, pos, world.GemFusion(chr, pos, pos2, gem)));
+                        Send(Messages.GemResult(InterCommand.RES_GEM_STONE_FUSION, gem, pos, world.GemFusion(chr, pos, pos2, gem)));
                     }
                     break;
                 case GEM_STONE_INLAY:
@@ -78,13 +75,13 @@ namespace GameServer
                         Item first;
                         chr.Items.TryGetValue(Array.Find(gems, p => p >= 0), out first);
                         int type = first != null ? first.TypeId : 0;
-                        Send(Messages.GemInlay(type, equipPos, world.GemInlay(chr, gems, equipPos)));
+                        Send(Messages.GemResult(InterCommand.RES_GEM_STONE_INLAY, type, equipPos, world.GemInlay(chr, gems, equipPos)));
                     }
                     break;
                 case DESTROY_STONE:
                     {
                         int hole = req.readInt() / 100 - 32;    // 3200、3300、3400、3500：第一到第四个孔
-                        Send(Messages.GemInlay(0, pos, world.GemTakeOff(chr, pos, hole)));
+                        Send(Messages.GemResult(InterCommand.RES_GEM_STONE_INLAY, 0, pos, world.GemTakeOff(chr, pos, hole)));
                     }
                     break;
                 case RERAND_ADD:

@@ -52,22 +52,12 @@ namespace GameServer
             return ba;
         }
     
-        // 宝石合成的结果：宝石、材料的位置、结果
-        public static ByteArray GemFusion(int gem, int pos, int res)
+        // 宝石合成（RES_GEM_STONE_FUSION）、镶嵌和卸下（RES_GEM_STONE_INLAY）的结果：宝石、材料或装备的位置、结果
+        public static ByteArray GemResult(int cmd, int gem, int pos, int res)
         {
-            ByteArray ba = New(InterCommand.RES_GEM_STONE_FUSION);
+            ByteArray ba = New(cmd);
             ba.writeInt(gem);
             ba.writeInt(pos);
-            ba.writeInt(res);
-            return ba;
-        }
-    
-        // 镶嵌、卸下宝石的结果：宝石、装备的位置、结果
-        public static ByteArray GemInlay(int gem, int equipPos, int res)
-        {
-            ByteArray ba = New(InterCommand.RES_GEM_STONE_INLAY);
-            ba.writeInt(gem);
-            ba.writeInt(equipPos);
             ba.writeInt(res);
             return ba;
         }

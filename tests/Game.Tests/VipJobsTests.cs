@@ -137,9 +137,10 @@ public class VipJobsTests : PlayerScene
         Engine.RunFor(1f);
         Assert.Equal(0, mHost.World.CountItem(mChr, 10048));
 
+        int stones = ClientCount(19016);            // 新角色带着强化石（熔炉）
         mHost.World.SetRecharge(mChr, 18, 180);
         Do("send " + zgbq + " LQ");
-        Until(() => ClientCount(10048) == 1 && ClientCount(19016) == 1);
+        Until(() => ClientCount(10048) == 1 && ClientCount(19016) == stones + 1);
         Assert.Contains("zgbq 2", mChr.Claimed);
     }
 
