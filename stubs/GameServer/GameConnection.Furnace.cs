@@ -139,7 +139,8 @@ namespace GameServer
                     }
                     return false;
                 case "chibang":
-                    // 100：每一级（二到十二级）要的金币#羽灵;…；11级号（1100+级）：戴着的翅膀升到那一级，成了回对话 1
+                    // 100：每一级（二到十二级）要的金币#羽灵;…；11级号（1100+级）：戴着的翅膀升到那一级，成了回对话 1；
+                    // 101：材料不够时一键升级的元宝（对话 3），21级号（2100+级）：用元宝升
                     if (param == "100")
                     {
                         StringBuilder sb = new StringBuilder();
@@ -150,10 +151,21 @@ namespace GameServer
                         Send(Messages.TalkWindow(18, 0, sb + "?"));
                         return true;
                     }
-                    int level;
-                    if (param.Length == 4 && param.StartsWith("11") && int.TryParse(param, out level))
+                    if (param == "101")
                     {
-                        if (world.WingLevelUp(chr, 310000 + level - 1100) == 100)
+                        // 一键升级：元宝#下一级的名字#升级号（2100+级）
+                        int next = world.WingNext(chr);
+                        if (next != 0)
+                        {
+                            Send(Messages.TalkWindow(18, 3, GameWorld.WingVcoin(next) + "#" + world.ItemName(next) + "#" + (2100 + next - 310000) + "?"));
+                        }
+                        return true;
+                    }
+                    int level;
+                    if (param.Length == 4 && (param.StartsWith("11") || param.StartsWith("21")) && int.TryParse(param, out level))
+                    {
+                        int target = 310000 + level % 100;
+                        if ((level < 2000 ? world.WingLevelUp(chr, target) : world.WingLevelUpVcoin(chr, target)) == 100)
                         {
                             Send(Messages.TalkWindow(18, 1, "?"));
                         }

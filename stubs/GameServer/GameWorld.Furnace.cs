@@ -349,6 +349,41 @@ namespace GameServer
             return 10845 + target - 310000;
         }
 
+        // 一键升级（材料用元宝换）到 target 级要的元宝
+        public static int WingVcoin(int target)
+        {
+            return (target - WING_FIRST) * 10;
+        }
+
+        // 戴着的翅膀的下一级；戴着最高级或没戴为 0
+        public int WingNext(Character chr)
+        {
+            lock (mLock)
+            {
+                Item wing;
+                return chr.Items.TryGetValue(WING_POSITION, out wing) && wing.TypeId >= WING_FIRST && wing.TypeId < WING_LAST ? wing.TypeId + 1 : 0;
+            }
+        }
+
+        // 戴着的翅膀用元宝升一级：100 成功，102 戴的不是低一级的翅膀，106 元宝不够
+        public int WingLevelUpVcoin(Character chr, int target)
+        {
+            lock (mLock)
+            {
+                if (target == 0 || WingNext(chr) != target)
+                {
+                    return 102;
+                }
+                if (!AddVcoin(chr, -WingVcoin(target)))
+                {
+                    return 106;
+                }
+                chr.Items[WING_POSITION].TypeId = target;
+                sendItem(chr, WING_POSITION);
+                return 100;
+            }
+        }
+
         // 戴着的翅膀升一级：100 成功，102 戴的不是低一级的翅膀，104 羽毛或羽灵不够，105 金币不够
         public int WingLevelUp(Character chr, int target)
         {

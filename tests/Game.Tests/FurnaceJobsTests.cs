@@ -171,6 +171,16 @@ public class FurnaceJobsTests : PlayerScene
         Assert.Equal(GameWorld.WING_FIRST + 1, mChr.Items[GameWorld.WING_POSITION].TypeId);
         Assert.Equal(GameWorld.START_MONEY - GameWorld.WingCoin(GameWorld.WING_FIRST + 1), mChr.GameMoney);
         Assert.Equal(0, mHost.World.CountItem(mChr, GameWorld.WING_ESSENCE));
+
+        // 材料不够：不升级，面板给出用元宝一键升级的价钱；元宝（测试直接给）够了才升
+        Do("send " + wing + " LevelUp");
+        Until(wing + "/FastLevel/FastLevelNeedYuanBao", "[fbc501]20[-]");
+        Assert.Equal(GameWorld.WING_FIRST + 1, mChr.Items[GameWorld.WING_POSITION].TypeId);
+        mHost.World.AddVcoin(mChr, GameWorld.WingVcoin(GameWorld.WING_FIRST + 2));
+        Until(() => Global.mInterClient.mMainCharacter.mVCoin == 20);
+        Do("send " + wing + " YuanBaoLevelUp");
+        Until(wing + "/TargetName", "四级翅膀");
+        Assert.Equal(0, mChr.Vcoin);
     }
 
     [Fact]
