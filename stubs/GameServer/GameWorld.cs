@@ -68,6 +68,7 @@ namespace GameServer
                 chr.Mp = chr.MaxMp;
                 startItems(chr);
                 welcomeMail(chr);
+                startFurnace(chr);
                 chars.Add(chr);
                 return 100;
             }
@@ -110,6 +111,7 @@ namespace GameServer
                 enterItems(conn, chr);
                 enterSocial(chr);
                 enterTasks(conn, chr);
+                enterFurnace(conn, chr);
             }
         }
 

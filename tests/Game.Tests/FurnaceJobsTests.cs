@@ -1,0 +1,286 @@
+using GameServer;
+using Player;
+using UnityEngine;
+using Xunit;
+
+// The furnace (strengthening, gems, polishing and washing, super-equip compose, the ring), the wing and the mount,
+// through the Player's scene and the server stand-in: each opens from its shortcut and changes what the server keeps
+// from the character's materials.
+[Collection("InterClientEvent")]
+public class FurnaceJobsTests : PlayerScene
+{
+    private const string Smelter = "UI/_BGController/smelterBar(Clone)/SmelterPanel";
+    private readonly Character mChr;
+
+    public FurnaceJobsTests()
+    {
+        mHost.World.CreateCharacter("c1w_tester", "勇士", 100, 200);
+        mChr = mHost.World.Find("c1w_tester", "勇士");
+    }
+
+    [Fact]
+    public void Strengthening_raises_the_weapon_slot_and_spends_the_stone_and_bound_gold()
+    {
+        EnterWorld();
+        OpenFurnace();
+        string panel = Smelter + "/EquipIntensifyPanel(Clone)";
+        Until(panel + "/Info", "Stone  UILabel: \"1个强化石\"");
+        Do("send " + panel + " ItemIntensify");
+        Until(panel + "/Equips/Weapon", "[强化1级]");
+        Until(panel + "/Info", "Stone  UILabel: \"2个强化石\"");
+        Assert.Equal(1, mHost.World.StrengthenLevel(mChr, 100));
+        Assert.Equal(9, mHost.World.CountItem(mChr, GameWorld.STRENGTHEN_STONE));
+        Assert.Equal(GameWorld.START_MONEY_BIND - 100, mChr.GameMoneyBind);
+        Until(() => Global.mInterClient.mMainCharacter.mGameMoneyBind == GameWorld.START_MONEY_BIND - 100);
+    }
+
+    [Fact]
+    public void Strengthening_is_refused_above_the_hero_level_and_without_stones_or_bound_gold()
+    {
+        Assert.Equal(104, mHost.World.Strengthen(mChr, 200));
+        Assert.Equal(100, mHost.World.Strengthen(mChr, 112));
+        Assert.Equal(103, mHost.World.Strengthen(mChr, 112));
+        mChr.Level = 10;
+        mChr.GameMoneyBind = GameWorld.StrengthenGold(1) - 1;
+        Assert.Equal(105, mHost.World.Strengthen(mChr, 112));
+        mChr.GameMoneyBind = 100000;
+        mHost.World.TakeItemType(mChr, GameWorld.STRENGTHEN_STONE, mHost.World.CountItem(mChr, GameWorld.STRENGTHEN_STONE) - 1);
+        Assert.Equal(102, mHost.World.Strengthen(mChr, 112));
+        Assert.Equal(1, mHost.World.StrengthenLevel(mChr, 112));
+        Assert.Equal(1, mHost.World.CountItem(mChr, GameWorld.STRENGTHEN_STONE));
+    }
+
+    [Fact]
+    public void Two_gem_chips_make_the_first_red_gem_in_the_bag()
+    {
+        EnterWorld();
+        OpenFurnace();
+        string bar = "send UI/_BGController/smelterBar(Clone) ";
+        // 第一次打开时图标才下载；再打开一次，材料的图标在了
+        Do(bar + "ShowBsHcUI");
+        Until(() => System.IO.File.Exists(Global.APP_Path + "/cache/data/i/139000.jpg"));
+        Do(bar + "ShowBsXqUI");
+        Until(() => Tabs().GemStoneInnlayPanel != null);
+        Do(bar + "ShowBsHcUI");
+        Until(() => Tabs().GemCompoundPanel != null);
+        Until(Smelter + "/GemCompoundPanel(Clone)/GemListPanel/Gem0", "红宝石零级");
+        Do("send " + Smelter + "/GemCompoundPanel(Clone) GemCompound_Click");
+        Until(() => mHost.World.CountItem(mChr, 130000) == 1);
+        Assert.Equal(0, mHost.World.CountItem(mChr, GameWorld.GEM_CHIP));
+        Do(bar + "ShowBsXqUI");
+        string list = Until(Smelter + "/GemStoneInlayPanel(Clone)/KeXiangqianBs", "Num  UILabel: \"1\"");
+        Assert.Contains("Num  UILabel: \"2\"", list);
+    }
+
+    [Fact]
+    public void A_gem_needs_two_of_the_gem_below_it_and_room_in_the_bag()
+    {
+        int chips = FirstPosition(GameWorld.GEM_CHIP);
+        int reds = FirstPosition(130001);
+        Assert.Equal(102, mHost.World.GemFusion(mChr, reds, reds, 130003));
+        Assert.Equal(102, mHost.World.GemFusion(mChr, chips, reds, 130000));
+        Assert.Equal(100, mHost.World.GemFusion(mChr, chips, chips, 130000));
+        Assert.Equal(102, mHost.World.GemFusion(mChr, chips, chips, 130000));
+        Assert.Equal(1, mHost.World.CountItem(mChr, 130000));
+    }
+
+    [Fact]
+    public void A_gem_from_the_list_is_set_in_the_worn_helmet()
+    {
+        EnterWorld();
+        OpenFurnace();
+        string bar = "send UI/_BGController/smelterBar(Clone) ";
+        string inlay = Smelter + "/GemStoneInlayPanel(Clone)";
+        Do(bar + "ShowBsXqUI");
+        Until(() => System.IO.File.Exists(Global.APP_Path + "/cache/data/i/130001.jpg"));
+        Do(bar + "ShowBsHcUI");
+        Until(() => Tabs().GemCompoundPanel != null);
+        Do(bar + "ShowBsXqUI");
+        Until(() => Tabs().GemStoneInnlayPanel != null);
+        Until(inlay + "/Equips/Equip0", "青铜头盔");
+        Do("send " + inlay + " maozi");
+        Do("send " + inlay + " getGemClickNum 0");
+        Do("send " + inlay + " UseGem");
+        Do("send " + inlay + " GemStoneInlay_Click");
+        Until(() => ClientItem(-8) != null && ClientItem(-8).mStone1 == 130001);
+        Assert.Equal(130001, mChr.Items[-8].Stones[0]);
+        Assert.Equal(1, mHost.World.CountItem(mChr, 130001));
+        Until(inlay + "/KeXiangqianBs", "Num  UILabel: \"1\"");
+    }
+
+    [Fact]
+    public void Polishing_spends_a_stone_and_rolls_the_helmets_added_attribute()
+    {
+        EnterWorld();
+        OpenFurnace();
+        string polished = Smelter + "/EquipPolishedPanel(Clone)";
+        Do("send UI/_BGController/smelterBar(Clone) ShowZbXlUI");
+        Until(polished + "/Label_Equip", "青铜头盔");
+        Do("send " + polished + " Polished_Click");
+        string result = Until(polished + "/Label_Result", " +");
+        int attr = System.Array.FindIndex(mChr.Items[-8].Add, a => a > 0);
+        Assert.Contains(GameWorld.ADD_NAMES[attr] + " +" + mChr.Items[-8].Add[attr], result);
+        Assert.Equal(9, mHost.World.CountItem(mChr, GameWorld.STRENGTHEN_STONE));
+        Do("send " + polished + " Wash_Click");
+        Until(() => System.Array.TrueForAll(mChr.Items[-8].Add, a => a == 0));
+    }
+
+    [Fact]
+    public void Inlay_needs_a_gem_and_an_empty_hole_and_a_gem_taken_off_goes_back_to_the_bag()
+    {
+        int reds = FirstPosition(130001);
+        int chips = FirstPosition(GameWorld.GEM_CHIP);
+        Assert.Equal(102, mHost.World.GemInlay(mChr, new[] { chips, -1, -1, -1 }, -8));
+        Assert.Equal(102, mHost.World.GemInlay(mChr, new[] { reds, -1, -1, -1 }, reds));
+        Assert.Equal(100, mHost.World.GemInlay(mChr, new[] { reds, -1, -1, -1 }, -8));
+        Assert.Equal(102, mHost.World.GemInlay(mChr, new[] { reds, -1, -1, -1 }, -8));
+        Assert.Equal(102, mHost.World.GemTakeOff(mChr, -8, 1));
+        Assert.Equal(100, mHost.World.GemTakeOff(mChr, -8, 0));
+        Assert.Equal(2, mHost.World.CountItem(mChr, 130001));
+        Assert.Equal(0, mChr.Items[-8].Stones[0]);
+        mHost.World.TakeItemType(mChr, GameWorld.STRENGTHEN_STONE, 10);
+        Assert.Equal(-1, mHost.World.Polish(mChr, -8, reds));
+    }
+
+    [Fact]
+    public void The_ring_tab_makes_a_ring_from_its_chips()
+    {
+        EnterWorld();
+        OpenFurnace();
+        string ring = Smelter + "/RingPanel(Clone)";
+        Do("send UI/_BGController/smelterBar(Clone) ShowSjHc");
+        Until(ring + "/mShenjieListTran", "hushenjiezhi");
+        Do("send " + ring + " HechengSj");
+        Until(ring + "/mJiezhiPanel", "fuhuojiezhi");
+        Until(ring + "/mMySuipianNumLab", "[00ff00]0[-]");
+        Assert.Equal(1, mHost.World.CountItem(mChr, 50101));
+        Assert.Equal(0, mHost.World.CountItem(mChr, GameWorld.RING_CHIP));
+        Assert.Equal(102, mHost.World.ComposeRing(mChr, 1));
+    }
+
+    [Fact]
+    public void The_wing_panel_levels_the_worn_wing_up_with_a_feather_and_gold()
+    {
+        EnterWorld();
+        string wing = "UI/_BGController/WingPanel(Clone)";
+        Do("send UI/mShortcutBar/Items/WingButton OnClick");
+        Until(wing + "/TargetName", "二级翅膀");
+        Do("send " + wing + " LevelUp");
+        Until(wing + "/TargetName", "三级翅膀");
+        Assert.Contains("0/1三级羽毛", Commands.Show(wing + "/WingMateriallabel2"));
+        Assert.Equal(GameWorld.WING_FIRST + 1, mChr.Items[GameWorld.WING_POSITION].TypeId);
+        Assert.Equal(GameWorld.START_MONEY - GameWorld.WingCoin(GameWorld.WING_FIRST + 1), mChr.GameMoney);
+        Assert.Equal(0, mHost.World.CountItem(mChr, GameWorld.WING_ESSENCE));
+
+        // 材料不够：不升级，面板给出用元宝一键升级的价钱；元宝（测试直接给）够了才升
+        Do("send " + wing + " LevelUp");
+        Until(wing + "/FastLevel/FastLevelNeedYuanBao", "[fbc501]20[-]");
+        Assert.Equal(GameWorld.WING_FIRST + 1, mChr.Items[GameWorld.WING_POSITION].TypeId);
+        mHost.World.AddVcoin(mChr, GameWorld.WingVcoin(GameWorld.WING_FIRST + 2));
+        Until(() => Global.mInterClient.mMainCharacter.mVCoin == 20);
+        Do("send " + wing + " YuanBaoLevelUp");
+        Until(wing + "/TargetName", "四级翅膀");
+        Assert.Equal(0, mChr.Vcoin);
+    }
+
+    [Fact]
+    public void A_wing_level_needs_the_wing_below_it_its_feather_and_the_gold()
+    {
+        Assert.Equal(102, mHost.World.WingLevelUp(mChr, GameWorld.WING_FIRST + 2));
+        mChr.GameMoney = GameWorld.WingCoin(GameWorld.WING_FIRST + 1) - 1;
+        Assert.Equal(105, mHost.World.WingLevelUp(mChr, GameWorld.WING_FIRST + 1));
+        mChr.GameMoney = 100000;
+        Assert.Equal(100, mHost.World.WingLevelUp(mChr, GameWorld.WING_FIRST + 1));
+        Assert.Equal(104, mHost.World.WingLevelUp(mChr, GameWorld.WING_FIRST + 2));
+        Assert.Equal(GameWorld.WING_FIRST + 1, mChr.Items[GameWorld.WING_POSITION].TypeId);
+    }
+
+    [Fact]
+    public void A_mount_pill_raises_the_mounts_star_in_the_mount_panel()
+    {
+        EnterWorld();
+        Do("send UI/mShortcutBar/Items/MountButton OnClick");
+        Until("UI/_BGController/MountPanel(Clone)/mNowLife", "\"20\"");
+        Do("send UI/_BGController/MountPanel(Clone) Click_UpStar");
+        Until("UI/_BGController/MountPanel(Clone)/mNowLife", "\"30\"");
+        Assert.Equal(1, mChr.MountStar);
+        Assert.Equal(GameWorld.MOUNT_FIRST + 1000, Global.mInterClient.mMainCharacter.mMounts.mTypeId);
+        Assert.Equal(4, mHost.World.CountItem(mChr, GameWorld.MOUNT_EXP_PILL));
+    }
+
+    [Fact]
+    public void The_ride_button_gets_the_hero_off_his_mount_and_on_again_through_the_server()
+    {
+        EnterWorld();
+        Do("send UI/mShortcutBar/Items/MountButton OnClick");
+        Until(() => mUI.mount != null);
+        Until(() => Shown("Game/Hero(Clone)/Mount_sprite"));
+        Do("send UI/_BGController/MountPanel(Clone) ChangeMountStatus");
+        Until(() => !Shown("Game/Hero(Clone)/Mount_sprite") && !DisplayMap.mTarget.mSetectMount);
+        Assert.False(mChr.Mounted);
+        System.Reflection.FieldInfo cd = typeof(Mount).GetField("mMountLaunchedCD", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        Until(() => !(bool)cd.GetValue(mUI.mount));
+        Do("send UI/_BGController/MountPanel(Clone) ChangeMountStatus");
+        Until(() => Shown("Game/Hero(Clone)/Mount_sprite") && DisplayMap.mTarget.mSetectMount);
+        Assert.True(mChr.Mounted);
+    }
+
+    [Fact]
+    public void A_star_needs_a_pill_and_stops_at_the_highest()
+    {
+        mHost.World.TakeItemType(mChr, GameWorld.MOUNT_EXP_PILL, 5);
+        Assert.Equal(102, mHost.World.MountUpStar(mChr));
+        // 第 n 星要 n*100 经验，一颗丹 100：到五星共 15 颗
+        mHost.World.GiveItem(mChr, GameWorld.MOUNT_EXP_PILL, 16, 0);
+        Assert.Equal(100, mHost.World.MountUpStar(mChr));
+        Assert.Equal(101, mHost.World.MountUpStar(mChr));
+        Assert.Equal(100, mHost.World.MountUpStar(mChr));
+        for (int i = 3; i < 15; i++)
+        {
+            mHost.World.MountUpStar(mChr);
+        }
+        Assert.Equal(GameWorld.MOUNT_MAX_STAR, mChr.MountStar);
+        Assert.Equal(103, mHost.World.MountUpStar(mChr));
+        Assert.Equal(1, mHost.World.CountItem(mChr, GameWorld.MOUNT_EXP_PILL));
+    }
+
+    private Smelter Tabs()
+    {
+        return mUI.smelterPanel.GetComponent<Smelter>();
+    }
+
+    private static InterMsg.InterItem ClientItem(int position)
+    {
+        lock (Global.mInterClient.mMainCharacter.mItems)
+        {
+            return Global.mInterClient.mMainCharacter.mItems.ContainsKey(position) ? (InterMsg.InterItem)Global.mInterClient.mMainCharacter.mItems[position] : null;
+        }
+    }
+
+    private int FirstPosition(int typeId)
+    {
+        foreach (GameServer.Item item in mChr.Items.Values)
+        {
+            if (item.TypeId == typeId)
+            {
+                return item.Position;
+            }
+        }
+        return -1;
+    }
+
+    private void OpenFurnace()
+    {
+        Do("send UI/mShortcutBar/Items/FurnaceButton OnClick");
+        Until(() => mUI.smelterPanel != null);
+    }
+
+    private void EnterWorld()
+    {
+        ToCharacterSelect();
+        Engine.RunFor(0.5f);
+        Do("send " + Select + " StartGame");
+        Until(() => mUI._DisplayGround.initflag == 2 && mUI.loadingPanel == null);
+    }
+}
+
