@@ -211,7 +211,7 @@ namespace GameServer
                     {
                         sendGiftList(chr, gifts[0]);
                     }
-                    else
+                    else if (!activityTalk(chr, key, param))
                     {
                         Console.Error.WriteLine("GameServer: IconTalk " + key + " " + param + " not served by the stand-in");
                     }

@@ -1,0 +1,11 @@
+// Stand-in for the game server's character records: what the daily activities gave (the gifts themselves are in Claimed).
+using System;
+using System.Collections.Generic;
+
+namespace GameServer
+{
+    public partial class Character
+    {
+        public readonly Dictionary<string, DateTime> DayClaimed = new Dictionary<string, DateTime>();   // 一天一份的礼物：键 → 最后领的那天
+    }
+}

@@ -1,0 +1,119 @@
+using System.Collections.Generic;
+using System.Linq;
+using GameServer;
+using InterMsg;
+using Player;
+using UnityEngine;
+using Xunit;
+
+// The daily and event activities, through the Player's scene and the server stand-in: each panel opens from its
+// button, asks the script channel for its state and shows what a claim changed.
+[Collection("InterClientEvent")]
+public class ActivityJobsTests : PlayerScene
+{
+    private const string BG = "UI/_BGController";
+    private readonly Character mChr;
+    private readonly List<string> mAlerts = new List<string>();
+
+    public ActivityJobsTests()
+    {
+        mHost.World.CreateCharacter("c1w_tester", "勇士", 100, 200);
+        mChr = mHost.World.Find("c1w_tester", "勇士");
+        InterClientEvent.INTER_ALERT_NOTIFY += onAlert;
+    }
+
+    public override void Dispose()
+    {
+        InterClientEvent.INTER_ALERT_NOTIFY -= onAlert;
+        base.Dispose();
+    }
+
+    private void onAlert(object p)
+    {
+        lock (mAlerts)
+        {
+            mAlerts.Add((string)((Dictionary<object, object>)p)["msg"]);
+        }
+    }
+
+    // 服务器的拒绝（消息栏的提示）
+    private void Refused(string text)
+    {
+        Until(() => { lock (mAlerts) { return mAlerts.Contains(text); } });
+    }
+
+    [Fact]
+    public void Today_s_seven_day_gift_is_claimed_into_the_bag_and_a_second_claim_is_refused()
+    {
+        EnterWorld();
+        const string day = BG + "/7DayPanel(Clone)/ListItem/Item(Clone)";
+        OpenFromActivityPanel("Show7DayPane 101");
+        Until(day, "LQButtonBG  UISprite: lingqu_a");
+        Assert.Contains("LQButtonBG  UISprite: lingqu_b", Commands.Show(day + "#2"));
+        int pots = ClientCount(10042);
+        int day2 = mHost.World.CountItem(mChr, 10043);
+        Do("send " + day + " LingQu");
+        Until(() => ClientCount(10042) == pots + 5 && !Commands.Show(day).Contains("LQButton\n"));
+        // 今天领过了：第二天的不给
+        Global.mInterClient.IconTalk("qrhl", string.Empty, "1001");
+        Refused("今天已经领过了");
+        Assert.Equal(1, mHost.World.DaysClaimed(mChr, "qrhl"));
+        Assert.Equal(day2, mHost.World.CountItem(mChr, 10043));
+    }
+
+    [Fact]
+    public void Signing_in_marks_today_and_gives_its_reward()
+    {
+        EnterWorld();
+        const string grid = BG + "/SignInPanel(Clone)/ItemGrid";
+        OpenFromActivityPanel("ShowEveryDayPanel 102");
+        Until(grid, "Res_Item(Clone)#7");
+        Assert.DoesNotContain("ZheZhao", Commands.Show(grid));
+        int pots = ClientCount(10042);
+        Do("send " + grid + "/Res_Item(Clone) OnClick");
+        Until(grid + "/Res_Item(Clone)", "ZheZhao");
+        Until(() => ClientCount(10042) == pots + 2);
+    }
+
+    [Fact]
+    public void A_second_sign_in_the_same_day_and_a_later_day_are_refused()
+    {
+        EnterWorld();
+        const string grid = BG + "/SignInPanel(Clone)/ItemGrid";
+        OpenFromActivityPanel("ShowEveryDayPanel 102");
+        Until(grid, "Res_Item(Clone)#7");
+        Do("send " + grid + "/Res_Item(Clone)#2 OnClick");
+        Refused("还不能签这一天");
+        Do("send " + grid + "/Res_Item(Clone) OnClick");
+        Until(grid + "/Res_Item(Clone)", "ZheZhao");
+        Do("send " + grid + "/Res_Item(Clone) OnClick");
+        Refused("今天已经签到过了");
+        Global.mInterClient.IconTalk("meiriqiandao", string.Empty, "qd2");
+        Engine.RunFor(1f);
+        Assert.Equal(1, mHost.World.DaysClaimed(mChr, "meiriqiandao"));
+        Assert.DoesNotContain("ZheZhao", Commands.Show(grid + "/Res_Item(Clone)#2"));
+    }
+
+    private void OpenFromActivityPanel(string method)
+    {
+        Do("send " + Login + "/LittleMap Activity");
+        Until(() => mUI._activityController != null);
+        Do("send " + BG + "/ActivityPanel(Clone) " + method);
+    }
+
+    private static int ClientCount(int typeId)
+    {
+        lock (Global.mInterClient.mMainCharacter.mItems)
+        {
+            return Global.mInterClient.mMainCharacter.mItems.Values.Cast<InterItem>().Where(i => i.mTypeID == typeId && i.mPosition >= 0).Sum(i => i.mZipNum);
+        }
+    }
+
+    private void EnterWorld()
+    {
+        ToCharacterSelect();
+        Engine.RunFor(0.5f);
+        Do("send " + Select + " StartGame");
+        Until(() => mUI._DisplayGround.initflag == 2 && mUI.loadingPanel == null);
+    }
+}
