@@ -1,5 +1,6 @@
 // Stand-in for the game server's answers to the daily activities on the script channel (IconTalk): seven-day gifts
-// (qrhl, window 21) and the daily sign-in (meiriqiandao, window 43), each from the character's claimed days.
+// (qrhl, window 21), the daily sign-in (meiriqiandao, window 43) and the level gifts (djlb, window 22), each from the
+// character's claimed gifts; FreshGift gives what a gift code brought.
 using System;
 using System.Text;
 using InterMsg;
@@ -8,6 +9,14 @@ namespace GameServer
 {
     public partial class GameConnection
     {
+        private const int FRESH_GIFT = 0x3B70;
+
+        // 礼包码在网页上领到以后，客户端发 FreshGift
+        private void freshGift(Character chr)
+        {
+            mHost.World.GiveCodeGifts(chr, mHost.Sessions);
+        }
+
         // IconTalk 的活动键：不是这里的键返回 false
         private bool activityTalk(Character chr, string key, string param)
         {
@@ -47,6 +56,27 @@ namespace GameServer
                         sign.Append(g.Items[0, 0]).Append('*').Append(g.Items[0, 1]).Append("*0*").Append(state).Append("*qd").Append(g.Tier).Append('#');
                     }
                     Send(Messages.TalkWindow(43, 0, sign + "?"));
+                    break;
+                case "djlb":
+                    {
+                        // 领取按钮的消息：1000+档位
+                        RechargeGift claim = world.Activity.GiftsOf(key).Find(g => (1000 + g.Tier).ToString() == param);
+                        if (claim != null)
+                        {
+                            refusal = world.ClaimLevelGift(chr, claim);
+                            Send(refusal == null ? Messages.TalkWindow(22, 1, claim.Tier + "?") : Messages.Alert(refusal));
+                            break;
+                        }
+                        // 每一档：等级_转生;物品编号*数量,…;档位#…?领过的档位;…_
+                        StringBuilder level = new StringBuilder();
+                        StringBuilder claimed = new StringBuilder();
+                        foreach (RechargeGift g in world.Activity.GiftsOf(key))
+                        {
+                            level.Append(g.Need).Append("_0;").Append(itemList(g.Items)).Append(';').Append(g.Tier).Append('#');
+                            claimed.Append(world.LevelGiftState(chr, g) == 2 ? g.Tier + ";" : "");
+                        }
+                        Send(Messages.TalkWindow(22, 0, level + "?" + claimed + "_"));
+                    }
                     break;
                 default:
                     return false;

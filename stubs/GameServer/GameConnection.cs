@@ -281,6 +281,12 @@ namespace GameServer
                         iconTalk(chr, req);
                     }
                     break;
+                case FRESH_GIFT:
+                    if (chr != null)
+                    {
+                        freshGift(chr);
+                    }
+                    break;
                 case GET_VIP_INFO:
                 case REQ_TO_DRAW:
                 case REQ_TO_BUY_VIP:

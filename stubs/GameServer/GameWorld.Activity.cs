@@ -1,5 +1,5 @@
-// Stand-in for the game server's daily activities: the gifts of data/activity.txt (seven-day gifts, daily sign-in),
-// each claimed into the bag once, read against what the character already claimed.
+// Stand-in for the game server's daily activities: the gifts of data/activity.txt (seven-day gifts, daily sign-in, level
+// gifts, gift codes), each claimed into the bag once, read against what the character already claimed and his level.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -44,6 +44,51 @@ namespace GameServer
                 give(chr, gift);
                 chr.DayClaimed[key] = DateTime.Today;
                 return day;
+            }
+        }
+    
+        // 等级礼包：0 等级不够，1 可领，2 已领
+        public int LevelGiftState(Character chr, RechargeGift gift)
+        {
+            lock (mLock)
+            {
+                return chr.Claimed.Contains(gift.Key + " " + gift.Tier) ? 2 : chr.Level >= gift.Need ? 1 : 0;
+            }
+        }
+
+        // 领等级礼包；领到了返回 null，否则原因
+        public string ClaimLevelGift(Character chr, RechargeGift gift)
+        {
+            lock (mLock)
+            {
+                int state = LevelGiftState(chr, gift);
+                string refusal = state == 2 ? "已经领过这个礼包了" : state == 0 ? "等级不够" : !hasRoom(chr, gift) ? "背包已满" : null;
+                if (refusal == null)
+                {
+                    give(chr, gift);
+                }
+                return refusal;
+            }
+        }
+
+        // 礼包码：网页收下了的码（Sessions.Gifts），这个角色的那几种礼包进背包
+        public void GiveCodeGifts(Character chr, SessionStore sessions)
+        {
+            lock (sessions.Gifts)
+            {
+                foreach (string[] taken in sessions.Gifts.FindAll(g => g[0] == chr.Name))
+                {
+                    RechargeGift gift = Activity.GiftsOf("code").Find(g => g.Tier.ToString() == taken[1]);
+                    lock (mLock)
+                    {
+                        if (gift == null || !hasRoom(chr, gift))
+                        {
+                            continue;
+                        }
+                        give(chr, gift);
+                    }
+                    sessions.Gifts.Remove(taken);
+                }
             }
         }
     }

@@ -19,6 +19,9 @@ namespace GameServer
             return key;
         }
 
+        // Gift codes the web endpoint accepted, until the game server gives them (FreshGift): character name, gift type.
+        public readonly List<string[]> Gifts = new List<string[]>();
+
         // The account a session key was issued to, or null.
         public string Account(string key)
         {

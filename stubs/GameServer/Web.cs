@@ -280,6 +280,8 @@ namespace GameServer
                     return "-3";
                 if (!mGiftsTaken.Add(Field(form, "name") + "|" + gift[1]))
                     return "-4";
+                lock (mSessions.Gifts)
+                    mSessions.Gifts.Add(new[] { Field(form, "name"), gift[1] });
                 return "1";
             }
             return "-2";

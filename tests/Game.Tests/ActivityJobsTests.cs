@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using GameServer;
 using InterMsg;
@@ -13,33 +12,17 @@ public class ActivityJobsTests : PlayerScene
 {
     private const string BG = "UI/_BGController";
     private readonly Character mChr;
-    private readonly List<string> mAlerts = new List<string>();
 
     public ActivityJobsTests()
     {
         mHost.World.CreateCharacter("c1w_tester", "勇士", 100, 200);
         mChr = mHost.World.Find("c1w_tester", "勇士");
-        InterClientEvent.INTER_ALERT_NOTIFY += onAlert;
     }
 
-    public override void Dispose()
-    {
-        InterClientEvent.INTER_ALERT_NOTIFY -= onAlert;
-        base.Dispose();
-    }
-
-    private void onAlert(object p)
-    {
-        lock (mAlerts)
-        {
-            mAlerts.Add((string)((Dictionary<object, object>)p)["msg"]);
-        }
-    }
-
-    // 服务器的拒绝（消息栏的提示）
+    // 拒绝和提示：聊天栏的系统消息
     private void Refused(string text)
     {
-        Until(() => { lock (mAlerts) { return mAlerts.Contains(text); } });
+        Until(() => mUI._ChatMessage.AllRecieveMessage.Contains(text));
     }
 
     [Fact]
@@ -92,6 +75,44 @@ public class ActivityJobsTests : PlayerScene
         Engine.RunFor(1f);
         Assert.Equal(1, mHost.World.DaysClaimed(mChr, "meiriqiandao"));
         Assert.DoesNotContain("ZheZhao", Commands.Show(grid + "/Res_Item(Clone)#2"));
+    }
+
+    [Fact]
+    public void A_level_gift_reached_is_claimed_into_the_bag_and_one_not_reached_is_refused()
+    {
+        EnterWorld();
+        const string gifts = BG + "/FULIPanel(Clone)/objitem";
+        OpenFromActivityPanel("fulidating 103");
+        Until(gifts + "/Obj1", "LQButtonBG  UISprite: lingqu_b");
+        Assert.Contains("LQButtonBG  UISprite: lingqu_a", Commands.Show(gifts + "/Obj0"));
+        int pots = ClientCount(10042);
+        Do("send " + gifts + "/Obj0 LingQu");
+        Until(() => ClientCount(10042) == pots + 10 && Commands.Show(gifts + "/Obj0").Contains("  YLQ"));
+        // 5 级的礼包：1 级领不到
+        Do("send " + gifts + "/Obj1 LingQu");
+        Refused("等级不够");
+        Assert.Equal(5, mHost.World.CountItem(mChr, 10044));
+    }
+
+    [Fact]
+    public void A_good_gift_code_brings_its_gift_and_a_wrong_or_used_one_is_refused()
+    {
+        EnterWorld();
+        const string fuli = BG + "/FULIPanel(Clone)";
+        OpenFromActivityPanel("fulidating 103");
+        Until(() => mUI.fuliPanel != null);
+        Do("send " + fuli + " JHMDH");
+        Do("type " + fuli + "/CD_KEY XINSHOU888");
+        Do("send " + fuli + " CD_KEY_Click");
+        Until(() => ClientCount(10048) == 5);
+        Refused("领取成功!");
+        Do("send " + fuli + " CD_KEY_Click");
+        Refused("已经领取过这种类型的礼包!");
+        Do("type " + fuli + "/CD_KEY WRONGCODE");
+        Do("send " + fuli + " CD_KEY_Click");
+        Refused("激活码不存在!");
+        Engine.RunFor(1f);
+        Assert.Equal(5, mHost.World.CountItem(mChr, 10048));
     }
 
     private void OpenFromActivityPanel(string method)

@@ -111,6 +111,10 @@ public partial class UIMsgReceive : MonoBehaviour
 				 PanelOut(true);
 			}
 			break;
+			//提示（Global.Alert）：系统消息
+			case UIMsgType.SHOWALERT:
+				_ChatMessage.ShowSystemMessage(new Dictionary<object, object> { { "lv", 1 }, { "flags", 0 }, { "msg", dminfo.param } });
+			break;
 			//装备面板
 			case UIMsg.m_UI_MESSAGE_CREATE_EQUIP:
 			{
