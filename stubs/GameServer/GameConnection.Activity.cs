@@ -1,7 +1,9 @@
 // Stand-in for the game server's answers to the daily activities on the script channel (IconTalk): seven-day gifts
 // (qrhl, window 21), the daily sign-in (meiriqiandao, window 43) and the level gifts (djlb, window 22), each from the
-// character's claimed gifts; FreshGift gives what a gift code brought.
+// character's claimed gifts; FreshGift gives what a gift code brought; the opening-server events (levelgift, levelchart,
+// guildchart, windows 25-28) from the server's characters and guilds.
 using System;
+using System.Collections.Generic;
 using System.Text;
 using InterMsg;
 
@@ -78,10 +80,87 @@ namespace GameServer
                         Send(Messages.TalkWindow(22, 0, level + "?" + claimed + "_"));
                     }
                     break;
+                case "levelgift":
+                case "levelchart":
+                case "guildchart":
+                    kaifu(chr, key, param);
+                    break;
                 default:
                     return false;
             }
             return true;
+        }
+
+        // 开服活动：冲级（28）、等级排行（25）、战力排行（26）、帮会排行（27）；别的页（OpenCE 冲战力、翅膀、元神、全服有礼）不在替身里
+        private void kaifu(Character chr, string key, string param)
+        {
+            GameWorld world = mHost.World;
+            List<RechargeGift> gifts = world.Activity.GiftsOf(key);
+            RechargeGift claim = gifts.Find(g => key + g.Tier == param);
+            if (claim != null)
+            {
+                int window = key == "guildchart" ? 27 : 28;
+                Send(world.ClaimKaifu(chr, claim) ? Messages.TalkWindow(window, 2, param + "?") : Messages.Alert("还不能领取这份奖励"));
+                return;
+            }
+            StringBuilder sb = new StringBuilder();
+            if (key == "levelchart" && (param == "Open" || param == "OpenCE"))
+            {
+                // 标题：剩余秒数_我的名次_我这一档的名次_奖励:领取参数_D（排行奖励在活动结束时发）；列表：每一档 第一名_最后一名[_战力]_<名字_数值_…>_奖励:
+                int type = param == "Open" ? 100 : 106;
+                int window = param == "Open" ? 25 : 26;
+                List<Character> chart = world.Chart(type, 0);
+                int rank = chart.IndexOf(chr) + 1;
+                int first = 1;
+                RechargeGift mine = null;
+                int mineFrom = 0;
+                foreach (RechargeGift g in gifts)
+                {
+                    StringBuilder names = new StringBuilder();
+                    for (int r = first; r <= g.Need; r++)
+                    {
+                        names.Append(r <= chart.Count ? chart[r - 1].Name + "_" + GameWorld.ChartValue(type, chart[r - 1]) + "_" : "");
+                    }
+                    sb.Append(first).Append('_').Append(g.Need).Append(type == 106 ? "_" + (first <= chart.Count ? GameWorld.ChartValue(type, chart[first - 1]) : 0) : "")
+                        .Append("_<").Append(names.Length > 0 ? names.ToString(0, names.Length - 1) : "-1_0").Append('>').Append(namedItems(g)).Append(':');
+                    if (rank >= first && rank <= g.Need)
+                    {
+                        mine = g;
+                        mineFrom = first;
+                    }
+                    first = g.Need + 1;
+                }
+                Send(Messages.TalkWindow(window, 0, world.KaifuSeconds + "_" + rank + "_" + mineFrom
+                    + "_" + (mine != null ? mine.Need : 0) + "_0" + (mine != null ? namedItems(mine) : "") + ":" + key + "_D?"));
+                Send(Messages.TalkWindow(window, 1, sb.ToString()));
+            }
+            else if (key == "levelgift" && param == "Open")
+            {
+                // 我的等级:需要的等级_领取参数_E 可领 D 未达到 O 已领_奖励:…:?
+                foreach (RechargeGift g in gifts)
+                {
+                    sb.Append(g.Need).Append('_').Append(key).Append(g.Tier).Append('_').Append("DEO"[world.KaifuState(chr, g)]).Append(namedItems(g)).Append(':');
+                }
+                Send(Messages.TalkWindow(28, 0, world.KaifuSeconds + "?"));
+                Send(Messages.TalkWindow(28, 1, chr.Level + ":" + sb + "?"));
+            }
+            else if (key == "guildchart" && param == "Open")
+            {
+                // 我的帮会:每一名 帮会名（没有为 #）_等级_领取参数_E/D/O_奖励:…:?
+                List<Guild> guilds = world.GuildChart();
+                foreach (RechargeGift g in gifts)
+                {
+                    Guild guild = guilds.Count >= g.Tier ? guilds[g.Tier - 1] : null;
+                    sb.Append(guild != null ? guild.Name : "#").Append('_').Append(guild != null ? guild.Level : 0).Append('_').Append(key).Append(g.Tier).Append('_')
+                        .Append("DEO"[world.KaifuState(chr, g)]).Append(namedItems(g)).Append(':');
+                }
+                Send(Messages.TalkWindow(27, 0, world.KaifuSeconds + "?"));
+                Send(Messages.TalkWindow(27, 1, chr.GuildName + ":" + sb + "?"));
+            }
+            else
+            {
+                Console.Error.WriteLine("GameServer: IconTalk " + key + " " + param + " not served by the stand-in");
+            }
         }
     }
 }

@@ -1,5 +1,6 @@
 // Stand-in for the game server's daily activities: the gifts of data/activity.txt (seven-day gifts, daily sign-in, level
-// gifts, gift codes), each claimed into the bag once, read against what the character already claimed and his level.
+// gifts, gift codes, opening-server events), each claimed into the bag once, read against what the character already
+// claimed, his level and the server's characters and guilds.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,6 +10,57 @@ namespace GameServer
     public partial class GameWorld
     {
         public readonly RechargeTable Activity = RechargeTable.Load(Path.Combine(AppContext.BaseDirectory, "data", "activity.txt"));
+        public const int KAIFU_DAYS = 7;
+        private readonly DateTime mOpened = DateTime.Now;    // 开服的时刻：开服活动从这时起 KAIFU_DAYS 天
+
+        // 开服活动还剩几秒
+        public int KaifuSeconds
+        {
+            get { return Math.Max(0, (int)(mOpened.AddDays(KAIFU_DAYS) - DateTime.Now).TotalSeconds); }
+        }
+
+        // 帮会排行：按等级、繁荣度
+        public List<Guild> GuildChart()
+        {
+            lock (mLock)
+            {
+                List<Guild> guilds = new List<Guild>(mGuilds.Values);
+                guilds.Sort((a, b) => a.Level != b.Level ? b.Level.CompareTo(a.Level) : b.Donation.CompareTo(a.Donation));
+                return guilds;
+            }
+        }
+
+        // 开服冲级和帮会排行的奖励：0 没达到，1 可领，2 已领
+        public int KaifuState(Character chr, RechargeGift gift)
+        {
+            lock (mLock)
+            {
+                if (chr.Claimed.Contains(gift.Key + " " + gift.Tier))
+                {
+                    return 2;
+                }
+                if (gift.Key == "guildchart")
+                {
+                    List<Guild> guilds = GuildChart();
+                    return guilds.Count >= gift.Tier && guilds[gift.Tier - 1].Name == chr.GuildName && KaifuSeconds > 0 ? 1 : 0;
+                }
+                return chr.Level >= gift.Need && KaifuSeconds > 0 ? 1 : 0;
+            }
+        }
+
+        // 领开服冲级或帮会排行的奖励；领到了返回 true
+        public bool ClaimKaifu(Character chr, RechargeGift gift)
+        {
+            lock (mLock)
+            {
+                if (KaifuState(chr, gift) != 1 || !hasRoom(chr, gift))
+                {
+                    return false;
+                }
+                give(chr, gift);
+                return true;
+            }
+        }
 
         // 一天一份的礼物（七日豪礼、每日签到）：领过几份
         public int DaysClaimed(Character chr, string key)

@@ -23,7 +23,8 @@ namespace UnityEngine
         // "Script.field = path, ..." places what the field holds where the prefab had it: an array or list field gets
         // the objects at those paths under the root, one element a path; another field's object moves to its path, and
         // with no path the field was empty in the prefab (the script makes it later).
-        // A line "Script.field.property = value" sets a value the prefab saved on what the field holds.
+        // A line "Script.field.property = value" sets a value the prefab saved on what the field holds. "path/Script.field"
+        // does the same for a script on the object at that path.
         // A line "!path": the object there was saved hidden.
         internal static GameObject Prefab(string name, string scripts)
         {
@@ -56,6 +57,13 @@ namespace UnityEngine
         {
             int eq = line.IndexOf('=');
             string[] target = line.Substring(0, eq).Trim().Split('.');
+            // "path/Script.field = ...": a script on the object at that path (a row prefab inside the panel), paths from it
+            int slash = target[0].LastIndexOf('/');
+            if (slash >= 0)
+            {
+                root = root.transform.Find(target[0].Substring(0, slash)).gameObject;
+                target[0] = target[0].Substring(slash + 1);
+            }
             Component script = null;
             foreach (Component c in root.mComponents)
                 if (c.GetType().Name == target[0])
@@ -88,9 +96,9 @@ namespace UnityEngine
                     f.SetValue(script, null);
                     return;
                 }
-                int slash = path.LastIndexOf('/');
-                t.SetParent(slash < 0 ? root.transform : root.transform.Find(path.Substring(0, slash)), false);
-                t.name = path.Substring(slash + 1);
+                int last = path.LastIndexOf('/');
+                t.SetParent(last < 0 ? root.transform : root.transform.Find(path.Substring(0, last)), false);
+                t.name = path.Substring(last + 1);
                 return;
             }
             Type element = array ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];

@@ -115,6 +115,35 @@ public class ActivityJobsTests : PlayerScene
         Assert.Equal(5, mHost.World.CountItem(mChr, 10048));
     }
 
+    [Fact]
+    public void The_opening_server_events_rank_the_characters_and_the_reached_level_race_reward_is_claimed()
+    {
+        mHost.World.CreateCharacter("c1w_other", "高手", 101, 200);
+        mHost.World.SetLevel("高手", 30);
+        EnterWorld();
+        const string kaifu = BG + "/KaifuActivityPanel(Clone)";
+        const string rows = kaifu + "/mContentTran";
+        OpenFromActivityPanel("kaifuhuodong 104");
+        Until(rows + "/mRankRewardItem(Clone)", "mValueLab  UILabel:");
+        Do("send " + kaifu + " Click_LevelRank");
+        Until(rows + "/mRankRewardItem(Clone)", "高手[f7be00](lv.30)[-]");
+        Until(rows + "/mRankRewardItem(Clone)#2", "勇士[f7be00](lv.1)[-]");
+        Assert.Contains("MyRank  UILabel: \"2\"", Commands.Show(kaifu + "/mTitle"));
+        Do("send " + kaifu + " Click_UpLevel");
+        Until(rows + "/mGuildRewardPref(Clone)#2", "mButtonSP  UISprite: lingqu_b");
+        int pots = ClientCount(10046);
+        Do("send " + rows + "/mGuildRewardPref(Clone) Lingqu");
+        Until(() => ClientCount(10046) == pots + 2 && Commands.Show(rows + "/mGuildRewardPref(Clone)").Contains("mButtonTexture"));
+        // 10 级的还没到；帮会排行第一名不是自己的帮会
+        Global.mInterClient.IconTalk("levelgift", string.Empty, "levelgift2");
+        Global.mInterClient.IconTalk("guildchart", string.Empty, "guildchart1");
+        Refused("还不能领取这份奖励");
+        Do("send " + kaifu + " Click_GuildRank");
+        Until(rows + "/mGuildRewardPref(Clone)", "虚位以待");
+        Assert.Equal(0, mHost.World.CountItem(mChr, 19017));
+        Assert.Equal(0, mHost.World.CountItem(mChr, 10053));
+    }
+
     private void OpenFromActivityPanel(string method)
     {
         Do("send " + Login + "/LittleMap Activity");
