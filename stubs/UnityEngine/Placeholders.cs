@@ -23,8 +23,8 @@ namespace UnityEngine
         // "Script.field = path, ..." places what the field holds where the prefab had it: an array or list field gets
         // the objects at those paths under the root, one element a path; another field's object moves to its path, and
         // with no path the field was empty in the prefab (the script makes it later).
-        // A line "Script.field.property = value" sets a value the prefab saved on what the field holds. "path/Script.field"
-        // does the same for a script on the object at that path.
+        // A line "Script.field.property = value" sets a value the prefab saved on what the field holds.
+        // "path/Script.field = ..." wires a script on the object at path (paths still from the root).
         // A line "!path": the object there was saved hidden.
         internal static GameObject Prefab(string name, string scripts)
         {
@@ -56,16 +56,12 @@ namespace UnityEngine
         static void Wire(GameObject root, string line)
         {
             int eq = line.IndexOf('=');
-            string[] target = line.Substring(0, eq).Trim().Split('.');
-            // "path/Script.field = ...": a script on the object at that path (a row prefab inside the panel), paths from it
-            int slash = target[0].LastIndexOf('/');
-            if (slash >= 0)
-            {
-                root = root.transform.Find(target[0].Substring(0, slash)).gameObject;
-                target[0] = target[0].Substring(slash + 1);
-            }
+            string left = line.Substring(0, eq).Trim();
+            int slash0 = left.LastIndexOf('/');
+            GameObject holder = slash0 < 0 ? root : root.transform.Find(left.Substring(0, slash0)).gameObject;
+            string[] target = left.Substring(slash0 + 1).Split('.');
             Component script = null;
-            foreach (Component c in root.mComponents)
+            foreach (Component c in holder.mComponents)
                 if (c.GetType().Name == target[0])
                     script = c;
             FieldInfo f = script == null || target.Length < 2 ? null
@@ -96,9 +92,9 @@ namespace UnityEngine
                     f.SetValue(script, null);
                     return;
                 }
-                int last = path.LastIndexOf('/');
-                t.SetParent(last < 0 ? root.transform : root.transform.Find(path.Substring(0, last)), false);
-                t.name = path.Substring(last + 1);
+                int slash = path.LastIndexOf('/');
+                t.SetParent(slash < 0 ? root.transform : root.transform.Find(path.Substring(0, slash)), false);
+                t.name = path.Substring(slash + 1);
                 return;
             }
             Type element = array ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
