@@ -66,8 +66,8 @@ namespace Player
             Engine.MarkPrefabLike(ui);
             ui.AddComponent<AudioSource>();
             UIMsgReceive hub = ui.AddComponent<UIMsgReceive>();
-            // The shortcut bar's settings, mall, guild, team, chat, friends and ranking buttons among its item buttons (what ShortcutSendMsg's keys open).
-            foreach (string key in new[] { "Set", "Mall", "Guild", "Team", "Chat", "Friends", "Ranking" })
+            // The shortcut bar's settings, mall, guild, team, chat, friends, ranking and spirit buttons among its item buttons (what ShortcutSendMsg's keys open).
+            foreach (string key in new[] { "Set", "Mall", "Guild", "Team", "Chat", "Friends", "Ranking", "Spirit" })
             {
                 GameObject button = new GameObject(key + "Button");
                 button.transform.parent = hub.mShortcutBar.Items.transform;

@@ -6,6 +6,8 @@ namespace GameServer
 {
     public partial class Character
     {
+        public int SpiritLevel = 1;     // 元神等级和经验
+        public int SpiritExp;
         public readonly Dictionary<string, DateTime> DayClaimed = new Dictionary<string, DateTime>();   // 一天一份的礼物：键 → 最后领的那天
     }
 }

@@ -85,6 +85,9 @@ namespace GameServer
                 case "guildchart":
                     kaifu(chr, key, param);
                     break;
+                case "ys":
+                    spirit(chr, param);
+                    break;
                 default:
                     return false;
             }
@@ -161,6 +164,33 @@ namespace GameServer
             {
                 Console.Error.WriteLine("GameServer: IconTalk " + key + " " + param + " not served by the stand-in");
             }
+        }
+
+        // 元神（窗口 5）：100 打开，101 升级（一颗精炼丹），102 精炼丹快捷购买
+        private void spirit(Character chr, string param)
+        {
+            GameWorld world = mHost.World;
+            if (param == "101" && !world.FeedSpirit(chr))
+            {
+                Send(Messages.Alert("精炼丹不够"));
+                return;
+            }
+            if (param == "102")
+            {
+                Send(world.BuySpiritStone(chr) ? Messages.TalkWindow(5, 4, world.CountItem(chr, GameWorld.SPIRIT_STONE) + "?") : Messages.Alert("金币不够或背包已满"));
+                return;
+            }
+            // 等级_经验_升级经验_精炼丹数量?；装备加成：属性#属性…?
+            Send(Messages.TalkWindow(5, 1, chr.SpiritLevel + "_" + chr.SpiritExp + "_" + chr.SpiritLevel * GameWorld.SPIRIT_LEVEL_EXP + "_"
+                + world.CountItem(chr, GameWorld.SPIRIT_STONE) + "?"));
+            int[] attr = world.SpiritEquipAttr(chr);
+            string[] names = { "防御", "魔防", "攻击", "魔法", "道术" };
+            StringBuilder sb = new StringBuilder();
+            for (int i = 0; i < names.Length; i++)
+            {
+                sb.Append(names[i]).Append(' ').Append(attr[i * 2]).Append('-').Append(attr[i * 2 + 1]).Append('#');
+            }
+            Send(Messages.TalkWindow(5, 3, sb + "?"));
         }
     }
 }

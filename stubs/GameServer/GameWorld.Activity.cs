@@ -143,5 +143,60 @@ namespace GameServer
                 }
             }
         }
+
+        // 元神：精炼丹一颗加 SPIRIT_STONE_EXP 经验，升一级要 等级 × SPIRIT_LEVEL_EXP
+        public const int SPIRIT_STONE = 19100;
+        public const int SPIRIT_STONE_EXP = 50;
+        public const int SPIRIT_LEVEL_EXP = 100;
+
+        // 升级：拿走一颗精炼丹加经验；没有精炼丹时返回 false
+        public bool FeedSpirit(Character chr)
+        {
+            lock (mLock)
+            {
+                if (!TakeItemType(chr, SPIRIT_STONE, 1))
+                {
+                    return false;
+                }
+                chr.SpiritExp += SPIRIT_STONE_EXP;
+                while (chr.SpiritExp >= chr.SpiritLevel * SPIRIT_LEVEL_EXP)
+                {
+                    chr.SpiritExp -= chr.SpiritLevel * SPIRIT_LEVEL_EXP;
+                    chr.SpiritLevel++;
+                }
+                return true;
+            }
+        }
+
+        // 精炼丹快捷购买：按物品表的价钱扣金币，一颗进背包；金币不够或背包满时返回 false
+        public bool BuySpiritStone(Character chr)
+        {
+            lock (mLock)
+            {
+                if (room(chr, SPIRIT_STONE, 0, 0) < 1 || !AddMoney(chr, -ItemTable.Find(SPIRIT_STONE).Price))
+                {
+                    return false;
+                }
+                return GiveItem(chr, SPIRIT_STONE, 1, 0);
+            }
+        }
+
+        // 元神装备（位置 -48…-30）的属性之和：防御、魔防、攻击、魔法、道术的下限和上限
+        public int[] SpiritEquipAttr(Character chr)
+        {
+            lock (mLock)
+            {
+                int[] sum = new int[10];
+                foreach (Item item in chr.Items.Values)
+                {
+                    ItemDef def = item.Position >= -48 && item.Position <= -30 ? ItemTable.Find(item.TypeId) : null;
+                    for (int i = 0; def != null && i < 10; i++)
+                    {
+                        sum[i] += def.Attr[i];
+                    }
+                }
+                return sum;
+            }
+        }
     }
 }

@@ -144,6 +144,29 @@ public class ActivityJobsTests : PlayerScene
         Assert.Equal(0, mHost.World.CountItem(mChr, 10053));
     }
 
+    [Fact]
+    public void The_spirit_shows_its_level_and_a_bought_stone_feeds_it()
+    {
+        EnterWorld();
+        const string spirit = BG + "/SpiritPanel(Clone)";
+        Do("send UI/mShortcutBar/Items/SpiritButton OnClick");
+        Until(spirit, "Label_Exp  UILabel: \"0/100\"");
+        Assert.Contains("Label_Stone  UILabel: \"0\"", Commands.Show(spirit));
+        // 没有精炼丹：升不了
+        Do("send " + spirit + " LevelUp_Click");
+        Refused("精炼丹不够");
+        Do("send " + spirit + " QuickBuy_Click");
+        Until(spirit + "/Label_Stone", "\"1\"");
+        Assert.Equal(GameWorld.START_MONEY - 100, mChr.GameMoney);
+        Do("send " + spirit + " LevelUp_Click");
+        Until(spirit + "/Label_Exp", "\"50/100\"");
+        Do("send " + spirit + " QuickBuy_Click");
+        Until(() => ClientCount(GameWorld.SPIRIT_STONE) == 1);
+        Do("send " + spirit + " LevelUp_Click");
+        Until(spirit, "Label_Level  UILabel: \"2级\"");
+        Assert.Contains("Label_Exp  UILabel: \"0/200\"", Commands.Show(spirit));
+    }
+
     private void OpenFromActivityPanel(string method)
     {
         Do("send " + Login + "/LittleMap Activity");
