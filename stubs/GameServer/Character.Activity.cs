@@ -8,6 +8,7 @@ namespace GameServer
     {
         public int SpiritLevel = 1;     // 元神等级和经验
         public int SpiritExp;
+        public int TreasureDraws;       // 寻宝的次数
         public readonly Dictionary<string, DateTime> DayClaimed = new Dictionary<string, DateTime>();   // 一天一份的礼物：键 → 最后领的那天
     }
 }

@@ -85,6 +85,9 @@ namespace GameServer
                 case "guildchart":
                     kaifu(chr, key, param);
                     break;
+                case "TreasureFind":
+                    treasure(chr, param);
+                    break;
                 case "ys":
                     spirit(chr, param);
                     break;
@@ -191,6 +194,43 @@ namespace GameServer
                 sb.Append(names[i]).Append(' ').Append(attr[i * 2]).Append('-').Append(attr[i * 2 + 1]).Append('#');
             }
             Send(Messages.TalkWindow(5, 3, sb + "?"));
+        }
+
+        // 寻宝（窗口 19）：Open 奖品和按钮，f1 寻一次，f2 寻十次，f4 领特奖，tfmsgN 第 N 条公告
+        private void treasure(Character chr, string param)
+        {
+            GameWorld world = mHost.World;
+            List<RechargeGift> prizes = world.Activity.GiftsOf("TreasureFind");
+            if (param.StartsWith("tfmsg"))
+            {
+                int n = int.Parse(param.Substring(5));
+                Send(Messages.TalkWindow(19, 2, n + "_" + (world.TreasureNotice(n) ?? "none") + "?"));
+                return;
+            }
+            if (param == "f1" || param == "f2")
+            {
+                List<RechargeGift> drawn = world.DrawTreasure(chr, param == "f1" ? 1 : 10);
+                if (drawn == null)
+                {
+                    Send(Messages.Alert("金币不够或寻宝仓库已满"));
+                    return;
+                }
+                Send(Messages.SecretResult(param == "f1" ? 1 : 2, chr.Name, drawn, world));
+            }
+            else if (param == "f4" && !world.ClaimTreasureBingo(chr))
+            {
+                Send(Messages.Alert("寻宝满" + GameWorld.TREASURE_BINGO + "次才能领取特奖"));
+                return;
+            }
+            else if (param == "Open")
+            {
+                Send(Messages.SecretParam("玄妙秘境", prizes));
+            }
+            // 一次_…_费用种类_数量:十次_…:卷轴_…_卷轴一_…_卷轴二（没有为 0）:特奖_…_状态:次数_…_寻过几次:特奖物品_…_编号_数量?
+            RechargeGift bingo = prizes.Find(g => g.Tier == 16);
+            Send(Messages.TalkWindow(19, 1, "f1_0_0_0_" + (world.TreasureFree(chr) ? "免费_0" : "金币_" + GameWorld.TREASURE_COST)
+                + ":f2_0_0_0_金币_" + GameWorld.TREASURE_COST * 10 + ":juan_0_0_0_0_0:f4_0_0_" + "DEO"[world.TreasureBingoState(chr)]
+                + ":times_0_" + chr.TreasureDraws + ":bingo_0_" + bingo.Items[0, 0] + "_" + bingo.Items[0, 1] + "?"));
         }
     }
 }

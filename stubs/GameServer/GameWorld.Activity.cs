@@ -198,5 +198,89 @@ namespace GameServer
                 return sum;
             }
         }
+
+        // 寻宝：每天第一次免费，之后一次 TREASURE_COST 金币（十次十倍）；转盘 16 格随机一格，物品进寻宝仓库
+        public const int TREASURE_COST = 200;
+        public const int TREASURE_BINGO = 10;
+        private readonly Random mTreasureRandom = new Random();
+        private readonly List<string> mTreasureNotices = new List<string>();   // 寻到的，新的在前（寻宝面板的公告）
+
+        // 第 n 条公告（从 1 起）；没有为 null
+        public string TreasureNotice(int n)
+        {
+            lock (mLock)
+            {
+                return n >= 1 && n <= mTreasureNotices.Count ? mTreasureNotices[n - 1] : null;
+            }
+        }
+
+        public bool TreasureFree(Character chr)
+        {
+            lock (mLock)
+            {
+                DateTime last;
+                return !(chr.DayClaimed.TryGetValue("TreasureFind", out last) && last == DateTime.Today);
+            }
+        }
+
+        // 寻 times 次；金币不够或寻宝仓库放不下时返回 null
+        public List<RechargeGift> DrawTreasure(Character chr, int times)
+        {
+            lock (mLock)
+            {
+                List<RechargeGift> prizes = Activity.GiftsOf("TreasureFind").FindAll(g => g.Tier < 16);
+                int free = 0;
+                for (int pos = Character.TREASURE_BEGIN; pos < Character.TREASURE_BEGIN + Character.TREASURE_SIZE; pos++)
+                {
+                    free += chr.Items.ContainsKey(pos) ? 0 : 1;
+                }
+                bool isFree = times == 1 && TreasureFree(chr);
+                if (free < times || (!isFree && !AddMoney(chr, -TREASURE_COST * times)))
+                {
+                    return null;
+                }
+                chr.DayClaimed["TreasureFind"] = DateTime.Today;
+                List<RechargeGift> drawn = new List<RechargeGift>();
+                for (int i = 0; i < times; i++)
+                {
+                    RechargeGift g = prizes[mTreasureRandom.Next(prizes.Count)];
+                    drawn.Add(g);
+                    foreach (int pos in add(chr, g.Items[0, 0], g.Items[0, 1], 0, Character.TREASURE_BEGIN))
+                    {
+                        sendItem(chr, pos);
+                    }
+                    mTreasureNotices.Insert(0, chr.Name + "寻得##" + ItemName(g.Items[0, 0]) + "##x" + g.Items[0, 1]);
+                }
+                chr.TreasureDraws += times;
+                return drawn;
+            }
+        }
+
+        // 特奖：寻宝满 TREASURE_BINGO 次可领一次，进寻宝仓库；0 没满，1 可领，2 已领
+        public int TreasureBingoState(Character chr)
+        {
+            lock (mLock)
+            {
+                return chr.Claimed.Contains("TreasureFind 16") ? 2 : chr.TreasureDraws >= TREASURE_BINGO ? 1 : 0;
+            }
+        }
+
+        public bool ClaimTreasureBingo(Character chr)
+        {
+            lock (mLock)
+            {
+                RechargeGift g = Activity.GiftsOf("TreasureFind").Find(x => x.Tier == 16);
+                if (TreasureBingoState(chr) != 1 || room(chr, g.Items[0, 0], 0, Character.TREASURE_BEGIN) < g.Items[0, 1])
+                {
+                    return false;
+                }
+                foreach (int pos in add(chr, g.Items[0, 0], g.Items[0, 1], 0, Character.TREASURE_BEGIN))
+                {
+                    sendItem(chr, pos);
+                }
+                chr.Claimed.Add("TreasureFind 16");
+                return true;
+            }
+        }
     }
 }

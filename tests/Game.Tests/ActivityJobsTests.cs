@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using GameServer;
 using InterMsg;
@@ -165,6 +166,34 @@ public class ActivityJobsTests : PlayerScene
         Do("send " + spirit + " LevelUp_Click");
         Until(spirit, "Label_Level  UILabel: \"2级\"");
         Assert.Contains("Label_Exp  UILabel: \"0/200\"", Commands.Show(spirit));
+    }
+
+    [Fact]
+    public void A_treasure_draw_puts_its_prize_into_the_treasure_depot_free_once_a_day_then_for_gold()
+    {
+        EnterWorld();
+        const string bonus = BG + "/BonusPanel(Clone)";
+        OpenFromActivityPanel("ShowBonusPanel 105");
+        Until(bonus + "/JIANGPINGITEM", "Item15");
+        Until(bonus + "/Cost1", "免费");
+        Do("send " + bonus + " Bouns1");
+        Until(() => TreasureDepot().Count == 1);
+        Assert.Contains(TreasureDepot()[0].mTypeID, mHost.World.Activity.GiftsOf("TreasureFind").Select(g => g.Items[0, 0]));
+        Until(bonus + "/Cost1", "x " + GameWorld.TREASURE_COST);
+        Assert.Equal(GameWorld.START_MONEY, mChr.GameMoney);
+        // 十次：金币不够时不寻（转盘还在转，面板的按钮先不发）
+        mHost.World.AddMoney(mChr, GameWorld.TREASURE_COST * 10 - 1 - GameWorld.START_MONEY);
+        Global.mInterClient.IconTalk("TreasureFind", string.Empty, "f2");
+        Refused("金币不够或寻宝仓库已满");
+        Assert.Equal(1, mChr.TreasureDraws);
+    }
+
+    private static List<InterItem> TreasureDepot()
+    {
+        lock (Global.mInterClient.mMainCharacter.mItems)
+        {
+            return Global.mInterClient.mMainCharacter.mItems.Values.Cast<InterItem>().Where(i => i.mPosition >= 2000 && i.mPosition < 2360).ToList();
+        }
     }
 
     private void OpenFromActivityPanel(string method)
