@@ -9,6 +9,7 @@ namespace GameServer
         public int SpiritLevel = 1;     // 元神等级和经验
         public int SpiritExp;
         public int TreasureDraws;       // 寻宝的次数
+        public DateTime MarketerEnd;    // 四伙特惠到期的时刻（第一次问起时开始）
         public readonly Dictionary<string, DateTime> DayClaimed = new Dictionary<string, DateTime>();   // 一天一份的礼物：键 → 最后领的那天
     }
 }

@@ -88,6 +88,29 @@ namespace GameServer
                 case "TreasureFind":
                     treasure(chr, param);
                     break;
+                case "lxgj":
+                    // 离线挂机：替身里角色不离线挂机，没有可领的离线经验，面板不开（talkid 0）
+                    Send(Messages.TalkWindow(41, 0, "0?"));
+                    break;
+                case "marketer":
+                    {
+                        // 四伙：init 剩余秒数（talkid 24）；100 物品编号_数量_物品名_特惠价_原价；buy 买（talkid 1 买到了）
+                        RechargeGift offer = world.Activity.GiftsOf(key)[0];
+                        if (param == "buy")
+                        {
+                            Send(world.BuyMarketer(chr) ? Messages.TalkWindow(46, 1, "1?") : Messages.Alert("金币不够或特惠已结束"));
+                        }
+                        else if (param == "100")
+                        {
+                            Send(Messages.TalkWindow(46, 0, offer.Items[0, 0] + "_" + offer.Items[0, 1] + "_" + world.ItemName(offer.Items[0, 0]) + "_" + offer.Need
+                                + "_" + value(offer) + "?"));
+                        }
+                        else
+                        {
+                            Send(Messages.TalkWindow(46, 24, world.MarketerSeconds(chr) + "?"));
+                        }
+                    }
+                    break;
                 case "ys":
                     spirit(chr, param);
                     break;

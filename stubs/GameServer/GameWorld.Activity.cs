@@ -282,5 +282,35 @@ namespace GameServer
                 return true;
             }
         }
+
+        // 四伙：第一次问起时开始 MARKETER_MINUTES 分钟的特惠；还剩几秒（买过或过期为 0）
+        public const int MARKETER_MINUTES = 30;
+
+        public int MarketerSeconds(Character chr)
+        {
+            lock (mLock)
+            {
+                if (chr.MarketerEnd == DateTime.MinValue)
+                {
+                    chr.MarketerEnd = DateTime.Now.AddMinutes(MARKETER_MINUTES);
+                }
+                return chr.Claimed.Contains("marketer 1") ? 0 : Math.Max(0, (int)(chr.MarketerEnd - DateTime.Now).TotalSeconds);
+            }
+        }
+
+        // 买特惠：时间内、金币够时扣金币，物品进背包；买到了返回 true
+        public bool BuyMarketer(Character chr)
+        {
+            lock (mLock)
+            {
+                RechargeGift gift = Activity.GiftsOf("marketer")[0];
+                if (MarketerSeconds(chr) <= 0 || !hasRoom(chr, gift) || !AddMoney(chr, -gift.Need))
+                {
+                    return false;
+                }
+                give(chr, gift);
+                return true;
+            }
+        }
     }
 }

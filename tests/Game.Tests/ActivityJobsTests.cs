@@ -188,6 +188,24 @@ public class ActivityJobsTests : PlayerScene
         Assert.Equal(1, mChr.TreasureDraws);
     }
 
+    [Fact]
+    public void The_four_partners_offer_is_bought_once_within_its_time()
+    {
+        EnterWorld();
+        // 进游戏后问离线挂机（没有离线时间，面板不开），接着问四伙的剩余时间
+        Until(() => mUI.littleMap.mSiHuoTime > 0);
+        Assert.Null(mUI.offLinePanel);
+        const string sihuo = BG + "/SiHuoPanel(Clone)";
+        Do("send " + Login + "/LittleMap OpenSiHuo");
+        Until(sihuo, "NewMoney  UILabel: \"1500\"");
+        Do("send " + sihuo + " BuyNow");
+        Until(() => ClientCount(20003) == 1 && !Shown(sihuo));
+        Assert.Equal(GameWorld.START_MONEY - 1500, mChr.GameMoney);
+        Global.mInterClient.IconTalk("marketer", string.Empty, "buy");
+        Refused("金币不够或特惠已结束");
+        Assert.Equal(1, mHost.World.CountItem(mChr, 20003));
+    }
+
     private static List<InterItem> TreasureDepot()
     {
         lock (Global.mInterClient.mMainCharacter.mItems)
