@@ -206,6 +206,18 @@ public class ActivityJobsTests : PlayerScene
         Assert.Equal(1, mHost.World.CountItem(mChr, 20003));
     }
 
+    [Fact]
+    public void The_special_play_panel_lists_the_activities_of_the_web_xml()
+    {
+        EnterWorld();
+        const string tese = BG + "/TeseWanfaPanel(Clone)";
+        OpenFromActivityPanel("tesewanfa");
+        Until(tese + "/mTesewanfaItemListPanel", "mHdNameSP  UISprite: xingyunxunbao");
+        Assert.Contains("每天登录签到一次", Commands.Show(tese + "/mHdDescribeLab"));
+        Do("send " + tese + " Click_WorldBoss");
+        Until(tese + "/mTesewanfaItemListPanel", "mHdNameSP  UISprite: sjboss1");
+    }
+
     private static List<InterItem> TreasureDepot()
     {
         lock (Global.mInterClient.mMainCharacter.mItems)
