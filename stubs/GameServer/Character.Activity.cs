@@ -10,6 +10,7 @@ namespace GameServer
         public int SpiritExp;
         public int TreasureDraws;       // 寻宝的次数
         public DateTime MarketerEnd;    // 四伙特惠到期的时刻（第一次问起时开始）
+        public DateTime OnlineSince;    // 在线奖励这一档开始计时的时刻
         public readonly Dictionary<string, DateTime> DayClaimed = new Dictionary<string, DateTime>();   // 一天一份的礼物：键 → 最后领的那天
     }
 }

@@ -12,6 +12,30 @@ namespace GameServer
     public partial class GameConnection
     {
         private const int FRESH_GIFT = 0x3B70;
+        private const int COUNT_DOWN_FINISH = 0x3330;
+        private const int ONLINE_WINDOW = 112;      // 活动面板上在线奖励的窗口号
+
+        // 在线奖励（活动面板的 112）：开着时给出倒计时
+        private void sendOnlineGift(Character chr)
+        {
+            int seconds;
+            if (mHost.World.OnlineGift(chr, out seconds) != null)
+            {
+                Send(Messages.EnableWindow(new List<int> { ONLINE_WINDOW }));
+                Send(Messages.CountDown(seconds, "在线奖励", ONLINE_WINDOW));
+            }
+        }
+
+        // 倒计时完了点在线奖励
+        private void countDownFinish(Character chr)
+        {
+            if (!mHost.World.ClaimOnlineGift(chr))
+            {
+                Send(Messages.Alert("在线时间还不够"));
+                return;
+            }
+            sendOnlineGift(chr);
+        }
 
         // 礼包码在网页上领到以后，客户端发 FreshGift
         private void freshGift(Character chr)
@@ -87,6 +111,10 @@ namespace GameServer
                     break;
                 case "TreasureFind":
                     treasure(chr, param);
+                    break;
+                case "rchd":
+                    // 活动面板打开时问：开着的活动（在线奖励）和它的倒计时
+                    sendOnlineGift(chr);
                     break;
                 case "lxgj":
                     // 离线挂机：替身里角色不离线挂机，没有可领的离线经验，面板不开（talkid 0）

@@ -287,6 +287,12 @@ namespace GameServer
                         freshGift(chr);
                     }
                     break;
+                case COUNT_DOWN_FINISH:
+                    if (chr != null)
+                    {
+                        countDownFinish(chr);
+                    }
+                    break;
                 case GET_VIP_INFO:
                 case REQ_TO_DRAW:
                 case REQ_TO_BUY_VIP:

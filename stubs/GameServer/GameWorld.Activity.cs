@@ -312,5 +312,37 @@ namespace GameServer
                 return true;
             }
         }
+
+        // 在线奖励：下一档（都领了为 null）和它还要在线几秒（第一次问起时开始计时）
+        public RechargeGift OnlineGift(Character chr, out int seconds)
+        {
+            lock (mLock)
+            {
+                if (chr.OnlineSince == DateTime.MinValue)
+                {
+                    chr.OnlineSince = DateTime.Now;
+                }
+                RechargeGift gift = Activity.GiftsOf("zxjl").Find(g => !chr.Claimed.Contains("zxjl " + g.Tier));
+                seconds = gift == null ? 0 : Math.Max(0, gift.Need - (int)(DateTime.Now - chr.OnlineSince).TotalSeconds);
+                return gift;
+            }
+        }
+
+        // 领在线奖励：时间到了物品进背包，下一档从现在计时；领到了返回 true
+        public bool ClaimOnlineGift(Character chr)
+        {
+            lock (mLock)
+            {
+                int seconds;
+                RechargeGift gift = OnlineGift(chr, out seconds);
+                if (gift == null || seconds > 0 || !hasRoom(chr, gift))
+                {
+                    return false;
+                }
+                give(chr, gift);
+                chr.OnlineSince = DateTime.Now;
+                return true;
+            }
+        }
     }
 }

@@ -39,5 +39,29 @@ namespace GameServer
             }
             return ba;
         }
+
+        // 开启的活动（netNotifyEnableWindow）：1 开启，数量，没有动画，窗口号…
+        public static ByteArray EnableWindow(List<int> windows)
+        {
+            ByteArray ba = New(InterCommand.NOTIFY_ENABLE_WINDOW);
+            ba.writeInt(1);
+            ba.writeInt(windows.Count);
+            ba.writeInt(0);
+            foreach (int w in windows)
+            {
+                ba.writeInt(w);
+            }
+            return ba;
+        }
+
+        // 倒计时（netNotifyCountDown）：还剩几秒、说明、窗口号
+        public static ByteArray CountDown(int delay, string msg, int window)
+        {
+            ByteArray ba = New(InterCommand.NOTIFY_COUNT_DOWN);
+            ba.writeInt(delay);
+            WriteString(ba, msg);
+            ba.writeInt(window);
+            return ba;
+        }
     }
 }

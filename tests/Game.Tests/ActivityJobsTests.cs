@@ -218,6 +218,23 @@ public class ActivityJobsTests : PlayerScene
         Until(tese + "/mTesewanfaItemListPanel", "mHdNameSP  UISprite: sjboss1");
     }
 
+    [Fact]
+    public void The_online_reward_counts_down_from_the_activity_panel_and_is_given_when_it_ends()
+    {
+        EnterWorld();
+        Do("send " + Login + "/LittleMap Activity");
+        Until(() => mUI._activityController != null);
+        // 时间没到：服务器不给
+        Global.mInterClient.CountDownFinish();
+        Refused("在线时间还不够");
+        Until(BG + "/ActivityPanel(Clone)/countdown/label", ":");
+        Until(() => mUI._activityController.countdown.isFinishCountDown);
+        int pots = ClientCount(10042);
+        Do("send " + BG + "/ActivityPanel(Clone) zaixianjiangli 112");
+        Until(() => ClientCount(10042) == pots + 3);
+        Until(BG + "/ActivityPanel(Clone)/countdown/label", "01:");
+    }
+
     private static List<InterItem> TreasureDepot()
     {
         lock (Global.mInterClient.mMainCharacter.mItems)
