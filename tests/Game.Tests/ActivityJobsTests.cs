@@ -243,21 +243,6 @@ public class ActivityJobsTests : PlayerScene
         }
     }
 
-    private void OpenFromActivityPanel(string method)
-    {
-        Do("send " + Login + "/LittleMap Activity");
-        Until(() => mUI._activityController != null);
-        Do("send " + BG + "/ActivityPanel(Clone) " + method);
-    }
-
-    private static int ClientCount(int typeId)
-    {
-        lock (Global.mInterClient.mMainCharacter.mItems)
-        {
-            return Global.mInterClient.mMainCharacter.mItems.Values.Cast<InterItem>().Where(i => i.mTypeID == typeId && i.mPosition >= 0).Sum(i => i.mZipNum);
-        }
-    }
-
     private void EnterWorld()
     {
         ToCharacterSelect();

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using InterMsg;
 using GameServer;
 using Player;
 using UnityEngine;
@@ -77,5 +79,22 @@ public abstract class PlayerScene : IDisposable
     {
         Do("send " + Panel + " OtherEnterGame");
         Until(() => mUI.selectCharacterPanel != null);
+    }
+
+    // The activity panel from the little map, then one of its activities (METHOD [ID]).
+    protected void OpenFromActivityPanel(string method)
+    {
+        Do("send " + Login + "/LittleMap Activity");
+        Until(() => mUI._activityController != null);
+        Do("send UI/_BGController/ActivityPanel(Clone) " + method);
+    }
+
+    // How many of typeId the client holds in the bag and on the body.
+    protected static int ClientCount(int typeId)
+    {
+        lock (Global.mInterClient.mMainCharacter.mItems)
+        {
+            return Global.mInterClient.mMainCharacter.mItems.Values.Cast<InterItem>().Where(i => i.mTypeID == typeId && i.mPosition >= 0).Sum(i => i.mZipNum);
+        }
     }
 }
