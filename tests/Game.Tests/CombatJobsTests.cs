@@ -110,7 +110,7 @@ public class CombatJobsTests : PlayerScene
     public void The_attack_mode_button_changes_the_mode_shown_on_the_left_top()
     {
         EnterAmongMonsters();
-        Do("send " + Rotary + "/_LeftTopController modeButton 5.PeaceButton");
+        Do("send Main Camera/_LeftTopController modeButton 5.PeaceButton");
         Until("Main Camera/_LeftTopController/PeaceMode", "heping");
         Assert.Equal((int)AttackMode.ATTACKMODE_PEACE, mHero.AttackMode);
         Assert.Equal((int)AttackMode.ATTACKMODE_PEACE, Global.mInterClient.mMainCharacter.mAttackMode);
