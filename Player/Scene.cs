@@ -19,11 +19,15 @@ namespace Player
             Engine.Reset();
             // The game's statics as a new process has them, where a scene loaded before in this process (tests load
             // several) changed them: each scene's game hub adds its handler for the loaded world data, the world display
-            // starts once and its first map is the first, a disconnect in the world leaves the automatic login on.
+            // starts once and its first map is the first, a disconnect in the world leaves the automatic login on, a
+            // task link followed leaves the task trace on (the new character's task would walk him off on entering).
             GarteRel.GarteRelEvent.ENTERGAMEOK = null;
             DisplayMap.isStart = false;
             DisplayMap.initflag = false;
             DisplayMap.mIsAutoLogin = false;
+            DisplayMap.mIsDoingTask = false;
+            XmlDataParse.mIsGetTask = false;
+            XmlDataParse.mIsFirstOpenTask = true;
             Application.dataPath = AppContext.BaseDirectory;
             Application.streamingAssetsPath = assetsPath;
             Application.persistentDataPath = dataPath;
