@@ -40,7 +40,9 @@ public class SocialJobsTests : PlayerScene
     {
         mOther = OtherEnters();
         EnterWorld();
-        Until(() => { Do("hero " + Other); return Shown("UI/OplayerS/PortraitPanel"); });
+        // The portrait panel is up from the start: the tap has landed once he is the hero's target (the map's others
+        // are displayed one a frame, he after the map's monsters).
+        Until(() => { Do("hero " + Other); return DisplayMap.mTarget.AttackTarget != null && Shown("UI/OplayerS/PortraitPanel"); });
         Assert.Contains(Other, Commands.Show("UI/OplayerS/Label_name"));
         Do("send UI/OplayerS CheckEquip");
         Until("UI/_BGController/OtherPlayerProperty(Clone)/Label_Name", Other);
