@@ -28,9 +28,18 @@ public abstract class PlayerScene : IDisposable
         mGamePort = mHost.Start(0);
         mWeb = new Web(8080, mGamePort, assets, Path.Combine(AppContext.BaseDirectory, "data", "web.txt"), mHost.Sessions);
         mWeb.Start();
-        Scene.Load(8080, "tester", mDir, assets);
-        mUI = Global.mUIReceive.GetComponent<UIMsgReceive>();
-        Until(Panel + "/mServer", "本机一服");
+        try
+        {
+            Scene.Load(8080, "tester", mDir, assets);
+            mUI = Global.mUIReceive.GetComponent<UIMsgReceive>();
+            Until(Panel + "/mServer", "本机一服");
+        }
+        catch
+        {
+            // xunit disposes no test whose set-up failed: free the port for the next one.
+            Dispose();
+            throw;
+        }
     }
 
     public virtual void Dispose()
