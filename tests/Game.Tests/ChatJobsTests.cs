@@ -22,21 +22,11 @@ public class ChatJobsTests : PlayerScene
     private const string Friends = "UI/_BGController/FriendsPanel(Clone)";
     private const string Email = "UI/_BGController/EmailPanel(Clone)";
     private const string LeftTop = "Main Camera/_LeftTopController";
-    private InterClient mOther;
 
     public ChatJobsTests()
     {
         mHost.World.CreateCharacter("c1w_tester", Hero, 100, 200);
         mHost.World.CreateCharacter("other", Other, 101, 201);
-    }
-
-    public override void Dispose()
-    {
-        if (mOther != null)
-        {
-            mOther.DestroyTheEnd();
-        }
-        base.Dispose();
     }
 
     [Fact]
@@ -253,7 +243,7 @@ public class ChatJobsTests : PlayerScene
     {
         mHost.World.SetLevel(Hero, level);
         EnterWorld();
-        mOther = OtherEnters();
+        mOther = OtherEnters(Other);
         OpenChat();
     }
 
@@ -291,43 +281,4 @@ public class ChatJobsTests : PlayerScene
         Do("send UI/mShortcutBar/Items/ChatButton OnClick");
         Until(() => Shown(ChatPanel + "/Top"));
     }
-
-    // The other player signs in and enters; what his client raised meanwhile is dropped from the scene's queues.
-    private InterClient OtherEnters()
-    {
-        InterClient other = new InterClient();
-        bool connected = false;
-        Action<object> connect = p => connected = true;
-        InterClientEvent.INTER_NOTIFY_CONNECT += connect;
-        other.TheInit("127.0.0.1", mGamePort);
-        Wait(() => connected);
-        InterClientEvent.INTER_NOTIFY_CONNECT -= connect;
-        other.Authenticate(101, mHost.Sessions.Issue("other"), 1999, 0);
-        Wait(() => mHost.World.Find("other", Other) != null);
-        other.EnterGame(Other);
-        Wait(() => other.mMainCharacter.mName == Other && mHost.World.Online(Other) != null);
-        Thread.Sleep(500);
-        Drop(mUI.queue);
-        Drop(GameObject.Find("Game").GetComponent<GameMsgReceive>().queue);
-        return other;
-    }
-
-    private static void Drop(Queue queue)
-    {
-        lock (queue)
-        {
-            queue.Clear();
-        }
-    }
-
-    // Waits without running frames (5 s at most).
-    private static void Wait(Func<bool> done)
-    {
-        for (int i = 0; i < 50 && !done(); i++)
-        {
-            Thread.Sleep(100);
-        }
-        Assert.True(done());
-    }
-
 }

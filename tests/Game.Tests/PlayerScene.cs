@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.IO;
+using System.Threading;
 using System.Linq;
 using InterMsg;
 using GameServer;
@@ -21,6 +23,7 @@ public abstract class PlayerScene : IDisposable
     private readonly Web mWeb;
     protected readonly UIMsgReceive mUI;
     protected readonly int mGamePort;
+    protected InterClient mOther;       // the other player's client, where a test has one
 
     protected PlayerScene()
     {
@@ -42,8 +45,12 @@ public abstract class PlayerScene : IDisposable
         }
     }
 
-    public virtual void Dispose()
+    public void Dispose()
     {
+        if (mOther != null)
+        {
+            mOther.DestroyTheEnd();
+        }
         Engine.Reset();
         mWeb.Stop();
         mHost.Stop();
@@ -114,5 +121,43 @@ public abstract class PlayerScene : IDisposable
         {
             return Global.mInterClient.mMainCharacter.mItems.Values.Cast<InterItem>().Where(i => i.mTypeID == typeId && i.mPosition >= 0).Sum(i => i.mZipNum);
         }
+    }
+
+    // The other player (account "other") signs in and enters; what his client raised meanwhile is dropped from the scene's queues.
+    protected InterClient OtherEnters(string name)
+    {
+        InterClient other = new InterClient();
+        bool connected = false;
+        Action<object> connect = p => connected = true;
+        InterClientEvent.INTER_NOTIFY_CONNECT += connect;
+        other.TheInit("127.0.0.1", mGamePort);
+        Wait(() => connected);
+        InterClientEvent.INTER_NOTIFY_CONNECT -= connect;
+        other.Authenticate(101, mHost.Sessions.Issue("other"), 1999, 0);
+        Wait(() => mHost.World.Find("other", name) != null);
+        other.EnterGame(name);
+        Wait(() => other.mMainCharacter.mName == name && mHost.World.Online(name) != null);
+        Thread.Sleep(500);
+        Drop(mUI.queue);
+        Drop(GameObject.Find("Game").GetComponent<GameMsgReceive>().queue);
+        return other;
+    }
+
+    private static void Drop(Queue queue)
+    {
+        lock (queue)
+        {
+            queue.Clear();
+        }
+    }
+
+    // Waits without running frames (5 s at most).
+    protected static void Wait(Func<bool> done)
+    {
+        for (int i = 0; i < 50 && !done(); i++)
+        {
+            Thread.Sleep(100);
+        }
+        Assert.True(done());
     }
 }

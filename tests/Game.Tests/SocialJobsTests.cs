@@ -18,7 +18,6 @@ public class SocialJobsTests : PlayerScene
     private const string Hero = "甲";
     private const string Other = "乙";
     private const string GuildPanel = "UI/_BGController/GuildPanel(Clone)";
-    private InterClient mOther;
 
     public SocialJobsTests()
     {
@@ -26,19 +25,10 @@ public class SocialJobsTests : PlayerScene
         mHost.World.CreateCharacter("other", Other, 101, 201);
     }
 
-    public override void Dispose()
-    {
-        if (mOther != null)
-        {
-            mOther.DestroyTheEnd();
-        }
-        base.Dispose();
-    }
-
     [Fact]
     public void A_tap_on_the_other_hero_opens_his_panel_and_his_equipment()
     {
-        mOther = OtherEnters();
+        mOther = OtherEnters(Other);
         EnterWorld();
         // The portrait panel is up from the start: the tap has landed once he is the hero's target (the map's others
         // are displayed one a frame, he after the map's monsters).
@@ -55,7 +45,7 @@ public class SocialJobsTests : PlayerScene
     public void A_guild_is_created_joined_after_approval_given_a_notice_and_a_donation()
     {
         Levels(12);
-        mOther = OtherEnters();
+        mOther = OtherEnters(Other);
         EnterWorld();
         Do("send UI/mShortcutBar/Items/GuildButton OnClick");
         Until(() => mUI.guildPanel != null);
@@ -99,7 +89,7 @@ public class SocialJobsTests : PlayerScene
     public void A_guild_with_an_empty_or_taken_name_is_not_created()
     {
         Levels(12);
-        mOther = OtherEnters();
+        mOther = OtherEnters(Other);
         EnterWorld();
         string taken = "【" + DisplayMap.mGameArea + "区】天下";
         mOther.CreateGuild(taken, 0);
@@ -133,7 +123,7 @@ public class SocialJobsTests : PlayerScene
     [Fact]
     public void A_team_is_formed_by_invitation_and_left()
     {
-        mOther = OtherEnters();
+        mOther = OtherEnters(Other);
         EnterWorld();
         Do("send UI/mShortcutBar/Items/TeamButton OnClick");
         Until(() => mUI.teamPanel != null);
@@ -157,7 +147,7 @@ public class SocialJobsTests : PlayerScene
     [Fact]
     public void The_leader_invites_from_the_other_players_panel_hands_the_lead_over_and_is_kicked_out()
     {
-        mOther = OtherEnters();
+        mOther = OtherEnters(Other);
         EnterWorld();
         Do("send UI/mShortcutBar/Items/TeamButton OnClick");
         Until(() => mUI.teamPanel != null);
@@ -229,7 +219,7 @@ public class SocialJobsTests : PlayerScene
     // The other player invites the hero to trade; the hero accepts on the confirm panel: the trade panel opens.
     private void TradeOpened()
     {
-        mOther = OtherEnters();
+        mOther = OtherEnters(Other);
         EnterWorld();
         mOther.TradeInvite(Hero);
         Until(() => Shown("UI/OplayerS/ConfirmPanel(Clone)"));
@@ -250,42 +240,5 @@ public class SocialJobsTests : PlayerScene
     {
         mHost.World.SetLevel(Hero, level);
         mHost.World.SetLevel(Other, level);
-    }
-
-    // The other player signs in and enters; what his client raised meanwhile is dropped from the scene's queues.
-    private InterClient OtherEnters()
-    {
-        InterClient other = new InterClient();
-        ManualResetEvent connected = new ManualResetEvent(false);
-        Action<object> onConnect = p => connected.Set();
-        InterClientEvent.INTER_NOTIFY_CONNECT += onConnect;
-        other.TheInit("127.0.0.1", mGamePort);
-        Assert.True(connected.WaitOne(5000));
-        InterClientEvent.INTER_NOTIFY_CONNECT -= onConnect;
-        other.Authenticate(101, mHost.Sessions.Issue("other"), 1999, 0);
-        other.EnterGame(Other);
-        Wait(() => other.mMainCharacter.mName == Other);
-        Thread.Sleep(500);
-        Drop(mUI.queue);
-        Drop(GameObject.Find("Game").GetComponent<GameMsgReceive>().queue);
-        return other;
-    }
-
-    private static void Drop(Queue queue)
-    {
-        lock (queue)
-        {
-            queue.Clear();
-        }
-    }
-
-    // Waits without running frames (5 s at most).
-    private static void Wait(Func<bool> done)
-    {
-        for (int i = 0; i < 50 && !done(); i++)
-        {
-            Thread.Sleep(100);
-        }
-        Assert.True(done());
     }
 }
