@@ -31,7 +31,8 @@ namespace GameServer
         private static readonly int[] GEM_PROB = { 100, 90, 80, 50, 30, 20, 10, 10, 10, 10 };
         private readonly Random mFurnaceRandom = new Random();
 
-        private void startFurnace(Character chr)
+        // 熔炉用的起步物品：材料、绑金、头盔和一级翅膀；只在测试自己调用时给（新角色的背包是物品表的起步物品）
+        public void StartFurnace(Character chr)
         {
             chr.GameMoneyBind = START_MONEY_BIND;
             for (int i = 0; i < START_FURNACE.GetLength(0); i++)

@@ -68,7 +68,6 @@ namespace GameServer
                 chr.Mp = chr.MaxMp;
                 startItems(chr);
                 welcomeMail(chr);
-                startFurnace(chr);
                 chars.Add(chr);
                 return 100;
             }

@@ -16,6 +16,7 @@ public class FurnaceJobsTests : PlayerScene
     {
         mHost.World.CreateCharacter("c1w_tester", "勇士", 100, 200);
         mChr = mHost.World.Find("c1w_tester", "勇士");
+        mHost.World.StartFurnace(mChr);
     }
 
     [Fact]

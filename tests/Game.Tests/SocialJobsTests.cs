@@ -37,7 +37,7 @@ public class SocialJobsTests : PlayerScene
         Do("send UI/OplayerS CheckEquip");
         Until("UI/_BGController/OtherPlayerProperty(Clone)/Label_Name", Other);
         Character other = mHost.World.Find("other", Other);
-        Assert.Contains("Label_Power  UILabel: \"" + (other.MaxHp + other.MaxMp + other.AttackMax * 10) + "\"",
+        Assert.Contains("Label_Power  UILabel: \"" + (other.MaxHp + other.MaxMp + other.AttackMax * 10 + other.EquipAttr(mHost.World.ItemTable)[10]) + "\"",
             Commands.Show("UI/_BGController/OtherPlayerProperty(Clone)"));
     }
 
