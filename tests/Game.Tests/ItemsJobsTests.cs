@@ -40,10 +40,10 @@ public class ItemsJobsTests : PlayerScene
         Do("send " + Bag + " Divide_Click");
         Engine.RunFor(0.2f);
         Do("send " + Bag + " enterDivide");
-        Until(() => Has(0, 10042) && mChr.Items[0].Count == 1 && mChr.Items[15].Count == 19);
+        Until(() => Has(0, 10042) && Count(0) == 1 && Count(15) == 19);
 
         Do("send " + Bag + " arrange");
-        Until(() => !mChr.Items.ContainsKey(15) && mChr.Items[0].Count == 20 && Has(9, 130001));
+        Until(() => !mChr.Items.ContainsKey(15) && Count(0) == 20 && Has(9, 130001));
         Until(() => Global.mInterClient.mMainCharacter.mItems.Count == 10 && !Global.mInterClient.mMainCharacter.mItems.ContainsKey(15));
     }
 
@@ -244,5 +244,12 @@ public class ItemsJobsTests : PlayerScene
     {
         GameServer.Item item;
         return mChr.Items.TryGetValue(position, out item) && item.TypeId == typeId;
+    }
+
+    // The server's count at a position (0 when empty), read while its connection thread may be changing the bag.
+    private int Count(int position)
+    {
+        GameServer.Item item;
+        return mChr.Items.TryGetValue(position, out item) ? item.Count : 0;
     }
 }
