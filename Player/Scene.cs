@@ -21,13 +21,22 @@ namespace Player
             // several) changed them: each scene's game hub adds its handler for the loaded world data, the world display
             // starts once and its first map is the first, a disconnect in the world leaves the automatic login on, the
             // files loaded are not asked again, a task link followed leaves the task trace on (the new character's task
-            // would walk him off on entering).
+            // would walk him off on entering), a fight or the hook leaves the fight's state on.
             GarteRel.GarteRelEvent.ENTERGAMEOK = null;
             Global.netload = new GarteRel.NetLoadData();
             DisplayMap.isStart = false;
             DisplayMap.initflag = false;
             DisplayMap.mIsAutoLogin = false;
             DisplayMap.mIsDoingTask = false;
+            DisplayMap.mStartAutoFight = false;
+            DisplayMap.mStartFindTarget = false;
+            DisplayMap.mOneAttack = false;
+            DisplayMap.mOneSkill = 0;
+            DisplayMap.mSkillState = 0;
+            DisplayMap.mLastSkill = 0;
+            DisplayMap.mAutoFightState = 0;
+            DisplayMap.mIsFightingMon = false;
+            DisplayMap.mMonTarget = 0;
             XmlDataParse.mIsGetTask = false;
             XmlDataParse.mIsFirstOpenTask = true;
             Application.dataPath = AppContext.BaseDirectory;
