@@ -46,30 +46,19 @@ public class ActivityJobsTests : PlayerScene
     }
 
     [Fact]
-    public void Signing_in_marks_today_and_gives_its_reward()
+    public void Signing_in_marks_today_and_gives_its_reward_and_a_later_day_or_a_second_sign_in_is_refused()
     {
         EnterWorld();
         const string grid = BG + "/SignInPanel(Clone)/ItemGrid";
         OpenFromActivityPanel("ShowEveryDayPanel 102");
         Until(grid, "Res_Item(Clone)#7");
         Assert.DoesNotContain("ZheZhao", Commands.Show(grid));
+        Do("send " + grid + "/Res_Item(Clone)#2 OnClick");
+        Refused("还不能签这一天");
         int pots = ClientCount(10042);
         Do("send " + grid + "/Res_Item(Clone) OnClick");
         Until(grid + "/Res_Item(Clone)", "ZheZhao");
         Until(() => ClientCount(10042) == pots + 2);
-    }
-
-    [Fact]
-    public void A_second_sign_in_the_same_day_and_a_later_day_are_refused()
-    {
-        EnterWorld();
-        const string grid = BG + "/SignInPanel(Clone)/ItemGrid";
-        OpenFromActivityPanel("ShowEveryDayPanel 102");
-        Until(grid, "Res_Item(Clone)#7");
-        Do("send " + grid + "/Res_Item(Clone)#2 OnClick");
-        Refused("还不能签这一天");
-        Do("send " + grid + "/Res_Item(Clone) OnClick");
-        Until(grid + "/Res_Item(Clone)", "ZheZhao");
         Do("send " + grid + "/Res_Item(Clone) OnClick");
         Refused("今天已经签到过了");
         Global.mInterClient.IconTalk("meiriqiandao", string.Empty, "qd2");
@@ -229,10 +218,15 @@ public class ActivityJobsTests : PlayerScene
         Refused("在线时间还不够");
         Until(BG + "/ActivityPanel(Clone)/countdown/label", ":");
         Until(() => mUI._activityController.countdown.isFinishCountDown);
+        // 客户端从整秒算起，可能比服务器早不到一秒数完
+        int left;
+        Until(() => mHost.World.OnlineGift(mChr, out left) != null && left == 0);
         int pots = ClientCount(10042);
         Do("send " + BG + "/ActivityPanel(Clone) zaixianjiangli 112");
         Until(() => ClientCount(10042) == pots + 3);
-        Until(BG + "/ActivityPanel(Clone)/countdown/label", "01:");
+        // 下一档（一分钟）重新倒计时
+        Until(() => !mUI._activityController.countdown.isFinishCountDown);
+        Until(BG + "/ActivityPanel(Clone)/countdown/label", "00:5");
     }
 
     private static List<InterItem> TreasureDepot()
@@ -241,13 +235,5 @@ public class ActivityJobsTests : PlayerScene
         {
             return Global.mInterClient.mMainCharacter.mItems.Values.Cast<InterItem>().Where(i => i.mPosition >= 2000 && i.mPosition < 2360).ToList();
         }
-    }
-
-    private void EnterWorld()
-    {
-        ToCharacterSelect();
-        Engine.RunFor(0.5f);
-        Do("send " + Select + " StartGame");
-        Until(() => mUI._DisplayGround.initflag == 2 && mUI.loadingPanel == null);
     }
 }

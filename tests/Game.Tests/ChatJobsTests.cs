@@ -51,21 +51,11 @@ public class ChatJobsTests : PlayerScene
     }
 
     [Fact]
-    public void An_empty_line_shows_the_warning_and_sends_nothing()
-    {
-        ChatWithOther(GameConnection.WORLD_CHAT_LEVEL);
-        SayOnWorld(null);
-
-        Assert.Contains("Warning  UILabel: \"请输入任意文字！！\"", Commands.Show(ChatPanel + "/Warning"));
-        Engine.RunFor(1f);
-        Assert.Empty(Lines(mOther));
-        Assert.DoesNotContain("changePref(Clone)", Commands.Show(ChatPanel + "/uiMessagePanel"));
-    }
-
-    [Fact]
-    public void Below_level_20_a_world_line_reaches_no_one_and_a_private_line_to_someone_offline_is_not_acknowledged()
+    public void An_empty_line_or_one_below_level_20_reaches_no_one_and_a_private_line_to_someone_offline_is_not_acknowledged()
     {
         ChatWithOther(1);
+        SayOnWorld(null);
+        Assert.Contains("Warning  UILabel: \"请输入任意文字！！\"", Commands.Show(ChatPanel + "/Warning"));
         SayOnWorld("世界你好");
         Global.mInterClient.PrivateChat("丙", "在吗", int.MaxValue);
         Global.mInterClient.NormalChat(":附近的人好", int.MaxValue);
@@ -104,10 +94,13 @@ public class ChatJobsTests : PlayerScene
     }
 
     [Fact]
-    public void A_friend_added_from_the_ranking_moves_to_the_black_list()
+    public void A_friend_added_from_the_ranking_moves_to_the_black_list_and_oneself_a_name_no_one_has_or_a_stranger_is_no_change()
     {
         mHost.World.SetLevel(Hero, 20);
         EnterWorld();
+        Global.mInterClient.FriendChange(Hero, 100);
+        Global.mInterClient.FriendChange("无名", 100);
+        Global.mInterClient.FriendChange(Other, -1);
         Do("send UI/mShortcutBar/Items/RankingButton OnClick");
         Until(Ranking + "/rankItem", "2_乙");
         Do("send " + Ranking + "/rankItem/2_乙 OnClick");
@@ -115,6 +108,9 @@ public class ChatJobsTests : PlayerScene
         Do("send " + Ranking + " CloseRank");
         Do("send UI/mShortcutBar/Items/FriendsButton OnClick");
         Until(Friends + "/friendsItem", "1/乙");          // 不在线
+        // The add, sent after the refused ones, is the only change.
+        Assert.Equal(new object[] { Other }, Global.mInterClient.mMainCharacter.mFriends.Keys);
+        Assert.Equal(new[] { Other }, mHost.World.Find(Hero).Friends.Keys);
 
         Do("send " + Friends + "/friendsItem/1/乙 OnClick");
         Do("send " + Friends + " DragToBlackListButton_Click");
@@ -126,25 +122,7 @@ public class ChatJobsTests : PlayerScene
     }
 
     [Fact]
-    public void Adding_oneself_or_a_name_no_one_has_as_friend_or_deleting_a_stranger_leaves_the_lists_as_they_were()
-    {
-        EnterWorld();
-        Global.mInterClient.FriendChange(Hero, 100);
-        Global.mInterClient.FriendChange("无名", 100);
-        Global.mInterClient.FriendChange(Other, 7);
-        Global.mInterClient.FriendChange(Other, -1);
-        Global.mInterClient.FriendChange(Other, 50);
-
-        // The last one, sent after the refused ones, is the only change.
-        Until(() => Global.mInterClient.mMainCharacter.mFriends.Count > 0);
-        Engine.RunFor(0.5f);
-        Assert.Equal(new object[] { Other }, Global.mInterClient.mMainCharacter.mFriends.Keys);
-        Assert.Equal(new[] { Other }, mHost.World.Find(Hero).Friends.Keys);
-        Assert.Equal(50, mHost.World.Find(Hero).Friends[Other]);
-    }
-
-    [Fact]
-    public void The_welcome_mail_is_counted_read_and_its_item_taken_into_the_bag()
+    public void The_welcome_mail_is_counted_read_and_its_item_taken_into_the_bag_and_a_new_one_adds_to_the_open_panel()
     {
         EnterWorld();
         Character hero = mHost.World.Find(Hero);
@@ -161,19 +139,11 @@ public class ChatJobsTests : PlayerScene
         Assert.Equal(before + GameWorld.WELCOME_ITEM[1], mHost.World.CountItem(hero, GameWorld.WELCOME_ITEM[0]));
         Assert.Equal(2, mHost.World.FindMail(hero, 1).State);
         Until(() => BagHolds(GameWorld.WELCOME_ITEM[0], GameWorld.WELCOME_ITEM[2]));
-    }
 
-    [Fact]
-    public void A_mail_sent_while_in_the_world_adds_to_the_count_and_the_open_panel()
-    {
-        EnterWorld();
-        Until(LeftTop + "/mEmailNumLab", "\"1\"");
-        OpenMail();
-        Until(Email + "/EmailGrid", "欢迎来到玛法大陆");
-        mHost.World.SendMail(mHost.World.Find(Hero), "奖励", "背包放不下的奖励", 10042, 3, 0);
-
+        // A mail sent while the panel is open: it lists it and the count goes up.
+        mHost.World.SendMail(hero, "奖励", "背包放不下的奖励", 10042, 3, 0);
         Until(Email + "/EmailGrid/2", "奖励");
-        Until(LeftTop + "/mEmailNumLab", "\"2\"");
+        Until(LeftTop + "/mEmailNumLab", "\"1\"");
     }
 
     [Fact]

@@ -150,10 +150,7 @@ public class CombatJobsTests : PlayerScene
 
     private void EnterAmongMonsters()
     {
-        ToCharacterSelect();
-        Engine.RunFor(0.5f);
-        Do("send " + Select + " StartGame");
-        Until(() => mUI._DisplayGround.initflag == 2 && mUI.loadingPanel == null);
+        EnterWorld();
         mMonsters = mHost.World.Map.Monsters.Count;
         Until(() => Ghosts(502).Count() == mMonsters);
     }

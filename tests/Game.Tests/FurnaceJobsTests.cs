@@ -275,13 +275,5 @@ public class FurnaceJobsTests : PlayerScene
         Do("send UI/mShortcutBar/Items/FurnaceButton OnClick");
         Until(() => mUI.smelterPanel != null);
     }
-
-    private void EnterWorld()
-    {
-        ToCharacterSelect();
-        Engine.RunFor(0.5f);
-        Do("send " + Select + " StartGame");
-        Until(() => mUI._DisplayGround.initflag == 2 && mUI.loadingPanel == null);
-    }
 }
 

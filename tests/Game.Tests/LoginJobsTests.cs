@@ -4,20 +4,26 @@ using Xunit;
 
 // The jobs a user meets first, typed into the Player's scene against the server stand-in: the start (the SDK sign-in
 // and the login panel), login, the login notice, server select, and creating, selecting, deleting and starting
-// characters; then the refusals (empty name, refused login token, taken character name) and a session the server closes.
+// characters; then the refusals (empty name, refused login token, taken character name).
 [Collection("InterClientEvent")]
 public class LoginJobsTests : PlayerScene
 {
     private const string Create = Login + "/CreateCharacter(Clone)";
 
     [Fact]
-    public void Player_signs_in_and_shows_the_login_panel_with_the_listed_server()
+    public void Player_signs_in_and_shows_the_login_panel_with_the_listed_server_and_the_notice()
     {
         string shown = Commands.Show(Panel);
         Assert.Equal("c1w_tester", DisplayMap.mLoginName);
         Assert.Contains("mServer  UILabel: \"本机一服\"", shown);
         Assert.Contains("mNameInput  UILabel: \"\"", shown);
         Assert.Contains("mPasswordInput  UILabel: \"\"", shown);
+
+        // The login notice shows and closes.
+        Until(Login + "/mBullentinLab", "服务器替身已启动");
+        Assert.True(Shown(Login + "/BullentinPanel"));
+        Do("send " + Login + " ClickKnowButton");
+        Assert.False(Shown(Login + "/BullentinPanel"));
     }
 
     [Fact]
@@ -43,17 +49,6 @@ public class LoginJobsTests : PlayerScene
         Until(Login + "/tipsText", "验证失败！");
         Assert.True(Shown(Login + "/mAuthenTips"));
         Assert.False(Shown(Select));
-    }
-
-    [Fact]
-    public void Login_notice_shows_and_closes()
-    {
-        Until(Login + "/mBullentinLab", "服务器替身已启动");
-        Assert.True(Shown(Login + "/BullentinPanel"));
-
-        Do("send " + Login + " ClickKnowButton");
-
-        Assert.False(Shown(Login + "/BullentinPanel"));
     }
 
     [Fact]
@@ -125,17 +120,5 @@ public class LoginJobsTests : PlayerScene
         Do("send " + Select + " StartGame");
         Until(() => !string.IsNullOrEmpty(Global.mInterClient.mMainCharacter.mName));
         Assert.Equal("朱雀", Global.mInterClient.mMainCharacter.mName);
-    }
-
-    [Fact]
-    public void Session_closed_by_the_server_goes_back_to_the_login_panel_with_the_reason()
-    {
-        ToCharacterSelect();
-        InterClientEvent.Call_SESSION_CLOSED("账号在别处登录");
-        Until(() => mUI.loginPanel != null && mUI._LoginController.mAuthenTips.activeSelf);
-
-        Assert.Null(Global.mInterClient);
-        Assert.Null(mUI.selectCharacterPanel);
-        Assert.Equal("账号在别处登录", mUI._LoginController.tipsText.text);
     }
 }

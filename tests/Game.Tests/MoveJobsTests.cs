@@ -23,28 +23,7 @@ public class MoveJobsTests : PlayerScene
     }
 
     [Fact]
-    public void The_joystick_walks_and_runs_the_hero_and_the_mini_map_follows()
-    {
-        EnterWorld();
-        Character chr = mHost.World.Find("c1w_tester", "行者");
-        int x = chr.X;
-        int y = chr.Y;
-
-        // A short push to the right: a walk, one cell a step.
-        Do("drag UI/Joystick 30 0 0.1");
-        Until(() => DisplayMap.mTarget.mState == 0 && chr.X > x);
-        Assert.Equal((x + 1, y), (chr.X, chr.Y));
-        Until(Coordinate, "\"" + chr.X + "," + chr.Y + "\"");
-
-        // Pushed up to the rim: a run, three cells.
-        Do("drag UI/Joystick 0 100 0.2");
-        Until(() => DisplayMap.mTarget.mState == 0 && chr.Y < y);
-        Assert.Equal((x + 1, y - 3), (chr.X, chr.Y));
-        Until(Coordinate, "\"" + chr.X + "," + chr.Y + "\"");
-    }
-
-    [Fact]
-    public void A_step_into_a_blocked_cell_is_refused_and_the_hero_stays()
+    public void A_step_into_a_blocked_cell_is_refused_and_the_joystick_walks_and_runs_the_hero_and_the_mini_map_follows()
     {
         EnterWorld();
         Character chr = mHost.World.Find("c1w_tester", "行者");
@@ -69,21 +48,42 @@ public class MoveJobsTests : PlayerScene
         Assert.Equal(chr.Y, DisplayMap.mTarget.mLogicPositionY);
         Assert.Equal(mHost.World.Map.StartX, chr.X);
         Assert.Contains("\"" + chr.X + "," + chr.Y + "\"", Commands.Show(Coordinate));
+        int x = chr.X;
+        int y = chr.Y;
+
+        // A short push to the right: a walk, one cell a step.
+        Do("drag UI/Joystick 30 0 0.1");
+        Until(() => DisplayMap.mTarget.mState == 0 && chr.X > x);
+        Assert.Equal((x + 1, y), (chr.X, chr.Y));
+        Until(Coordinate, "\"" + chr.X + "," + chr.Y + "\"");
+
+        // Pushed up to the rim: a run, three cells.
+        Do("drag UI/Joystick 0 100 0.2");
+        Until(() => DisplayMap.mTarget.mState == 0 && chr.Y < y);
+        Assert.Equal((x + 1, y - 3), (chr.X, chr.Y));
+        Until(Coordinate, "\"" + chr.X + "," + chr.Y + "\"");
     }
 
     [Fact]
-    public void A_tap_on_the_npc_map_routes_the_hero_around_a_wall_to_the_cell()
+    public void A_tap_on_a_blocked_cell_of_the_npc_map_starts_no_route_and_one_on_a_free_cell_routes_the_hero_around_a_wall_to_it()
     {
         EnterWorld();
         Character chr = mHost.World.Find("c1w_tester", "行者");
         MapData map = mHost.World.Map;
+        Assert.False(map.Walkable(24, 7));
+        OpenNpcMap();
+        Do("tap 587.0 290.4" + TapMap);
+        Engine.RunFor(1f);
+        Assert.Equal((map.StartX, map.StartY), (chr.X, chr.Y));
+        Assert.Equal((chr.X, chr.Y), (DisplayMap.mTarget.mLogicPositionX, DisplayMap.mTarget.mLogicPositionY));
+        Assert.Equal(0, DisplayMap.mTarget.mState);
+
         Assert.False(map.Walkable(24, 8));      // the wall between the start and the cell 27,8
         int refused = 0;
         Action<object> onRefused = p => refused++;
         InterClientEvent.INTER_WALK_RES += onRefused;
         try
         {
-            OpenNpcMap();
             Do("tap 598.9 286.4" + TapMap);
             // Goto's range: he ends on the cell or next to it, where the server has him, every step taken.
             Until(() => DisplayMap.mTarget.mState == 0 && Math.Abs(chr.X - 27) <= 1 && Math.Abs(chr.Y - 8) <= 1);
@@ -94,21 +94,6 @@ public class MoveJobsTests : PlayerScene
         {
             InterClientEvent.INTER_WALK_RES -= onRefused;
         }
-    }
-
-    [Fact]
-    public void A_tap_on_a_blocked_cell_of_the_npc_map_starts_no_route()
-    {
-        EnterWorld();
-        Character chr = mHost.World.Find("c1w_tester", "行者");
-        Assert.False(mHost.World.Map.Walkable(24, 7));
-        OpenNpcMap();
-        Do("tap 587.0 290.4" + TapMap);
-        Engine.RunFor(1f);
-
-        Assert.Equal((mHost.World.Map.StartX, mHost.World.Map.StartY), (chr.X, chr.Y));
-        Assert.Equal((chr.X, chr.Y), (DisplayMap.mTarget.mLogicPositionX, DisplayMap.mTarget.mLogicPositionY));
-        Assert.Equal(0, DisplayMap.mTarget.mState);
     }
 
     [Fact]
@@ -138,13 +123,23 @@ public class MoveJobsTests : PlayerScene
     }
 
     [Fact]
-    public void The_route_to_the_second_map_goes_through_the_connection_and_the_mini_map_names_it()
+    public void A_route_to_a_map_no_connection_leads_to_starts_no_walk_and_one_to_the_second_map_goes_through_the_connection_and_the_mini_map_names_it()
     {
         EnterWorld();
         Character chr = mHost.World.Find("c1w_tester", "行者");
         MapConn conn = mHost.World.Map.Conns[0];
         MapData second = mHost.World.MapById(conn.DesMapId);
         OpenNpcMap();
+        Do("send " + NpcMapPanel + " ClickWorldMap");
+        Do("send " + NpcMapPanel + " LoadMapFile " + NpcMapPanel + "/mWorldBoxColGo/" + Const.MAP_BQWC);
+        Engine.RunFor(0.5f);
+        Do("tap 500 280" + TapMap);
+        Engine.RunFor(1f);
+        Assert.Null(mHost.World.MapById(Const.MAP_BQWC));
+        Assert.Equal((null, mHost.World.Map.StartX, mHost.World.Map.StartY), (chr.MapId, chr.X, chr.Y));
+        Assert.Equal(0, DisplayMap.mTarget.mState);
+
+        // The mini map names the second map once he is there.
         Do("send " + NpcMapPanel + " ClickWorldMap");
         Do("send " + NpcMapPanel + " LoadMapFile " + NpcMapPanel + "/mWorldBoxColGo/" + second.File);
         Engine.RunFor(0.5f);
@@ -155,23 +150,6 @@ public class MoveJobsTests : PlayerScene
         Assert.Equal((second.Id, conn.DesX, conn.DesY), (chr.MapId, chr.X, chr.Y));
         Assert.Equal(second.Id, Global.mInterClient.mMap.mMap_ID);
         Assert.Equal(second.Blocked, DisplayMap.mBlockData);
-    }
-
-    [Fact]
-    public void A_route_to_a_map_no_connection_leads_to_starts_no_walk()
-    {
-        EnterWorld();
-        Character chr = mHost.World.Find("c1w_tester", "行者");
-        OpenNpcMap();
-        Do("send " + NpcMapPanel + " ClickWorldMap");
-        Do("send " + NpcMapPanel + " LoadMapFile " + NpcMapPanel + "/mWorldBoxColGo/" + Const.MAP_BQWC);
-        Engine.RunFor(0.5f);
-        Do("tap 500 280" + TapMap);
-        Engine.RunFor(1f);
-
-        Assert.Null(mHost.World.MapById(Const.MAP_BQWC));
-        Assert.Equal((null, mHost.World.Map.StartX, mHost.World.Map.StartY), (chr.MapId, chr.X, chr.Y));
-        Assert.Equal(0, DisplayMap.mTarget.mState);
     }
 
     [Fact]

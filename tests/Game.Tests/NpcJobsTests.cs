@@ -89,20 +89,6 @@ public class NpcJobsTests : PlayerScene
     }
 
     [Fact]
-    public void Buying_more_than_the_money_pays_for_is_refused()
-    {
-        EnterWorld();
-        OpenShop(1);
-        Until(Mall + "/mNpcShopItemList", "凌风");
-        Buy("mNpcShopItemList/Item2", "6");       // 凌风 2000 金币一把
-        Until(() => Commands.Show("UI/Windows").Contains("金币不足，购买失败！"));
-        Engine.RunFor(1f);
-        Character chr = mHost.World.Find("c1w_tester", "勇士");
-        Assert.Equal(GameWorld.START_MONEY + 200, chr.GameMoney);
-        Assert.Equal(0, mHost.World.CountItem(chr, 20003));
-    }
-
-    [Fact]
     public void A_mall_tab_lists_its_goods_and_vcoin_that_a_test_granted_buys_one()
     {
         EnterWorld();
@@ -120,7 +106,7 @@ public class NpcJobsTests : PlayerScene
     }
 
     [Fact]
-    public void Repairing_at_the_weapon_shop_restores_a_worn_item_for_gold()
+    public void Buying_more_than_the_money_pays_for_is_refused_and_repairing_at_the_weapon_shop_restores_a_worn_item_for_gold()
     {
         Character chr = mHost.World.Find("c1w_tester", "勇士");
         GameServer.Item sword = chr.Items.Values.First(it => it.TypeId == 20001);
@@ -129,6 +115,13 @@ public class NpcJobsTests : PlayerScene
         EnterWorld();
         OpenShop(1);
         Until(Mall + "/mNpcShopItemList", "木剑");
+        Assert.Contains("凌风", Commands.Show(Mall + "/mNpcShopItemList"));
+        Buy("mNpcShopItemList/Item2", "6");       // 凌风 2000 金币一把
+        Until(() => Commands.Show("UI/Windows").Contains("金币不足，购买失败！"));
+        Engine.RunFor(1f);
+        Assert.Equal(GameWorld.START_MONEY + 200, chr.GameMoney);
+        Assert.Equal(0, mHost.World.CountItem(chr, 20003));
+
         Do("send " + Mall + " ShowRepairPanel");
         Assert.Contains("mRepairGoldLab  UILabel: \"9\"", Commands.Show(Mall + "/mRepairPanel"));
         Do("send " + Mall + " Repair");

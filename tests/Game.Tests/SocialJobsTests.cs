@@ -86,11 +86,16 @@ public class SocialJobsTests : PlayerScene
     }
 
     [Fact]
-    public void A_guild_with_an_empty_or_taken_name_is_not_created()
+    public void The_guild_panel_stays_shut_below_level_ten_and_a_guild_with_an_empty_or_taken_name_is_not_created()
     {
-        Levels(12);
+        mHost.World.SetLevel(Other, 12);
         mOther = OtherEnters(Other);
         EnterWorld();
+        Do("send UI/mShortcutBar/Items/GuildButton OnClick");
+        Engine.RunFor(1f);
+        Assert.Null(mUI.guildPanel);
+        mHost.World.SetLevel(Hero, 12);
+        Until(() => Global.mInterClient.mMainCharacter.mLevel == 12);
         string taken = "【" + DisplayMap.mGameArea + "区】天下";
         mOther.CreateGuild(taken, 0);
         Until(() => mOther.mMainCharacter.mGuildTitle == 1000);
@@ -109,15 +114,6 @@ public class SocialJobsTests : PlayerScene
             Assert.Equal("", mHost.World.Find("c1w_tester", Hero).GuildName);
             Assert.True(Shown(GuildPanel + "/MyPanel/4_guildlist(Clone)"));
         }
-    }
-
-    [Fact]
-    public void The_guild_panel_stays_shut_below_level_ten()
-    {
-        EnterWorld();
-        Do("send UI/mShortcutBar/Items/GuildButton OnClick");
-        Engine.RunFor(1f);
-        Assert.Null(mUI.guildPanel);
     }
 
     [Fact]
@@ -154,12 +150,15 @@ public class SocialJobsTests : PlayerScene
         Do("send UI/_BGController/TeamPanel(Clone) Creat_Team");
         Until(() => Global.mInterClient.mMainCharacter.mGroupID != 0);
         int group = Global.mInterClient.mMainCharacter.mGroupID;
+        Global.mInterClient.FastTeam(Hero);             // 邀请自己：不收
         mOther.AgreeInviteGroup(Hero, group);           // 没有邀请：不收
         Until(() => { Do("hero " + Other); return Shown("UI/OplayerS/PortraitPanel"); });
         Do("send UI/OplayerS Team");
         Until(() => mOther.mMainCharacter.mGroupID == 0 && mHost.World.Find("other", Other).GroupInvite == group);
         mOther.AgreeInviteGroup(Hero, group);
         Until("UI/_BGController/TeamPanel(Clone)/TeamItem", "NAME  UILabel: \"" + Other + "\"");
+        Assert.Null(mUI.teaminvitePanel);
+        Assert.Equal(2, Global.mInterClient.mMainCharacter.mGroupMembers.Count);
 
         Do("send UI/_BGController/TeamPanel(Clone)/TeamItem/" + Other + " OnClick");
         Do("send UI/_BGController/TeamPanel(Clone) Transfer_Captain");
@@ -169,35 +168,7 @@ public class SocialJobsTests : PlayerScene
     }
 
     [Fact]
-    public void Inviting_oneself_to_a_team_is_refused()
-    {
-        EnterWorld();
-        Global.mInterClient.FastTeam(Hero);
-        Global.mInterClient.CreateGroup(0);
-        Until(() => Global.mInterClient.mMainCharacter.mGroupID != 0);
-        Engine.RunFor(0.5f);
-        Assert.Null(mUI.teaminvitePanel);
-        Assert.Single(Global.mInterClient.mMainCharacter.mGroupMembers);
-    }
-
-    [Fact]
-    public void A_trade_moves_an_item_one_way_and_gold_the_other()
-    {
-        TradeOpened();
-        PutItem(5);
-        mOther.TradeAddGameMoney(500);
-        Until(() => Global.mInterClient.mMainCharacter.mTradeDesGameMoney == 500 && mOther.mMainCharacter.mDesTradeItems.Count == 1);
-        Do("send " + TradePanel + " EnterTransa");
-        mOther.TradeSubmit();
-        Until(() => mUI.TransactionPanel == null && Global.mInterClient.mMainCharacter.mGameMoney == GameWorld.START_MONEY + 500);
-
-        Assert.False(Global.mInterClient.mMainCharacter.mItems.ContainsKey(5));
-        Until(() => mOther.mMainCharacter.mGameMoney == GameWorld.START_MONEY - 500);
-        Assert.Equal(2, mHost.World.CountItem(mHost.World.Find("other", Other), 20002));     // his own and the one he got
-    }
-
-    [Fact]
-    public void A_bound_item_stays_out_of_a_trade_and_a_cancelled_trade_moves_nothing()
+    public void A_bound_item_stays_out_of_a_trade_a_cancelled_trade_moves_nothing_and_a_done_one_moves_an_item_one_way_and_gold_the_other()
     {
         TradeOpened();
         PutItem(3);                                     // 鹿血，绑定的：界面不放
@@ -212,6 +183,19 @@ public class SocialJobsTests : PlayerScene
         Character hero = mHost.World.Find("c1w_tester", Hero);
         Assert.Equal((GameWorld.START_MONEY, 1), (hero.GameMoney, mHost.World.CountItem(hero, 20002)));
         Assert.Equal(GameWorld.START_MONEY, mHost.World.Find("other", Other).GameMoney);
+
+        // Again, and both submit.
+        Invited();
+        PutItem(5);
+        mOther.TradeAddGameMoney(500);
+        Until(() => Global.mInterClient.mMainCharacter.mTradeDesGameMoney == 500 && mOther.mMainCharacter.mDesTradeItems.Count == 1);
+        Do("send " + TradePanel + " EnterTransa");
+        mOther.TradeSubmit();
+        Until(() => mUI.TransactionPanel == null && Global.mInterClient.mMainCharacter.mGameMoney == GameWorld.START_MONEY + 500);
+
+        Assert.False(Global.mInterClient.mMainCharacter.mItems.ContainsKey(5));
+        Until(() => mOther.mMainCharacter.mGameMoney == GameWorld.START_MONEY - 500);
+        Assert.Equal(2, mHost.World.CountItem(mHost.World.Find("other", Other), 20002));     // his own and the one he got
     }
 
     private const string TradePanel = "UI/_BGController/TransactionPanel(Clone)";
@@ -221,6 +205,11 @@ public class SocialJobsTests : PlayerScene
     {
         mOther = OtherEnters(Other);
         EnterWorld();
+        Invited();
+    }
+
+    private void Invited()
+    {
         mOther.TradeInvite(Hero);
         Until(() => Shown("UI/OplayerS/ConfirmPanel(Clone)"));
         Do("send UI/OplayerS EnterRequest");

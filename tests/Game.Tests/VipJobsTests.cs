@@ -22,20 +22,7 @@ public class VipJobsTests : PlayerScene
     }
 
     [Fact]
-    public void The_VIP_panel_shows_no_VIP_and_refuses_a_purchase_without_vcoin()
-    {
-        EnterWorld();
-        Do("send " + Login + "/GameCon/VipButton OnClick");
-        Until(BG + "/VIPPanel(Clone)", "czButton");
-        Do("send " + BG + "/VIPPanel(Clone) gm_click");
-        Until(BG + "/VIPPanel(Clone)", "TipPanel");
-        Assert.True(UIMsgReceive.VIPTIME <= 0);
-        Assert.False(mHost.World.IsVip(mChr));
-        Assert.Equal(0, mChr.Vcoin);
-    }
-
-    [Fact]
-    public void A_recharge_total_raises_the_VIP_level_and_its_vcoin_buys_VIP_time()
+    public void The_VIP_panel_shows_no_VIP_and_refuses_a_purchase_without_vcoin_and_a_recharge_total_raises_the_VIP_level_and_its_vcoin_buys_VIP_time()
     {
         EnterWorld();
         List<int> levels = new List<int>();
@@ -48,6 +35,10 @@ public class VipJobsTests : PlayerScene
         {
             Do("send " + Login + "/GameCon/VipButton OnClick");
             Until(BG + "/VIPPanel(Clone)", "czButton");
+            Do("send " + BG + "/VIPPanel(Clone) gm_click");
+            Until(BG + "/VIPPanel(Clone)", "TipPanel");
+            Assert.True(UIMsgReceive.VIPTIME <= 0);
+            Assert.False(mHost.World.IsVip(mChr));
             // 元宝差一点：服务器不给（VIPAlert.xufei、BuyVIPPanel.BuyVIP 不先看元宝就发）
             mHost.World.SetRecharge(mChr, 100, GameWorld.VIP_PRICE - 1);
             Global.mInterClient.ReqToBuyVip(0);

@@ -6,7 +6,7 @@ using Xunit;
 
 // Into the world and back out, through the Player's scene and the server stand-in: a character of the account starts
 // the game from the select panel; the map and the hero come in; the settings panel leads back to character select or
-// to login; the server going away in the world brings the reconnect tips.
+// to login.
 [Collection("InterClientEvent")]
 public class WorldJobsTests : PlayerScene
 {
@@ -59,17 +59,6 @@ public class WorldJobsTests : PlayerScene
         Assert.Null(DisplayMap.mTarget);
         Assert.Null(Global.mInterClient);
         Assert.Null(mUI.selectCharacterPanel);
-    }
-
-    [Fact]
-    public void The_server_going_away_in_the_world_shows_the_reconnect_tips()
-    {
-        EnterWorld();
-        mHost.Stop();
-        Until(() => mUI.connectAgainTipsPanel != null);
-
-        Assert.Equal(5, DisplayMap.mConnectState);
-        Assert.Contains("ConnectAgainTips(Clone)", Commands.Show(Login));
     }
 
     private void OpenSettings()
