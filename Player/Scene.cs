@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
+using System.Reflection;
 using UnityEngine;
 
 namespace Player
@@ -21,8 +22,12 @@ namespace Player
             // several) changed them: each scene's game hub adds its handler for the loaded world data, the world display
             // starts once and its first map is the first, a disconnect in the world leaves the automatic login on, the
             // files loaded are not asked again, a task link followed leaves the task trace on (the new character's task
-            // would walk him off on entering), a fight or the hook leaves the fight's state on.
+            // would walk him off on entering), a fight or the hook leaves the fight's state on, each scene's UI hub adds
+            // its handlers to the client's events (the earlier scenes' handlers would act on the statics too).
             GarteRel.GarteRelEvent.ENTERGAMEOK = null;
+            foreach (FieldInfo handlers in typeof(InterMsg.InterClientEvent).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+                if (typeof(Delegate).IsAssignableFrom(handlers.FieldType))
+                    handlers.SetValue(null, null);
             Global.netload = new GarteRel.NetLoadData();
             DisplayMap.isStart = false;
             DisplayMap.initflag = false;

@@ -198,7 +198,7 @@ public class ItemsJobsTests : PlayerScene
     }
 
     [Fact]
-    public void A_full_depot_refuses_what_is_put_in_and_a_full_bag_what_is_taken_out_and_the_server_gives_nothing_more()
+    public void A_full_depot_refuses_what_is_put_in()
     {
         FillDepot();
         EnterWorld();
@@ -207,9 +207,16 @@ public class ItemsJobsTests : PlayerScene
         Do("send " + Bag + " PutToDepot");
         Until("UI/_ChatMessage", "仓库已满,无法存入");
         Assert.True(Has(0, 10042));
+    }
 
+    [Fact]
+    public void A_full_bag_refuses_what_is_taken_out_of_the_depot_and_the_server_gives_nothing_more()
+    {
+        FillDepot();
         Assert.True(mHost.World.GiveItem(mChr, 19027, 99 * 39, 0));
         Assert.False(mHost.World.GiveItem(mChr, 19027, 1, 0));
+        EnterWorld();
+        OpenBag();
         Do("send " + Bag + " VIP_openDepot");
         Until(() => Shown(Bag + "/ItemPanel/Item0") && Commands.Show(Bag + "/mTitle").Contains("cankubt"));
         Do("send " + Bag + "/ItemPanel/Item0 OnClick");
@@ -217,7 +224,6 @@ public class ItemsJobsTests : PlayerScene
         Until("UI/_ChatMessage", "背包已满,无法取出");
         Assert.Equal(Character.BAG_SIZE + Character.DEPOT_SIZE, mChr.Items.Count);
     }
-
 
     private void FillDepot()
     {

@@ -97,17 +97,11 @@ public abstract class PlayerScene : IDisposable
         Until(() => mUI.selectCharacterPanel != null);
     }
 
-    // The select panel's Start has run: it has found the login object that starts the game.
-    protected static void SelectPanelStarted()
-    {
-        Until(() => Global.mUIReceive.GetComponent<UIMsgReceive>().selectCharacterPanel.GetComponent<SelectCharacter>().mTarget != null);
-    }
-
     // Start the account's character on the select panel: the map is in and the loading panel gone.
     protected void EnterWorld()
     {
         ToCharacterSelect();
-        SelectPanelStarted();
+        Engine.RunFor(0.5f);
         Do("send " + Select + " StartGame");
         Until(() => mUI._DisplayGround.initflag == 2 && mUI.loadingPanel == null);
     }

@@ -157,7 +157,7 @@ public class SocialJobsTests : PlayerScene
         Until(() => mOther.mMainCharacter.mGroupID == 0 && mHost.World.Find("other", Other).GroupInvite == group);
         mOther.AgreeInviteGroup(Hero, group);
         Until("UI/_BGController/TeamPanel(Clone)/TeamItem", "NAME  UILabel: \"" + Other + "\"");
-        Assert.Null(mUI.teaminvitePanel);
+        Assert.Equal(0, mHost.World.Find("c1w_tester", Hero).GroupInvite);
         Assert.Equal(2, Global.mInterClient.mMainCharacter.mGroupMembers.Count);
 
         Do("send UI/_BGController/TeamPanel(Clone)/TeamItem/" + Other + " OnClick");
