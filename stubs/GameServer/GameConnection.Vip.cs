@@ -18,7 +18,8 @@ namespace GameServer
 
         // 脚本礼包面板的键（档位即 ShowPanel/GetGift 的类型）
         private static readonly string[] SCRIPT_GIFTS = { "zgbq", "svip", "zjjn", "qwfw" };
-        private static readonly string[] TALK_CLAIMS = { "jfdh", "sclb", "qtcz", "jyhl", "czhl" };
+        private const string SQSJ_IMG = "local:blank.png";
+        private static readonly string[] TALK_CLAIMS = { "jfdh", "sclb", "qtcz", "jyhl", "czhl", "hjwq" };
 
         // VIP 剩余秒数从客户端开始计时（进入地图、第一次 GetVipinfo）的那一刻算起（UIMsgReceive 1793 减去从 LoginTime 起过去的秒数）
         private Character mVipChr;
@@ -199,6 +200,34 @@ namespace GameServer
                         {
                             Send(Messages.TalkWindow(40, 1, "累计充值" + chr.Recharge + "元，满" + g.Need + "元可得$" + (world.GiftState(chr, g) > 0 ? "已达成" : "未达成")
                                 + "*" + itemList(g.Items).Replace('*', '&').Replace(',', '|') + "#?"));
+                        }
+                    }
+                    break;
+                case "hjwq":
+                    // 神器神甲（窗口 32，图都是本地的 sqsj/ 下）：100 上面的页签（一页：图_选中的图_1 选中_参数;版本）；
+                    // t 左侧每一档（图_选中与否_参数，第一档选中）；l档位、lq档位（领取）右侧那一档：
+                    // 版本#图#按钮可点（1 可领）#领取参数#按钮图#按钮 x#y#0 不弹确认，"?" 后可领时的特效 #x#y
+                    if (param == "100")
+                    {
+                        Send(Messages.TalkWindow(32, 100, SQSJ_IMG + "_" + SQSJ_IMG + "_1_t;1?"));
+                    }
+                    else if (param == "t")
+                    {
+                        StringBuilder sb = new StringBuilder();
+                        foreach (RechargeGift g in gifts)
+                        {
+                            sb.Append(sb.Length > 0 ? "*" : "").Append(SQSJ_IMG).Append('_').Append(g == gifts[0] ? 1 : 0).Append("_l").Append(g.Tier);
+                        }
+                        Send(Messages.TalkWindow(32, 0, sb + ";1?"));
+                    }
+                    else
+                    {
+                        RechargeGift g = claim ?? gifts.Find(x => "l" + x.Tier == param);
+                        bool can = g != null && world.GiftState(chr, g) == 1;
+                        if (g != null)
+                        {
+                            Send(Messages.TalkWindow(32, 1, "1#" + SQSJ_IMG + "#" + (can ? "1#lq" + g.Tier + "#" + SQSJ_IMG + "#0#-200#0" : "0")
+                                + "?" + (can ? "1#0#-200" : "")));
                         }
                     }
                     break;

@@ -232,4 +232,33 @@ public class VipJobsTests : PlayerScene
         Until(ra + "/TagsItemGrid", "mTitle  UILabel: \"未达成\"");
     }
 
+    [Fact]
+    public void The_artifact_panel_lists_its_tiers_and_claims_the_selected_one_once_the_total_is_reached()
+    {
+        EnterWorld();
+        const string sq = BG + "/SQSJPanel(Clone)";
+        OpenFromActivityPanel("huangjinwuqi 120");
+        Until(sq + "/Left", "LeftButton1");
+        Until(sq + "/Right", "WidgetPrefab(Clone)");
+        Assert.DoesNotContain("BuyButton", Commands.Show(sq + "/Right"));
+        Global.mInterClient.IconTalk("hjwq", string.Empty, "lq1");
+        Engine.RunFor(1f);
+        Assert.Equal(0, mHost.World.CountItem(mChr, 20003));
+
+        // 测试给的累计充值：第一档有了领取按钮，第二档还没有
+        mHost.World.SetRecharge(mChr, 68, 680);
+        Do("send " + sq + "/Left/LeftButton1 OnClick");
+        Do("send " + sq + "/Left/LeftButton0 OnClick");
+        Until(sq + "/Right", "BuyButton");
+        Do("send " + sq + "/Right/WidgetPrefab(Clone) OnClick");
+        Until(() => ClientCount(20003) == 1 && ClientCount(30002) == 1);
+        Assert.Contains("hjwq 1", mChr.Claimed);
+        Assert.DoesNotContain("hjwq 2", mChr.Claimed);
+        // 领过的不能再领
+        Global.mInterClient.IconTalk("hjwq", string.Empty, "lq1");
+        Engine.RunFor(1f);
+        Assert.Equal(1, mHost.World.CountItem(mChr, 20003));
+        Assert.DoesNotContain("BuyButton", Commands.Show(sq + "/Right"));
+    }
+
 }
