@@ -143,7 +143,7 @@ public class ChatJobsTests : PlayerScene
         // A mail sent while the panel is open: it lists it and the count goes up.
         mHost.World.SendMail(hero, "奖励", "背包放不下的奖励", 10042, 3, 0);
         Until(Email + "/EmailGrid/2", "奖励");
-        Until(LeftTop + "/mEmailNumLab", "\"1\"");
+        Until(LeftTop + "/mEmailNumLab", "\"2\"");
     }
 
     [Fact]

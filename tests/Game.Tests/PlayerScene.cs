@@ -65,9 +65,9 @@ public abstract class PlayerScene : IDisposable
     // Runs frames until done holds (30 s at most).
     private static void RunUntil(Func<bool> done)
     {
-        for (int i = 0; i < 120 && !done(); i++)
+        for (int i = 0; i < 600 && !done(); i++)
         {
-            Engine.RunFor(0.25f);
+            Engine.RunFor(0.05f);
         }
     }
 
