@@ -120,6 +120,7 @@ namespace GameServer
                 sendAll(Messages.PlayEffect(chr.Id, skill, target.X, target.Y, target.Id));
                 int damage = Math.Max(1, chr.AttackMax);
                 target.Hp = Math.Max(0, target.Hp - damage);
+                wear(chr, InterItem.ITEM_WEAPON_POSITION);
                 if (target.Hp > 0)
                 {
                     sendAll(Messages.Injury(target.Id, target.Hp, damage, chr.Id));
@@ -217,6 +218,7 @@ namespace GameServer
         {
             int damage = (monster.Level + 1) / 2;
             chr.Hp = Math.Max(0, chr.Hp - damage);
+            wear(chr, InterItem.ITEM_CLOTH_POSITION);
             if (chr.Hp > 0)
             {
                 sendAll(Messages.Injury(chr.Id, chr.Hp, damage, monster.Id));

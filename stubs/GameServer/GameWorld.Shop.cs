@@ -1,4 +1,5 @@
-// Stand-in for the game server's NPC shops and the mall (data/npc.txt): buying, selling and repairing.
+// Stand-in for the game server's NPC shops and the mall (data/npc.txt): buying, selling and repairing, and the wear
+// (equipment worn in fights) that repairing mends.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -168,6 +169,19 @@ namespace GameServer
                 sendItem(chr, pos);
                 AddMoney(chr, -cost);
                 return true;
+            }
+        }
+
+        // 打中一下磨损身上的武器，挨一下磨损身上的衣服：耐久少 WEAR（提示按千显示耐久），到 0 为止；那一格发给客户端
+        public const int WEAR = 100;
+
+        private void wear(Character chr, int position)
+        {
+            Item item;
+            if (chr.Items.TryGetValue(position, out item) && item.Dura > 0)
+            {
+                item.Dura = Math.Max(0, item.Dura - WEAR);
+                sendItem(chr, position);
             }
         }
     }

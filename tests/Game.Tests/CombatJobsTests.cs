@@ -137,6 +137,8 @@ public class CombatJobsTests : PlayerScene
     [Fact]
     public void The_hook_button_fights_without_taps_until_pressed_again()
     {
+        GameServer.Item sword = mHero.Items.Values.First(it => it.TypeId == 20001);
+        mHost.World.Use(mHero, sword.Position, sword.TypeId, 1);
         EnterAmongMonsters();
         Do("send Game Hook");
         Until(() => mHost.World.Map.Monsters.Count < mMonsters);
@@ -146,6 +148,9 @@ public class CombatJobsTests : PlayerScene
         Engine.RunFor(2f);
         Assert.Equal(left, mHost.World.Map.Monsters.Count);
         Assert.False(DisplayMap.mStartAutoFight);
+        // The worn sword wore down with the hits he landed, on the client too.
+        Assert.True(sword.Dura < sword.DuraMax);
+        Until(() => ((InterItem)Global.mInterClient.mMainCharacter.mItems[InterItem.ITEM_WEAPON_POSITION]).mDuration == sword.Dura);
     }
 
     private void EnterAmongMonsters()
