@@ -80,6 +80,11 @@ namespace GameServer
                 {
                     return;
                 }
+                if (npc.Name == CAMPFIRE)
+                {
+                    Campfire(conn, chr, npc, key);
+                    return;
+                }
                 if (key == "buy" || key == "sell")
                 {
                     SendShop(conn, InterCommand.NOTIFY_NPC_SHOP, npcId, 0);

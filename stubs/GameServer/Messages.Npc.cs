@@ -17,6 +17,17 @@ namespace GameServer
             return ba;
         }
 
+        // NPC 的脚本窗口（火堆的 Toast 为窗口 3）：NPC、窗口号、对话号、内容
+        public static ByteArray NpcTalkWindow(MapObject npc, int windowid, int talkid, string msg)
+        {
+            ByteArray ba = New(InterCommand.NOTIFY_NPC_TALKWINDOW);
+            ba.writeUnsignedInt(npc.Id);
+            ba.writeInt(windowid);
+            ba.writeInt(talkid);
+            WriteString(ba, msg);
+            return ba;
+        }
+
         // 任务变化：描述为空表示任务已完成
         public static ByteArray TaskChange(NpcTask task, int state, int count, string desp)
         {

@@ -188,4 +188,40 @@ public class NpcJobsTests : PlayerScene
         Do("send " + Dialog + "/mHtml/Link" + link + " OnClick");
         Until(Dialog, link == 0 ? "本店药品齐全" : "上好的兵器");
     }
+
+    [Fact]
+    public void The_campfire_window_warms_for_exp_and_charcoal_and_water_from_the_bag_add_time_and_points()
+    {
+        const string NpcMap = "UI/_BGController/NpcMapPanel(Clone)";
+        const string Toast = "UI/_BGController/ToastPanel(Clone)";
+        Character chr = mHost.World.Find("c1w_tester", "勇士");
+        EnterWorld();
+        // NPC 地图里的火堆 (第六个)：走到跟前，火堆的窗口
+        Do("send UI/Camera/Login/LittleMap NpcMap");
+        Until(() => Shown(NpcMap + "/mNpcNameList/mNpcName(Clone)#6"));
+        Do("send " + NpcMap + " GotoFindTarget " + NpcMap + "/mNpcNameList/mNpcName(Clone)#6");
+        Until(Toast, "TIME  UILabel: \"" + GameWorld.FIRE_TIME + "\"");
+        // 开始烤火，三秒多后停：每秒得等级那么多经验，烤火时间少了那么多
+        Do("send " + Toast + " start_click");
+        Until(Toast, "guanbikaohuo");
+        chr.FireSince = chr.FireSince.AddSeconds(-3);
+        Do("send " + Toast + " start_click");
+        Until(Toast, "kaishikaohuo");
+        Assert.True(chr.FireExp >= 3 * chr.Level);
+        Assert.Equal(GameWorld.FIRE_TIME - chr.FireExp / chr.Level, chr.FireLeft);
+        Until(Toast, "EXP  UILabel: \"" + chr.FireExp + "\"");
+        // 没有炭：提示；背包里的中木炭加两分钟，大桶水积分加三
+        Do("send " + Toast + " jiatan_click");
+        Do("send " + Toast + " sc_click");
+        Until("UI/_ChatMessage/html", "没有小木炭");
+        int left = chr.FireLeft;
+        mHost.World.GiveItem(chr, 10072, 1, 0);
+        mHost.World.GiveItem(chr, 10076, 1, 0);
+        Do("send " + Toast + " mc_click");
+        Until(Toast, "TIME  UILabel: \"" + (left + 2 * GameWorld.CHARCOAL_TIME) + "\"");
+        Do("send " + Toast + " poshui_click");
+        Do("send " + Toast + " lb_click");
+        Until(Toast, "POINT  UILabel: \"3\"");
+        Assert.Equal(0, mHost.World.CountItem(chr, 10072) + mHost.World.CountItem(chr, 10076));
+    }
 }
