@@ -31,7 +31,7 @@ public class CombatJobsTests : PlayerScene
         mHero.Y = 17;
     }
 
-    [Fact(Skip = "passes with its class alone; after other classes in the whole suite the monster is not killed: some state an earlier scene leaves, not found yet (issue 14 stays open for it)")]
+    [Fact]
     public void The_attack_button_fights_the_nearest_monster_until_it_dies_and_leaves_its_item()
     {
         EnterAmongMonsters();
@@ -44,7 +44,7 @@ public class CombatJobsTests : PlayerScene
         Until(() => Global.mInterClient.mMainCharacter.mHp == mHero.Hp);
     }
 
-    [Fact(Skip = "passes with its class alone; after other classes in the whole suite the monster is not killed: some state an earlier scene leaves, not found yet (issue 14 stays open for it)")]
+    [Fact]
     public void The_pick_up_button_brings_the_dropped_item_into_the_bag()
     {
         EnterAmongMonsters();
@@ -57,7 +57,7 @@ public class CombatJobsTests : PlayerScene
         Assert.Equal(before + 1, mHost.World.CountItem(mHero, item.mCloth));
     }
 
-    [Fact(Skip = "passes with its class alone; after other classes in the whole suite the monster is not killed: some state an earlier scene leaves, not found yet (issue 14 stays open for it)")]
+    [Fact]
     public void A_full_bag_picks_nothing_up()
     {
         EnterAmongMonsters();
@@ -116,7 +116,7 @@ public class CombatJobsTests : PlayerScene
         Assert.Equal((int)AttackMode.ATTACKMODE_PEACE, Global.mInterClient.mMainCharacter.mAttackMode);
     }
 
-    [Fact(Skip = "passes with its class alone; after other classes in the whole suite the monster is not killed: some state an earlier scene leaves, not found yet (issue 14 stays open for it)")]
+    [Fact]
     public void A_counter_attack_kills_the_hero_who_is_relived_at_the_town_point_with_full_HP()
     {
         EnterAmongMonsters();
@@ -158,6 +158,8 @@ public class CombatJobsTests : PlayerScene
         EnterWorld();
         mMonsters = mHost.World.Map.Monsters.Count;
         Until(() => Ghosts(502).Count() == mMonsters);
+        // Displayed too (the map's others come one a frame): the nearest three, that the attack button picks from.
+        Until(() => DisplayMap.mLayerMid.mObjs.OfType<DisplayObjectPlayer>().Count(p => p.mObjectType == 502) >= 3);
     }
 
     private void KillOne()

@@ -97,11 +97,19 @@ public abstract class PlayerScene : IDisposable
         Until(() => mUI.selectCharacterPanel != null);
     }
 
+    // The select panel's Start has run: its StartGame goes to the login object it found (before, to a blank one).
+    protected static void SelectPanelStarted()
+    {
+        Engine.RunFor(0.5f);
+        Until(() => Global.mUIReceive.GetComponent<UIMsgReceive>().selectCharacterPanel.GetComponent<SelectCharacter>().mTarget
+            == GameObject.Find("UI/Camera/Login"));
+    }
+
     // Start the account's character on the select panel: the map is in and the loading panel gone.
     protected void EnterWorld()
     {
         ToCharacterSelect();
-        Engine.RunFor(0.5f);
+        SelectPanelStarted();
         Do("send " + Select + " StartGame");
         Until(() => mUI._DisplayGround.initflag == 2 && mUI.loadingPanel == null);
     }

@@ -221,7 +221,7 @@ public class SettingsJobsTests : PlayerScene
     // Start the character on the select panel: the map is in, the loading panel gone, the hero there.
     private void StartSelected()
     {
-        Engine.RunFor(0.5f);
+        SelectPanelStarted();
         Do("send " + Select + " StartGame");
         Until(() => UI._DisplayGround.initflag == 2 && UI.loadingPanel == null && DisplayMap.mTarget != null);
     }

@@ -152,7 +152,7 @@ public class SocialJobsTests : PlayerScene
         int group = Global.mInterClient.mMainCharacter.mGroupID;
         Global.mInterClient.FastTeam(Hero);             // 邀请自己：不收
         mOther.AgreeInviteGroup(Hero, group);           // 没有邀请：不收
-        Until(() => { Do("hero " + Other); return Shown("UI/OplayerS/PortraitPanel"); });
+        Until(() => { Do("hero " + Other); return DisplayMap.mTarget.AttackTarget != null && Shown("UI/OplayerS/PortraitPanel"); });
         Do("send UI/OplayerS Team");
         Until(() => mOther.mMainCharacter.mGroupID == 0 && mHost.World.Find("other", Other).GroupInvite == group);
         mOther.AgreeInviteGroup(Hero, group);
