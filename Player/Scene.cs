@@ -120,6 +120,8 @@ namespace Player
                 rotary.ButtonTrans.Add(rb);
             }
             game.GetComponent<HookController>().mHookButtonSP.spriteName = "guaji";
+            // The skill wheel's liveness button (RotaryContrillers.livenessButton) opens the liveness panel.
+            rotary.livenessButton.AddComponent<ShortcutSendMsg>().mKey = "Liveness";
             Engine.MarkPrefabLike(login);
             LoginController loginController = login.AddComponent<LoginController>();
             // Hidden in the scene until the code shows them.

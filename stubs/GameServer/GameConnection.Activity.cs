@@ -117,8 +117,10 @@ namespace GameServer
                     sendOnlineGift(chr);
                     break;
                 case "lxgj":
-                    // 离线挂机：替身里角色不离线挂机，没有可领的离线经验，面板不开（talkid 0）
-                    Send(Messages.TalkWindow(41, 0, "0?"));
+                    offline(chr, param);
+                    break;
+                case "huoyuedu":
+                    liveness(chr, param);
                     break;
                 case "marketer":
                     {

@@ -95,6 +95,7 @@ namespace GameServer
                 }
                 give(chr, gift);
                 chr.DayClaimed[key] = DateTime.Today;
+                AddLively(chr, key);
                 return day;
             }
         }

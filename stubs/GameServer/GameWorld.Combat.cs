@@ -136,6 +136,7 @@ namespace GameServer
                     drop(chr, target);
                     gainExp(chr, target.Level * EXP_PER_LEVEL);
                     TaskKill(chr, target.Name);
+                    AddLively(chr, "kill");
                 }
                 return 0;
             }

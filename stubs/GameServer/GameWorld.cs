@@ -111,6 +111,7 @@ namespace GameServer
                 enterSocial(chr);
                 enterTasks(conn, chr);
                 enterFurnace(conn, chr);
+                enterActivity(chr);
             }
         }
 
@@ -183,6 +184,7 @@ namespace GameServer
                 sendOthers(conn, Messages.Bye(chr.Id));
                 mInGame.Remove(conn);
                 leftSocial(chr);
+                leftActivity(chr);
             }
         }
 

@@ -236,4 +236,54 @@ public class ActivityJobsTests : PlayerScene
             return Global.mInterClient.mMainCharacter.mItems.Values.Cast<InterItem>().Where(i => i.mPosition >= 2000 && i.mPosition < 2360).ToList();
         }
     }
+
+    [Fact]
+    public void Liveness_counts_today_s_deeds_and_each_reward_reached_is_claimed_once()
+    {
+        EnterWorld();
+        const string live = BG + "/LivenessPanel(Clone)";
+        // 进游戏：登录的 10 点
+        Do("send UI/Rotary/livenessButton OnClick");
+        Until(live + "/Label_Point", "\"10\"");
+        Until(live + "/HdGrid/Res_HdItem(Clone)", "mJinduLab  UILabel: \"1/1\"");
+        int pots = ClientCount(10042);
+        Do("send " + live + "/RewardGrid/Res_Reward(Clone) OnClick");
+        Until(() => ClientCount(10042) == pots + 2 && Shown(live + "/RewardGrid/Res_Reward(Clone)/YLQ"));
+        // 领了今天的七日豪礼：再加 20 点，开着的面板跟着变
+        string refusal;
+        mHost.World.ClaimDay(mChr, "qrhl", out refusal);
+        Until(live + "/Label_Point", "\"30\"");
+        // 领过的、活跃度不够的：不给
+        Global.mInterClient.IconTalk("huoyuedu", string.Empty, "hyd1");
+        Refused("今天已经领过这份奖励了");
+        Global.mInterClient.IconTalk("huoyuedu", string.Empty, "hyd3");
+        Refused("活跃度不够");
+        Assert.Equal(1, mHost.World.CountItem(mChr, 19016));
+        Assert.Equal(0, mHost.World.LivelyRewardState(mChr, mHost.World.Activity.GiftsOf("huoyuedu")[2]));
+    }
+
+    [Fact]
+    public void The_offline_time_since_the_logout_brings_its_experience_once_and_a_dearer_claim_than_the_gold_is_refused()
+    {
+        // 两小时前下线（服务器的钟）
+        mChr.LoggedOut = System.DateTime.Now.AddHours(-2);
+        EnterWorld();
+        const string off = BG + "/OfflinePanel(Clone)";
+        Until(off + "/Label_Time", "\"2:00:");
+        int valid = Global.mInterClient.mOfflineTimeValide;
+        Assert.Contains("Label_Exp  UILabel: \"" + valid + "\"", Commands.Show(off));
+        // 四倍的金币不够
+        Do("send " + off + " Get4_Click");
+        Refused("金币不够");
+        Do("send " + off + " Get2_Click");
+        Until(() => mUI.offLinePanel == null);
+        Assert.Equal(GameWorld.START_MONEY - valid, mChr.GameMoney);
+        Assert.True(mChr.Level > 1);
+        // 领过了：没有离线时间，面板不开
+        Global.mInterClient.IconTalk("lxgj", string.Empty, "1");
+        Refused("没有可领的离线经验");
+        Do("send " + Login + "/LittleMap OpenOffLine");
+        Engine.RunFor(1f);
+        Assert.Null(mUI.offLinePanel);
+    }
 }

@@ -2871,6 +2871,15 @@ public partial class UIMsgReceive : MonoBehaviour
 				}
 			}
 			break;
+			//离线挂机面板: 领过离线经验后关上
+			case UIMsgType.QUITOFFLINE:
+			{
+				if(offLinePanel != null)
+				{
+					PanelOut(true);
+				}
+			}
+			break;
 			//传送面板
 			case MSG_CREATE_TRANSFER:
 			{

@@ -64,6 +64,9 @@ public class ShortcutSendMsg : MonoBehaviour
             case "Spirit":
                 Param.msgType = 3584;
                 break;
+            case "Liveness":
+                Param.msgType = 13568;
+                break;
             case "Mall":
 				if (mOpenMallTime > 0)
                 {
