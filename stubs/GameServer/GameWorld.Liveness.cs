@@ -140,10 +140,10 @@ namespace GameServer
             }
         }
 
-        // 有效的离线秒数
+        // 有效的离线秒数：整分钟，最多 OFFLINE_MAX（不到一分钟的重新登录不算离线挂机）
         public int OfflineValid(Character chr)
         {
-            return Math.Min(chr.OfflineTime, OFFLINE_MAX);
+            return Math.Min(chr.OfflineTime, OFFLINE_MAX) / 60 * 60;
         }
 
         // 离线经验 times 倍的金币：一倍免费，双倍一秒 OFFLINE_PRICE，四倍它的三倍

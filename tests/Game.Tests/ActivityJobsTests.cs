@@ -271,7 +271,8 @@ public class ActivityJobsTests : PlayerScene
         const string off = BG + "/OfflinePanel(Clone)";
         Until(off + "/Label_Time", "\"2:00:");
         int valid = Global.mInterClient.mOfflineTimeValide;
-        Assert.Contains("Label_Exp  UILabel: \"" + valid + "\"", Commands.Show(off));
+        Assert.Equal(7200, valid);
+        Assert.Contains("Label_Exp  UILabel: \"7200\"", Commands.Show(off));
         // 四倍的金币不够
         Do("send " + off + " Get4_Click");
         Refused("金币不够");
