@@ -187,11 +187,11 @@ namespace GameServer
             }
         }
 
-        // 装备能不能穿在 slot 那一格（戒指、手镯左右两格都行），等级够不够
+        // 装备能不能穿在 slot 那一格（戒指、手镯左右两格都行），等级（元神装备看元神等级）够不够
         private bool fits(Character chr, Item item, int slot)
         {
             ItemDef def = ItemTable.Find(item.TypeId);
-            return def != null && def.Slot != 0 && def.NeedLevel <= chr.Level
+            return def != null && def.Slot != 0 && def.NeedLevel <= (def.Slot <= -30 ? chr.SpiritLevel : chr.Level)
                 && (slot == def.Slot || ((def.Slot == -10 || def.Slot == -12) && slot == def.Slot - 1));
         }
 

@@ -236,4 +236,35 @@ public class ActivityJobsTests : PlayerScene
             return Global.mInterClient.mMainCharacter.mItems.Values.Cast<InterItem>().Where(i => i.mPosition >= 2000 && i.mPosition < 2360).ToList();
         }
     }
+
+    [Fact]
+    public void An_item_from_the_bag_is_equipped_on_the_spirit_and_shown_in_its_panel_and_one_above_the_spirit_s_level_is_refused()
+    {
+        mHost.World.GiveItem(mChr, 150001, 1, 0);
+        mHost.World.GiveItem(mChr, 160001, 1, 0);
+        mHost.World.SetLevel("勇士", 5);
+        EnterWorld();
+        const string bag = BG + "/EquipPanel(Clone)";
+        Do("send UI/mShortcutBar/Items/EquipButton OnClick");
+        Until(bag + "/ItemPanel", "Item11");
+        Do("send " + bag + "/ItemPanel/Item10 OnClick");
+        Do("send " + bag + " Use_Click");
+        Until(() => Worn(-30) == 150001);
+        // 元神战甲要元神三级：五级的角色、一级的元神穿不上
+        Do("send " + bag + "/ItemPanel/Item11 OnClick");
+        Do("send " + bag + " Use_Click");
+        const string spirit = BG + "/SpiritPanel(Clone)";
+        Do("send UI/mShortcutBar/Items/SpiritButton OnClick");
+        Until(spirit + "/EquipGrid/Res_EquipItem(Clone)", "Label_Name  UILabel: \"元神护符\"");
+        Until(spirit + "/Label_EquipAttr", "防御 1-3");
+        Assert.Equal(0, Worn(-32));
+        Assert.False(Shown(spirit + "/EquipGrid/Res_EquipItem(Clone)#2"));
+    }
+
+    // 服务器上那一格的物品编号，空着为 0
+    private int Worn(int position)
+    {
+        GameServer.Item item;
+        return mChr.Items.TryGetValue(position, out item) ? item.TypeId : 0;
+    }
 }
