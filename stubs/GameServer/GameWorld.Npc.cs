@@ -49,6 +49,9 @@ namespace GameServer
                     case "talk":
                         mTalks[f[1] + " " + f[2]] = line.Split(' ', 4, StringSplitOptions.RemoveEmptyEntries)[3];
                         break;
+                    case "move":
+                        mMoves[f[1] + " " + f[2]] = f;
+                        break;
                     case "task":
                         NpcTasks.Add(new NpcTask
                         {
@@ -75,8 +78,8 @@ namespace GameServer
             {
                 loadNpc();
                 Character chr;
-                MapObject npc = FindNpc(npcId);
-                if (npc == null || !mInGame.TryGetValue(conn, out chr))
+                MapObject npc = null;
+                if (!mInGame.TryGetValue(conn, out chr) || (npc = MapOf(chr).Npcs.Find(n => n.Id == npcId)) == null || npcMove(conn, chr, npc, key))
                 {
                     return;
                 }

@@ -24,11 +24,11 @@ namespace GameServer
             return ba;
         }
 
-        // 脚本窗口：窗口号、对话号、内容（IconTalk 没有 NPC，srcid 为 0）
-        public static ByteArray TalkWindow(int windowid, int talkid, string msg)
+        // 脚本窗口：窗口号、对话号、内容；NPC 的窗口带 NPC 的编号（IconTalk 没有 NPC，srcid 为 0）
+        public static ByteArray TalkWindow(int windowid, int talkid, string msg, uint srcid = 0)
         {
             ByteArray ba = New(InterCommand.NOTIFY_NPC_TALKWINDOW);
-            ba.writeUnsignedInt(0);
+            ba.writeUnsignedInt(srcid);
             ba.writeInt(windowid);
             ba.writeInt(talkid);
             WriteString(ba, msg);

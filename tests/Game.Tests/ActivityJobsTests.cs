@@ -267,4 +267,66 @@ public class ActivityJobsTests : PlayerScene
         GameServer.Item item;
         return mChr.Items.TryGetValue(position, out item) ? item.TypeId : 0;
     }
+
+    [Fact]
+    public void The_transfer_npc_s_panel_sends_the_hero_to_the_place_chosen()
+    {
+        EnterWorld();
+        ToTianCen();
+        const string transfer = "UI/Windows/TransferPanel(Clone)";
+        TalkTo("mNpcName(Clone)");
+        Until(transfer, "0_新手村");
+        Do("send " + transfer + " ClickToFly " + transfer + "/0_新手村");
+        Until(Login + "/LittleMap/Label_MapName", "\"新手村\"");
+        Assert.Equal((null, 12, 10), (mChr.MapId, mChr.X, mChr.Y));
+        Assert.False(Shown(transfer));
+    }
+
+    [Fact]
+    public void The_spirit_tower_s_envoy_shows_the_tower_and_takes_the_hero_in_only_from_near_him()
+    {
+        EnterWorld();
+        ToTianCen();
+        const string tower = BG + "/SpriteTower(Clone)";
+        // 从地图另一头问神使：窗口开了，进塔要走到他跟前
+        uint envoy = mHost.World.MapById("tc").Npcs.Find(n => n.Name.Contains("神使")).Id;
+        Global.mInterClient.NpcTalk((int)envoy, GameWorld.FIRST_PAGE);
+        Until(tower, "mSpriteLabel  UILabel: \"1\"");
+        Do("send " + tower + " GotoTheFb");
+        Refused("少侠，您离入口NPC太远了！");
+        TalkTo("mNpcName(Clone)#2");
+        Until(() => System.Math.Abs(mChr.X - 16) <= 5 && System.Math.Abs(mChr.Y - 5) <= 5);
+        Until(tower, "mTongguanLabel  UILabel: \"0\"");
+        Do("send " + tower + " GotoTheFb");
+        Until(Login + "/LittleMap/Label_MapName", "\"神识之塔\"");
+        Assert.Equal(("sst", 4, 12), (mChr.MapId, mChr.X, mChr.Y));
+    }
+
+    private const string NpcMap = BG + "/NpcMapPanel(Clone)";
+
+    // NPC 地图上点这张图的一个 NPC：走到他跟前和他说话
+    private static void TalkTo(string entry)
+    {
+        OpenNpcMap();
+        Do("send " + NpcMap + " ClickCurMap");
+        Until(NpcMap + "/mNpcNameList", entry);
+        Do("send " + NpcMap + " GotoFindTarget " + NpcMap + "/mNpcNameList/" + entry);
+    }
+
+    private static void OpenNpcMap()
+    {
+        Do("send " + Login + "/LittleMap NpcMap");
+        Until(() => Shown(NpcMap + "/mMapList/ItemPanel"));
+    }
+
+    // 世界地图上点天岑：走过新手村的连接点到天岑
+    private static void ToTianCen()
+    {
+        OpenNpcMap();
+        Do("send " + NpcMap + " ClickWorldMap");
+        Do("send " + NpcMap + " LoadMapFile " + NpcMap + "/mWorldBoxColGo/tc");
+        Engine.RunFor(0.5f);
+        Do("tap 500 280 " + NpcMap + "/mMapList/mNpcMapPref(Clone) ClickNpcMap");
+        Until(Login + "/LittleMap/Label_MapName", "\"天岑\"");
+    }
 }
