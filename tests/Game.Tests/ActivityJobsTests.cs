@@ -271,8 +271,7 @@ public class ActivityJobsTests : PlayerScene
     [Fact]
     public void The_transfer_npc_s_panel_sends_the_hero_to_the_place_chosen()
     {
-        EnterWorld();
-        ToTianCen();
+        InTianCen();
         const string transfer = "UI/Windows/TransferPanel(Clone)";
         TalkTo("mNpcName(Clone)");
         Until(transfer, "0_新手村");
@@ -285,8 +284,7 @@ public class ActivityJobsTests : PlayerScene
     [Fact]
     public void The_spirit_tower_s_envoy_shows_the_tower_and_takes_the_hero_in_only_from_near_him()
     {
-        EnterWorld();
-        ToTianCen();
+        InTianCen();
         const string tower = BG + "/SpriteTower(Clone)";
         // 从地图另一头问神使：窗口开了，进塔要走到他跟前
         uint envoy = mHost.World.MapById("tc").Npcs.Find(n => n.Name.Contains("神使")).Id;
@@ -307,26 +305,19 @@ public class ActivityJobsTests : PlayerScene
     // NPC 地图上点这张图的一个 NPC：走到他跟前和他说话
     private static void TalkTo(string entry)
     {
-        OpenNpcMap();
+        Do("send " + Login + "/LittleMap NpcMap");
+        Until(() => Shown(NpcMap + "/mMapList/ItemPanel"));
         Do("send " + NpcMap + " ClickCurMap");
         Until(NpcMap + "/mNpcNameList", entry);
         Do("send " + NpcMap + " GotoFindTarget " + NpcMap + "/mNpcNameList/" + entry);
     }
 
-    private static void OpenNpcMap()
+    // 角色在天岑（新手村连接点那头）进游戏
+    private void InTianCen()
     {
-        Do("send " + Login + "/LittleMap NpcMap");
-        Until(() => Shown(NpcMap + "/mMapList/ItemPanel"));
-    }
-
-    // 世界地图上点天岑：走过新手村的连接点到天岑
-    private static void ToTianCen()
-    {
-        OpenNpcMap();
-        Do("send " + NpcMap + " ClickWorldMap");
-        Do("send " + NpcMap + " LoadMapFile " + NpcMap + "/mWorldBoxColGo/tc");
-        Engine.RunFor(0.5f);
-        Do("tap 500 280 " + NpcMap + "/mMapList/mNpcMapPref(Clone) ClickNpcMap");
-        Until(Login + "/LittleMap/Label_MapName", "\"天岑\"");
+        mChr.MapId = "tc";
+        mChr.X = 4;
+        mChr.Y = 12;
+        EnterWorld();
     }
 }
