@@ -287,4 +287,88 @@ public class ActivityJobsTests : PlayerScene
         Engine.RunFor(1f);
         Assert.Null(mUI.offLinePanel);
     }
+
+    [Fact]
+    public void An_item_from_the_bag_is_equipped_on_the_spirit_and_shown_in_its_panel_and_one_above_the_spirit_s_level_is_refused()
+    {
+        mHost.World.GiveItem(mChr, 150001, 1, 0);
+        mHost.World.GiveItem(mChr, 160001, 1, 0);
+        mHost.World.SetLevel("勇士", 5);
+        EnterWorld();
+        const string bag = BG + "/EquipPanel(Clone)";
+        Do("send UI/mShortcutBar/Items/EquipButton OnClick");
+        Until(bag + "/ItemPanel", "Item11");
+        Do("send " + bag + "/ItemPanel/Item10 OnClick");
+        Do("send " + bag + " Use_Click");
+        Until(() => Worn(-30) == 150001);
+        // 元神战甲要元神三级：五级的角色、一级的元神穿不上
+        Do("send " + bag + "/ItemPanel/Item11 OnClick");
+        Do("send " + bag + " Use_Click");
+        const string spirit = BG + "/SpiritPanel(Clone)";
+        Do("send UI/mShortcutBar/Items/SpiritButton OnClick");
+        Until(spirit + "/EquipGrid/Res_EquipItem(Clone)", "Label_Name  UILabel: \"元神护符\"");
+        Until(spirit + "/Label_EquipAttr", "防御 1-3");
+        Assert.Equal(0, Worn(-32));
+        Assert.False(Shown(spirit + "/EquipGrid/Res_EquipItem(Clone)#2"));
+    }
+
+    // 服务器上那一格的物品编号，空着为 0
+    private int Worn(int position)
+    {
+        GameServer.Item item;
+        return mChr.Items.TryGetValue(position, out item) ? item.TypeId : 0;
+    }
+
+    [Fact]
+    public void The_transfer_npc_s_panel_sends_the_hero_to_the_place_chosen()
+    {
+        InTianCen();
+        const string transfer = "UI/Windows/TransferPanel(Clone)";
+        TalkTo("mNpcName(Clone)");
+        Until(transfer, "0_新手村");
+        Do("send " + transfer + " ClickToFly " + transfer + "/0_新手村");
+        Until(Login + "/LittleMap/Label_MapName", "\"新手村\"");
+        Assert.Equal((null, 12, 10), (mChr.MapId, mChr.X, mChr.Y));
+        Assert.False(Shown(transfer));
+    }
+
+    [Fact]
+    public void The_spirit_tower_s_envoy_shows_the_tower_and_takes_the_hero_in_only_from_near_him()
+    {
+        InTianCen();
+        const string tower = BG + "/SpriteTower(Clone)";
+        // 从地图另一头问神使：窗口开了，进塔要走到他跟前
+        uint envoy = mHost.World.MapById("tc").Npcs.Find(n => n.Name.Contains("神使")).Id;
+        Global.mInterClient.NpcTalk((int)envoy, GameWorld.FIRST_PAGE);
+        Until(tower, "mSpriteLabel  UILabel: \"1\"");
+        Do("send " + tower + " GotoTheFb");
+        Refused("少侠，您离入口NPC太远了！");
+        TalkTo("mNpcName(Clone)#2");
+        Until(() => System.Math.Abs(mChr.X - 16) <= 5 && System.Math.Abs(mChr.Y - 5) <= 5);
+        Until(tower, "mTongguanLabel  UILabel: \"0\"");
+        Do("send " + tower + " GotoTheFb");
+        Until(Login + "/LittleMap/Label_MapName", "\"神识之塔\"");
+        Assert.Equal(("sst", 4, 12), (mChr.MapId, mChr.X, mChr.Y));
+    }
+
+    private const string NpcMap = BG + "/NpcMapPanel(Clone)";
+
+    // NPC 地图上点这张图的一个 NPC：走到他跟前和他说话
+    private static void TalkTo(string entry)
+    {
+        Do("send " + Login + "/LittleMap NpcMap");
+        Until(() => Shown(NpcMap + "/mMapList/ItemPanel"));
+        Do("send " + NpcMap + " ClickCurMap");
+        Until(NpcMap + "/mNpcNameList", entry);
+        Do("send " + NpcMap + " GotoFindTarget " + NpcMap + "/mNpcNameList/" + entry);
+    }
+
+    // 角色在天岑（新手村连接点那头）进游戏
+    private void InTianCen()
+    {
+        mChr.MapId = "tc";
+        mChr.X = 4;
+        mChr.Y = 12;
+        EnterWorld();
+    }
 }
