@@ -129,7 +129,11 @@ namespace Player
             loginController.GameCon.SetActive(false);
             loginController.LittleMap.SetActive(false);
             Engine.MarkPrefabLike(plantLoading);
-            plantLoading.AddComponent<ToolsPlantLoader>();
+            ToolsPlantLoader plantLoader = plantLoading.AddComponent<ToolsPlantLoader>();
+            // The collecting bar, hidden until a plant is collected, holds its percent sprite and label.
+            plantLoader.mPercentSprite.transform.parent = plantLoader.mPlantLoading.transform;
+            plantLoader.mPercentLabel.transform.parent = plantLoader.mPlantLoading.transform;
+            plantLoader.mPlantLoading.SetActive(false);
             Engine.MarkPrefabLike(mainCamera);
             DisplayGround ground = mainCamera.AddComponent<DisplayGround>();
             // One left-top panel in the scene: the rotary's link to it is the world display's.

@@ -95,6 +95,7 @@ namespace GameServer
             {
                 conn.Send(Messages.Meet(obj));
             }
+            sendPlants(conn, map);
             foreach (KeyValuePair<GameConnection, Character> other in mInGame)
             {
                 if (other.Key != conn && other.Value.MapId == chr.MapId)

@@ -191,4 +191,31 @@ public class CombatJobsTests : PlayerScene
     {
         return BagItems().Where(i => i.mTypeID == typeId).Sum(i => i.mZipNum);
     }
+
+    [Fact]
+    public void A_plant_reached_through_a_dialog_link_is_collected_into_the_bag_and_is_gone()
+    {
+        const string dialog = "UI/_dialogController";
+        const string bar = "UI/Camera/PlantLoadingPanel/mPlantLoading";
+        const int herb = 10050;                 // data/collect.txt: 草药 (17,13) gives a 疗伤药
+        mHero.X = mHost.World.Map.StartX;
+        mHero.Y = mHost.World.Map.StartY;
+        EnterWorld();
+        Until(() => Ghosts(ModeCommand.INTER_OBJECT_TYPE_COLLECT).Count() == 1);
+        int before = BagCount(herb);
+        // The guide through the trace's link, his task 拜见村长 (the client walks on to the village head), the head's
+        // second page: its link to the 草药 walks the hero there; the collecting bar fills, then CollectPlant.
+        Until("Game/mLeftTaskHtml", "拜见新手指导员");
+        Do("send Game/mLeftTaskHtml/Link0 OnClick");
+        Until(dialog, "接受任务：拜见村长");
+        Do("send " + dialog + "/mHtml/Link1 OnClick");
+        Until(dialog, "完成任务：拜见村长");
+        Do("send " + dialog + "/mHtml/Link0 OnClick");
+        Until(dialog, "草药");
+        Do("send " + dialog + "/mHtml/Link2 OnClick");
+        Until(() => Shown(bar));
+        Until(() => Ghosts(ModeCommand.INTER_OBJECT_TYPE_COLLECT).Count() == 0 && BagCount(herb) == before + 1);
+        Assert.False(Shown(bar));
+        Assert.Equal(before + 1, mHost.World.CountItem(mHero, herb));
+    }
 }
