@@ -18,6 +18,7 @@ namespace GameServer
         private const int EQUIP_CLEAN = 0x3A60;
         private const int OPERATOR_MOUNT = 0x3FF7;
         private const int GET_MOUNT_DESP = 0x3FFA;
+        private const int SUPER_EQUIP_COMPOSITE = 0x3FFE;
 
         private void furnace(int cmd, Character chr, ByteArray req)
         {
@@ -102,6 +103,29 @@ namespace GameServer
                     break;
                 case OPERATOR_MOUNT:
                     world.OperatorMount(chr, pos);
+                    break;
+                case SUPER_EQUIP_COMPOSITE:
+                    {
+                        // 四件材料的位置，幸运符的位置（物品表里没有幸运符，不用），0 鉴定、1 合成；回窗口 49：
+                        // 对话 0 “结果_成功率”，1 背包变了（重列材料），2 合成出的装备
+                        int[] materials = { pos, req.readInt(), req.readInt(), req.readInt() };
+                        req.readInt();
+                        int[] recipe = world.ComposeRecipe(chr, materials);
+                        if (req.readInt() == 0)
+                        {
+                            if (recipe != null)
+                            {
+                                Send(Messages.TalkWindow(49, 0, recipe[0] + "_" + recipe[1] + "?"));
+                            }
+                            break;
+                        }
+                        int res = world.SuperCompose(chr, materials);
+                        Send(Messages.TalkWindow(49, 1, res + "?"));
+                        if (res == 100)
+                        {
+                            Send(Messages.TalkWindow(49, 2, recipe[0] + "?"));
+                        }
+                    }
                     break;
                 case EQUIP_CLEAN:
                     Send(Messages.Result(InterCommand.RES_CLEAN, world.CleanAdd(chr, pos) ? 100 : 101));

@@ -343,7 +343,7 @@ namespace GameServer
                 case PICK_UP:
                     if (chr != null) handlePickUp(chr, req);
                     break;
-                case REQ_EQUIP_DATA: case UPGRADE_EQUIP: case REQ_FAST: case GEM_STONE_FUSION: case GEM_STONE_INLAY: case DESTROY_STONE: case RERAND_ADD: case EQUIP_CLEAN: case OPERATOR_MOUNT: case GET_MOUNT_DESP:
+                case REQ_EQUIP_DATA: case UPGRADE_EQUIP: case REQ_FAST: case GEM_STONE_FUSION: case GEM_STONE_INLAY: case DESTROY_STONE: case RERAND_ADD: case EQUIP_CLEAN: case OPERATOR_MOUNT: case GET_MOUNT_DESP: case SUPER_EQUIP_COMPOSITE:
                     if (chr != null)
                     {
                         furnace(cmd, chr, req);

@@ -2,6 +2,7 @@
 // fixed chance, the materials a new character starts with.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using InterMsg;
 
 namespace GameServer
@@ -275,6 +276,72 @@ namespace GameServer
                 }
                 TakeItemType(chr, RING_CHIP, (int)RINGS[ring, 2]);
                 GiveItem(chr, id, 1, 0);
+                return 100;
+            }
+        }
+    
+        // 超级装备合成的配方（data/compose.txt）：材料 → 结果、成功率
+        private static readonly Dictionary<int, int[]> COMPOSE = loadCompose();
+
+        private static Dictionary<int, int[]> loadCompose()
+        {
+            Dictionary<int, int[]> compose = new Dictionary<int, int[]>();
+            foreach (string raw in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "data", "compose.txt")))
+            {
+                string[] f = raw.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                if (f.Length == 4 && f[0] == "compose")
+                {
+                    compose[int.Parse(f[1])] = new int[] { int.Parse(f[2]), int.Parse(f[3]) };
+                }
+            }
+            return compose;
+        }
+
+        // 物品的合成号：它是材料时合成出的装备，不是材料为 0
+        public static int Composite(int typeId)
+        {
+            int[] recipe;
+            return COMPOSE.TryGetValue(typeId, out recipe) ? recipe[0] : 0;
+        }
+
+        // 背包里四格同样的材料装备（同一格不能用两次）合成的配方：结果、成功率；不成配方为 null
+        public int[] ComposeRecipe(Character chr, int[] pos)
+        {
+            lock (mLock)
+            {
+                int[] recipe = null;
+                for (int i = 0; i < 4; i++)
+                {
+                    Item item;
+                    if (pos[i] < 0 || pos[i] >= Character.BAG_SIZE || Array.IndexOf(pos, pos[i]) != i || !chr.Items.TryGetValue(pos[i], out item)
+                        || !COMPOSE.TryGetValue(item.TypeId, out recipe) || item.TypeId != chr.Items[pos[0]].TypeId)
+                    {
+                        return null;
+                    }
+                }
+                return recipe;
+            }
+        }
+
+        // 合成：四件材料拿走，按成功率给结果；100 成功，101 没成（材料照花），102 材料不成配方
+        public int SuperCompose(Character chr, int[] pos)
+        {
+            lock (mLock)
+            {
+                int[] recipe = ComposeRecipe(chr, pos);
+                if (recipe == null)
+                {
+                    return 102;
+                }
+                for (int i = 0; i < 4; i++)
+                {
+                    TakeItem(chr, pos[i], 1);
+                }
+                if (mFurnaceRandom.Next(100) >= recipe[1])
+                {
+                    return 101;
+                }
+                GiveItem(chr, recipe[0], 1, 0);
                 return 100;
             }
         }

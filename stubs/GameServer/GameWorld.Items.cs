@@ -11,7 +11,7 @@ namespace GameServer
     {
         public readonly ItemTable ItemTable = ItemTable.Load(Path.Combine(AppContext.BaseDirectory, "data", "items.txt"));
 
-        // 新角色的背包和金币：药、装备、材料、宝石，鹿血是绑定的
+        // 新角色的背包和金币（和熔炉强化要的绑金）：药、装备、材料、宝石，鹿血是绑定的
         private static readonly int[,] START_ITEMS = { { 10042, 20, 0 }, { 10043, 10, 0 }, { 10044, 5, 0 }, { 10051, 3, 1 },
             { 20001, 1, 1 }, { 20002, 1, 0 }, { 30001, 1, 0 }, { 40001, 1, 0 }, { 19021, 10, 0 }, { 130001, 2, 0 } };
         public const int START_MONEY = 10000;
@@ -19,6 +19,7 @@ namespace GameServer
         private void startItems(Character chr)
         {
             chr.GameMoney = START_MONEY;
+            chr.GameMoneyBind = START_MONEY_BIND;
             for (int i = 0; i < START_ITEMS.GetLength(0); i++)
             {
                 add(chr, START_ITEMS[i, 0], START_ITEMS[i, 1], START_ITEMS[i, 2], 0);

@@ -64,7 +64,7 @@ namespace GameServer
             ba.writeInt(def.Overlay);
             ba.writeInt(def.Power);
             ba.writeInt(def.Quality);
-            ba.writeInt(0);                 // 合成
+            ba.writeInt(GameWorld.Composite(def.Id));  // 合成号
             ba.writeInt(def.Action);
             return ba;
         }

@@ -24,8 +24,8 @@ namespace UnityEngine
 
         // A prefab whose root carries the scripts named in 'scripts', one a line ('#' starts a comment); a line
         // "Script.field = path, ..." places what the field holds where the prefab had it: an array or list field gets
-        // the objects at those paths under the root, one element a path; another field's object moves to its path (or
-        // links to the object already there);
+        // the objects at those paths under the root, one element a path (a list of numbers: the numbers); another
+        // field's object moves to its path (or links to the object already there);
         // nothing after '=': the prefab left the field empty; a field of a value type or string gets the value written.
         // A line "Script.field.property = value" sets a value the prefab saved on what the field holds; the field's
         // script is the first of that name in the prefab.
@@ -138,8 +138,10 @@ namespace UnityEngine
             IList values = array ? (IList)Array.CreateInstance(element, paths.Length) : (IList)Activator.CreateInstance(f.FieldType);
             for (int i = 0; i < paths.Length; i++)
             {
-                Transform t = root.transform.Find(paths[i].Trim());
-                Object value = element == typeof(GameObject) ? t.gameObject : element == typeof(Transform) ? (Object)t : Part(t.gameObject, element);
+                // a list of numbers holds the values the prefab saved
+                Transform t = typeof(Object).IsAssignableFrom(element) ? root.transform.Find(paths[i].Trim()) : null;
+                object value = t == null ? Convert.ChangeType(paths[i].Trim(), element, CultureInfo.InvariantCulture)
+                    : element == typeof(GameObject) ? t.gameObject : element == typeof(Transform) ? (Object)t : Part(t.gameObject, element);
                 if (array)
                     values[i] = value;
                 else

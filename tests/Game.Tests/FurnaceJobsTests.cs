@@ -275,5 +275,31 @@ public class FurnaceJobsTests : PlayerScene
         Do("send UI/mShortcutBar/Items/FurnaceButton OnClick");
         Until(() => mUI.smelterPanel != null);
     }
-}
 
+    [Fact]
+    public void Four_swords_in_the_compose_tab_make_the_better_one()
+    {
+        mHost.World.GiveItem(mChr, 20002, 3, 0);
+        EnterWorld();
+        OpenFurnace();
+        string zbhc = Smelter + "/ZBHCPanel(Clone)";
+        Do("send UI/_BGController/smelterBar(Clone) ShowZBHC");
+        Until(zbhc + "/Equips", "青铜剑");
+        // 没选够四件：面板拒绝，不发
+        Do("send " + zbhc + " HeCheng_Click");
+        Do("send " + zbhc + " AutoSelectEquip");
+        Until(zbhc + "/SucessLabel", "\"100\"");
+        Do("send " + zbhc + " HeCheng_Click");
+        Until(() => mHost.World.CountItem(mChr, 20003) == 1);
+        Assert.Equal(0, mHost.World.CountItem(mChr, 20002));
+        Until(zbhc + "/Target", "Icon");
+        // 不成配方：四格不是同样的材料，或一格用两次
+        int stone = FirstPosition(GameWorld.STRENGTHEN_STONE);
+        int sword = FirstPosition(20003);
+        Assert.Equal(102, mHost.World.SuperCompose(mChr, new[] { stone, stone, stone, stone }));
+        mHost.World.GiveItem(mChr, 20002, 4, 0);
+        int first = FirstPosition(20002);
+        Assert.Equal(102, mHost.World.SuperCompose(mChr, new[] { first, first, first, sword }));
+        Assert.Equal(4, mHost.World.CountItem(mChr, 20002));
+    }
+}
