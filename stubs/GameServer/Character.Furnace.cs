@@ -7,6 +7,8 @@ namespace GameServer
     {
         public readonly int[] Add = new int[5];     // 抛光随出的附加属性：防御、魔防、攻击、魔法、道术
         public readonly int[] Stones = new int[4];  // 镶嵌的四颗宝石
+        public int UpdLevel;                        // 坐骑装备的等级和强化进度（0–10，满了升级）
+        public int UpdExp;
     }
 
     public partial class Character

@@ -196,6 +196,35 @@ namespace GameServer
                         return true;
                     }
                     return false;
+                case "MountEquip":
+                    // 100：坐骑装备面板（窗口 50 对话 0）：升级的“元宝单价_1级块数_…”*强化的“元宝单价_第1步块数_…”；
+                    // AddStrong位置Normal|Coin（位置 = 格子/-2）、AddLevel位置Normal：强化、升级那一件，成了回对话 1
+                    if (param == "100")
+                    {
+                        StringBuilder sb = new StringBuilder().Append(GameWorld.MOUNT_EQUIP_PRICE);
+                        for (int k = 1; k <= GameWorld.MOUNT_EQUIP_LEVELS; k++)
+                        {
+                            sb.Append('_').Append(k);
+                        }
+                        sb.Append('*').Append(GameWorld.MOUNT_EQUIP_PRICE);
+                        for (int step = 1; step <= GameWorld.MOUNT_EQUIP_STEPS; step++)
+                        {
+                            sb.Append("_1");
+                        }
+                        Send(Messages.TalkWindow(50, 0, sb + "?"));
+                        return true;
+                    }
+                    int slot;
+                    string kind = param.StartsWith("AddStrong") ? param.Substring(9) : param.StartsWith("AddLevel") ? param.Substring(8) : "";
+                    if (kind.Length > 2 && int.TryParse(kind.Substring(0, 2), out slot) && (kind.EndsWith("Normal") || kind.EndsWith("Coin")))
+                    {
+                        if (world.MountEquipUp(chr, slot * -2, kind.EndsWith("Coin")) == 100)
+                        {
+                            Send(Messages.TalkWindow(50, 1, "0?"));
+                        }
+                        return true;
+                    }
+                    return false;
                 case "MountSystem":
                     // 100：打开坐骑面板（窗口 45 对话 0：有的坐骑类型）；normal：用经验丹升星（对话 1 按钮上的消耗，3 经验变了，4 升星了）
                     if (param == "100")

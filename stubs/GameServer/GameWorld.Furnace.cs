@@ -406,6 +406,46 @@ namespace GameServer
             }
         }
     
+        // 坐骑装备（-64 鞍、-66 头饰、-68 蹄、-70 挂饰）的强化：每一步一块强化石，十步满了升一级，升到 k 级要 k 块；
+        // 用元宝时每块 MOUNT_EQUIP_PRICE
+        public const int MOUNT_EQUIP_STEPS = 10;
+        public const int MOUNT_EQUIP_LEVELS = 5;
+        public const int MOUNT_EQUIP_PRICE = 10;
+
+        public static int MountEquipStones(Item item)
+        {
+            return item.UpdExp < MOUNT_EQUIP_STEPS ? 1 : item.UpdLevel + 1;
+        }
+
+        // 强化（或强化满了升级）那一格的坐骑装备：100 成功，102 没有那件或已是最高级，104 强化石不够，106 元宝不够
+        public int MountEquipUp(Character chr, int pos, bool vcoin)
+        {
+            lock (mLock)
+            {
+                Item item;
+                if (pos > -64 || pos < -70 || !chr.Items.TryGetValue(pos, out item) || (item.UpdExp == MOUNT_EQUIP_STEPS && item.UpdLevel == MOUNT_EQUIP_LEVELS))
+                {
+                    return 102;
+                }
+                int stones = MountEquipStones(item);
+                if (vcoin ? !AddVcoin(chr, -stones * MOUNT_EQUIP_PRICE) : !TakeItemType(chr, STRENGTHEN_STONE, stones))
+                {
+                    return vcoin ? 106 : 104;
+                }
+                if (item.UpdExp < MOUNT_EQUIP_STEPS)
+                {
+                    item.UpdExp++;
+                }
+                else
+                {
+                    item.UpdLevel++;
+                    item.UpdExp = 0;
+                }
+                sendItem(chr, pos);
+                return 100;
+            }
+        }
+    
         // 翅膀升到 target 级（310002–310012）要的金币、羽毛（二级羽毛 10847 起）
         public static int WingCoin(int target)
         {

@@ -20,7 +20,7 @@ namespace GameServer
             ba.writeInt(item != null ? item.Flags : 0);
             for (int i = 0; i < 20; i++)    // 等级、强化次数、附加和强化的属性、幸运、显示标志、保护、加 HP MP、洗炼、暴击
             {
-                ba.writeInt(item != null && i >= 2 && i < 7 ? item.Add[i - 2] : 0);
+                ba.writeInt(item == null ? 0 : i >= 2 && i < 7 ? item.Add[i - 2] : i == 7 ? item.UpdLevel : i == 8 ? item.UpdExp : 0);
             }
             ba.writeInt(item != null ? item.Count : 0);
             for (int i = 0; i < 17; i++)    // 宝石四颗、法宝

@@ -302,4 +302,36 @@ public class FurnaceJobsTests : PlayerScene
         Assert.Equal(102, mHost.World.SuperCompose(mChr, new[] { first, first, first, sword }));
         Assert.Equal(4, mHost.World.CountItem(mChr, 20002));
     }
+
+    [Fact]
+    public void A_mount_hoof_from_the_bag_is_worn_on_the_mount_and_strengthened_in_its_panel()
+    {
+        mHost.World.GiveItem(mChr, 602001, 1, 0);
+        string bag = "UI/_BGController/EquipPanel(Clone)";
+        string mount = "UI/_BGController/MountPanel(Clone)";
+        EnterWorld();
+        Do("send UI/mShortcutBar/Items/EquipButton OnClick");
+        Until(() => Shown(bag + "/ItemPanel/Item0") && Commands.Show(bag + "/mTitle").Contains("beibao"));
+        Engine.RunFor(0.2f);
+        Do("send " + bag + "/ItemPanel/Item" + FirstPosition(602001) + " OnClick");
+        Do("send " + bag + " Use_Click");
+        Until(() => ClientItem(-68) != null);
+        // 坐骑面板：马蹄加在坐骑的防御上，装备页列出它（防御 1-2，强化一步要一块强化石）
+        Do("send UI/mShortcutBar/Items/MountButton OnClick");
+        Until(mount + "/mNowDC", "2 - 4");
+        Until(mount + "/mEquipItemPanel", "Item_-68");
+        Until(mount + "/mEquipUpExpTitle", "x1");
+        System.Reflection.FieldInfo selected = typeof(Mount).GetField("mMountID", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        Until(() => (int)selected.GetValue(mUI.mount) != 0);
+        Do("send " + mount + " OpenEquipPanel");
+        Do("send " + mount + " AddStrong");
+        Until(() => ClientItem(-68).mUpdMAC == 1);
+        Until(mount + "/mEquipName", "+1");
+        Assert.Equal(9, mHost.World.CountItem(mChr, GameWorld.STRENGTHEN_STONE));
+        // 强化石没了：不强化；没穿的那一格也不行
+        mHost.World.TakeItemType(mChr, GameWorld.STRENGTHEN_STONE, 9);
+        Assert.Equal(104, mHost.World.MountEquipUp(mChr, -68, false));
+        Assert.Equal(102, mHost.World.MountEquipUp(mChr, -64, false));
+        Assert.Equal(1, mChr.Items[-68].UpdExp);
+    }
 }
