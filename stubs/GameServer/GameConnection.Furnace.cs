@@ -198,9 +198,14 @@ namespace GameServer
                     return false;
                 case "MountEquip":
                     // 100：坐骑装备面板（窗口 50 对话 0）：升级的“元宝单价_1级块数_…”*强化的“元宝单价_第1步块数_…”；
-                    // AddStrong位置Normal|Coin（位置 = 格子/-2）、AddLevel位置Normal：强化、升级那一件，成了回对话 1
+                    // AddStrong位置Normal|Coin（位置 = 格子/-2）、AddLevel位置Normal：强化、升级那一件，成了回对话 1。
+                    // 面板收到对话 0 就选中身上的第一件坐骑装备，一件没穿时不回
                     if (param == "100")
                     {
+                        if (!world.WearsMountEquip(chr))
+                        {
+                            return true;
+                        }
                         StringBuilder sb = new StringBuilder().Append(GameWorld.MOUNT_EQUIP_PRICE);
                         for (int k = 1; k <= GameWorld.MOUNT_EQUIP_LEVELS; k++)
                         {

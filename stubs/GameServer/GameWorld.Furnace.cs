@@ -417,6 +417,14 @@ namespace GameServer
             return item.UpdExp < MOUNT_EQUIP_STEPS ? 1 : item.UpdLevel + 1;
         }
 
+        public bool WearsMountEquip(Character chr)
+        {
+            lock (mLock)
+            {
+                return chr.Items.ContainsKey(-64) || chr.Items.ContainsKey(-66) || chr.Items.ContainsKey(-68) || chr.Items.ContainsKey(-70);
+            }
+        }
+
         // 强化（或强化满了升级）那一格的坐骑装备：100 成功，102 没有那件或已是最高级，104 强化石不够，106 元宝不够
         public int MountEquipUp(Character chr, int pos, bool vcoin)
         {
