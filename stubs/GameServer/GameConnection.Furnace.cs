@@ -18,6 +18,7 @@ namespace GameServer
         private const int EQUIP_CLEAN = 0x3A60;
         private const int OPERATOR_MOUNT = 0x3FF7;
         private const int GET_MOUNT_DESP = 0x3FFA;
+        private const int SUPER_EQUIP_COMPOSITE = 0x3FFE;
 
         private void furnace(int cmd, Character chr, ByteArray req)
         {
@@ -103,6 +104,29 @@ namespace GameServer
                 case OPERATOR_MOUNT:
                     world.OperatorMount(chr, pos);
                     break;
+                case SUPER_EQUIP_COMPOSITE:
+                    {
+                        // 四件材料的位置，幸运符的位置（物品表里没有幸运符，不用），0 鉴定、1 合成；回窗口 49：
+                        // 对话 0 “结果_成功率”，1 背包变了（重列材料），2 合成出的装备
+                        int[] materials = { pos, req.readInt(), req.readInt(), req.readInt() };
+                        req.readInt();
+                        int[] recipe = world.ComposeRecipe(chr, materials);
+                        if (req.readInt() == 0)
+                        {
+                            if (recipe != null)
+                            {
+                                Send(Messages.TalkWindow(49, 0, recipe[0] + "_" + recipe[1] + "?"));
+                            }
+                            break;
+                        }
+                        int res = world.SuperCompose(chr, materials);
+                        Send(Messages.TalkWindow(49, 1, res + "?"));
+                        if (res == 100)
+                        {
+                            Send(Messages.TalkWindow(49, 2, recipe[0] + "?"));
+                        }
+                    }
+                    break;
                 case EQUIP_CLEAN:
                     Send(Messages.Result(InterCommand.RES_CLEAN, world.CleanAdd(chr, pos) ? 100 : 101));
                     break;
@@ -168,6 +192,40 @@ namespace GameServer
                         if ((level < 2000 ? world.WingLevelUp(chr, target) : world.WingLevelUpVcoin(chr, target)) == 100)
                         {
                             Send(Messages.TalkWindow(18, 1, "?"));
+                        }
+                        return true;
+                    }
+                    return false;
+                case "MountEquip":
+                    // 100：坐骑装备面板（窗口 50 对话 0）：升级的“元宝单价_1级块数_…”*强化的“元宝单价_第1步块数_…”；
+                    // AddStrong位置Normal|Coin（位置 = 格子/-2）、AddLevel位置Normal：强化、升级那一件，成了回对话 1。
+                    // 面板收到对话 0 就选中身上的第一件坐骑装备，一件没穿时不回
+                    if (param == "100")
+                    {
+                        if (!world.WearsMountEquip(chr))
+                        {
+                            return true;
+                        }
+                        StringBuilder sb = new StringBuilder().Append(GameWorld.MOUNT_EQUIP_PRICE);
+                        for (int k = 1; k <= GameWorld.MOUNT_EQUIP_LEVELS; k++)
+                        {
+                            sb.Append('_').Append(k);
+                        }
+                        sb.Append('*').Append(GameWorld.MOUNT_EQUIP_PRICE);
+                        for (int step = 1; step <= GameWorld.MOUNT_EQUIP_STEPS; step++)
+                        {
+                            sb.Append("_1");
+                        }
+                        Send(Messages.TalkWindow(50, 0, sb + "?"));
+                        return true;
+                    }
+                    int slot;
+                    string kind = param.StartsWith("AddStrong") ? param.Substring(9) : param.StartsWith("AddLevel") ? param.Substring(8) : "";
+                    if (kind.Length > 2 && int.TryParse(kind.Substring(0, 2), out slot) && (kind.EndsWith("Normal") || kind.EndsWith("Coin")))
+                    {
+                        if (world.MountEquipUp(chr, slot * -2, kind.EndsWith("Coin")) == 100)
+                        {
+                            Send(Messages.TalkWindow(50, 1, "0?"));
                         }
                         return true;
                     }

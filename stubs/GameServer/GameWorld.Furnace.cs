@@ -2,6 +2,7 @@
 // fixed chance, the materials a new character starts with.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using InterMsg;
 
 namespace GameServer
@@ -279,6 +280,72 @@ namespace GameServer
             }
         }
     
+        // 超级装备合成的配方（data/compose.txt）：材料 → 结果、成功率
+        private static readonly Dictionary<int, int[]> COMPOSE = loadCompose();
+
+        private static Dictionary<int, int[]> loadCompose()
+        {
+            Dictionary<int, int[]> compose = new Dictionary<int, int[]>();
+            foreach (string raw in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "data", "compose.txt")))
+            {
+                string[] f = raw.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+                if (f.Length == 4 && f[0] == "compose")
+                {
+                    compose[int.Parse(f[1])] = new int[] { int.Parse(f[2]), int.Parse(f[3]) };
+                }
+            }
+            return compose;
+        }
+
+        // 物品的合成号：它是材料时合成出的装备，不是材料为 0
+        public static int Composite(int typeId)
+        {
+            int[] recipe;
+            return COMPOSE.TryGetValue(typeId, out recipe) ? recipe[0] : 0;
+        }
+
+        // 背包里四格同样的材料装备（同一格不能用两次）合成的配方：结果、成功率；不成配方为 null
+        public int[] ComposeRecipe(Character chr, int[] pos)
+        {
+            lock (mLock)
+            {
+                int[] recipe = null;
+                for (int i = 0; i < 4; i++)
+                {
+                    Item item;
+                    if (pos[i] < 0 || pos[i] >= Character.BAG_SIZE || Array.IndexOf(pos, pos[i]) != i || !chr.Items.TryGetValue(pos[i], out item)
+                        || !COMPOSE.TryGetValue(item.TypeId, out recipe) || item.TypeId != chr.Items[pos[0]].TypeId)
+                    {
+                        return null;
+                    }
+                }
+                return recipe;
+            }
+        }
+
+        // 合成：四件材料拿走，按成功率给结果；100 成功，101 没成（材料照花），102 材料不成配方
+        public int SuperCompose(Character chr, int[] pos)
+        {
+            lock (mLock)
+            {
+                int[] recipe = ComposeRecipe(chr, pos);
+                if (recipe == null)
+                {
+                    return 102;
+                }
+                for (int i = 0; i < 4; i++)
+                {
+                    TakeItem(chr, pos[i], 1);
+                }
+                if (mFurnaceRandom.Next(100) >= recipe[1])
+                {
+                    return 101;
+                }
+                GiveItem(chr, recipe[0], 1, 0);
+                return 100;
+            }
+        }
+    
         // 坐骑的类型有没有（一阶，0 到最高星）
         public static bool MountTypeValid(int type)
         {
@@ -336,6 +403,54 @@ namespace GameServer
                     }
                 }
                 return chr.Mounted;
+            }
+        }
+    
+        // 坐骑装备（-64 鞍、-66 头饰、-68 蹄、-70 挂饰）的强化：每一步一块强化石，十步满了升一级，升到 k 级要 k 块；
+        // 用元宝时每块 MOUNT_EQUIP_PRICE
+        public const int MOUNT_EQUIP_STEPS = 10;
+        public const int MOUNT_EQUIP_LEVELS = 5;
+        public const int MOUNT_EQUIP_PRICE = 10;
+
+        public static int MountEquipStones(Item item)
+        {
+            return item.UpdExp < MOUNT_EQUIP_STEPS ? 1 : item.UpdLevel + 1;
+        }
+
+        public bool WearsMountEquip(Character chr)
+        {
+            lock (mLock)
+            {
+                return chr.Items.ContainsKey(-64) || chr.Items.ContainsKey(-66) || chr.Items.ContainsKey(-68) || chr.Items.ContainsKey(-70);
+            }
+        }
+
+        // 强化（或强化满了升级）那一格的坐骑装备：100 成功，102 没有那件或已是最高级，104 强化石不够，106 元宝不够
+        public int MountEquipUp(Character chr, int pos, bool vcoin)
+        {
+            lock (mLock)
+            {
+                Item item;
+                if (pos > -64 || pos < -70 || !chr.Items.TryGetValue(pos, out item) || (item.UpdExp == MOUNT_EQUIP_STEPS && item.UpdLevel == MOUNT_EQUIP_LEVELS))
+                {
+                    return 102;
+                }
+                int stones = MountEquipStones(item);
+                if (vcoin ? !AddVcoin(chr, -stones * MOUNT_EQUIP_PRICE) : !TakeItemType(chr, STRENGTHEN_STONE, stones))
+                {
+                    return vcoin ? 106 : 104;
+                }
+                if (item.UpdExp < MOUNT_EQUIP_STEPS)
+                {
+                    item.UpdExp++;
+                }
+                else
+                {
+                    item.UpdLevel++;
+                    item.UpdExp = 0;
+                }
+                sendItem(chr, pos);
+                return 100;
             }
         }
     
