@@ -100,7 +100,6 @@ public abstract class PlayerScene : IDisposable
     // The select panel's Start has run: its StartGame goes to the login object it found (before, to a blank one).
     protected static void SelectPanelStarted()
     {
-        Engine.RunFor(0.5f);
         Until(() => Global.mUIReceive.GetComponent<UIMsgReceive>().selectCharacterPanel.GetComponent<SelectCharacter>().mTarget
             == GameObject.Find("UI/Camera/Login"));
     }

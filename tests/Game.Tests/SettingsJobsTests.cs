@@ -197,9 +197,10 @@ public class SettingsJobsTests : PlayerScene
         return port;
     }
 
-    // A tab of the settings panel: its panel shows what is kept (Start) before it takes a click.
+    // A tab of the settings panel (the panel started first): its panel shows what is kept (Start) before it takes a click.
     private static void Tab(string click)
     {
+        Engine.RunFor(0.2f);
         Do("send " + Settings + " " + click);
         Engine.RunFor(0.2f);
     }
