@@ -6,7 +6,7 @@ using Xunit;
 
 // Into the world and back out, through the Player's scene and the server stand-in: a character of the account starts
 // the game from the select panel; the map and the hero come in; the settings panel leads back to character select or
-// to login.
+// to login (one chain: enter, change role back to select, start again, change account back to login).
 [Collection("InterClientEvent")]
 public class WorldJobsTests : PlayerScene
 {
@@ -16,7 +16,7 @@ public class WorldJobsTests : PlayerScene
     }
 
     [Fact]
-    public void Entering_the_world_places_the_hero_where_the_server_has_him_on_the_shipped_map()
+    public void Entering_the_world_places_the_hero_where_the_server_has_him_on_the_shipped_map_and_change_role_in_the_settings_panel_goes_back_to_character_select_and_change_account_back_to_login()
     {
         EnterWorld();
         MapData map = mHost.World.Map;
@@ -27,12 +27,7 @@ public class WorldJobsTests : PlayerScene
         Assert.Contains("Level  UILabel: \"1\"", leftTop);
         Assert.Contains("Label_Coordinate  UILabel: \"" + map.StartX + "," + map.StartY + "\"", Commands.Show(Login + "/LittleMap"));
         Assert.Contains("Label_MapName  UILabel: \"" + map.Name + "\"", Commands.Show(Login + "/LittleMap"));
-    }
 
-    [Fact]
-    public void Change_role_in_the_settings_panel_goes_back_to_character_select()
-    {
-        EnterWorld();
         InterClient before = Global.mInterClient;
         OpenSettings();
         Do("send UI/_BGController/SettingPanel(Clone) ChangeRoleButton_Click");
@@ -46,12 +41,12 @@ public class WorldJobsTests : PlayerScene
         Assert.Null(DisplayMap.mTarget);
         Assert.Contains("charatersNameLabel  UILabel: \"勇士\"", Commands.Show(Select));
         Assert.Contains("no active object", Commands.Show(Login + "/LittleMap"));
-    }
 
-    [Fact]
-    public void Change_account_in_the_settings_panel_goes_back_to_login()
-    {
-        EnterWorld();
+        // The character starts again from the select panel, and change account goes on back to login.
+        SelectPanelStarted();
+        Do("send " + Select + " StartGame");
+        Until(() => DisplayMap.mTarget != null && mUI._DisplayGround.initflag == 2 && mUI.loadingPanel == null);
+        Until(Login + "/LittleMap", "Label_MapName  UILabel: \"" + map.Name + "\"");
         OpenSettings();
         Do("send UI/_BGController/SettingPanel(Clone) ChangeAccoutButton_Click");
         Until(Panel, "本机一服");
