@@ -5,8 +5,9 @@ using UnityEngine;
 using Xunit;
 
 // The items jobs through the Player's scene and the server stand-in: the bag (listing, move by drag, split, sort, a
-// potion used), equipping, item tips, attributes and rebirth, the depot and the treasure depot; then the refusals the
-// jobs rest on (a bound item dropped, a full depot or bag, rebirth below its level, equipment above it).
+// potion used), equipping, item tips, attributes and rebirth, the depot and the treasure depot; each test goes through
+// a job with the refusals it rests on (a bound item dropped, a full depot or bag, rebirth below its level, equipment
+// above it).
 [Collection("InterClientEvent")]
 public class ItemsJobsTests : PlayerScene
 {
@@ -25,8 +26,9 @@ public class ItemsJobsTests : PlayerScene
     }
 
     [Fact]
-    public void The_bag_lists_the_server_s_items_and_moves_splits_sorts_them_there()
+    public void The_bag_lists_the_server_s_items_and_moves_splits_sorts_them_there_a_potion_used_restores_hp_and_a_bound_item_is_not_dropped()
     {
+        mChr.Hp = 10;
         EnterWorld();
         OpenBag();
         Assert.Contains("CoinLabel  UILabel: \"10000\"", Commands.Show(Bag));
@@ -45,22 +47,31 @@ public class ItemsJobsTests : PlayerScene
         Do("send " + Bag + " arrange");
         Until(() => !mChr.Items.ContainsKey(15) && Count(0) == 20 && Has(9, 130001));
         Until(() => Global.mInterClient.mMainCharacter.mItems.Count == 10 && !Global.mInterClient.mMainCharacter.mItems.ContainsKey(15));
-    }
 
-    [Fact]
-    public void A_potion_used_from_the_bag_restores_hp()
-    {
-        mChr.Hp = 10;
-        EnterWorld();
-        OpenBag();
-        Do("send " + Bag + "/ItemPanel/Item0 OnClick");
+        // Sorted, the bag holds the starting items where they began: a potion (金创药(小) at 0) used restores hp.
+        Tap(0);
         Do("send " + Bag + " Use_Click");
         Until(() => Global.mInterClient.mMainCharacter.mHp == 40);
         Assert.Equal(19, mChr.Items[0].Count);
+
+        // The bound 鹿血 (3) is not dropped.
+        Tap(3);
+        Do("send " + Bag + " Discard_Click");
+        Until("UI/_ChatMessage", "亲，绑定物品不能丢弃哦！");
+        Assert.False(Shown(Bag + "/DiscardPanel"));
+
+        // Asked anyway, the server keeps it; an unbound item goes. Destroying is allowed for a bound item too.
+        Global.mInterClient.DropItem(3, 10051);
+        Global.mInterClient.DropItem(1, 10043);
+        Until(() => !mChr.Items.ContainsKey(1));
+        Assert.True(Has(3, 10051));
+        Do("send " + Bag + " Destroy_Click");
+        Do("send " + Bag + " enterDestroy");
+        Until(() => !mChr.Items.ContainsKey(3));
     }
 
     [Fact]
-    public void A_weapon_put_on_moves_to_its_slot_and_raises_the_attributes()
+    public void A_weapon_put_on_moves_to_its_slot_and_raises_the_attributes_and_a_tapped_item_s_tip_is_compared_with_it()
     {
         EnterWorld();
         Do("send UI/mShortcutBar/Items/RoleButton OnClick");
@@ -75,29 +86,27 @@ public class ItemsJobsTests : PlayerScene
         Assert.Contains("Label_Power  UILabel: \"108\"", Commands.Show(Role));
         Assert.True(Shown(Role + "/EquipGrid/-4"));
 
-        // The bronze sword needs level 5: the level 1 character cannot put it on; at level 5 it takes the wooden
-        // sword's place, which goes back to the bag where the bronze one was.
-        Global.mInterClient.BagUseItem(5, 20002, 1);
-        Global.mInterClient.ItemPositionExchange(5, InterItem.ITEM_WEAPON_POSITION);
-        Engine.RunFor(1f);
-        Assert.True(Has(5, 20002) && Has(InterItem.ITEM_WEAPON_POSITION, 20001));
-        mChr.Level = 5;
-        Global.mInterClient.BagUseItem(5, 20002, 1);
-        Until(() => Has(5, 20001) && Has(InterItem.ITEM_WEAPON_POSITION, 20002));
-        Until(Role + "/Label_DC", "5 - 12");
-    }
-
-    [Fact]
-    public void Tapping_an_item_shows_its_tip_compared_with_what_is_worn()
-    {
-        mHost.World.Exchange(mChr, 4, InterItem.ITEM_WEAPON_POSITION);
-        EnterWorld();
+        // Tapping the bronze sword (5) shows its tip, compared with the wooden one worn.
         OpenBag();
-        Do("send " + Bag + "/ItemPanel/Item4 OnClick");
+        Tap(5);
         string tip = Until(Bag + "/ShowPanel/Label_name", "青铜剑");
         Assert.Contains("物攻", tip);
         Assert.Contains("需要等级: 5", tip);
         Assert.Contains("已装备的道具", Until(Bag + "/ShowPanel/mLabel_name", "木剑"));
+
+        // The bronze sword needs level 5: the level 1 character cannot put it on (seen once the ore's move, asked after
+        // the refused requests, is answered); at level 5 it takes the wooden sword's place, which goes back to the bag
+        // where the bronze one was.
+        Global.mInterClient.BagUseItem(5, 20002, 1);
+        Global.mInterClient.ItemPositionExchange(5, InterItem.ITEM_WEAPON_POSITION);
+        Global.mInterClient.ItemPositionExchange(8, 20);
+        Until(() => Has(20, 19021));
+        Assert.True(Has(5, 20002) && Has(InterItem.ITEM_WEAPON_POSITION, 20001));
+        mChr.Level = 5;
+        Global.mInterClient.BagUseItem(5, 20002, 1);
+        Until(() => Has(5, 20001) && Has(InterItem.ITEM_WEAPON_POSITION, 20002));
+        Do("send UI/mShortcutBar/Items/RoleButton OnClick");
+        Until(Role + "/Label_DC", "5 - 12");
     }
 
     [Fact]
@@ -122,12 +131,10 @@ public class ItemsJobsTests : PlayerScene
         Assert.Contains("Label_DC  UILabel: \"6 - 8\"", Commands.Show(Role));
         Assert.Contains("Label_Surplus  UILabel: \"0\"", Commands.Show(Rebirth));
 
-        // The next rebirth needs level 11: refused on the panel, and by the server when asked anyway.
+        // The next rebirth needs level 11: refused on the panel, and by the server when asked anyway (seen after the
+        // clearing asked next is answered).
         Do("send " + Rebirth + " EnterReb");
         Global.mInterClient.RebornUpdate(201, 0);
-        Engine.RunFor(1f);
-        Assert.Equal(1, mChr.RebornLevel);
-        Assert.Contains("\"11\"", Commands.Show(Rebirth + "/Label_nextLevel"));
 
         // Clearing the points costs 999 vcoin (given here by the test itself): the ten points come back.
         mHost.World.AddVcoin(mChr, GameWorld.REBORN_VCOIN);
@@ -136,16 +143,34 @@ public class ItemsJobsTests : PlayerScene
         Until(Rebirth + "/Label_Surplus", "\"10\"");
         Assert.Contains("Label_HP  UILabel: \"44/44\"", Commands.Show(Role));
         Assert.Equal(0, mChr.Vcoin);
+        Assert.Equal(1, mChr.RebornLevel);
+        Assert.Equal(9000, mChr.GameMoney);
+        Assert.Contains("\"11\"", Commands.Show(Rebirth + "/Label_nextLevel"));
     }
 
     [Fact]
-    public void An_item_put_in_the_depot_comes_back_out()
+    public void The_treasure_depot_hands_its_items_to_the_bag_and_an_item_put_in_the_depot_comes_back_out_where_a_full_depot_or_bag_refuses()
     {
+        Assert.True(mHost.World.GiveTreasure(mChr, 130011, 3));
+        FillDepot();
         EnterWorld();
+        // What the treasure hunt panel's depot button (Bonus.BounsDepot) sends.
+        Global.mUIReceive.SendMessage("uiToui", new GarteRel.Msgparam { msgType = UIMsgType.OPENBONUSDEPOT });
+        Until(Bag + "/mTitle", "xunbaock");
+        Until(Bag + "/ItemPanel/Item0", "\"3\"");
+        Do("send " + Bag + " GetBonusItem");
+        Until(() => Has(10, 130011) && !mChr.Items.ContainsKey(Character.TREASURE_BEGIN));
+        Until(() => !Shown(Bag + "/ItemPanel/Item0"));
+
+        // The depot's first cell is its only free one: the 布衣 (6) put in goes there; then the full depot refuses
+        // the next (the server's bag seen after the depot's two more cells are answered).
         OpenBag();
-        Do("send " + Bag + "/ItemPanel/Item6 OnClick");
+        Tap(6);
         Do("send " + Bag + " PutToDepot");
         Until(() => Has(Character.DEPOT_BEGIN, 30001) && !mChr.Items.ContainsKey(6));
+        Tap(0);
+        Do("send " + Bag + " PutToDepot");
+        Until("UI/_ChatMessage", "仓库已满,无法存入");
 
         Do("send " + Bag + " VIP_openDepot");
         Until(Bag + "/mTitle", "cankubt");
@@ -156,78 +181,27 @@ public class ItemsJobsTests : PlayerScene
         Do("send " + Bag + " SureButton_Click");
         Until(() => mChr.DepotSlotAdd == 2 && Global.mInterClient.mMainCharacter.mDepotSlotAdd == 2);
         Assert.Equal(GameWorld.START_MONEY - 2 * GameWorld.DEPOT_SLOT_PRICE, mChr.GameMoney);
-        Until(() => Shown(Bag + "/ItemPanel/Item0"));
-        Do("send " + Bag + "/ItemPanel/Item0 OnClick");
+        Assert.True(Has(0, 10042));
+        Tap(Character.DEPOT_BEGIN);
         Do("send " + Bag + " PutToEquip");
         Until(() => Has(6, 30001) && !mChr.Items.ContainsKey(Character.DEPOT_BEGIN));
-        Until(() => !Shown(Bag + "/ItemPanel/Item0"));
-    }
+        Until(() => Cell(Character.DEPOT_BEGIN) == null);
 
-    [Fact]
-    public void The_treasure_depot_hands_its_items_to_the_bag()
-    {
-        Assert.True(mHost.World.GiveTreasure(mChr, 130011, 3));
-        EnterWorld();
-        // What the treasure hunt panel's depot button (Bonus.BounsDepot) sends.
-        Global.mUIReceive.SendMessage("uiToui", new GarteRel.Msgparam { msgType = UIMsgType.OPENBONUSDEPOT });
-        Until(Bag + "/mTitle", "xunbaock");
-        Until(Bag + "/ItemPanel/Item0", "\"3\"");
-        Do("send " + Bag + " GetBonusItem");
-        Until(() => Has(10, 130011) && !mChr.Items.ContainsKey(Character.TREASURE_BEGIN));
-        Until(() => !Shown(Bag + "/ItemPanel/Item0"));
-    }
-
-    [Fact]
-    public void A_bound_item_is_not_dropped()
-    {
-        EnterWorld();
-        OpenBag();
-        Do("send " + Bag + "/ItemPanel/Item3 OnClick");
-        Do("send " + Bag + " Discard_Click");
-        Until("UI/_ChatMessage", "亲，绑定物品不能丢弃哦！");
-        Assert.False(Shown(Bag + "/DiscardPanel"));
-
-        // Asked anyway, the server keeps it; an unbound item goes. Destroying is allowed for a bound item too.
-        Global.mInterClient.DropItem(3, 10051);
-        Global.mInterClient.DropItem(1, 10043);
-        Until(() => !mChr.Items.ContainsKey(1));
-        Assert.True(Has(3, 10051));
-        Do("send " + Bag + " Destroy_Click");
-        Do("send " + Bag + " enterDestroy");
-        Until(() => !mChr.Items.ContainsKey(3));
-    }
-
-    [Fact]
-    public void A_full_depot_refuses_what_is_put_in()
-    {
-        FillDepot();
-        EnterWorld();
-        OpenBag();
-        Do("send " + Bag + "/ItemPanel/Item0 OnClick");
-        Do("send " + Bag + " PutToDepot");
-        Until("UI/_ChatMessage", "仓库已满,无法存入");
-        Assert.True(Has(0, 10042));
-    }
-
-    [Fact]
-    public void A_full_bag_refuses_what_is_taken_out_of_the_depot_and_the_server_gives_nothing_more()
-    {
-        FillDepot();
-        Assert.True(mHost.World.GiveItem(mChr, 19027, 99 * 39, 0));
+        // The bag filled up (it holds 11 items), the server gives nothing more, and the full bag refuses what is
+        // taken out of the depot (the alert goes to the chat's messages; the bar below still shows the first).
+        Assert.True(mHost.World.GiveItem(mChr, 19027, 99 * 38, 0));
         Assert.False(mHost.World.GiveItem(mChr, 19027, 1, 0));
-        EnterWorld();
-        OpenBag();
-        Do("send " + Bag + " VIP_openDepot");
-        Until(() => Shown(Bag + "/ItemPanel/Item0") && Commands.Show(Bag + "/mTitle").Contains("cankubt"));
-        Do("send " + Bag + "/ItemPanel/Item0 OnClick");
+        Until(() => ClientCount(19027) == 99 * 38);
+        Tap(Character.DEPOT_BEGIN + 1);
         Do("send " + Bag + " PutToEquip");
-        Until("UI/_ChatMessage", "背包已满,无法取出");
-        Assert.Equal(Character.BAG_SIZE + Character.DEPOT_SIZE, mChr.Items.Count);
+        Until(() => mUI._ChatMessage.AllRecieveMessage.Contains("背包已满,无法取出"));
+        Assert.Equal(Character.BAG_SIZE + Character.DEPOT_SIZE - 1, mChr.Items.Count);
     }
 
+    // All the depot's cells but its first.
     private void FillDepot()
     {
-        for (int i = 0; i < Character.DEPOT_SIZE; i++)
+        for (int i = 1; i < Character.DEPOT_SIZE; i++)
         {
             mChr.Items[Character.DEPOT_BEGIN + i] = new GameServer.Item { Position = Character.DEPOT_BEGIN + i, TypeId = 19022 };
         }
@@ -238,6 +212,29 @@ public class ItemsJobsTests : PlayerScene
         Do("send UI/mShortcutBar/Items/EquipButton OnClick");
         Until(() => Shown(Bag + "/ItemPanel/Item0") && Commands.Show(Bag + "/mTitle").Contains("beibao"));
         Engine.RunFor(0.2f);    // the cells' first frame (their Start)
+    }
+
+    // The bag panel's cell that shows the item at position (its cells are named in their list's order), null when none.
+    private static string Cell(int position)
+    {
+        GameObject panel = GameObject.Find("/" + Bag + "/ItemPanel");
+        for (int i = 0; panel != null && i < panel.transform.childCount; i++)
+        {
+            Transform cell = panel.transform.GetChild(i);
+            EquipSpr spr = cell.gameObject.activeSelf ? cell.GetComponent<EquipSpr>() : null;
+            if (spr != null && spr.it != null && spr.it.mPosition == position)
+            {
+                return Bag + "/ItemPanel/" + cell.name;
+            }
+        }
+        return null;
+    }
+
+    // Taps the cell of the item at position, once it is shown.
+    private static void Tap(int position)
+    {
+        Until(() => Cell(position) != null);
+        Do("send " + Cell(position) + " OnClick");
     }
 
     private bool Has(int position, int typeId)
