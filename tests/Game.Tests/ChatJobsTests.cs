@@ -30,11 +30,26 @@ public class ChatJobsTests : PlayerScene
     }
 
     [Fact]
-    public void A_world_line_reaches_the_other_player_and_his_private_answer_shows_in_the_panel_and_the_log()
+    public void An_empty_line_or_one_below_level_20_reaches_no_one_a_private_line_to_someone_offline_is_not_acknowledged_and_at_level_20_a_world_line_reaches_the_other_player_and_his_private_answer_shows_in_the_panel_and_the_log()
     {
-        ChatWithOther(GameConnection.WORLD_CHAT_LEVEL);
+        ChatWithOther(1);
+        SayOnWorld(null);
+        Assert.Contains("Warning  UILabel: \"请输入任意文字！！\"", Commands.Show(ChatPanel + "/Warning"));
         SayOnWorld("世界你好");
+        Global.mInterClient.PrivateChat("丙", "在吗", int.MaxValue);
+        Global.mInterClient.NormalChat(":附近的人好", int.MaxValue);
 
+        // The normal line, sent after both, arrives and its acknowledgement shows: the two before it were refused.
+        Wait(() => Lines(mOther).Count > 0);
+        Assert.Equal(new[] { "[普通][甲]:附近的人好" }, Lines(mOther));
+        string panel = Until(ChatPanel + "/uiMessagePanel", "附近的人好");
+        Assert.DoesNotContain("[世界]", panel);
+        Assert.DoesNotContain("丙", panel);
+
+        // At level 20 the world line goes out.
+        mHost.World.SetLevel(Hero, GameConnection.WORLD_CHAT_LEVEL);
+        Until(() => Global.mInterClient.mMainCharacter.mLevel == GameConnection.WORLD_CHAT_LEVEL);
+        SayOnWorld("世界你好");
         Until(ChatPanel + "/uiMessagePanel", "[世界] [ 甲 ]  : 世界你好");
         Wait(() => Lines(mOther).Contains("[世界][甲]:世界你好"));
 
@@ -51,32 +66,16 @@ public class ChatJobsTests : PlayerScene
     }
 
     [Fact]
-    public void An_empty_line_or_one_below_level_20_reaches_no_one_and_a_private_line_to_someone_offline_is_not_acknowledged()
-    {
-        ChatWithOther(1);
-        SayOnWorld(null);
-        Assert.Contains("Warning  UILabel: \"请输入任意文字！！\"", Commands.Show(ChatPanel + "/Warning"));
-        SayOnWorld("世界你好");
-        Global.mInterClient.PrivateChat("丙", "在吗", int.MaxValue);
-        Global.mInterClient.NormalChat(":附近的人好", int.MaxValue);
-
-        // The normal line, sent after both, arrives: the two before it were refused.
-        Wait(() => Lines(mOther).Count > 0);
-        Assert.Equal(new[] { "[普通][甲]:附近的人好" }, Lines(mOther));
-        Engine.RunFor(1f);
-        string panel = Commands.Show(ChatPanel + "/uiMessagePanel");
-        Assert.DoesNotContain("[世界]", panel);
-        Assert.DoesNotContain("丙", panel);
-    }
-
-    [Fact]
-    public void The_ranking_lists_the_characters_by_level_its_job_tab_only_that_job_and_a_row_leads_to_private_chat()
+    public void The_ranking_lists_the_characters_by_level_its_job_tab_only_that_job_and_a_row_adds_a_friend_who_moves_to_the_black_list_oneself_a_name_no_one_has_or_a_stranger_being_no_change_and_leads_to_private_chat()
     {
         mHost.World.CreateCharacter("third", "丙", 100, 200);
         mHost.World.SetLevel("丙", 30);
         mHost.World.SetLevel(Other, 15);
         mHost.World.SetLevel(Hero, 20);
         EnterWorld();
+        Global.mInterClient.FriendChange(Hero, 100);
+        Global.mInterClient.FriendChange("无名", 100);
+        Global.mInterClient.FriendChange(Other, -1);
         Do("send UI/mShortcutBar/Items/RankingButton OnClick");
 
         Until(Ranking + "/rankItem/3_乙", "label4  UILabel: \"15\"");
@@ -87,24 +86,12 @@ public class ChatJobsTests : PlayerScene
         Until(() => !Commands.Show(Ranking + "/rankItem").Contains("丙"));
         Assert.DoesNotContain("2_", Commands.Show(Ranking + "/rankItem"));
 
-        // A row's private chat: the chat panel, addressed to him.
+        // A row's friend, then its private chat: the chat panel, addressed to him.
+        Do("send " + Ranking + "/rankItem/1_乙 OnClick");
+        Do("send " + Ranking + " AddFriend");
         Do("send " + Ranking + "/rankItem/1_乙 OnClick");
         Do("send " + Ranking + " PrivateChat");
         Until(ChatPanel + "/input", "\"/乙 \"");
-    }
-
-    [Fact]
-    public void A_friend_added_from_the_ranking_moves_to_the_black_list_and_oneself_a_name_no_one_has_or_a_stranger_is_no_change()
-    {
-        mHost.World.SetLevel(Hero, 20);
-        EnterWorld();
-        Global.mInterClient.FriendChange(Hero, 100);
-        Global.mInterClient.FriendChange("无名", 100);
-        Global.mInterClient.FriendChange(Other, -1);
-        Do("send UI/mShortcutBar/Items/RankingButton OnClick");
-        Until(Ranking + "/rankItem", "2_乙");
-        Do("send " + Ranking + "/rankItem/2_乙 OnClick");
-        Do("send " + Ranking + " AddFriend");
         Do("send " + Ranking + " CloseRank");
         Do("send UI/mShortcutBar/Items/FriendsButton OnClick");
         Until(Friends + "/friendsItem", "1/乙");          // 不在线
@@ -122,7 +109,7 @@ public class ChatJobsTests : PlayerScene
     }
 
     [Fact]
-    public void The_welcome_mail_is_counted_read_and_its_item_taken_into_the_bag_and_a_new_one_adds_to_the_open_panel()
+    public void The_welcome_mail_is_counted_read_not_taken_into_a_full_bag_then_taken_once_into_the_bag_and_a_new_one_adds_to_the_open_panel_untouched()
     {
         EnterWorld();
         Character hero = mHost.World.Find(Hero);
@@ -131,37 +118,25 @@ public class ChatJobsTests : PlayerScene
         OpenMail();
         Until(Email + "/EmailGrid/1", "欢迎来到玛法大陆");
 
+        // A mail sent while the panel is open: it lists it and the count goes up.
+        Mail second = mHost.World.SendMail(hero, "奖励", "背包放不下的奖励", 10042, 3, 0);
+        Until(Email + "/EmailGrid/2", "奖励");
+        Until(LeftTop + "/mEmailNumLab", "\"2\"");
+
         Do("send " + Email + " Email_Click " + Email + "/EmailGrid/1");
         Until(Email + "/Label_Items", "金创药(中) x5");
         Assert.Contains("State  UISprite: yidu", Commands.Show(Email + "/EmailGrid/1"));
-        Do("send " + Email + " Lingqu_Click");
-        Until(() => Commands.Show(Email + "/Label_Items").Contains("UILabel: \"\""));
-        Assert.Equal(before + GameWorld.WELCOME_ITEM[1], mHost.World.CountItem(hero, GameWorld.WELCOME_ITEM[0]));
-        Assert.Equal(2, mHost.World.FindMail(hero, 1).State);
-        Until(() => BagHolds(GameWorld.WELCOME_ITEM[0], GameWorld.WELCOME_ITEM[2]));
 
-        // A mail sent while the panel is open: it lists it and the count goes up.
-        mHost.World.SendMail(hero, "奖励", "背包放不下的奖励", 10042, 3, 0);
-        Until(Email + "/EmailGrid/2", "奖励");
-        Until(LeftTop + "/mEmailNumLab", "\"2\"");
-    }
-
-    [Fact]
-    public void An_attachment_is_not_taken_into_a_full_bag_nor_taken_twice()
-    {
-        EnterWorld();
-        Character hero = mHost.World.Find(Hero);
-        Mail second = mHost.World.SendMail(hero, "奖励", "", 10042, 3, 0);
+        // The bag full: the server's refusal comes back and nothing was taken.
         while (mHost.World.GiveItem(hero, 20001, 1, 0))
         {
         }
-        int before = mHost.World.CountItem(hero, GameWorld.WELCOME_ITEM[0]);
-        OpenMail();
-        Until(Email + "/EmailGrid/1", "欢迎来到玛法大陆");
-        Do("send " + Email + " Email_Click " + Email + "/EmailGrid/1");
-        Until(Email + "/Label_Items", "金创药(中) x5");
+        List<string> systemLines = new List<string>();
+        Action<object> system = p => { lock (systemLines) { systemLines.Add((string)((Dictionary<object, object>)p)["msg"]); } };
+        InterClientEvent.INTER_SYSTEM_CHAT += system;
         Do("send " + Email + " Lingqu_Click");
-        Engine.RunFor(1f);
+        Until(() => { lock (systemLines) { return systemLines.Contains("背包空间不足"); } });
+        InterClientEvent.INTER_SYSTEM_CHAT -= system;
         Assert.Equal(1, mHost.World.FindMail(hero, 1).State);
         Assert.Equal(before, mHost.World.CountItem(hero, GameWorld.WELCOME_ITEM[0]));
         Assert.Contains("金创药(中) x5", Commands.Show(Email + "/Label_Items"));
@@ -170,7 +145,10 @@ public class ChatJobsTests : PlayerScene
         GameServer.Item sword = hero.Items.Values.Last(i => i.TypeId == 20001 && i.Position >= 0 && i.Position < Character.BAG_SIZE);
         mHost.World.TakeItem(hero, sword.Position, 1);
         Do("send " + Email + " Lingqu_Click");
-        Until(() => mHost.World.FindMail(hero, 1).State == 2);
+        Until(() => Commands.Show(Email + "/Label_Items").Contains("UILabel: \"\""));
+        Assert.Equal(before + GameWorld.WELCOME_ITEM[1], mHost.World.CountItem(hero, GameWorld.WELCOME_ITEM[0]));
+        Assert.Equal(2, mHost.World.FindMail(hero, 1).State);
+        Until(() => BagHolds(GameWorld.WELCOME_ITEM[0], GameWorld.WELCOME_ITEM[2]));
         Assert.Equal(101, mHost.World.TakeMailItems(hero, mHost.World.FindMail(hero, 1)));
         Assert.Equal(before + GameWorld.WELCOME_ITEM[1], mHost.World.CountItem(hero, GameWorld.WELCOME_ITEM[0]));
         Assert.Equal(0, second.State);

@@ -11,7 +11,8 @@ using Xunit;
 // other player is a second InterClient on the same server. InterClientEvent's events are static, so what that client
 // raises while it signs in and enters (connect, enter game, map) would reach the scene's queues: it enters before the
 // scene does, without frames, and those queued events are dropped; what it raises later (guild, team and trade
-// answers) only makes the scene's panels read the scene's own state again.
+// answers) only makes the scene's panels read the scene's own state again, except an invitation into a team that he
+// gets: it opens the scene's invite panel too (the hero's own invitation is taken before the hero invites him).
 [Collection("InterClientEvent")]
 public class SocialJobsTests : PlayerScene
 {
@@ -26,27 +27,18 @@ public class SocialJobsTests : PlayerScene
     }
 
     [Fact]
-    public void A_tap_on_the_other_hero_opens_his_panel_and_his_equipment()
+    public void The_guild_panel_stays_shut_below_level_ten_then_a_guild_is_created_joined_after_approval_given_a_notice_and_a_donation_handed_over_and_left_and_a_guild_with_an_empty_or_taken_name_is_not_created()
     {
+        mHost.World.SetLevel(Other, 12);
         mOther = OtherEnters(Other);
         EnterWorld();
-        // The portrait panel is up from the start: the tap has landed once he is the hero's target (the map's others
-        // are displayed one a frame, he after the map's monsters).
-        Until(() => { Do("hero " + Other); return DisplayMap.mTarget.AttackTarget != null && Shown("UI/OplayerS/PortraitPanel"); });
-        Assert.Contains(Other, Commands.Show("UI/OplayerS/Label_name"));
-        Do("send UI/OplayerS CheckEquip");
-        Until("UI/_BGController/OtherPlayerProperty(Clone)/Label_Name", Other);
-        Character other = mHost.World.Find("other", Other);
-        Assert.Contains("Label_Power  UILabel: \"" + (other.MaxHp + other.MaxMp + other.AttackMax * 10 + other.EquipAttr(mHost.World.ItemTable)[10]) + "\"",
-            Commands.Show("UI/_BGController/OtherPlayerProperty(Clone)"));
-    }
+        // The button tells him the level it needs instead of loading the panel.
+        Do("send UI/mShortcutBar/Items/GuildButton OnClick");
+        Until("UI/_ChatMessage/html", "达到10级即可开启公会功能");
+        Assert.Null(mUI.guildPanel);
+        mHost.World.SetLevel(Hero, 12);
+        Until(() => Global.mInterClient.mMainCharacter.mLevel == 12);
 
-    [Fact]
-    public void A_guild_is_created_joined_after_approval_given_a_notice_and_a_donation()
-    {
-        Levels(12);
-        mOther = OtherEnters(Other);
-        EnterWorld();
         Do("send UI/mShortcutBar/Items/GuildButton OnClick");
         Until(() => mUI.guildPanel != null);
         Do("send " + GuildPanel + " CreatGuild_Click");
@@ -54,6 +46,7 @@ public class SocialJobsTests : PlayerScene
         Do("send " + GuildPanel + "/MyPanel/5_creatguild(Clone) Sure");
         Until(GuildPanel + "/MyPanel/1_myguild(Clone)/mGuildName", "天下");
         string guild = Global.mInterClient.mMainCharacter.mGuildName;
+        Assert.Equal("【" + DisplayMap.mGameArea + "区】天下", guild);
 
         mOther.JoinGuild(guild, 0);
         Until(() => mOther.mMainCharacter.mGuildTitle == 101);
@@ -83,23 +76,13 @@ public class SocialJobsTests : PlayerScene
         Until(GuildPanel + "/MyPanel/1_myguild(Clone)/mGuildProsperity", GameWorld.DONATE_GOLD.ToString());
         Until(() => Global.mInterClient.mMainCharacter.mGameMoney == GameWorld.START_MONEY - GameWorld.DONATE_GOLD);
         Assert.Contains(GameWorld.DONATE_GOLD.ToString(), Commands.Show(GuildPanel + "/MyPanel/1_myguild(Clone)/mGuildContribution"));
-    }
 
-    [Fact]
-    public void The_guild_panel_stays_shut_below_level_ten_and_a_guild_with_an_empty_or_taken_name_is_not_created()
-    {
-        mHost.World.SetLevel(Other, 12);
-        mOther = OtherEnters(Other);
-        EnterWorld();
-        Do("send UI/mShortcutBar/Items/GuildButton OnClick");
-        Engine.RunFor(1f);
-        Assert.Null(mUI.guildPanel);
-        mHost.World.SetLevel(Hero, 12);
-        Until(() => Global.mInterClient.mMainCharacter.mLevel == 12);
-        string taken = "【" + DisplayMap.mGameArea + "区】天下";
-        mOther.CreateGuild(taken, 0);
+        // The hero hands the guild over to the other and leaves it: its name is taken, he is in no guild.
+        Global.mInterClient.ChangeGuildMemberTitle(guild, Other, 1000);
         Until(() => mOther.mMainCharacter.mGuildTitle == 1000);
-        Do("send UI/mShortcutBar/Items/GuildButton OnClick");
+        Global.mInterClient.LeaveGuild();
+        Until(() => Global.mInterClient.mMainCharacter.mGuildName == "");
+        Do("send " + GuildPanel + " GuildList_Click");
         Until(GuildPanel + "/MyPanel/4_guildlist(Clone)/GuildListItem", "GUILDHUIZHANG  UILabel: \"" + Other + "\"");
         foreach (string name in new[] { "", "天下" })
         {
@@ -107,9 +90,9 @@ public class SocialJobsTests : PlayerScene
             Do("type " + GuildPanel + "/MyPanel/5_creatguild(Clone)/NameInput " + name);
             Do("send " + GuildPanel + "/MyPanel/5_creatguild(Clone) Sure");
             // The server has answered the create once it answers a later question on the same connection.
-            Global.mInterClient.mGuildList.Remove(taken);
-            Global.mInterClient.GetGuildInfo(taken, 0);
-            Until(() => Global.mInterClient.mGuildList.ContainsKey(taken));
+            Global.mInterClient.mGuildList.Remove(guild);
+            Global.mInterClient.GetGuildInfo(guild, 0);
+            Until(() => Global.mInterClient.mGuildList.ContainsKey(guild));
             Assert.Equal("", Global.mInterClient.mMainCharacter.mGuildName);
             Assert.Equal("", mHost.World.Find("c1w_tester", Hero).GuildName);
             Assert.True(Shown(GuildPanel + "/MyPanel/4_guildlist(Clone)"));
@@ -117,10 +100,21 @@ public class SocialJobsTests : PlayerScene
     }
 
     [Fact]
-    public void A_team_is_formed_by_invitation_and_left()
+    public void A_tap_on_the_other_hero_opens_his_panel_and_his_equipment_a_team_is_formed_by_his_invitation_and_left_and_the_hero_as_leader_invites_him_from_his_panel_hands_the_lead_over_and_is_kicked_out()
     {
         mOther = OtherEnters(Other);
         EnterWorld();
+        // The portrait panel is up from the start: the tap has landed once he is the hero's target (the map's others
+        // are displayed one a frame, he after the map's monsters).
+        Until(() => { Do("hero " + Other); return DisplayMap.mTarget.AttackTarget != null && Shown("UI/OplayerS/PortraitPanel"); });
+        Assert.Contains(Other, Commands.Show("UI/OplayerS/Label_name"));
+        Do("send UI/OplayerS CheckEquip");
+        Until("UI/_BGController/OtherPlayerProperty(Clone)/Label_Name", Other);
+        Character other = mHost.World.Find("other", Other);
+        Assert.Contains("Label_Power  UILabel: \"" + (other.MaxHp + other.MaxMp + other.AttackMax * 10 + other.EquipAttr(mHost.World.ItemTable)[10]) + "\"",
+            Commands.Show("UI/_BGController/OtherPlayerProperty(Clone)"));
+
+        // His invitation: the hero agrees on the invite panel, then leaves.
         Do("send UI/mShortcutBar/Items/TeamButton OnClick");
         Until(() => mUI.teamPanel != null);
         mOther.CreateGroup(0);
@@ -138,15 +132,10 @@ public class SocialJobsTests : PlayerScene
         Do("send UI/_BGController/TeamPanel(Clone) Leave_Team");
         Until(() => Global.mInterClient.mMainCharacter.mGroupID == 0 && mOther.mMainCharacter.mGroupMembers.Count == 1);
         Until(() => !Commands.Show("UI/_BGController/TeamPanel(Clone)/TeamItem").Contains("NAME"));
-    }
 
-    [Fact]
-    public void The_leader_invites_from_the_other_players_panel_hands_the_lead_over_and_is_kicked_out()
-    {
-        mOther = OtherEnters(Other);
-        EnterWorld();
-        Do("send UI/mShortcutBar/Items/TeamButton OnClick");
-        Until(() => mUI.teamPanel != null);
+        // He leaves his team too; the hero forms one and invites him from his portrait panel.
+        mOther.LeaveGroup();
+        Until(() => mOther.mMainCharacter.mGroupID == 0);
         Do("send UI/_BGController/TeamPanel(Clone) Creat_Team");
         Until(() => Global.mInterClient.mMainCharacter.mGroupID != 0);
         int group = Global.mInterClient.mMainCharacter.mGroupID;
@@ -222,12 +211,5 @@ public class SocialJobsTests : PlayerScene
     {
         Do("send " + TradePanel + " showPanel " + TradePanel + "/EquipItemPanel/Item" + position);
         Do("send " + TradePanel + " PutToTransaction");
-    }
-
-    // Both characters at that level before they enter.
-    private void Levels(int level)
-    {
-        mHost.World.SetLevel(Hero, level);
-        mHost.World.SetLevel(Other, level);
     }
 }
