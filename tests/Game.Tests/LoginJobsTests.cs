@@ -4,14 +4,15 @@ using Xunit;
 
 // The jobs a user meets first, typed into the Player's scene against the server stand-in: the start (the SDK sign-in
 // and the login panel), login, the login notice, server select, and creating, selecting, deleting and starting
-// characters; then the refusals (empty name, refused login token, taken character name).
+// characters; then the refusals (empty name, refused login token, taken character name). All in one chain: the login
+// panel's cases in order, then the characters' on the character list the login ends on.
 [Collection("InterClientEvent")]
 public class LoginJobsTests : PlayerScene
 {
     private const string Create = Login + "/CreateCharacter(Clone)";
 
     [Fact]
-    public void Player_signs_in_and_shows_the_login_panel_with_the_listed_server_and_the_notice()
+    public void Login_panel_shows_the_listed_server_and_the_notice_refuses_an_empty_name_and_a_refused_token_then_a_typed_name_logs_in_to_the_picked_server_where_characters_are_created_refused_a_taken_name_selected_deleted_and_started()
     {
         string shown = Commands.Show(Panel);
         Assert.Equal("c1w_tester", DisplayMap.mLoginName);
@@ -24,36 +25,20 @@ public class LoginJobsTests : PlayerScene
         Assert.True(Shown(Login + "/BullentinPanel"));
         Do("send " + Login + " ClickKnowButton");
         Assert.False(Shown(Login + "/BullentinPanel"));
-    }
 
-    [Fact]
-    public void Typed_name_logs_in_to_the_character_list_and_an_empty_one_is_refused()
-    {
+        // An empty name is refused.
         Do("send " + Panel + " EnterGame");
         Assert.True(Shown(Panel + "/mTips"));
 
-        Do("type " + Panel + "/mNameInput c1w_tester");
-        Do("type " + Panel + "/mPasswordInput secret");
-        Do("send " + Panel + " EnterGame");
-
-        Assert.Contains("Frame  UISprite: kuang3", Until(Select + "/Character1", "Add"));
-        Assert.False(Shown(Panel));
-    }
-
-    [Fact]
-    public void Refused_login_token_shows_the_verification_failure()
-    {
+        // A name whose login token the web refuses: the verification failure, no character list.
         Do("type " + Panel + "/mNameInput stranger");
         Do("send " + Panel + " EnterGame");
-
         Until(Login + "/tipsText", "验证失败！");
         Assert.True(Shown(Login + "/mAuthenTips"));
         Assert.False(Shown(Select));
-    }
 
-    [Fact]
-    public void Picked_server_shows_on_the_login_panel_and_is_logged_in_to()
-    {
+        // The picked server shows on the login panel made again (once it has the server list again).
+        Until(Panel + "/mServer", "本机一服");
         const string servers = Login + "/SelectServer(Clone)";
         Do("send " + Panel + " ShowSelectServer");
         Until(servers + "/mServerButtonList", "二区");
@@ -62,19 +47,17 @@ public class LoginJobsTests : PlayerScene
         Do("send " + servers + " ClickButton " + servers + "/mServerButtonList/mServerButton(Clone)#2");
         Until(servers + "/mServerList", "本机二服");
         Do("send " + servers + " ChangeServer " + servers + "/mServerList/mServerName(Clone)");
-
         Until(Panel + "/mServer", "本机二服");
-        Do("send " + Panel + " OtherEnterGame");
 
-        Until(Select + "/Character1", "Add");
+        // The typed name logs in to the character list, on the picked server.
+        Do("type " + Panel + "/mNameInput c1w_tester");
+        Do("type " + Panel + "/mPasswordInput secret");
+        Do("send " + Panel + " EnterGame");
+        Assert.Contains("Frame  UISprite: kuang3", Until(Select + "/Character1", "Add"));
+        Assert.False(Shown(Panel));
         Assert.Equal("2", DisplayMap.mServerId);
-    }
 
-    [Fact]
-    public void Created_character_is_listed_and_an_empty_or_taken_name_fails()
-    {
-        Do("send " + Panel + " OtherEnterGame");
-        Until(Select + "/Character1", "Add");
+        // On the list: a new character's empty name is refused, a created one is listed, a taken name fails.
         Do("send " + Select + " AddCharater");
         Until(Create, "mNameInput");
         Do("send " + Create + " EnterCreate");
@@ -94,17 +77,21 @@ public class LoginJobsTests : PlayerScene
         Do("send " + Create + " EnterCreate");
         Until(Create + "/mTipsLabel", "创建角色失败(102)");
         Assert.Single(mHost.World.Characters("c1w_tester"));
-    }
 
-    [Fact]
-    public void One_of_several_characters_is_selected_deleted_or_started()
-    {
-        mHost.World.CreateCharacter("c1w_tester", "青龙", 101, 201);
-        mHost.World.CreateCharacter("c1w_tester", "白虎", 100, 200);
-        mHost.World.CreateCharacter("c1w_tester", "朱雀", 102, 201);
-        Do("send " + Panel + " OtherEnterGame");
+        // Another name on the refused one's panel, then a third character: three on the list.
+        Do("type " + Create + "/mNameInput 白虎");
+        Do("send " + Create + " EnterCreate");
+        Until(Select + "/Character2", "nanzhanshi");
+        Do("send " + Select + " AddCharater");
+        Until(Create, "mNameInput");
+        Do("type " + Create + "/mNameInput 朱雀");
+        Do("send " + Create + " SelectDaoShi");
+        Do("send " + Create + " SelectWoman");
+        Do("send " + Create + " EnterCreate");
         Until(Select + "/Character4", "Add");
+        Assert.Equal(3, mHost.World.Characters("c1w_tester").Count);
 
+        // The second selected and deleted; the new second started.
         Do("send " + Select + " SelectCharater2");
         Assert.Contains("白虎", Commands.Show(Select + "/charatersNameLabel"));
         Assert.False(Shown(Select + "/mDelTips"));

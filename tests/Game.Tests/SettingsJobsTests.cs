@@ -7,7 +7,8 @@ using Xunit;
 // Settings, in-game notices, disconnect and reconnect, through the Player's scene and the server stand-in: the settings
 // kept in PlayerPrefs; the operator's notice and alert on the main screen; the notices the server sends by itself (the
 // next function at a level, anti-addiction by play time); a dropped connection that reconnects into the world; the
-// refusals: a session the server closes, a reconnect that cannot reach the server.
+// refusals: a session the server closes, a reconnect that cannot reach the server. The main screen's tips share one
+// entry into the world, and so do the connection's cases, each starting where the one before ends.
 [Collection("InterClientEvent")]
 public class SettingsJobsTests : PlayerScene
 {
@@ -22,7 +23,7 @@ public class SettingsJobsTests : PlayerScene
     [Fact]
     public void Settings_are_kept_across_a_restart_of_the_player_and_take_effect_where_the_game_reads_them()
     {
-        EnterWorld();
+        EnterWorldWithTheHero();
         Do("send UI/mShortcutBar/Items/SetButton OnClick");
         Until(() => UI.settingPanel != null);
         Tab("Click_Music");
@@ -42,7 +43,7 @@ public class SettingsJobsTests : PlayerScene
         AudioListener.volume = 1;
         Scene.Load(8080, "tester", Application.persistentDataPath, Application.streamingAssetsPath);
         Until(Panel + "/mServer", "本机一服");
-        EnterWorld();
+        EnterWorldWithTheHero();
 
         Assert.Equal(0, AudioListener.volume);
         Assert.Equal(0, DisplayMap.mShowPlayerNum);
@@ -56,10 +57,40 @@ public class SettingsJobsTests : PlayerScene
     }
 
     [Fact]
-    public void Operator_notice_and_alert_show_on_the_main_screen_and_an_empty_notice_takes_the_board_down()
+    public void Main_screen_shows_the_next_function_the_operator_notice_and_alert_an_hour_of_play_and_the_activity_alert_above_level_one_only()
     {
-        EnterWorld();
+        EnterWorldWithTheHero();
+        Character chr = mHost.World.Find("c1w_tester", Hero);
+        Assert.False(UI.FCM.activeSelf);
 
+        // The next function, with its level.
+        string tip = Until("UI/mShortcutBar/NewFunctionTip", "神识之塔");
+        Assert.Contains("NewFunctionLevelLabel  UILabel: \"19\"", tip);
+
+        // An activity alert at level one: only the system line (the alert's handler decides the tips in the call that
+        // queues the line).
+        mHost.World.SendAll(Messages.Alert("3"));
+        Until("UI/_ChatMessage/html", "\"3\"");
+        Assert.False(UI._HDTS.gameObject.activeSelf);
+
+        // The server counts the level reached (the next function moves on) and an hour of play (the anti-addiction
+        // tip).
+        chr.Level = 19;
+        chr.PlaySeconds = 3598;
+        Assert.Contains("NewFunctionLevelLabel  UILabel: \"25\"", Until("UI/mShortcutBar/NewFunctionTip", "VIP功能"));
+        Until(() => UI.FCM.activeSelf);
+        Assert.Equal("您累计在线时间已满1小时", UI.mChinaLimitTipsLab.text);
+        Assert.Equal(3600, Global.mInterClient.mChinaLimitTime);
+
+        // The role changed and started again: the client has the level above one and a message bar cleared.
+        Do("send UI/mShortcutBar/Items/SetButton OnClick");
+        Until(() => UI.settingPanel != null);
+        Do("send " + Settings + " ChangeRoleButton_Click");
+        Until(() => UI.selectCharacterPanel != null && !UI._LoginController.mCheckNet);
+        StartSelected();
+
+        // The operator's notice and alert (the message bar's first since the role's start); an empty notice takes the
+        // board down.
         Assert.Equal(1, mHost.World.SendAll(Messages.BlackBoard("5_12_8_5_勇士_30")));
         Assert.Equal(1, mHost.World.SendAll(Messages.Alert("沙城争霸即将开始")));
         string board = Until("UI/Windows/ZYZPanel(Clone)", "FEN1");
@@ -68,26 +99,10 @@ public class SettingsJobsTests : PlayerScene
         Assert.Contains("FEN1  UILabel: \"30\"", board);
         Assert.DoesNotContain("NO2", board);
         Until("UI/_ChatMessage/html", "沙城争霸即将开始");
-
         mHost.World.SendAll(Messages.BlackBoard(""));
         Until(() => !Shown("UI/Windows/ZYZPanel(Clone)"));
-    }
 
-    [Fact]
-    public void Activity_alert_shows_its_tips_above_level_one_and_only_the_system_line_at_level_one()
-    {
-        EnterWorld();
-        mHost.World.SendAll(Messages.Alert("3"));
-        Until("UI/_ChatMessage/html", "\"3\"");
-        Engine.RunFor(0.5f);
-        Assert.False(UI._HDTS.gameObject.activeSelf);
-
-        mHost.World.Find("c1w_tester", Hero).Level = 2;
-        Do("send UI/mShortcutBar/Items/SetButton OnClick");
-        Until(() => UI.settingPanel != null);
-        Do("send " + Settings + " ChangeRoleButton_Click");
-        Until(() => UI.selectCharacterPanel != null && !UI._LoginController.mCheckNet);
-        StartSelected();
+        // Above level one, the activity alert shows its tips.
         mHost.World.SendAll(Messages.Alert("3"));
 
         Until(() => UI._HDTS.gameObject.activeSelf);
@@ -96,90 +111,49 @@ public class SettingsJobsTests : PlayerScene
     }
 
     [Fact]
-    public void Next_function_shows_with_its_level_and_moves_on_when_the_server_counts_the_level_reached()
+    public void Dropped_connection_reconnects_a_game_server_gone_shows_the_no_network_tips_whose_buttons_reconnect_or_lead_back_to_the_login_panel_and_a_session_closed_by_the_server_shows_its_reason()
     {
-        EnterWorld();
-        string tip = Until("UI/mShortcutBar/NewFunctionTip", "神识之塔");
-        Assert.Contains("NewFunctionLevelLabel  UILabel: \"19\"", tip);
+        EnterWorldWithTheHero();
 
-        mHost.World.Find("c1w_tester", Hero).Level = 19;
-
-        Assert.Contains("NewFunctionLevelLabel  UILabel: \"25\"", Until("UI/mShortcutBar/NewFunctionTip", "VIP功能"));
-    }
-
-    [Fact]
-    public void Anti_addiction_tip_shows_when_the_server_counts_an_hour_of_play()
-    {
-        EnterWorld();
-        Character chr = mHost.World.Find("c1w_tester", Hero);
-        Assert.False(UI.FCM.activeSelf);
-
-        chr.PlaySeconds = 3598;
-
-        Until(() => UI.FCM.activeSelf);
-        Assert.Equal("您累计在线时间已满1小时", UI.mChinaLimitTipsLab.text);
-        Assert.Equal(3600, Global.mInterClient.mChinaLimitTime);
-    }
-
-    [Fact]
-    public void Dropped_connection_shows_the_reconnect_tips_and_logs_back_into_the_world()
-    {
-        EnterWorld();
+        // A dropped connection: the reconnect tips, then the world again, where the hero had walked to as the server
+        // has him.
         InterClient before = Global.mInterClient;
-        // Where the hero had walked to, as the server has him.
         Character chr = mHost.World.Find("c1w_tester", Hero);
         MapData map = mHost.World.Map;
         chr.X = map.Walkable(map.StartX + 1, map.StartY) ? map.StartX + 1 : map.StartX - 1;
-
         Assert.True(mHost.World.Drop(Hero, null));
         Until(() => UI.connectAgainTipsPanel != null);
         Until(() => UI.connectAgainTipsPanel == null && Global.mInterClient != before && UI.loadingPanel == null && DisplayMap.mTarget != null);
-
         Assert.Equal(0, DisplayMap.mConnectState);
         Assert.Equal(chr.X, DisplayMap.mTarget.mLogicPositionX);
         Assert.Contains("mTextName  UILabel: \"" + Hero + "\"", Commands.Show("Game/Hero(Clone)/mTextName"));
-    }
 
-    [Fact]
-    public void Reconnect_that_cannot_reach_the_server_shows_the_no_network_tips_whose_button_reconnects()
-    {
-        int port = GameServerGoneInTheWorld();
+        // The game server gone: the no-network tips, whose reconnect button, the server back, reconnects into the
+        // world.
+        int port = GameServerGone();
         Assert.Equal(5, DisplayMap.mConnectState);
         Assert.NotNull(DisplayMap.mTarget);
-
         mHost.Start(port);
         Do("send " + Login + "/NoNetworkTips(Clone) ClickToConnect");
         Until(() => UI.noNetworkTipsPanel == null && UI.connectAgainTipsPanel != null);
         Until(() => UI.connectAgainTipsPanel == null && UI.loadingPanel == null && DisplayMap.mConnectState == 0);
-
         Assert.Null(UI.loginPanel);
         Assert.Contains("mTextName  UILabel: \"" + Hero + "\"", Commands.Show("Game/Hero(Clone)/mTextName"));
-    }
 
-    [Fact]
-    public void No_network_tips_in_the_world_lead_back_to_the_login_panel_and_from_there_into_the_world_again()
-    {
-        int port = GameServerGoneInTheWorld();
-
+        // Gone again: the no-network tips lead back to the login panel, and from there into the world again.
+        GameServerGone();
         Do("send " + Login + "/NoNetworkTips(Clone) ClickToLogin");
-
         Until(Panel, "本机一服");
         Assert.Null(UI.noNetworkTipsPanel);
         Assert.Null(DisplayMap.mTarget);
         Assert.Null(Global.mInterClient);
         mHost.Start(port);
-        EnterWorld();
+        EnterWorldWithTheHero();
         Assert.Contains("mTextName  UILabel: \"" + Hero + "\"", Commands.Show("Game/Hero(Clone)/mTextName"));
-    }
 
-    [Fact]
-    public void Session_closed_by_the_server_goes_back_to_the_login_panel_with_its_reason()
-    {
-        EnterWorld();
-
+        // The session closed by the server: back to the login panel with its reason, no reconnect.
         Assert.True(mHost.World.Drop(Hero, "服务器维护"));
         Until(() => UI.loginPanel != null && UI._LoginController.mAuthenTips.activeSelf);
-
         Assert.Equal("服务器维护", UI._LoginController.tipsText.text);
         Assert.Null(DisplayMap.mTarget);
         Assert.Null(UI.connectAgainTipsPanel);
@@ -188,9 +162,8 @@ public class SettingsJobsTests : PlayerScene
 
     // The game server stops while the hero is in the world: the automatic reconnect fails into the no-network tips.
     // Returns the game server's port, to start it there again.
-    private int GameServerGoneInTheWorld()
+    private int GameServerGone()
     {
-        EnterWorld();
         int port = Global.serverPort;
         mHost.Stop();
         Until(() => UI.noNetworkTipsPanel != null);
@@ -211,8 +184,9 @@ public class SettingsJobsTests : PlayerScene
         get { return Global.mUIReceive.GetComponent<UIMsgReceive>(); }
     }
 
-    // Sign in and start the character on the select panel.
-    private void EnterWorld()
+    // Sign in and start the character on the select panel, through the scene's UI hub of now (a new one after the
+    // Player's restart; PlayerScene.EnterWorld goes through the first one) and until the hero is there too.
+    private void EnterWorldWithTheHero()
     {
         Do("send " + Panel + " OtherEnterGame");
         Until(() => UI.selectCharacterPanel != null);
