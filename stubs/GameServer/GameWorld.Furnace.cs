@@ -1,5 +1,5 @@
 // Stand-in for the game server's furnace: strengthening the equipment slots with stones and bound gold, each level a
-// fixed chance, the materials a new character starts with.
+// fixed chance; the materials are bought at the weapon shop (data/npc.txt).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,38 +12,21 @@ namespace GameServer
         public const int STRENGTHEN_STONE = 19016;      // 强化面板按名字“强化石”数背包里的石头
         public const int START_MONEY_BIND = 5000;
         public const int GEM_CHIP = 139000;             // 宝石碎片：每种宝石最低一级的材料
-        // 新角色熔炉用的材料：强化石、宝石碎片、戒指碎片、坐骑经验丹，翅膀升二级的羽毛和羽灵
         public const int MOUNT_FIRST = 10000000;        // 每个角色都有的第一阶坐骑（车驾），0 星
         public const int MOUNT_MAX_STAR = 5;
         public const int MOUNT_EXP_PILL = 19070;        // 坐骑经验丹：升星一次用一颗
         public const int MOUNT_PILL_EXP = 100;
-        public const int WING_FIRST = 310001;           // 一级翅膀，每个新角色戴着；310012 十二级
+        public const int WING_FIRST = 310001;           // 一级翅膀（武器店卖，从背包穿上）；310012 十二级
         public const int WING_LAST = 310012;
         public const int WING_ESSENCE = 19057;          // 羽灵：升一级要一个
         public const int WING_POSITION = -62;
         public const int RING_CHIP = 19063;             // 戒指碎片：合成神器戒指
-        private static readonly int[,] START_FURNACE = { { STRENGTHEN_STONE, 10, 0 }, { GEM_CHIP, 2, 0 }, { RING_CHIP, 10, 0 }, { MOUNT_EXP_PILL, 5, 0 }, { 10847, 1, 0 }, { WING_ESSENCE, 1, 0 } };
         // 神器戒指：物品编号、图（合成面板上的名字）、要几个碎片
         public static readonly object[,] RINGS = { { 50101, "fuhuojiezhi", 10 }, { 50102, "hushenjiezhi", 10 }, { 50103, "shixuejiezhi", 10 } };
-        // 新角色戴着的头盔（镶嵌、抛光要身上的装备）和一级翅膀
-        public const int START_HELMET = 40001;
         public static readonly string[] ADD_NAMES = { "防御", "魔防", "攻击", "魔法", "道术" };
         // 宝石合成的成功率，按合成出的宝石的级（编号的个位），同合成面板上显示的
         private static readonly int[] GEM_PROB = { 100, 90, 80, 50, 30, 20, 10, 10, 10, 10 };
         private readonly Random mFurnaceRandom = new Random();
-
-        // 熔炉用的起步物品：材料、绑金、头盔和一级翅膀；只在测试自己调用时给（新角色的背包是物品表的起步物品）
-        public void StartFurnace(Character chr)
-        {
-            chr.GameMoneyBind = START_MONEY_BIND;
-            for (int i = 0; i < START_FURNACE.GetLength(0); i++)
-            {
-                add(chr, START_FURNACE[i, 0], START_FURNACE[i, 1], START_FURNACE[i, 2], 0);
-            }
-            int helmet = ItemTable.Find(START_HELMET).Slot;
-            chr.Items[helmet] = new Item { Position = helmet, TypeId = START_HELMET };
-            chr.Items[WING_POSITION] = new Item { Position = WING_POSITION, TypeId = WING_FIRST };
-        }
 
         // 进入地图时：坐骑（先给它的定义），强化过的装备栏
         private void enterFurnace(GameConnection conn, Character chr)

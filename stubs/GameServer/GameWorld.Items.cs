@@ -482,6 +482,10 @@ namespace GameServer
                 conn.Send(Messages.ItemDesp(def));
             }
             conn.Send(Messages.ItemChange(position, item, def));
+            if (def != null && InterItemDef.IsMounstEquip(def.Id))
+            {
+                conn.Send(Messages.MountEquipChange(chr, position, def));
+            }
         }
 
         // 从 begin 那一段里能再放下几个 typeId（flags 相同的可叠上去）

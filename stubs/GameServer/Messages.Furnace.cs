@@ -122,6 +122,22 @@ namespace GameServer
             return ba;
         }
 
+        // 坐骑装备的信息（背包里或坐骑上的那一格，物品先到）：加的 HP 和属性（没有），名字、图标、品质，提示和坐骑面板用这个名字
+        public static ByteArray MountEquipChange(Character chr, int position, ItemDef def)
+        {
+            ByteArray ba = New(InterCommand.NOTIFY_MOUNT_EQUIP_CHANGE);
+            ba.writeInt((int)chr.Id);
+            ba.writeInt(position);
+            for (int i = 0; i < 11; i++)
+            {
+                ba.writeInt(0);
+            }
+            WriteString(ba, def.Name);
+            ba.writeInt(def.Icon);
+            ba.writeInt(def.Quality);
+            return ba;
+        }
+
         // 谁骑上（坐骑的资源号）或下来（0）
         public static ByteArray OperatorMount(Character chr)
         {

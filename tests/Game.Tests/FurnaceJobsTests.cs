@@ -5,18 +5,19 @@ using Xunit;
 
 // The furnace (strengthening, gems, polishing and washing, super-equip compose, the ring), the wing and the mount,
 // through the Player's scene and the server stand-in: each opens from its shortcut and changes what the server keeps
-// from the character's materials.
+// from the character's materials (a player buys them at the weapon shop; here the kit of FurnaceRulesTests.Kit).
 [Collection("InterClientEvent")]
 public class FurnaceJobsTests : PlayerScene
 {
     private const string Smelter = "UI/_BGController/smelterBar(Clone)/SmelterPanel";
+    private const string Bag = "UI/_BGController/EquipPanel(Clone)";
     private readonly Character mChr;
 
     public FurnaceJobsTests()
     {
         mHost.World.CreateCharacter("c1w_tester", "勇士", 100, 200);
         mChr = mHost.World.Find("c1w_tester", "勇士");
-        mHost.World.StartFurnace(mChr);
+        FurnaceRulesTests.Kit(mHost.World, mChr);
     }
 
     [Fact]
@@ -36,32 +37,18 @@ public class FurnaceJobsTests : PlayerScene
     }
 
     [Fact]
-    public void Strengthening_is_refused_above_the_hero_level_and_without_stones_or_bound_gold()
-    {
-        Assert.Equal(104, mHost.World.Strengthen(mChr, 200));
-        Assert.Equal(100, mHost.World.Strengthen(mChr, 112));
-        Assert.Equal(103, mHost.World.Strengthen(mChr, 112));
-        mChr.Level = 10;
-        mChr.GameMoneyBind = GameWorld.StrengthenGold(1) - 1;
-        Assert.Equal(105, mHost.World.Strengthen(mChr, 112));
-        mChr.GameMoneyBind = 100000;
-        mHost.World.TakeItemType(mChr, GameWorld.STRENGTHEN_STONE, mHost.World.CountItem(mChr, GameWorld.STRENGTHEN_STONE) - 1);
-        Assert.Equal(102, mHost.World.Strengthen(mChr, 112));
-        Assert.Equal(1, mHost.World.StrengthenLevel(mChr, 112));
-        Assert.Equal(1, mHost.World.CountItem(mChr, GameWorld.STRENGTHEN_STONE));
-    }
-
-    [Fact]
-    public void Two_gem_chips_make_the_first_red_gem_in_the_bag()
+    public void Two_gem_chips_make_the_first_red_gem_a_gem_from_the_list_is_set_in_the_worn_helmet_and_polishing_rolls_its_added_attribute_that_restoring_clears()
     {
         EnterWorld();
         OpenFurnace();
         string bar = "send UI/_BGController/smelterBar(Clone) ";
+        string inlay = Smelter + "/GemStoneInlayPanel(Clone)";
         // 第一次打开时图标才下载；再打开一次，材料的图标在了
         Do(bar + "ShowBsHcUI");
         Until(() => System.IO.File.Exists(Global.APP_Path + "/cache/data/i/139000.jpg"));
         Do(bar + "ShowBsXqUI");
         Until(() => Tabs().GemStoneInnlayPanel != null);
+        Until(() => System.IO.File.Exists(Global.APP_Path + "/cache/data/i/130001.jpg"));
         Do(bar + "ShowBsHcUI");
         Until(() => Tabs().GemCompoundPanel != null);
         Until(Smelter + "/GemCompoundPanel(Clone)/GemListPanel/Gem0", "红宝石零级");
@@ -69,35 +56,10 @@ public class FurnaceJobsTests : PlayerScene
         Until(() => mHost.World.CountItem(mChr, 130000) == 1);
         Assert.Equal(0, mHost.World.CountItem(mChr, GameWorld.GEM_CHIP));
         Do(bar + "ShowBsXqUI");
-        string list = Until(Smelter + "/GemStoneInlayPanel(Clone)/KeXiangqianBs", "Num  UILabel: \"1\"");
+        string list = Until(inlay + "/KeXiangqianBs", "Num  UILabel: \"1\"");
         Assert.Contains("Num  UILabel: \"2\"", list);
-    }
 
-    [Fact]
-    public void A_gem_needs_two_of_the_gem_below_it_and_room_in_the_bag()
-    {
-        int chips = FirstPosition(GameWorld.GEM_CHIP);
-        int reds = FirstPosition(130001);
-        Assert.Equal(102, mHost.World.GemFusion(mChr, reds, reds, 130003));
-        Assert.Equal(102, mHost.World.GemFusion(mChr, chips, reds, 130000));
-        Assert.Equal(100, mHost.World.GemFusion(mChr, chips, chips, 130000));
-        Assert.Equal(102, mHost.World.GemFusion(mChr, chips, chips, 130000));
-        Assert.Equal(1, mHost.World.CountItem(mChr, 130000));
-    }
-
-    [Fact]
-    public void A_gem_from_the_list_is_set_in_the_worn_helmet()
-    {
-        EnterWorld();
-        OpenFurnace();
-        string bar = "send UI/_BGController/smelterBar(Clone) ";
-        string inlay = Smelter + "/GemStoneInlayPanel(Clone)";
-        Do(bar + "ShowBsXqUI");
-        Until(() => System.IO.File.Exists(Global.APP_Path + "/cache/data/i/130001.jpg"));
-        Do(bar + "ShowBsHcUI");
-        Until(() => Tabs().GemCompoundPanel != null);
-        Do(bar + "ShowBsXqUI");
-        Until(() => Tabs().GemStoneInnlayPanel != null);
+        // 镶嵌：身上的头盔，列表第一颗（两颗红宝石一级）进它的第一个孔
         Until(inlay + "/Equips/Equip0", "青铜头盔");
         Do("send " + inlay + " maozi");
         Do("send " + inlay + " getGemClickNum 0");
@@ -106,16 +68,11 @@ public class FurnaceJobsTests : PlayerScene
         Until(() => ClientItem(-8) != null && ClientItem(-8).mStone1 == 130001);
         Assert.Equal(130001, mChr.Items[-8].Stones[0]);
         Assert.Equal(1, mHost.World.CountItem(mChr, 130001));
-        Until(inlay + "/KeXiangqianBs", "Num  UILabel: \"1\"");
-    }
+        Until(() => !Commands.Show(inlay + "/KeXiangqianBs").Contains("Num  UILabel: \"2\""));
 
-    [Fact]
-    public void Polishing_spends_a_stone_and_rolls_the_helmets_added_attribute()
-    {
-        EnterWorld();
-        OpenFurnace();
+        // 抛光：一块强化石，附加属性重随；还原：清掉，面板显示成功
         string polished = Smelter + "/EquipPolishedPanel(Clone)";
-        Do("send UI/_BGController/smelterBar(Clone) ShowZbXlUI");
+        Do(bar + "ShowZbXlUI");
         Until(polished + "/Label_Equip", "青铜头盔");
         Do("send " + polished + " Polished_Click");
         string result = Until(polished + "/Label_Result", " +");
@@ -123,24 +80,8 @@ public class FurnaceJobsTests : PlayerScene
         Assert.Contains(GameWorld.ADD_NAMES[attr] + " +" + mChr.Items[-8].Add[attr], result);
         Assert.Equal(9, mHost.World.CountItem(mChr, GameWorld.STRENGTHEN_STONE));
         Do("send " + polished + " Wash_Click");
-        Until(() => System.Array.TrueForAll(mChr.Items[-8].Add, a => a == 0));
-    }
-
-    [Fact]
-    public void Inlay_needs_a_gem_and_an_empty_hole_and_a_gem_taken_off_goes_back_to_the_bag()
-    {
-        int reds = FirstPosition(130001);
-        int chips = FirstPosition(GameWorld.GEM_CHIP);
-        Assert.Equal(102, mHost.World.GemInlay(mChr, new[] { chips, -1, -1, -1 }, -8));
-        Assert.Equal(102, mHost.World.GemInlay(mChr, new[] { reds, -1, -1, -1 }, reds));
-        Assert.Equal(100, mHost.World.GemInlay(mChr, new[] { reds, -1, -1, -1 }, -8));
-        Assert.Equal(102, mHost.World.GemInlay(mChr, new[] { reds, -1, -1, -1 }, -8));
-        Assert.Equal(102, mHost.World.GemTakeOff(mChr, -8, 1));
-        Assert.Equal(100, mHost.World.GemTakeOff(mChr, -8, 0));
-        Assert.Equal(2, mHost.World.CountItem(mChr, 130001));
-        Assert.Equal(0, mChr.Items[-8].Stones[0]);
-        mHost.World.TakeItemType(mChr, GameWorld.STRENGTHEN_STONE, 10);
-        Assert.Equal(-1, mHost.World.Polish(mChr, -8, reds));
+        Until(polished + "/Label_Result", "成功");
+        Assert.True(System.Array.TrueForAll(mChr.Items[-8].Add, a => a == 0));
     }
 
     [Fact]
@@ -160,9 +101,13 @@ public class FurnaceJobsTests : PlayerScene
     }
 
     [Fact]
-    public void The_wing_panel_levels_the_worn_wing_up_with_a_feather_and_gold()
+    public void A_wing_from_the_bag_is_worn_and_the_wing_panel_levels_it_up_with_a_feather_and_gold()
     {
+        mHost.World.GiveItem(mChr, GameWorld.WING_FIRST, 1, 0);
         EnterWorld();
+        PutOn(GameWorld.WING_FIRST);
+        Until(() => ClientItem(GameWorld.WING_POSITION) != null);
+        Assert.Equal(GameWorld.WING_FIRST, mChr.Items[GameWorld.WING_POSITION].TypeId);
         string wing = "UI/_BGController/WingPanel(Clone)";
         Do("send UI/mShortcutBar/Items/WingButton OnClick");
         Until(wing + "/TargetName", "二级翅膀");
@@ -185,95 +130,50 @@ public class FurnaceJobsTests : PlayerScene
     }
 
     [Fact]
-    public void A_wing_level_needs_the_wing_below_it_its_feather_and_the_gold()
+    public void A_mount_hoof_from_the_bag_is_worn_on_the_mount_and_strengthened_a_pill_raises_the_mounts_star_and_the_ride_button_gets_the_hero_off_and_on_again()
     {
-        Assert.Equal(102, mHost.World.WingLevelUp(mChr, GameWorld.WING_FIRST + 2));
-        mChr.GameMoney = GameWorld.WingCoin(GameWorld.WING_FIRST + 1) - 1;
-        Assert.Equal(105, mHost.World.WingLevelUp(mChr, GameWorld.WING_FIRST + 1));
-        mChr.GameMoney = 100000;
-        Assert.Equal(100, mHost.World.WingLevelUp(mChr, GameWorld.WING_FIRST + 1));
-        Assert.Equal(104, mHost.World.WingLevelUp(mChr, GameWorld.WING_FIRST + 2));
-        Assert.Equal(GameWorld.WING_FIRST + 1, mChr.Items[GameWorld.WING_POSITION].TypeId);
-    }
-
-    [Fact]
-    public void A_mount_pill_raises_the_mounts_star_in_the_mount_panel()
-    {
+        mHost.World.GiveItem(mChr, 602001, 1, 0);
+        string mount = "UI/_BGController/MountPanel(Clone)";
         EnterWorld();
+        PutOn(602001);
+        Until(() => ClientItem(-68) != null);
+        // 坐骑面板：马蹄加在坐骑的防御上，装备页列出它（防御 1-2，强化一步要一块强化石）
         Do("send UI/mShortcutBar/Items/MountButton OnClick");
-        Until("UI/_BGController/MountPanel(Clone)/mNowLife", "\"20\"");
-        Do("send UI/_BGController/MountPanel(Clone) Click_UpStar");
-        Until("UI/_BGController/MountPanel(Clone)/mNowLife", "\"30\"");
+        Until(mount + "/mNowLife", "\"20\"");
+        Until(mount + "/mNowDC", "2 - 4");
+        Until(mount + "/mEquipItemPanel", "Item_-68");
+        Until(mount + "/mEquipUpExpTitle", "x1");
+        System.Reflection.FieldInfo selected = typeof(Mount).GetField("mMountID", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        Until(() => (int)selected.GetValue(mUI.mount) != 0);
+        Do("send " + mount + " OpenEquipPanel");
+        Do("send " + mount + " AddStrong");
+        Until(() => ClientItem(-68).mUpdMAC == 1);
+        Until(mount + "/mEquipName", "铁马蹄+1");
+        Assert.Equal(9, mHost.World.CountItem(mChr, GameWorld.STRENGTHEN_STONE));
+        // 强化石没了：不强化；没穿的那一格也不行
+        mHost.World.TakeItemType(mChr, GameWorld.STRENGTHEN_STONE, 9);
+        Assert.Equal(104, mHost.World.MountEquipUp(mChr, -68, false));
+        Assert.Equal(102, mHost.World.MountEquipUp(mChr, -64, false));
+        Assert.Equal(1, mChr.Items[-68].UpdExp);
+
+        // 升星：一颗坐骑经验丹一星，生命 20 → 30
+        Do("send " + mount + " OpenMountPanel");
+        Do("send " + mount + " Click_UpStar");
+        Until(mount + "/mNowLife", "\"30\"");
         Assert.Equal(1, mChr.MountStar);
         Assert.Equal(GameWorld.MOUNT_FIRST + 1000, Global.mInterClient.mMainCharacter.mMounts.mTypeId);
         Assert.Equal(4, mHost.World.CountItem(mChr, GameWorld.MOUNT_EXP_PILL));
-    }
 
-    [Fact]
-    public void The_ride_button_gets_the_hero_off_his_mount_and_on_again_through_the_server()
-    {
-        EnterWorld();
-        Do("send UI/mShortcutBar/Items/MountButton OnClick");
-        Until(() => mUI.mount != null);
+        // 骑乘：面板的按钮下坐骑，冷却过后再骑上，都经服务器
         Until(() => Shown("Game/Hero(Clone)/Mount_sprite"));
-        Do("send UI/_BGController/MountPanel(Clone) ChangeMountStatus");
+        Do("send " + mount + " ChangeMountStatus");
         Until(() => !Shown("Game/Hero(Clone)/Mount_sprite") && !DisplayMap.mTarget.mSetectMount);
         Assert.False(mChr.Mounted);
         System.Reflection.FieldInfo cd = typeof(Mount).GetField("mMountLaunchedCD", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
         Until(() => !(bool)cd.GetValue(mUI.mount));
-        Do("send UI/_BGController/MountPanel(Clone) ChangeMountStatus");
+        Do("send " + mount + " ChangeMountStatus");
         Until(() => Shown("Game/Hero(Clone)/Mount_sprite") && DisplayMap.mTarget.mSetectMount);
         Assert.True(mChr.Mounted);
-    }
-
-    [Fact]
-    public void A_star_needs_a_pill_and_stops_at_the_highest()
-    {
-        mHost.World.TakeItemType(mChr, GameWorld.MOUNT_EXP_PILL, 5);
-        Assert.Equal(102, mHost.World.MountUpStar(mChr));
-        // 第 n 星要 n*100 经验，一颗丹 100：到五星共 15 颗
-        mHost.World.GiveItem(mChr, GameWorld.MOUNT_EXP_PILL, 16, 0);
-        Assert.Equal(100, mHost.World.MountUpStar(mChr));
-        Assert.Equal(101, mHost.World.MountUpStar(mChr));
-        Assert.Equal(100, mHost.World.MountUpStar(mChr));
-        for (int i = 3; i < 15; i++)
-        {
-            mHost.World.MountUpStar(mChr);
-        }
-        Assert.Equal(GameWorld.MOUNT_MAX_STAR, mChr.MountStar);
-        Assert.Equal(103, mHost.World.MountUpStar(mChr));
-        Assert.Equal(1, mHost.World.CountItem(mChr, GameWorld.MOUNT_EXP_PILL));
-    }
-
-    private Smelter Tabs()
-    {
-        return mUI.smelterPanel.GetComponent<Smelter>();
-    }
-
-    private static InterMsg.InterItem ClientItem(int position)
-    {
-        lock (Global.mInterClient.mMainCharacter.mItems)
-        {
-            return Global.mInterClient.mMainCharacter.mItems.ContainsKey(position) ? (InterMsg.InterItem)Global.mInterClient.mMainCharacter.mItems[position] : null;
-        }
-    }
-
-    private int FirstPosition(int typeId)
-    {
-        foreach (GameServer.Item item in mChr.Items.Values)
-        {
-            if (item.TypeId == typeId)
-            {
-                return item.Position;
-            }
-        }
-        return -1;
-    }
-
-    private void OpenFurnace()
-    {
-        Do("send UI/mShortcutBar/Items/FurnaceButton OnClick");
-        Until(() => mUI.smelterPanel != null);
     }
 
     [Fact]
@@ -294,44 +194,162 @@ public class FurnaceJobsTests : PlayerScene
         Assert.Equal(0, mHost.World.CountItem(mChr, 20002));
         Until(zbhc + "/Target", "Icon");
         // 不成配方：四格不是同样的材料，或一格用两次
-        int stone = FirstPosition(GameWorld.STRENGTHEN_STONE);
-        int sword = FirstPosition(20003);
+        int stone = FurnaceRulesTests.FirstPosition(mChr, GameWorld.STRENGTHEN_STONE);
+        int sword = FurnaceRulesTests.FirstPosition(mChr, 20003);
         Assert.Equal(102, mHost.World.SuperCompose(mChr, new[] { stone, stone, stone, stone }));
         mHost.World.GiveItem(mChr, 20002, 4, 0);
-        int first = FirstPosition(20002);
+        int first = FurnaceRulesTests.FirstPosition(mChr, 20002);
         Assert.Equal(102, mHost.World.SuperCompose(mChr, new[] { first, first, first, sword }));
         Assert.Equal(4, mHost.World.CountItem(mChr, 20002));
     }
 
-    [Fact]
-    public void A_mount_hoof_from_the_bag_is_worn_on_the_mount_and_strengthened_in_its_panel()
+    private Smelter Tabs()
     {
-        mHost.World.GiveItem(mChr, 602001, 1, 0);
-        string bag = "UI/_BGController/EquipPanel(Clone)";
-        string mount = "UI/_BGController/MountPanel(Clone)";
-        EnterWorld();
+        return mUI.smelterPanel.GetComponent<Smelter>();
+    }
+
+    private static InterMsg.InterItem ClientItem(int position)
+    {
+        lock (Global.mInterClient.mMainCharacter.mItems)
+        {
+            return Global.mInterClient.mMainCharacter.mItems.ContainsKey(position) ? (InterMsg.InterItem)Global.mInterClient.mMainCharacter.mItems[position] : null;
+        }
+    }
+
+    private void OpenFurnace()
+    {
+        Do("send UI/mShortcutBar/Items/FurnaceButton OnClick");
+        Until(() => mUI.smelterPanel != null);
+    }
+
+    // The bag (shortcut "Equip"), the item's cell (the bag has no gap before it), then 装备.
+    private void PutOn(int typeId)
+    {
         Do("send UI/mShortcutBar/Items/EquipButton OnClick");
-        Until(() => Shown(bag + "/ItemPanel/Item0") && Commands.Show(bag + "/mTitle").Contains("beibao"));
+        Until(() => Shown(Bag + "/ItemPanel/Item0") && Commands.Show(Bag + "/mTitle").Contains("beibao"));
         Engine.RunFor(0.2f);
-        Do("send " + bag + "/ItemPanel/Item" + FirstPosition(602001) + " OnClick");
-        Do("send " + bag + " Use_Click");
-        Until(() => ClientItem(-68) != null);
-        // 坐骑面板：马蹄加在坐骑的防御上，装备页列出它（防御 1-2，强化一步要一块强化石）
-        Do("send UI/mShortcutBar/Items/MountButton OnClick");
-        Until(mount + "/mNowDC", "2 - 4");
-        Until(mount + "/mEquipItemPanel", "Item_-68");
-        Until(mount + "/mEquipUpExpTitle", "x1");
-        System.Reflection.FieldInfo selected = typeof(Mount).GetField("mMountID", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-        Until(() => (int)selected.GetValue(mUI.mount) != 0);
-        Do("send " + mount + " OpenEquipPanel");
-        Do("send " + mount + " AddStrong");
-        Until(() => ClientItem(-68).mUpdMAC == 1);
-        Until(mount + "/mEquipName", "+1");
-        Assert.Equal(9, mHost.World.CountItem(mChr, GameWorld.STRENGTHEN_STONE));
-        // 强化石没了：不强化；没穿的那一格也不行
-        mHost.World.TakeItemType(mChr, GameWorld.STRENGTHEN_STONE, 9);
-        Assert.Equal(104, mHost.World.MountEquipUp(mChr, -68, false));
-        Assert.Equal(102, mHost.World.MountEquipUp(mChr, -64, false));
-        Assert.Equal(1, mChr.Items[-68].UpdExp);
+        Do("send " + Bag + "/ItemPanel/Item" + FurnaceRulesTests.FirstPosition(mChr, typeId) + " OnClick");
+        Do("send " + Bag + " Use_Click");
+    }
+}
+
+// The furnace's, the wing's and the mount's rules on the server stand-in alone (no scene): what each refuses.
+public class FurnaceRulesTests
+{
+    private readonly GameHost mHost = new GameHost(GameHost.DefaultDataFile);
+    private readonly Character mChr;
+
+    public FurnaceRulesTests()
+    {
+        mHost.World.CreateCharacter("c1w_tester", "勇士", 100, 200);
+        mChr = mHost.World.Find("c1w_tester", "勇士");
+        Kit(mHost.World, mChr);
+    }
+
+    // What a player buys at the weapon shop for the furnace (10 强化石, 2 宝石碎片, 10 戒指碎片, 5 坐骑经验丹, a 二级羽毛 and
+    // a 羽灵), and a worn 青铜头盔 (a new character's needs level 5 to be put on).
+    internal static void Kit(GameWorld world, Character chr)
+    {
+        int[,] kit = { { GameWorld.STRENGTHEN_STONE, 10 }, { GameWorld.GEM_CHIP, 2 }, { GameWorld.RING_CHIP, 10 }, { GameWorld.MOUNT_EXP_PILL, 5 }, { 10847, 1 }, { GameWorld.WING_ESSENCE, 1 } };
+        for (int i = 0; i < kit.GetLength(0); i++)
+        {
+            world.GiveItem(chr, kit[i, 0], kit[i, 1], 0);
+        }
+        chr.Items[-8] = new GameServer.Item { Position = -8, TypeId = 40001 };
+    }
+
+    internal static int FirstPosition(Character chr, int typeId)
+    {
+        foreach (GameServer.Item item in chr.Items.Values)
+        {
+            if (item.TypeId == typeId)
+            {
+                return item.Position;
+            }
+        }
+        return -1;
+    }
+
+    private int FirstPosition(int typeId)
+    {
+        return FirstPosition(mChr, typeId);
+    }
+
+    [Fact]
+    public void Strengthening_is_refused_above_the_hero_level_and_without_stones_or_bound_gold()
+    {
+        Assert.Equal(104, mHost.World.Strengthen(mChr, 200));
+        Assert.Equal(100, mHost.World.Strengthen(mChr, 112));
+        Assert.Equal(103, mHost.World.Strengthen(mChr, 112));
+        mChr.Level = 10;
+        mChr.GameMoneyBind = GameWorld.StrengthenGold(1) - 1;
+        Assert.Equal(105, mHost.World.Strengthen(mChr, 112));
+        mChr.GameMoneyBind = 100000;
+        mHost.World.TakeItemType(mChr, GameWorld.STRENGTHEN_STONE, mHost.World.CountItem(mChr, GameWorld.STRENGTHEN_STONE) - 1);
+        Assert.Equal(102, mHost.World.Strengthen(mChr, 112));
+        Assert.Equal(1, mHost.World.StrengthenLevel(mChr, 112));
+        Assert.Equal(1, mHost.World.CountItem(mChr, GameWorld.STRENGTHEN_STONE));
+    }
+
+    [Fact]
+    public void A_gem_needs_two_of_the_gem_below_it_and_room_in_the_bag()
+    {
+        int chips = FirstPosition(GameWorld.GEM_CHIP);
+        int reds = FirstPosition(130001);
+        Assert.Equal(102, mHost.World.GemFusion(mChr, reds, reds, 130003));
+        Assert.Equal(102, mHost.World.GemFusion(mChr, chips, reds, 130000));
+        Assert.Equal(100, mHost.World.GemFusion(mChr, chips, chips, 130000));
+        Assert.Equal(102, mHost.World.GemFusion(mChr, chips, chips, 130000));
+        Assert.Equal(1, mHost.World.CountItem(mChr, 130000));
+    }
+
+    [Fact]
+    public void Inlay_needs_a_gem_and_an_empty_hole_and_a_gem_taken_off_goes_back_to_the_bag()
+    {
+        int reds = FirstPosition(130001);
+        int chips = FirstPosition(GameWorld.GEM_CHIP);
+        Assert.Equal(102, mHost.World.GemInlay(mChr, new[] { chips, -1, -1, -1 }, -8));
+        Assert.Equal(102, mHost.World.GemInlay(mChr, new[] { reds, -1, -1, -1 }, reds));
+        Assert.Equal(100, mHost.World.GemInlay(mChr, new[] { reds, -1, -1, -1 }, -8));
+        Assert.Equal(102, mHost.World.GemInlay(mChr, new[] { reds, -1, -1, -1 }, -8));
+        Assert.Equal(102, mHost.World.GemTakeOff(mChr, -8, 1));
+        Assert.Equal(100, mHost.World.GemTakeOff(mChr, -8, 0));
+        Assert.Equal(2, mHost.World.CountItem(mChr, 130001));
+        Assert.Equal(0, mChr.Items[-8].Stones[0]);
+        mHost.World.TakeItemType(mChr, GameWorld.STRENGTHEN_STONE, 10);
+        Assert.Equal(-1, mHost.World.Polish(mChr, -8, reds));
+    }
+
+    [Fact]
+    public void A_wing_level_needs_the_wing_below_it_its_feather_and_the_gold()
+    {
+        mHost.World.GiveItem(mChr, GameWorld.WING_FIRST, 1, 0);
+        Assert.True(mHost.World.Use(mChr, FirstPosition(GameWorld.WING_FIRST), GameWorld.WING_FIRST, 1));
+        Assert.Equal(102, mHost.World.WingLevelUp(mChr, GameWorld.WING_FIRST + 2));
+        mChr.GameMoney = GameWorld.WingCoin(GameWorld.WING_FIRST + 1) - 1;
+        Assert.Equal(105, mHost.World.WingLevelUp(mChr, GameWorld.WING_FIRST + 1));
+        mChr.GameMoney = 100000;
+        Assert.Equal(100, mHost.World.WingLevelUp(mChr, GameWorld.WING_FIRST + 1));
+        Assert.Equal(104, mHost.World.WingLevelUp(mChr, GameWorld.WING_FIRST + 2));
+        Assert.Equal(GameWorld.WING_FIRST + 1, mChr.Items[GameWorld.WING_POSITION].TypeId);
+    }
+
+    [Fact]
+    public void A_star_needs_a_pill_and_stops_at_the_highest()
+    {
+        mHost.World.TakeItemType(mChr, GameWorld.MOUNT_EXP_PILL, 5);
+        Assert.Equal(102, mHost.World.MountUpStar(mChr));
+        // 第 n 星要 n*100 经验，一颗丹 100：到五星共 15 颗
+        mHost.World.GiveItem(mChr, GameWorld.MOUNT_EXP_PILL, 16, 0);
+        Assert.Equal(100, mHost.World.MountUpStar(mChr));
+        Assert.Equal(101, mHost.World.MountUpStar(mChr));
+        Assert.Equal(100, mHost.World.MountUpStar(mChr));
+        for (int i = 3; i < 15; i++)
+        {
+            mHost.World.MountUpStar(mChr);
+        }
+        Assert.Equal(GameWorld.MOUNT_MAX_STAR, mChr.MountStar);
+        Assert.Equal(103, mHost.World.MountUpStar(mChr));
+        Assert.Equal(1, mHost.World.CountItem(mChr, GameWorld.MOUNT_EXP_PILL));
     }
 }

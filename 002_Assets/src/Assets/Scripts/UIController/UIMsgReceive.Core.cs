@@ -517,6 +517,7 @@ public partial class UIMsgReceive : MonoBehaviour
 		//熔炉
 		InterClientEvent.INTER_RES_GEM_STONE_FUSION += p => ToUI(InterRecEvent.COMPOUNDGEMSUCEFF, p);
 		InterClientEvent.INTER_RES_RERANDADD += p => ToUI(InterRecEvent.POLISHEDRESULT, p);
+		InterClientEvent.INTER_RES_CLEAN += p => ToUI(InterRecEvent.POLISHEDRESULT, p);
 		InterClientEvent.INTER_RES_UPGRADE_NOGOLD += p => ToUI(InterRecEvent.NOGOLD, p);
 		InterClientEvent.INTER_RES_GEM_STONE_INLAY += p => ToUI(InterRecEvent.NOGOLD, p);
 		InterClientEvent.INTER_RES_UPGRADE_EQUIP += p => ToUI(InterRecEvent.REFRESHEQUIPINT, p);
