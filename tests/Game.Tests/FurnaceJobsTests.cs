@@ -37,7 +37,7 @@ public class FurnaceJobsTests : PlayerScene
     }
 
     [Fact]
-    public void Two_gem_chips_make_the_first_red_gem_a_gem_from_the_list_is_set_in_the_worn_helmet_and_polishing_rolls_its_added_attribute_that_restoring_clears()
+    public void Two_gem_chips_make_the_first_red_gem_and_a_gem_from_the_list_is_set_in_the_worn_helmet()
     {
         EnterWorld();
         OpenFurnace();
@@ -69,10 +69,16 @@ public class FurnaceJobsTests : PlayerScene
         Assert.Equal(130001, mChr.Items[-8].Stones[0]);
         Assert.Equal(1, mHost.World.CountItem(mChr, 130001));
         Until(() => !Commands.Show(inlay + "/KeXiangqianBs").Contains("Num  UILabel: \"2\""));
+    }
 
+    [Fact]
+    public void Polishing_spends_a_stone_and_rolls_the_helmets_added_attribute_that_restoring_clears()
+    {
+        EnterWorld();
+        OpenFurnace();
         // 抛光：一块强化石，附加属性重随；还原：清掉，面板显示成功
         string polished = Smelter + "/EquipPolishedPanel(Clone)";
-        Do(bar + "ShowZbXlUI");
+        Do("send UI/_BGController/smelterBar(Clone) ShowZbXlUI");
         Until(polished + "/Label_Equip", "青铜头盔");
         Do("send " + polished + " Polished_Click");
         string result = Until(polished + "/Label_Result", " +");
