@@ -7,8 +7,9 @@ using Xunit;
 
 // Fighting through the Player's scene and the server stand-in: a mage of the account enters the world. The attack
 // button and a wheel skill fight the nearest monster until it dies and leaves its item; the pick-up button brings the
-// item into the bag; the skill panel puts a skill on the wheel; the left-top changes the attack mode; a monster's
-// counter-attack kills the hero, who is relived at the town point; the hook button fights on its own until pressed again.
+// item into the bag (not while the bag is full); the skill panel puts a skill on the wheel (not cast without the MP it
+// costs); the left-top changes the attack mode; a monster's counter-attack kills the hero, who is relived at the town
+// point; the hook button fights on its own until pressed again; a plant reached through a dialog link is collected.
 [Collection("InterClientEvent")]
 public class CombatJobsTests : PlayerScene
 {
@@ -18,6 +19,8 @@ public class CombatJobsTests : PlayerScene
     private const string SkillItem = "UI/_BGController/SkillPanel(Clone)/ItemPanel/Item炽焰法球";
     private const string Revival = "UI/Windows/RevivalPanel(Clone)";
     private const int FIREBALL = 401;
+    private const string BagFull = "包裹已满，不能拾取";
+    private const string NoMp = "您的魔法值不足。";
 
     private readonly Character mHero;
     private int mMonsters;
@@ -32,36 +35,21 @@ public class CombatJobsTests : PlayerScene
     }
 
     [Fact]
-    public void The_attack_button_fights_the_nearest_monster_until_it_dies_and_leaves_its_item()
+    public void The_attack_button_kills_the_nearest_monster_whose_item_a_full_bag_cannot_pick_up_and_one_with_a_free_cell_can_then_a_counter_attack_kills_the_hero_who_is_relived_at_the_town_point_with_full_HP()
     {
         EnterAmongMonsters();
         Do("send " + Rotary + "/AttackButton OnClick");
         // Hurt on the client (the HP it shows below the full), then dead: the server drops it, the client forgets it.
         Until(() => Ghosts(502).Any(g => g.mHp < g.mMaxHp));
         Until(() => mHost.World.Map.Monsters.Count == mMonsters - 1 && Ghosts(502).Count() == mMonsters - 1);
-        Until(() => Ghosts(503).Count() == 1);
+        Until(() => Ghosts(503).Count() == 1 && DisplayMap.mTarget.AttackTarget == null);
         Assert.True(mHero.Hp < mHero.MaxHp);
         Until(() => Global.mInterClient.mMainCharacter.mHp == mHero.Hp);
-    }
 
-    [Fact]
-    public void The_pick_up_button_brings_the_dropped_item_into_the_bag()
-    {
-        EnterAmongMonsters();
-        KillOne();
+        // A full bag: the pick-up button refuses.
         InterGhost item = Ghosts(503).Single();
         int before = BagCount(item.mCloth);
-        Do("send " + PickUp + " ClickHander");
-        Until(() => Ghosts(503).Count() == 0 && BagCount(item.mCloth) == before + 1);
-        Assert.Empty(mHost.World.GroundItems);
-        Assert.Equal(before + 1, mHost.World.CountItem(mHero, item.mCloth));
-    }
-
-    [Fact]
-    public void A_full_bag_picks_nothing_up()
-    {
-        EnterAmongMonsters();
-        KillOne();
+        GameServer.Item sword = mHero.Items.Values.First(it => it.TypeId == 20001);
         for (int pos = 0; pos < Character.BAG_SIZE; pos++)
         {
             if (!mHero.Items.ContainsKey(pos))
@@ -70,68 +58,69 @@ public class CombatJobsTests : PlayerScene
             }
         }
         Until(() => BagItems().Count() == Character.BAG_SIZE);
+        int alerts = Alerts(BagFull);
         Do("send " + PickUp + " ClickHander");
-        Engine.RunFor(2f);
+        Until(() => Alerts(BagFull) > alerts);
+        // The client puts on the wooden sword, freeing its cell: that answer comes after any pick-up the refused tap asked for.
+        Global.mInterClient.BagUseItem(sword.Position, sword.TypeId, 1);
+        Until(() => BagItems().Count() == Character.BAG_SIZE - 1);
         Assert.False(XmlDataParse.BeginPickUp);
         Assert.Single(mHost.World.GroundItems);
         Assert.Single(Ghosts(503));
-    }
 
-    [Fact]
-    public void A_skill_put_on_the_wheel_from_the_skill_panel_is_cast_and_spends_MP()
-    {
-        EnterAmongMonsters();
-        PutFireballOnTheWheel();
-        Assert.Contains("OtherSpr  UISprite: xiexia_a", Commands.Show(SkillItem));
-        Do("send " + Wheel1 + " ClickHander");
-        Until(() => mHero.Mp < mHero.MaxMp);
-        Until(() => Global.mInterClient.mMainCharacter.mMp == mHero.Mp);
-        Until("Main Camera/EXP", "Label_Magic  UILabel: \"" + mHero.Mp + "/" + mHero.MaxMp + "\"");
-    }
+        // With a free cell the pick-up button brings it into the bag.
+        Do("send " + PickUp + " ClickHander");
+        Until(() => Ghosts(503).Count() == 0 && BagCount(item.mCloth) == before + 1);
+        Assert.Empty(mHost.World.GroundItems);
+        Assert.Equal(before + 1, mHost.World.CountItem(mHero, item.mCloth));
 
-    [Fact]
-    public void Not_enough_MP_casts_nothing()
-    {
-        EnterAmongMonsters();
-        PutFireballOnTheWheel();
-        // One tap casts until the MP runs short (then plain attacks) and the monster dies.
-        Do("send " + Wheel1 + " ClickHander");
-        Until(() => mHost.World.Map.Monsters.Count == mMonsters - 1 && DisplayMap.mTarget.AttackTarget == null);
-        int mp = Global.mInterClient.mMainCharacter.mMp;
-        Assert.True(mp < SkillDef.All[FIREBALL].Cost(0));
-        Do("send " + Wheel1 + " ClickHander");
-        Engine.RunFor(2f);
-        Assert.Null(DisplayMap.mTarget.AttackTarget);
-        Assert.Equal(mp, mHero.Mp);
-        Assert.Equal(mMonsters - 1, mHost.World.Map.Monsters.Count);
-    }
-
-    [Fact]
-    public void The_attack_mode_button_changes_the_mode_shown_on_the_left_top()
-    {
-        EnterAmongMonsters();
-        Do("send Main Camera/_LeftTopController modeButton 5.PeaceButton");
-        Until("Main Camera/_LeftTopController/PeaceMode", "heping");
-        Assert.Equal((int)AttackMode.ATTACKMODE_PEACE, mHero.AttackMode);
-        Assert.Equal((int)AttackMode.ATTACKMODE_PEACE, Global.mInterClient.mMainCharacter.mAttackMode);
-    }
-
-    [Fact]
-    public void A_counter_attack_kills_the_hero_who_is_relived_at_the_town_point_with_full_HP()
-    {
-        EnterAmongMonsters();
+        // The next monster's counter-attack kills the hero.
         mHero.Hp = 1;
         System.Collections.Generic.Dictionary<object, object> moved = null;
         System.Action<object> forceMove = p => moved = (System.Collections.Generic.Dictionary<object, object>)p;
         InterClientEvent.INTER_FORCE_MOVE += forceMove;
-        Do("send " + Rotary + "/AttackButton OnClick");
-        Until(() => Shown(Revival) && Global.mInterClient.mMainCharacter.mDead == 1);
-        // Relived at the town point with full HP (the goto end of that move may send him back to the fight at once).
-        Until(() => !Shown(Revival) && Global.mInterClient.mMainCharacter.mHp == mHero.MaxHp
-            && Commands.Show("Main Camera/EXP").Contains("Label_Lift  UILabel: \"" + mHero.MaxHp + "/" + mHero.MaxHp + "\""));
-        Assert.Equal(mHost.World.Map.StartX, (int)moved["newx"]);
-        Assert.Equal(mHost.World.Map.StartY, (int)moved["newy"]);
-        InterClientEvent.INTER_FORCE_MOVE -= forceMove;
+        try
+        {
+            Do("send " + Rotary + "/AttackButton OnClick");
+            Until(() => Shown(Revival) && Global.mInterClient.mMainCharacter.mDead == 1);
+            // Relived at the town point with full HP (the goto end of that move may send him back to the fight at once).
+            Until(() => !Shown(Revival) && Global.mInterClient.mMainCharacter.mHp == mHero.MaxHp
+                && Commands.Show("Main Camera/EXP").Contains("Label_Lift  UILabel: \"" + mHero.MaxHp + "/" + mHero.MaxHp + "\""));
+            Assert.Equal(mHost.World.Map.StartX, (int)moved["newx"]);
+            Assert.Equal(mHost.World.Map.StartY, (int)moved["newy"]);
+        }
+        finally
+        {
+            InterClientEvent.INTER_FORCE_MOVE -= forceMove;
+        }
+    }
+
+    [Fact]
+    public void A_skill_put_on_the_wheel_from_the_skill_panel_is_cast_and_spends_MP_until_not_enough_MP_casts_nothing_and_the_attack_mode_button_changes_the_mode_shown_on_the_left_top()
+    {
+        EnterAmongMonsters();
+        PutFireballOnTheWheel();
+        Assert.Contains("OtherSpr  UISprite: xiexia_a", Commands.Show(SkillItem));
+        // One tap casts until the MP runs short (then plain attacks) and the monster dies; the MP shown follows the server's.
+        Do("send " + Wheel1 + " ClickHander");
+        Until(() => mHero.Mp < mHero.MaxMp);
+        Until(() => Global.mInterClient.mMainCharacter.mMp == mHero.Mp
+            && Commands.Show("Main Camera/EXP").Contains("Label_Magic  UILabel: \"" + mHero.Mp + "/" + mHero.MaxMp + "\""));
+        Until(() => mHost.World.Map.Monsters.Count == mMonsters - 1 && DisplayMap.mTarget.AttackTarget == null);
+        int mp = Global.mInterClient.mMainCharacter.mMp;
+        Assert.True(mp < SkillDef.All[FIREBALL].Cost(0));
+        int alerts = Alerts(NoMp);
+        Do("send " + Wheel1 + " ClickHander");
+        Until(() => Alerts(NoMp) > alerts);
+
+        // The attack mode: its answer comes after any cast the refused tap asked for.
+        Do("send Main Camera/_LeftTopController modeButton 5.PeaceButton");
+        Until("Main Camera/_LeftTopController/PeaceMode", "heping");
+        Assert.Equal((int)AttackMode.ATTACKMODE_PEACE, mHero.AttackMode);
+        Assert.Equal((int)AttackMode.ATTACKMODE_PEACE, Global.mInterClient.mMainCharacter.mAttackMode);
+        Assert.Null(DisplayMap.mTarget.AttackTarget);
+        Assert.Equal(mp, mHero.Mp);
+        Assert.Equal(mMonsters - 1, mHost.World.Map.Monsters.Count);
     }
 
     [Fact]
@@ -143,10 +132,15 @@ public class CombatJobsTests : PlayerScene
         Do("send Game Hook");
         Until(() => mHost.World.Map.Monsters.Count < mMonsters);
         Do("send Game Hook");
-        Until(() => DisplayMap.mAutoFightState == 0 && Commands.Show("Game/mHookButtonSP").Contains("guaji"));
+        // The button turns back to 挂机 (guaji); the button itself is hidden while the new-function tip that came in on
+        // entering is in (15 s), so its sprite is read from the hook controller.
+        UISprite button = GameObject.Find("Game").GetComponent<HookController>().mHookButtonSP;
+        Until(() => DisplayMap.mAutoFightState == 0 && button.spriteName == "guaji");
         int left = mHost.World.Map.Monsters.Count;
-        Engine.RunFor(2f);
+        int hp = mHost.World.Map.Monsters.Sum(m => m.Hp);
+        Engine.RunFor(1f);
         Assert.Equal(left, mHost.World.Map.Monsters.Count);
+        Assert.Equal(hp, mHost.World.Map.Monsters.Sum(m => m.Hp));
         Assert.False(DisplayMap.mStartAutoFight);
         // The worn sword wore down with the hits he landed, on the client too.
         Assert.True(sword.Dura < sword.DuraMax);
@@ -160,12 +154,6 @@ public class CombatJobsTests : PlayerScene
         Until(() => Ghosts(502).Count() == mMonsters);
         // Displayed too (the map's others come one a frame): the nearest three, that the attack button picks from.
         Until(() => DisplayMap.mLayerMid.mObjs.OfType<DisplayObjectPlayer>().Count(p => p.mObjectType == 502) >= 3);
-    }
-
-    private void KillOne()
-    {
-        Do("send " + Rotary + "/AttackButton OnClick");
-        Until(() => Ghosts(503).Count() == 1 && DisplayMap.mTarget.AttackTarget == null);
     }
 
     // The shortcut bar's skill button, the skill's 装备 button, then the wheel's first place.
@@ -192,6 +180,12 @@ public class CombatJobsTests : PlayerScene
         {
             return Global.mInterClient.mMainCharacter.mItems.Values.Cast<InterItem>().Where(i => InterItemDef.IsPosInBag(i.mPosition)).ToList();
         }
+    }
+
+    // How many of the client's messages (alerts among them) hold the text.
+    private int Alerts(string text)
+    {
+        return mUI._ChatMessage.AllRecieveMessage.Count(m => m.Contains(text));
     }
 
     private static int BagCount(int typeId)

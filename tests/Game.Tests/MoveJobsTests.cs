@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net.Sockets;
 using GameServer;
 using InterMsg;
@@ -8,7 +9,8 @@ using Xunit;
 
 // Moving in the world, through the Player's scene and the server stand-in: the joystick walks and runs the hero, the
 // server checks each step against the map's blocked cells; the NPC map routes him (around walls, to an NPC, to the
-// second map through the map connection); another player comes, walks and goes.
+// second map through the map connection; not to a blocked cell nor to a map no connection leads to); another player
+// comes, walks and goes.
 [Collection("InterClientEvent")]
 public class MoveJobsTests : PlayerScene
 {
@@ -16,6 +18,7 @@ public class MoveJobsTests : PlayerScene
     private const string NpcMapPanel = "UI/_BGController/NpcMapPanel(Clone)";
     // The NPC map's map: the shipped mini map (30x24) drawn 666x533 from x 58 in the panel; screen points of cell centres.
     private const string TapMap = " " + NpcMapPanel + "/mMapList/mNpcMapPref(Clone) ClickNpcMap";
+    private const string NoWalk = "此区域无法移动";
 
     public MoveJobsTests()
     {
@@ -23,7 +26,7 @@ public class MoveJobsTests : PlayerScene
     }
 
     [Fact]
-    public void A_step_into_a_blocked_cell_is_refused_and_the_joystick_walks_and_runs_the_hero_and_the_mini_map_follows()
+    public void A_step_into_a_blocked_cell_is_refused_and_the_joystick_walks_and_runs_the_hero_and_the_mini_map_follows_and_another_player_appears_walks_and_leaves()
     {
         EnterWorld();
         Character chr = mHost.World.Find("c1w_tester", "行者");
@@ -62,23 +65,65 @@ public class MoveJobsTests : PlayerScene
         Until(() => DisplayMap.mTarget.mState == 0 && chr.Y < y);
         Assert.Equal((x + 1, y - 3), (chr.X, chr.Y));
         Until(Coordinate, "\"" + chr.X + "," + chr.Y + "\"");
+
+        // Another player comes in at the town point, walks a step and goes.
+        mHost.World.CreateCharacter("other", "旁人", 101, 201);
+        MapData map = mHost.World.Map;
+        using (OtherPlayer other = new OtherPlayer(mGamePort, mHost.Sessions.Issue("other"), "旁人"))
+        {
+            Until(() => Commands.Show("Game/otherPlayerParent").Contains("\"旁人\""));
+            Character his = mHost.World.Online("旁人");
+            DisplayObjectPlayer shown = (DisplayObjectPlayer)DisplayMap.mLayerMid.find_object(his.Id);
+            Assert.Equal((map.StartX, map.StartY), (shown.mLogicPositionX, shown.mLogicPositionY));
+            // His details, asked with InfoPlayer when he appeared.
+            Until(() => Global.mInterClient.mMap.mMiniGhosts.ContainsKey(his.Id));
+            Assert.Equal(("旁人", 101), (Global.mInterClient.mMap.mMiniGhosts[his.Id].mName, Global.mInterClient.mMap.mMiniGhosts[his.Id].mGhostJob));
+
+            other.SlowWalk(2, map.StartX + 1, map.StartY);
+            Until(() => shown.mLogicPositionX == map.StartX + 1 && shown.mLogicPositionY == map.StartY);
+        }
+        Until(() => !Commands.Show("Game/otherPlayerParent").Contains("\"旁人\""));
     }
 
     [Fact]
-    public void A_tap_on_a_blocked_cell_of_the_npc_map_starts_no_route_and_one_on_a_free_cell_routes_the_hero_around_a_wall_to_it()
+    public void The_mini_map_folds_and_its_npc_map_lists_the_npcs_refuses_a_tap_on_a_blocked_cell_walks_the_hero_to_a_tapped_npc_and_talks_routes_him_around_a_wall_to_a_tapped_free_cell_starts_no_walk_to_a_map_no_connection_leads_to_and_goes_through_the_connection_to_the_second_map_whose_name_the_mini_map_shows()
     {
         EnterWorld();
         Character chr = mHost.World.Find("c1w_tester", "行者");
         MapData map = mHost.World.Map;
-        Assert.False(map.Walkable(24, 7));
+        // The mini map folds and unfolds.
+        Do("send " + Login + "/LittleMap packUpMap");
+        Assert.Contains("UISprite: 06b", Commands.Show(Login + "/LittleMap/packUpButtonBg"));
+        Do("send " + Login + "/LittleMap packUpMap");
+        Assert.Contains("UISprite: 05b", Commands.Show(Login + "/LittleMap/packUpButtonBg"));
         OpenNpcMap();
+        string list = Commands.Show(NpcMapPanel + "/mNpcNameList");
+        foreach (MapObject npc in map.Npcs)
+        {
+            Assert.Contains("nameLab  UILabel: \"" + npc.Name + "\"", list);
+        }
+        MapObject second = map.Npcs[1];
+        Assert.Contains("mNpcName(Clone)#2\n    nameLab  UILabel: \"" + second.Name + "\"", list.Replace("\r", ""));
+
+        // A tap on a blocked cell of the map: refused there and then, no route.
+        Assert.False(map.Walkable(24, 7));
+        int alerts = Alerts(NoWalk);
         Do("tap 587.0 290.4" + TapMap);
-        Engine.RunFor(1f);
+        Until(() => Alerts(NoWalk) > alerts);
         Assert.Equal((map.StartX, map.StartY), (chr.X, chr.Y));
         Assert.Equal((chr.X, chr.Y), (DisplayMap.mTarget.mLogicPositionX, DisplayMap.mTarget.mLogicPositionY));
         Assert.Equal(0, DisplayMap.mTarget.mState);
 
-        Assert.False(map.Walkable(24, 8));      // the wall between the start and the cell 27,8
+        // A tap on the second NPC's name.
+        Do("send " + NpcMapPanel + " GotoFindTarget " + NpcMapPanel + "/mNpcNameList/mNpcName(Clone)#2");
+        // Next to him (FindNpcPointHandle's free cell, within Goto's range), then the talk: NpcTalk(id, "100") clears the target.
+        Until(() => DisplayMap.mLastFindTargetName == string.Empty && DisplayMap.mTarget.mState == 0);
+        Assert.True(Math.Abs(chr.X - second.X) <= 3 && Math.Abs(chr.Y - second.Y) <= 3);
+        Assert.Contains("\"" + chr.X + "," + chr.Y + "\"", Commands.Show(Coordinate));
+
+        // The NPC map again (the walk to the NPC closed it), a tap on the free cell 27,8: the wall stands between him and it.
+        Assert.False(map.Walkable(24, 8));
+        OpenNpcMap();
         int refused = 0;
         Action<object> onRefused = p => refused++;
         InterClientEvent.INTER_WALK_RES += onRefused;
@@ -94,84 +139,32 @@ public class MoveJobsTests : PlayerScene
         {
             InterClientEvent.INTER_WALK_RES -= onRefused;
         }
-    }
 
-    [Fact]
-    public void The_mini_map_folds_and_its_npc_map_lists_the_npcs_and_a_tap_on_one_walks_the_hero_to_him_and_talks()
-    {
-        EnterWorld();
-        Character chr = mHost.World.Find("c1w_tester", "行者");
-        // The mini map folds and unfolds.
-        Do("send " + Login + "/LittleMap packUpMap");
-        Assert.Contains("UISprite: 06b", Commands.Show(Login + "/LittleMap/packUpButtonBg"));
-        Do("send " + Login + "/LittleMap packUpMap");
-        Assert.Contains("UISprite: 05b", Commands.Show(Login + "/LittleMap/packUpButtonBg"));
-        OpenNpcMap();
-        string list = Commands.Show(NpcMapPanel + "/mNpcNameList");
-        foreach (MapObject npc in mHost.World.Map.Npcs)
-        {
-            Assert.Contains("nameLab  UILabel: \"" + npc.Name + "\"", list);
-        }
-        MapObject second = mHost.World.Map.Npcs[1];
-        Assert.Contains("mNpcName(Clone)#2\n    nameLab  UILabel: \"" + second.Name + "\"", list.Replace("\r", ""));
-
-        Do("send " + NpcMapPanel + " GotoFindTarget " + NpcMapPanel + "/mNpcNameList/mNpcName(Clone)#2");
-        // Next to him (FindNpcPointHandle's free cell, within Goto's range), then the talk: NpcTalk(id, "100") clears the target.
-        Until(() => DisplayMap.mLastFindTargetName == string.Empty && DisplayMap.mTarget.mState == 0);
-        Assert.True(Math.Abs(chr.X - second.X) <= 3 && Math.Abs(chr.Y - second.Y) <= 3);
-        Assert.Contains("\"" + chr.X + "," + chr.Y + "\"", Commands.Show(Coordinate));
-    }
-
-    [Fact]
-    public void A_route_to_a_map_no_connection_leads_to_starts_no_walk_and_one_to_the_second_map_goes_through_the_connection_and_the_mini_map_names_it()
-    {
-        EnterWorld();
-        Character chr = mHost.World.Find("c1w_tester", "行者");
-        MapConn conn = mHost.World.Map.Conns[0];
-        MapData second = mHost.World.MapById(conn.DesMapId);
-        OpenNpcMap();
+        // The world map: a route to a map no connection leads to starts no walk.
+        MapConn conn = map.Conns[0];
+        MapData next = mHost.World.MapById(conn.DesMapId);
+        int x = chr.X;
+        int y = chr.Y;
         Do("send " + NpcMapPanel + " ClickWorldMap");
         Do("send " + NpcMapPanel + " LoadMapFile " + NpcMapPanel + "/mWorldBoxColGo/" + Const.MAP_BQWC);
         Engine.RunFor(0.5f);
         Do("tap 500 280" + TapMap);
         Engine.RunFor(1f);
         Assert.Null(mHost.World.MapById(Const.MAP_BQWC));
-        Assert.Equal((null, mHost.World.Map.StartX, mHost.World.Map.StartY), (chr.MapId, chr.X, chr.Y));
+        Assert.Equal((null, x, y), (chr.MapId, chr.X, chr.Y));
         Assert.Equal(0, DisplayMap.mTarget.mState);
 
-        // The mini map names the second map once he is there.
+        // One to the second map goes through the connection; the mini map names the second map once he is there.
         Do("send " + NpcMapPanel + " ClickWorldMap");
-        Do("send " + NpcMapPanel + " LoadMapFile " + NpcMapPanel + "/mWorldBoxColGo/" + second.File);
+        Do("send " + NpcMapPanel + " LoadMapFile " + NpcMapPanel + "/mWorldBoxColGo/" + next.File);
         Engine.RunFor(0.5f);
         Do("tap 500 280" + TapMap);
 
-        Until(Login + "/LittleMap/Label_MapName", "\"" + second.Name + "\"");
+        Until(Login + "/LittleMap/Label_MapName", "\"" + next.Name + "\"");
         Until(Coordinate, "\"" + conn.DesX + "," + conn.DesY + "\"");
-        Assert.Equal((second.Id, conn.DesX, conn.DesY), (chr.MapId, chr.X, chr.Y));
-        Assert.Equal(second.Id, Global.mInterClient.mMap.mMap_ID);
-        Assert.Equal(second.Blocked, DisplayMap.mBlockData);
-    }
-
-    [Fact]
-    public void Another_player_appears_walks_and_leaves()
-    {
-        EnterWorld();
-        mHost.World.CreateCharacter("other", "旁人", 101, 201);
-        MapData map = mHost.World.Map;
-        using (OtherPlayer other = new OtherPlayer(mGamePort, mHost.Sessions.Issue("other"), "旁人"))
-        {
-            Until(() => Commands.Show("Game/otherPlayerParent").Contains("\"旁人\""));
-            Character chr = mHost.World.Online("旁人");
-            DisplayObjectPlayer shown = (DisplayObjectPlayer)DisplayMap.mLayerMid.find_object(chr.Id);
-            Assert.Equal((map.StartX, map.StartY), (shown.mLogicPositionX, shown.mLogicPositionY));
-            // His details, asked with InfoPlayer when he appeared.
-            Until(() => Global.mInterClient.mMap.mMiniGhosts.ContainsKey(chr.Id));
-            Assert.Equal(("旁人", 101), (Global.mInterClient.mMap.mMiniGhosts[chr.Id].mName, Global.mInterClient.mMap.mMiniGhosts[chr.Id].mGhostJob));
-
-            other.SlowWalk(2, map.StartX + 1, map.StartY);
-            Until(() => shown.mLogicPositionX == map.StartX + 1 && shown.mLogicPositionY == map.StartY);
-        }
-        Until(() => !Commands.Show("Game/otherPlayerParent").Contains("\"旁人\""));
+        Assert.Equal((next.Id, conn.DesX, conn.DesY), (chr.MapId, chr.X, chr.Y));
+        Assert.Equal(next.Id, Global.mInterClient.mMap.mMap_ID);
+        Assert.Equal(next.Blocked, DisplayMap.mBlockData);
     }
 
     private void OpenNpcMap()
@@ -181,6 +174,11 @@ public class MoveJobsTests : PlayerScene
         Until(() => Shown(NpcMapPanel + "/mMapList/ItemPanel"));
     }
 
+    // How many of the client's messages (alerts among them) hold the text.
+    private int Alerts(string text)
+    {
+        return mUI._ChatMessage.AllRecieveMessage.Count(m => m.Contains(text));
+    }
 
     // Another player's game client, as bare as the server stand-in needs: frames as InterClient.SendMsg writes them.
     private sealed class OtherPlayer : IDisposable
