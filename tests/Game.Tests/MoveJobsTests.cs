@@ -19,6 +19,7 @@ public class MoveJobsTests : PlayerScene
     // The NPC map's map: the shipped mini map (30x24) drawn 666x533 from x 58 in the panel; screen points of cell centres.
     private const string TapMap = " " + NpcMapPanel + "/mMapList/mNpcMapPref(Clone) ClickNpcMap";
     private const string NoWalk = "此区域无法移动";
+    private const string NoRoute = "无法到达指定地点";
 
     public MoveJobsTests()
     {
@@ -119,9 +120,11 @@ public class MoveJobsTests : PlayerScene
         // Next to him (FindNpcPointHandle's free cell, within Goto's range), then the talk: NpcTalk(id, "100") clears the target.
         Until(() => DisplayMap.mLastFindTargetName == string.Empty && DisplayMap.mTarget.mState == 0);
         Assert.True(Math.Abs(chr.X - second.X) <= 3 && Math.Abs(chr.Y - second.Y) <= 3);
-        Assert.Contains("\"" + chr.X + "," + chr.Y + "\"", Commands.Show(Coordinate));
+        Until(Coordinate, "\"" + chr.X + "," + chr.Y + "\"");
+        // His dialog (its opening closes the NPC map).
+        Until("UI/_dialogController/mNameLabel", "\"" + second.Name + "\"");
 
-        // The NPC map again (the walk to the NPC closed it), a tap on the free cell 27,8: the wall stands between him and it.
+        // The NPC map again, a tap on the free cell 27,8: the wall stands between him and it.
         Assert.False(map.Walkable(24, 8));
         OpenNpcMap();
         int refused = 0;
@@ -140,7 +143,7 @@ public class MoveJobsTests : PlayerScene
             InterClientEvent.INTER_WALK_RES -= onRefused;
         }
 
-        // The world map: a route to a map no connection leads to starts no walk.
+        // The world map: a route to a map no connection leads to is refused there and then, no walk.
         MapConn conn = map.Conns[0];
         MapData next = mHost.World.MapById(conn.DesMapId);
         int x = chr.X;
@@ -148,8 +151,9 @@ public class MoveJobsTests : PlayerScene
         Do("send " + NpcMapPanel + " ClickWorldMap");
         Do("send " + NpcMapPanel + " LoadMapFile " + NpcMapPanel + "/mWorldBoxColGo/" + Const.MAP_BQWC);
         Engine.RunFor(0.5f);
+        alerts = Alerts(NoRoute);
         Do("tap 500 280" + TapMap);
-        Engine.RunFor(1f);
+        Until(() => Alerts(NoRoute) > alerts);
         Assert.Null(mHost.World.MapById(Const.MAP_BQWC));
         Assert.Equal((null, x, y), (chr.MapId, chr.X, chr.Y));
         Assert.Equal(0, DisplayMap.mTarget.mState);
