@@ -23,7 +23,8 @@ namespace Player
             // starts once and its first map is the first, a disconnect in the world leaves the automatic login on, the
             // files loaded are not asked again, a task link followed leaves the task trace on (the new character's task
             // would walk him off on entering), a fight or the hook leaves the fight's state on, each scene's UI hub adds
-            // its handlers to the client's events (the earlier scenes' handlers would act on the statics too).
+            // its handlers to the client's events (the earlier scenes' handlers would act on the statics too), a
+            // new-function tip or the other player's panel left showing keeps the hook button hidden.
             GarteRel.GarteRelEvent.ENTERGAMEOK = null;
             foreach (FieldInfo handlers in typeof(InterMsg.InterClientEvent).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
                 if (typeof(Delegate).IsAssignableFrom(handlers.FieldType))
@@ -44,6 +45,8 @@ namespace Player
             DisplayMap.mMonTarget = 0;
             XmlDataParse.mIsGetTask = false;
             XmlDataParse.mIsFirstOpenTask = true;
+            NewFunctionTip.NewFunctionStat = NewFunctionTip.MyEnum.Out;
+            OtherPlayerStatus.OtherPlayerStat = OtherPlayerStatus.OtherPlayerStatEnum.Out;
             Application.dataPath = AppContext.BaseDirectory;
             Application.streamingAssetsPath = assetsPath;
             Application.persistentDataPath = dataPath;
