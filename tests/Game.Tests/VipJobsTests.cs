@@ -8,10 +8,8 @@ using Xunit;
 
 // VIP, recharge and the paid-gift panels, through the Player's scene and the server stand-in: each panel opens from
 // its button and shows its state read from the character's recharge total. Payment goes to the phone SDK, whose
-// billing answers unpaid, so from the Player the total stays 0; a test's own call on the stand-in sets it. The panels
-// that share a start are one chain: the recharge panel and the first charge gifts; the purchases with vcoin (VIP time,
-// the super value gift, the fund); the gifts read from the recharge total (9U, script channel gift, seven-day
-// recharge, recharge activity, artifact), each refused before its total is reached and claimed once it is.
+// billing answers unpaid, so from the Player the total stays 0; a test's own call on the stand-in sets it. One test a
+// panel: its refusals before the total (or the vcoin) is there, then its claim or purchase once it is.
 [Collection("InterClientEvent")]
 public class VipJobsTests : PlayerScene
 {
@@ -25,7 +23,7 @@ public class VipJobsTests : PlayerScene
     }
 
     [Fact]
-    public void The_VIP_panel_shows_no_VIP_and_refuses_a_purchase_without_vcoin_and_a_recharge_total_raises_the_VIP_level_and_its_vcoin_buys_VIP_time_then_the_super_value_gift_once_and_the_fund_that_pays_its_day_in_bound_vcoin_once()
+    public void The_VIP_panel_shows_no_VIP_and_refuses_a_purchase_without_vcoin_and_a_recharge_total_raises_the_VIP_level_and_its_vcoin_buys_VIP_time()
     {
         EnterWorld();
         List<int> levels = new List<int>();
@@ -64,48 +62,10 @@ public class VipJobsTests : PlayerScene
         Assert.DoesNotContain("czButton", Commands.Show(BG + "/VIPPanel(Clone)"));
         Until(() => Global.mInterClient.mMainCharacter.mVCoin == 0);
         Assert.True(UIMsgReceive.VIPTIME > (GameWorld.VIP_DAYS - 1) * 86400);
-
-        // 超值礼包：元宝花完了买不了；又充 6 元的 60 元宝买下，只能买一次
-        const string cz = BG + "/chaozhiPanel(Clone)";
-        Do("send " + Login + "/LittleMap OpenChaozhilibao");
-        Until(cz, "Need  UILabel: \"60\"");
-        Assert.Contains("0_强效金创药", Commands.Show(cz));
-        Do("send " + cz + " LQ");
-        Handled();
-        Assert.Equal(0, mHost.World.CountItem(mChr, 10046));
-
-        mHost.World.SetRecharge(mChr, 106, 60);
-        Until(() => Global.mInterClient.mMainCharacter.mVCoin == 60);
-        Do("send " + cz + " LQ");
-        Until(() => ClientCount(10046) == 10 && Global.mInterClient.mMainCharacter.mVCoin == 0);
-        mHost.World.AddVcoin(mChr, 60);
-        Global.mInterClient.IconTalk("czhl", string.Empty, "lq1");
-        Handled();
-        Assert.Equal(60, mChr.Vcoin);
-
-        // 基金：那 60 元宝买不了；又充 280 元的元宝买下，当天的绑定元宝只领一次
-        const string jj = BG + "/JiJinPanel(Clone)";
-        OpenFromActivityPanel("jijin 133");
-        Until(jj + "/State", "您尚未购买烈火基金");
-        Do("send " + jj + " GouMai");
-        Handled();
-        Assert.Contains("您尚未购买烈火基金", Commands.Show(jj + "/State"));
-        Assert.Equal(60, mChr.Vcoin);
-
-        mHost.World.SetRecharge(mChr, 386, GameWorld.FUND_PRICE);
-        Do("send " + jj + " GouMai");
-        Until(jj + "/State", "您已经购买了烈火基金");
-        Assert.Contains("今日可领取: [00ff00]2800[-]", Commands.Show(jj + "/Remain"));
-        Do("send " + jj + " LingQu");
-        Until(jj + "/Remain", "今日可领取: [00ff00]0[-]");
-        Until(() => Global.mInterClient.mMainCharacter.mVCoinBind == 2800 && Global.mInterClient.mMainCharacter.mVCoin == 60);
-        Do("send " + jj + " LingQu");
-        Handled();
-        Assert.Equal(2800, mChr.VcoinBind);
     }
 
     [Fact]
-    public void The_recharge_panel_offers_the_amounts_and_a_tap_brings_no_coins_and_the_first_charge_gifts_are_unclaimable_unpaid_and_both_claim_into_the_bag_once_paid()
+    public void The_recharge_panel_offers_the_amounts_and_a_tap_brings_no_coins_and_its_accumulated_gift_is_refused_unpaid_and_claimed_once_the_total_is_reached()
     {
         EnterWorld();
         Do("send " + Login + "/GameCon/ChongZhiButton OnClick");
@@ -119,16 +79,30 @@ public class VipJobsTests : PlayerScene
         Do("send " + BG + "/BMPPanel(Clone)/CZGrid/Res_CZItem(Clone) chongzhi");
         // 累计充值礼包没达成：领取被拒
         Do("send " + BG + "/BMPPanel(Clone)/mCZLB LingQing");
+        Handled();
+        Assert.Equal(0, mChr.Recharge);
+        Assert.Equal(0, mChr.Vcoin);
+        Assert.Equal(0, Global.mInterClient.mMainCharacter.mVCoin);
+        Assert.Empty(mChr.Claimed);
 
+        // 测试给的累计充值：领到第一档，面板接着是下一档
+        mHost.World.SetRecharge(mChr, 100, 1000);
+        Do("send " + BG + "/BMPPanel(Clone)/mCZLB LingQing");
+        Until(BG + "/BMPPanel(Clone)/mCZLB", "Needed1  UILabel: \"400\"");
+        Assert.Contains("LeiJi  UILabel: \"100\"", Commands.Show(BG + "/BMPPanel(Clone)/mCZLB"));
+        Until(() => ClientCount(10049) == 5 && ClientCount(20003) == 1);
+    }
+
+    [Fact]
+    public void The_first_charge_gifts_are_unclaimable_unpaid_and_claimed_into_the_bag_once_paid()
+    {
+        EnterWorld();
         const string sc = BG + "/shouchongPanel(Clone)";
         Do("send " + Login + "/LittleMap OpenShouchonglibao");
         Until(sc + "/Gift3", "lingqu_b");
         Assert.Contains("太阳水", Commands.Show(sc + "/Gift1"));
         Do("send " + sc + " LQ1");
         Handled();
-        Assert.Equal(0, mChr.Recharge);
-        Assert.Equal(0, mChr.Vcoin);
-        Assert.Equal(0, Global.mInterClient.mMainCharacter.mVCoin);
         Assert.Empty(mChr.Claimed);
         Assert.Equal(0, mHost.World.CountItem(mChr, 10048));
 
@@ -137,25 +111,79 @@ public class VipJobsTests : PlayerScene
         Until(sc + "/Gift1", "YiLingQu");
         Assert.Equal(5, mHost.World.CountItem(mChr, 10048));
         Until(() => ClientCount(10048) == 5);
-        // 领过的不能再领（之后又打开的充值面板的回答到了，它就处理过了）
+        // 领过的不能再领
         Do("send " + sc + " LQ1");
-
-        Do("send " + Login + "/GameCon/ChongZhiButton OnClick");
-        Until(BG + "/BMPPanel(Clone)/mCZLB", "LeiJi  UILabel: \"1\"");
+        Handled();
         Assert.Equal(5, mHost.World.CountItem(mChr, 10048));
-        // 测试给的累计充值：领到第一档，面板接着是下一档
-        mHost.World.SetRecharge(mChr, 100, 990);
-        Do("send " + BG + "/BMPPanel(Clone)/mCZLB LingQing");
-        Until(BG + "/BMPPanel(Clone)/mCZLB", "Needed1  UILabel: \"400\"");
-        Assert.Contains("LeiJi  UILabel: \"100\"", Commands.Show(BG + "/BMPPanel(Clone)/mCZLB"));
-        Until(() => ClientCount(10049) == 5 && ClientCount(20003) == 1);
     }
 
     [Fact]
-    public void The_recharge_total_gifts_are_refused_before_their_total_and_claimed_once_it_is_reached_9U_script_channel_seven_day_recharge_activity_and_artifact()
+    public void A_script_channel_gift_lists_its_items_and_is_claimed_once_the_total_is_reached()
     {
         EnterWorld();
-        // 9U 会员礼包：累计充值 10 元
+        const string zgbq = BG + "/ZGBQ(Clone)";
+        OpenFromActivityPanel("zhuguangbaoqi 120");
+        string panel = Until(zgbq, "Money  UILabel: \"18\"");
+        Assert.Equal(3, panel.Split('\n').Count(l => l.Trim() == "ItemPrefab(Clone)" || l.Trim().StartsWith("ItemPrefab(Clone)#")));
+        Do("send " + zgbq + " LQ");
+        Handled();
+        Assert.Equal(0, mHost.World.CountItem(mChr, 10048));
+
+        int stones = ClientCount(19016);            // 新角色带着强化石（熔炉）
+        mHost.World.SetRecharge(mChr, 18, 180);
+        Do("send " + zgbq + " LQ");
+        Until(() => ClientCount(10048) == 1 && ClientCount(19016) == stones + 1);
+        Assert.Contains("zgbq 2", mChr.Claimed);
+    }
+
+    [Fact]
+    public void The_seven_day_recharge_gifts_follow_the_total_and_a_claimed_day_shows_claimed()
+    {
+        EnterWorld();
+        const string cz = BG + "/7DayChongzhi(Clone)";
+        mHost.World.SetRecharge(mChr, 30, 300);
+        OpenFromActivityPanel("qirichongzhidali 150");
+        string panel = Until(cz, "mValueLab  UILabel: \"30\"");
+        Assert.Equal(2, panel.Split('\n').Count(l => l.Contains("m_LqStateSp  UISprite: lingqu_a")));
+        Assert.Contains("m_LqStateSp  UISprite: lingqu_b", Commands.Show(cz + "/mClipPanelTran/mItem(Clone)#3"));
+        Do("send " + cz + "/mClipPanelTran/mItem(Clone)#2 LingQu");
+        Until(cz + "/mClipPanelTran/mItem(Clone)#2", "yilingqu");
+        Until(() => ClientCount(10049) == 2);
+        // 没达成的一天：服务器不给
+        Global.mInterClient.IconTalk("qtcz", string.Empty, "3");
+        Handled();
+        Assert.Equal(0, mHost.World.CountItem(mChr, 10053));
+        Assert.DoesNotContain("qtcz 3", mChr.Claimed);
+    }
+
+    [Fact]
+    public void The_super_value_gift_is_bought_with_vcoin_once()
+    {
+        EnterWorld();
+        const string cz = BG + "/chaozhiPanel(Clone)";
+        Do("send " + Login + "/LittleMap OpenChaozhilibao");
+        Until(cz, "Need  UILabel: \"60\"");
+        Assert.Contains("0_强效金创药", Commands.Show(cz));
+        // 没有元宝买不了
+        Do("send " + cz + " LQ");
+        Handled();
+        Assert.Equal(0, mHost.World.CountItem(mChr, 10046));
+
+        mHost.World.SetRecharge(mChr, 6, 60);
+        Until(() => Global.mInterClient.mMainCharacter.mVCoin == 60);
+        Do("send " + cz + " LQ");
+        Until(() => ClientCount(10046) == 10 && Global.mInterClient.mMainCharacter.mVCoin == 0);
+        // 只能买一次
+        mHost.World.AddVcoin(mChr, 60);
+        Global.mInterClient.IconTalk("czhl", string.Empty, "lq1");
+        Handled();
+        Assert.Equal(60, mChr.Vcoin);
+    }
+
+    [Fact]
+    public void The_9U_gift_is_claimed_once_the_total_is_reached()
+    {
+        EnterWorld();
         const string jy = BG + "/9UGiftPanel(Clone)";
         OpenFromActivityPanel("jiuyouhuiyuan");
         Until(jy + "/GiftGrid/lq1", "累计充值10元");
@@ -168,46 +196,51 @@ public class VipJobsTests : PlayerScene
         Do("send " + jy + " LingQu_Click " + jy + "/GiftGrid/lq1/LQButton");
         Until(jy + "/GiftGrid/lq1", "YLQ");
         Until(() => ClientCount(10047) == 10);
+    }
 
-        // 脚本礼包：累计充值 18 元
-        const string zgbq = BG + "/ZGBQ(Clone)";
-        OpenFromActivityPanel("zhuguangbaoqi 120");
-        string panel = Until(zgbq, "Money  UILabel: \"18\"");
-        Assert.Equal(3, panel.Split('\n').Count(l => l.Trim() == "ItemPrefab(Clone)" || l.Trim().StartsWith("ItemPrefab(Clone)#")));
-        Do("send " + zgbq + " LQ");
+    [Fact]
+    public void The_fund_is_bought_with_vcoin_and_pays_its_day_in_bound_vcoin_once()
+    {
+        EnterWorld();
+        const string jj = BG + "/JiJinPanel(Clone)";
+        // 60 元宝买不了基金，也不被扣
+        mHost.World.AddVcoin(mChr, 60);
+        OpenFromActivityPanel("jijin 133");
+        Until(jj + "/State", "您尚未购买烈火基金");
+        Do("send " + jj + " GouMai");
         Handled();
-        Assert.Equal(0, mHost.World.CountItem(mChr, 10048));
+        Assert.Contains("您尚未购买烈火基金", Commands.Show(jj + "/State"));
+        Assert.Equal(60, mChr.Vcoin);
 
-        int stones = ClientCount(19016);            // 新角色带着强化石（熔炉）
-        mHost.World.SetRecharge(mChr, 18, 80);
-        Do("send " + zgbq + " LQ");
-        Until(() => ClientCount(10048) == 1 && ClientCount(19016) == stones + 1);
-        Assert.Contains("zgbq 2", mChr.Claimed);
+        mHost.World.SetRecharge(mChr, 280, GameWorld.FUND_PRICE);
+        Do("send " + jj + " GouMai");
+        Until(jj + "/State", "您已经购买了烈火基金");
+        Assert.Contains("今日可领取: [00ff00]2800[-]", Commands.Show(jj + "/Remain"));
+        Do("send " + jj + " LingQu");
+        Until(jj + "/Remain", "今日可领取: [00ff00]0[-]");
+        Until(() => Global.mInterClient.mMainCharacter.mVCoinBind == 2800 && Global.mInterClient.mMainCharacter.mVCoin == 60);
+        Do("send " + jj + " LingQu");
+        Handled();
+        Assert.Equal(2800, mChr.VcoinBind);
+    }
 
-        // 七日充值：累计 30 元，前两天可领
-        const string cz = BG + "/7DayChongzhi(Clone)";
-        mHost.World.SetRecharge(mChr, 30, 120);
-        OpenFromActivityPanel("qirichongzhidali 150");
-        panel = Until(cz, "mValueLab  UILabel: \"30\"");
-        Assert.Equal(2, panel.Split('\n').Count(l => l.Contains("m_LqStateSp  UISprite: lingqu_a")));
-        Assert.Contains("m_LqStateSp  UISprite: lingqu_b", Commands.Show(cz + "/mClipPanelTran/mItem(Clone)#3"));
-        Do("send " + cz + "/mClipPanelTran/mItem(Clone)#2 LingQu");
-        Until(cz + "/mClipPanelTran/mItem(Clone)#2", "yilingqu");
-        Until(() => ClientCount(10049) == 2);
-        // 没达成的一天：服务器不给（之后充值活动的回答到了，它就处理过了）
-        Global.mInterClient.IconTalk("qtcz", string.Empty, "3");
-
-        // 充值活动：累计 30 元，第一档达成，第二档没有
+    [Fact]
+    public void The_recharge_activity_shows_each_tier_reached_or_not()
+    {
+        EnterWorld();
         const string ra = BG + "/rechargeActivity(Clone)";
+        mHost.World.SetRecharge(mChr, 30, 300);
         OpenFromActivityPanel("czhd 134");
         Until(ra + "/TagsItemGrid", "mTitle  UILabel: \"已达成\"");
-        Assert.Equal(0, mHost.World.CountItem(mChr, 10053));
-        Assert.DoesNotContain("qtcz 3", mChr.Claimed);
         Assert.Contains("ButtonName  UILabel: \"累计充值98元\"", Commands.Show(ra + "/ButtonItemsGrid"));
         Do("send " + ra + " Click_TagButton 2");
         Until(ra + "/TagsItemGrid", "mTitle  UILabel: \"未达成\"");
+    }
 
-        // 神器神甲：累计 30 元还不够第一档（68 元）
+    [Fact]
+    public void The_artifact_panel_lists_its_tiers_and_claims_the_selected_one_once_the_total_is_reached()
+    {
+        EnterWorld();
         const string sq = BG + "/SQSJPanel(Clone)";
         OpenFromActivityPanel("huangjinwuqi 120");
         Until(sq + "/Left", "LeftButton1");
@@ -218,7 +251,7 @@ public class VipJobsTests : PlayerScene
         Assert.Equal(0, mHost.World.CountItem(mChr, 20003));
 
         // 测试给的累计充值：第一档有了领取按钮，第二档还没有
-        mHost.World.SetRecharge(mChr, 68, 380);
+        mHost.World.SetRecharge(mChr, 68, 680);
         Do("send " + sq + "/Left/LeftButton1 OnClick");
         Do("send " + sq + "/Left/LeftButton0 OnClick");
         Until(sq + "/Right", "BuyButton");
