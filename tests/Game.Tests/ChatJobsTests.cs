@@ -66,16 +66,13 @@ public class ChatJobsTests : PlayerScene
     }
 
     [Fact]
-    public void The_ranking_lists_the_characters_by_level_its_job_tab_only_that_job_and_a_row_adds_a_friend_who_moves_to_the_black_list_oneself_a_name_no_one_has_or_a_stranger_being_no_change_and_leads_to_private_chat()
+    public void The_ranking_lists_the_characters_by_level_its_job_tab_only_that_job_and_a_row_leads_to_private_chat()
     {
         mHost.World.CreateCharacter("third", "丙", 100, 200);
         mHost.World.SetLevel("丙", 30);
         mHost.World.SetLevel(Other, 15);
         mHost.World.SetLevel(Hero, 20);
         EnterWorld();
-        Global.mInterClient.FriendChange(Hero, 100);
-        Global.mInterClient.FriendChange("无名", 100);
-        Global.mInterClient.FriendChange(Other, -1);
         Do("send UI/mShortcutBar/Items/RankingButton OnClick");
 
         Until(Ranking + "/rankItem/3_乙", "label4  UILabel: \"15\"");
@@ -86,12 +83,24 @@ public class ChatJobsTests : PlayerScene
         Until(() => !Commands.Show(Ranking + "/rankItem").Contains("丙"));
         Assert.DoesNotContain("2_", Commands.Show(Ranking + "/rankItem"));
 
-        // A row's friend, then its private chat: the chat panel, addressed to him.
-        Do("send " + Ranking + "/rankItem/1_乙 OnClick");
-        Do("send " + Ranking + " AddFriend");
+        // A row's private chat: the chat panel, addressed to him.
         Do("send " + Ranking + "/rankItem/1_乙 OnClick");
         Do("send " + Ranking + " PrivateChat");
         Until(ChatPanel + "/input", "\"/乙 \"");
+    }
+
+    [Fact]
+    public void A_friend_added_from_the_ranking_moves_to_the_black_list_and_oneself_a_name_no_one_has_or_a_stranger_is_no_change()
+    {
+        mHost.World.SetLevel(Hero, 20);
+        EnterWorld();
+        Global.mInterClient.FriendChange(Hero, 100);
+        Global.mInterClient.FriendChange("无名", 100);
+        Global.mInterClient.FriendChange(Other, -1);
+        Do("send UI/mShortcutBar/Items/RankingButton OnClick");
+        Until(Ranking + "/rankItem", "2_乙");
+        Do("send " + Ranking + "/rankItem/2_乙 OnClick");
+        Do("send " + Ranking + " AddFriend");
         Do("send " + Ranking + " CloseRank");
         Do("send UI/mShortcutBar/Items/FriendsButton OnClick");
         Until(Friends + "/friendsItem", "1/乙");          // 不在线

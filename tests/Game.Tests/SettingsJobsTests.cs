@@ -8,7 +8,7 @@ using Xunit;
 // kept in PlayerPrefs; the operator's notice and alert on the main screen; the notices the server sends by itself (the
 // next function at a level, anti-addiction by play time); a dropped connection that reconnects into the world; the
 // refusals: a session the server closes, a reconnect that cannot reach the server. The main screen's tips share one
-// entry into the world, and so do the connection's cases, each starting where the one before ends.
+// entry into the world, and so do the lost connection's cases, each starting where the one before ends.
 [Collection("InterClientEvent")]
 public class SettingsJobsTests : PlayerScene
 {
@@ -111,7 +111,7 @@ public class SettingsJobsTests : PlayerScene
     }
 
     [Fact]
-    public void Dropped_connection_reconnects_a_game_server_gone_shows_the_no_network_tips_whose_buttons_reconnect_or_lead_back_to_the_login_panel_and_a_session_closed_by_the_server_shows_its_reason()
+    public void Dropped_connection_reconnects_a_game_server_gone_shows_the_no_network_tips_whose_buttons_reconnect_or_lead_back_to_the_login_panel()
     {
         EnterWorldWithTheHero();
 
@@ -150,8 +150,13 @@ public class SettingsJobsTests : PlayerScene
         mHost.Start(port);
         EnterWorldWithTheHero();
         Assert.Contains("mTextName  UILabel: \"" + Hero + "\"", Commands.Show("Game/Hero(Clone)/mTextName"));
+    }
 
-        // The session closed by the server: back to the login panel with its reason, no reconnect.
+    [Fact]
+    public void Session_closed_by_the_server_goes_back_to_the_login_panel_with_its_reason()
+    {
+        EnterWorldWithTheHero();
+
         Assert.True(mHost.World.Drop(Hero, "服务器维护"));
         Until(() => UI.loginPanel != null && UI._LoginController.mAuthenTips.activeSelf);
         Assert.Equal("服务器维护", UI._LoginController.tipsText.text);

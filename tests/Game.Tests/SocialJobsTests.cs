@@ -100,7 +100,7 @@ public class SocialJobsTests : PlayerScene
     }
 
     [Fact]
-    public void A_tap_on_the_other_hero_opens_his_panel_and_his_equipment_a_team_is_formed_by_his_invitation_and_left_and_the_hero_as_leader_invites_him_from_his_panel_hands_the_lead_over_and_is_kicked_out()
+    public void A_tap_on_the_other_hero_opens_his_panel_and_his_equipment()
     {
         mOther = OtherEnters(Other);
         EnterWorld();
@@ -113,7 +113,13 @@ public class SocialJobsTests : PlayerScene
         Character other = mHost.World.Find("other", Other);
         Assert.Contains("Label_Power  UILabel: \"" + (other.MaxHp + other.MaxMp + other.AttackMax * 10 + other.EquipAttr(mHost.World.ItemTable)[10]) + "\"",
             Commands.Show("UI/_BGController/OtherPlayerProperty(Clone)"));
+    }
 
+    [Fact]
+    public void A_team_is_formed_by_his_invitation_and_left_and_the_hero_as_leader_invites_him_from_his_panel_hands_the_lead_over_and_is_kicked_out()
+    {
+        mOther = OtherEnters(Other);
+        EnterWorld();
         // His invitation: the hero agrees on the invite panel, then leaves.
         Do("send UI/mShortcutBar/Items/TeamButton OnClick");
         Until(() => mUI.teamPanel != null);
