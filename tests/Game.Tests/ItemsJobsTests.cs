@@ -5,8 +5,8 @@ using UnityEngine;
 using Xunit;
 
 // The items jobs through the Player's scene and the server stand-in: the bag (listing, move by drag, split, sort, a
-// potion used), equipping, item tips, attributes and rebirth, the depot and the treasure depot; each test goes through
-// a job with the refusals it rests on (a bound item dropped, a full depot or bag, rebirth below its level, equipment
+// potion used), equipping, item tips, attributes and rebirth, the depot and the treasure depot; one test a job, with
+// the refusals it rests on (a bound item dropped, a full depot or bag, rebirth below its level, equipment
 // above it).
 [Collection("InterClientEvent")]
 public class ItemsJobsTests : PlayerScene
@@ -26,9 +26,8 @@ public class ItemsJobsTests : PlayerScene
     }
 
     [Fact]
-    public void The_bag_lists_the_server_s_items_and_moves_splits_sorts_them_there_a_potion_used_restores_hp_and_a_bound_item_is_not_dropped()
+    public void The_bag_lists_the_server_s_items_and_moves_splits_sorts_them_there_and_a_bound_item_is_not_dropped()
     {
-        mChr.Hp = 10;
         EnterWorld();
         OpenBag();
         Assert.Contains("CoinLabel  UILabel: \"10000\"", Commands.Show(Bag));
@@ -48,13 +47,7 @@ public class ItemsJobsTests : PlayerScene
         Until(() => !mChr.Items.ContainsKey(15) && Count(0) == 20 && Has(9, 130001));
         Until(() => Global.mInterClient.mMainCharacter.mItems.Count == 10 && !Global.mInterClient.mMainCharacter.mItems.ContainsKey(15));
 
-        // Sorted, the bag holds the starting items where they began: a potion (金创药(小) at 0) used restores hp.
-        Tap(0);
-        Do("send " + Bag + " Use_Click");
-        Until(() => Global.mInterClient.mMainCharacter.mHp == 40);
-        Assert.Equal(19, mChr.Items[0].Count);
-
-        // The bound 鹿血 (3) is not dropped.
+        // Sorted, the bag holds the starting items where they began: the bound 鹿血 (3) is not dropped.
         Tap(3);
         Do("send " + Bag + " Discard_Click");
         Until("UI/_ChatMessage", "亲，绑定物品不能丢弃哦！");
@@ -71,7 +64,19 @@ public class ItemsJobsTests : PlayerScene
     }
 
     [Fact]
-    public void A_weapon_put_on_moves_to_its_slot_and_raises_the_attributes_and_a_tapped_item_s_tip_is_compared_with_it()
+    public void A_potion_used_from_the_bag_restores_hp()
+    {
+        mChr.Hp = 10;
+        EnterWorld();
+        OpenBag();
+        Tap(0);
+        Do("send " + Bag + " Use_Click");
+        Until(() => Global.mInterClient.mMainCharacter.mHp == 40);
+        Assert.Equal(19, mChr.Items[0].Count);
+    }
+
+    [Fact]
+    public void A_weapon_put_on_moves_to_its_slot_and_raises_the_attributes()
     {
         EnterWorld();
         Do("send UI/mShortcutBar/Items/RoleButton OnClick");
@@ -86,14 +91,6 @@ public class ItemsJobsTests : PlayerScene
         Assert.Contains("Label_Power  UILabel: \"108\"", Commands.Show(Role));
         Assert.True(Shown(Role + "/EquipGrid/-4"));
 
-        // Tapping the bronze sword (5) shows its tip, compared with the wooden one worn.
-        OpenBag();
-        Tap(5);
-        string tip = Until(Bag + "/ShowPanel/Label_name", "青铜剑");
-        Assert.Contains("物攻", tip);
-        Assert.Contains("需要等级: 5", tip);
-        Assert.Contains("已装备的道具", Until(Bag + "/ShowPanel/mLabel_name", "木剑"));
-
         // The bronze sword needs level 5: the level 1 character cannot put it on (seen once the ore's move, asked after
         // the refused requests, is answered); at level 5 it takes the wooden sword's place, which goes back to the bag
         // where the bronze one was.
@@ -105,8 +102,21 @@ public class ItemsJobsTests : PlayerScene
         mChr.Level = 5;
         Global.mInterClient.BagUseItem(5, 20002, 1);
         Until(() => Has(5, 20001) && Has(InterItem.ITEM_WEAPON_POSITION, 20002));
-        Do("send UI/mShortcutBar/Items/RoleButton OnClick");
         Until(Role + "/Label_DC", "5 - 12");
+    }
+
+    [Fact]
+    public void Tapping_an_item_shows_its_tip_compared_with_what_is_worn()
+    {
+        mHost.World.Exchange(mChr, 4, InterItem.ITEM_WEAPON_POSITION);
+        EnterWorld();
+        OpenBag();
+        // Tapping the bronze sword (5) shows its tip, compared with the wooden one worn.
+        Tap(5);
+        string tip = Until(Bag + "/ShowPanel/Label_name", "青铜剑");
+        Assert.Contains("物攻", tip);
+        Assert.Contains("需要等级: 5", tip);
+        Assert.Contains("已装备的道具", Until(Bag + "/ShowPanel/mLabel_name", "木剑"));
     }
 
     [Fact]
@@ -149,10 +159,9 @@ public class ItemsJobsTests : PlayerScene
     }
 
     [Fact]
-    public void The_treasure_depot_hands_its_items_to_the_bag_and_an_item_put_in_the_depot_comes_back_out_where_a_full_depot_or_bag_refuses()
+    public void The_treasure_depot_hands_its_items_to_the_bag()
     {
         Assert.True(mHost.World.GiveTreasure(mChr, 130011, 3));
-        FillDepot();
         EnterWorld();
         // What the treasure hunt panel's depot button (Bonus.BounsDepot) sends.
         Global.mUIReceive.SendMessage("uiToui", new GarteRel.Msgparam { msgType = UIMsgType.OPENBONUSDEPOT });
@@ -161,7 +170,13 @@ public class ItemsJobsTests : PlayerScene
         Do("send " + Bag + " GetBonusItem");
         Until(() => Has(10, 130011) && !mChr.Items.ContainsKey(Character.TREASURE_BEGIN));
         Until(() => !Shown(Bag + "/ItemPanel/Item0"));
+    }
 
+    [Fact]
+    public void An_item_put_in_the_depot_comes_back_out_where_a_full_depot_or_bag_refuses()
+    {
+        FillDepot();
+        EnterWorld();
         // The depot's first cell is its only free one: the 布衣 (6) put in goes there; then the full depot refuses
         // the next (the server's bag seen after the depot's two more cells are answered).
         OpenBag();
@@ -187,11 +202,11 @@ public class ItemsJobsTests : PlayerScene
         Until(() => Has(6, 30001) && !mChr.Items.ContainsKey(Character.DEPOT_BEGIN));
         Until(() => Cell(Character.DEPOT_BEGIN) == null);
 
-        // The bag filled up (it holds 11 items), the server gives nothing more, and the full bag refuses what is
+        // The bag filled up (it holds 10 items), the server gives nothing more, and the full bag refuses what is
         // taken out of the depot (the alert goes to the chat's messages; the bar below still shows the first).
-        Assert.True(mHost.World.GiveItem(mChr, 19027, 99 * 38, 0));
+        Assert.True(mHost.World.GiveItem(mChr, 19027, 99 * 39, 0));
         Assert.False(mHost.World.GiveItem(mChr, 19027, 1, 0));
-        Until(() => ClientCount(19027) == 99 * 38);
+        Until(() => ClientCount(19027) == 99 * 39);
         Tap(Character.DEPOT_BEGIN + 1);
         Do("send " + Bag + " PutToEquip");
         Until(() => mUI._ChatMessage.AllRecieveMessage.Contains("背包已满,无法取出"));

@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 // NPC talk, tasks, the NPC shop and the mall, and the campfire, through the Player's scene and the server stand-in; each
-// test goes through a job with its refusals (the tasks one after another, the shops' buying, selling and repairing).
+// test goes through one job with its refusals.
 [Collection("InterClientEvent")]
 public class NpcJobsTests : PlayerScene
 {
@@ -21,7 +21,7 @@ public class NpcJobsTests : PlayerScene
     }
 
     [Fact]
-    public void The_trace_leads_to_an_NPC_whose_dialog_link_takes_a_talk_task_rewarded_at_the_NPC_it_names_then_a_kill_task_counts_the_kills_and_is_handed_in_at_the_NPC_that_gave_it()
+    public void The_trace_leads_to_an_NPC_whose_dialog_shows_and_a_link_turns_the_page()
     {
         EnterWorld();
         // 新角色的任务：任务栏里的链接走到新手指导员跟前，他的对话
@@ -29,6 +29,18 @@ public class NpcJobsTests : PlayerScene
         Do("send Game/mLeftTaskHtml/Link0 OnClick");
         string first = Until(Dialog, "勇士，新手村需要你的帮助。");
         Assert.Contains("mNameLabel  UILabel: \"新手指导员\"", first);
+        Until(Dialog, "接受任务：拜见村长");
+        Do("send " + Dialog + "/mHtml/Link1 OnClick");
+        Until(Dialog, "村长有话要对你说，去拜见他。");
+    }
+
+    [Fact]
+    public void A_talk_task_is_taken_traced_and_rewarded_at_the_NPC_it_names()
+    {
+        EnterWorld();
+        // 新角色的任务：任务栏里的链接走到新手指导员跟前
+        Until("Game/mLeftTaskHtml", "拜见新手指导员");
+        Do("send Game/mLeftTaskHtml/Link0 OnClick");
         Until(Dialog, "接受任务：拜见村长");
         Do("send " + Dialog + "/mHtml/Link1 OnClick");
         // 对话里的链接接受任务：任务栏列出它，客户端接着去做：走到村长跟前，对话完成任务，奖励显示在对话里
@@ -42,15 +54,20 @@ public class NpcJobsTests : PlayerScene
         Assert.Equal(60, chr.Exp);
         Assert.Equal(2, mHost.World.CountItem(chr, 20002));
         Until(() => Global.mInterClient.mMainCharacter.mGameMoney == GameWorld.START_MONEY + 200);
+    }
 
-        // 回新手指导员那里接打怪任务
-        Do("send " + Dialog + " CloseDialog");
+    [Fact]
+    public void A_kill_task_counts_the_kills_and_is_handed_in_at_the_NPC_that_gave_it()
+    {
+        EnterWorld();
+        // 新手指导员那里接打怪任务
         ToNpc(4);
         Until(Dialog, "mNameLabel  UILabel: \"新手指导员\"");
         Until(Dialog, "接受任务：清理小鸡");
         Do("send " + Dialog + "/mHtml/Link0 OnClick");
         Until("Game/mLeftTaskHtml", "(0/2)");
         Do("send " + Dialog + " CloseDialog");
+        Character chr = mHost.World.Find("c1w_tester", "勇士");
         // 打死鸡 (打怪的一方报给任务)：一只时还没完成，两只时回新手指导员那里交
         mHost.World.TaskKill(chr, "鸡");
         Assert.DoesNotContain("回复", Until("Game/mLeftTaskHtml", "(1/2)"));
@@ -60,18 +77,25 @@ public class NpcJobsTests : PlayerScene
         Until(Dialog, "完成任务：清理小鸡");
         Do("send " + Dialog + "/mHtml/Link0 OnClick");
         Until(Dialog, "经验 +100");
-        Assert.Equal(GameWorld.START_MONEY + 200 + 500, chr.GameMoney);
+        Assert.Equal(GameWorld.START_MONEY + 500, chr.GameMoney);
         Assert.DoesNotContain("清理小鸡", Commands.Show("Game/mLeftTaskHtml"));
     }
 
     [Fact]
-    public void Buying_at_the_shop_NPC_takes_the_money_more_than_it_pays_for_is_refused_repairing_restores_a_worn_item_for_gold_selling_pays_a_third_of_the_price_and_a_mall_tab_lists_its_goods_and_vcoin_that_a_test_granted_buys_one()
+    public void Buying_at_the_shop_NPC_takes_the_money_and_puts_the_item_in_the_bag_and_more_than_the_money_pays_for_is_refused()
     {
         Character chr = mHost.World.Find("c1w_tester", "勇士");
-        GameServer.Item sword = chr.Items.Values.First(it => it.TypeId == 20001);
-        sword.Dura = 3;                         // 用旧了的木剑（价格 50）
-        sword.DuraMax = 10;
         EnterWorld();
+        // 武器店老板：钱不够的不卖 (药店的购买的回复到了以后看)
+        ToNpc(2);
+        Until(Dialog, "上好的兵器");
+        Do("send " + Dialog + "/mHtml/Link1 OnClick");
+        Until(Mall + "/mNpcShopItemList", "木剑");
+        Assert.Contains("凌风", Commands.Show(Mall + "/mNpcShopItemList"));
+        Buy("mNpcShopItemList/Item2", "6");       // 凌风 2000 金币一把
+        Until(() => Commands.Show("UI/Windows").Contains("金币不足，购买失败！"));
+        Do("send " + Mall + " CloseButton_Click");
+
         // 药店老板的 "购买物品"：钱拿走，东西放进背包
         ToNpc(1);
         Until(Dialog, "本店药品齐全");
@@ -84,31 +108,41 @@ public class NpcJobsTests : PlayerScene
         {
             Assert.Contains(Global.mInterClient.mMainCharacter.mItems.Values.Cast<InterItem>(), it => it.mTypeID == 10048 && it.mZipNum == 3);
         }
-        Do("send " + Mall + " CloseButton_Click");
+        Assert.Equal(GameWorld.START_MONEY - 300, chr.GameMoney);
+        Assert.Equal(0, mHost.World.CountItem(chr, 20003));
+    }
 
-        // 武器店老板：钱不够的不卖 (修理的回复到了以后看)；修理用旧了的木剑花金币
+    [Fact]
+    public void Repairing_at_the_weapon_shop_restores_a_worn_item_for_gold()
+    {
+        Character chr = mHost.World.Find("c1w_tester", "勇士");
+        GameServer.Item sword = chr.Items.Values.First(it => it.TypeId == 20001);
+        sword.Dura = 3;                         // 用旧了的木剑（价格 50）
+        sword.DuraMax = 10;
+        EnterWorld();
+        // 武器店老板：修理用旧了的木剑花金币
         ToNpc(2);
         Until(Dialog, "上好的兵器");
         Do("send " + Dialog + "/mHtml/Link1 OnClick");
         Until(Mall + "/mNpcShopItemList", "木剑");
-        Assert.Contains("凌风", Commands.Show(Mall + "/mNpcShopItemList"));
-        Buy("mNpcShopItemList/Item2", "6");       // 凌风 2000 金币一把
-        Until(() => Commands.Show("UI/Windows").Contains("金币不足，购买失败！"));
-
         Do("send " + Mall + " ShowRepairPanel");
         Assert.Contains("mRepairGoldLab  UILabel: \"9\"", Commands.Show(Mall + "/mRepairPanel"));
         Do("send " + Mall + " Repair");
-        Until(Mall + "/Coins", "GameMoney  UILabel: \"" + (GameWorld.START_MONEY - 300 - 9) + "\"");
+        Until(Mall + "/Coins", "GameMoney  UILabel: \"" + (GameWorld.START_MONEY - 9) + "\"");
         Assert.Equal(10, sword.Dura);
         lock (Global.mInterClient.mMainCharacter.mItems)
         {
             Assert.Contains(Global.mInterClient.mMainCharacter.mItems.Values.Cast<InterItem>(), it => it.mTypeID == 20001 && it.mDuration == 10);
         }
-        Assert.Equal(GameWorld.START_MONEY - 300 - 9, chr.GameMoney);
-        Assert.Equal(0, mHost.World.CountItem(chr, 20003));
-        Do("send " + Mall + " CloseButton_Click");
+        Assert.Equal(GameWorld.START_MONEY - 9, chr.GameMoney);
+    }
 
-        // 回药店老板那里，对话里的 "出售"：背包 (出售的样子)；点一格金创药(小)，出售框显示价钱，出售
+    [Fact]
+    public void Selling_at_the_shop_NPC_takes_the_item_and_pays_a_third_of_its_price()
+    {
+        Character chr = mHost.World.Find("c1w_tester", "勇士");
+        EnterWorld();
+        // 药店老板对话里的 "出售"：背包 (出售的样子)；点一格金创药(小)，出售框显示价钱，出售
         ToNpc(1);
         Until(Dialog, "本店药品齐全");
         Do("send " + Dialog + "/mHtml/Link2 OnClick");
@@ -118,10 +152,16 @@ public class NpcJobsTests : PlayerScene
         Until(Sell + "/SellPrice", "SellPrice  UILabel: \"3\"");
         Do("send " + Sell + " Sell_Click");
         Until(() => mHost.World.CountItem(chr, 10042) == 19);
-        Assert.Equal(GameWorld.START_MONEY - 300 - 9 + 3, chr.GameMoney);
+        Assert.Equal(GameWorld.START_MONEY + 3, chr.GameMoney);
         Until(Sell + "/ItemPanel", "TheLabel  UILabel: \"19\"");
-        Until(Sell, "CoinLabel  UILabel: \"" + (GameWorld.START_MONEY - 300 - 9 + 3) + "\"");
+        Until(Sell, "CoinLabel  UILabel: \"" + (GameWorld.START_MONEY + 3) + "\"");
+    }
 
+    [Fact]
+    public void A_mall_tab_lists_its_goods_and_vcoin_that_a_test_granted_buys_one()
+    {
+        Character chr = mHost.World.Find("c1w_tester", "勇士");
+        EnterWorld();
         // 商城：一类货物，测试给的元宝买一样
         mHost.World.AddVcoin(chr, 100);
         Do("send UI/mShortcutBar/Items/MallButton OnClick");
