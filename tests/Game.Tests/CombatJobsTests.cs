@@ -35,7 +35,7 @@ public class CombatJobsTests : PlayerScene
     }
 
     [Fact]
-    public void The_attack_button_kills_the_nearest_monster_whose_item_a_full_bag_cannot_pick_up_and_one_with_a_free_cell_can_then_a_counter_attack_kills_the_hero_who_is_relived_at_the_town_point_with_full_HP()
+    public void The_attack_button_fights_the_nearest_monster_until_it_dies_and_leaves_its_item()
     {
         EnterAmongMonsters();
         Do("send " + Rotary + "/AttackButton OnClick");
@@ -45,7 +45,13 @@ public class CombatJobsTests : PlayerScene
         Until(() => Ghosts(503).Count() == 1 && DisplayMap.mTarget.AttackTarget == null);
         Assert.True(mHero.Hp < mHero.MaxHp);
         Until(() => Global.mInterClient.mMainCharacter.mHp == mHero.Hp);
+    }
 
+    [Fact]
+    public void A_full_bag_cannot_pick_up_the_dropped_item_and_with_a_free_cell_the_pick_up_button_brings_it_into_the_bag()
+    {
+        EnterAmongMonsters();
+        KillOne();
         // A full bag: the pick-up button refuses.
         InterGhost item = Ghosts(503).Single();
         int before = BagCount(item.mCloth);
@@ -73,8 +79,12 @@ public class CombatJobsTests : PlayerScene
         Until(() => Ghosts(503).Count() == 0 && BagCount(item.mCloth) == before + 1);
         Assert.Empty(mHost.World.GroundItems);
         Assert.Equal(before + 1, mHost.World.CountItem(mHero, item.mCloth));
+    }
 
-        // The next monster's counter-attack kills the hero.
+    [Fact]
+    public void A_counter_attack_kills_the_hero_who_is_relived_at_the_town_point_with_full_HP()
+    {
+        EnterAmongMonsters();
         mHero.Hp = 1;
         System.Collections.Generic.Dictionary<object, object> moved = null;
         System.Action<object> forceMove = p => moved = (System.Collections.Generic.Dictionary<object, object>)p;
@@ -96,7 +106,7 @@ public class CombatJobsTests : PlayerScene
     }
 
     [Fact]
-    public void A_skill_put_on_the_wheel_from_the_skill_panel_is_cast_and_spends_MP_until_not_enough_MP_casts_nothing_and_the_attack_mode_button_changes_the_mode_shown_on_the_left_top()
+    public void A_skill_put_on_the_wheel_from_the_skill_panel_is_cast_and_spends_MP_until_not_enough_MP_casts_nothing()
     {
         EnterAmongMonsters();
         PutFireballOnTheWheel();
@@ -109,18 +119,23 @@ public class CombatJobsTests : PlayerScene
         Until(() => mHost.World.Map.Monsters.Count == mMonsters - 1 && DisplayMap.mTarget.AttackTarget == null);
         int mp = Global.mInterClient.mMainCharacter.mMp;
         Assert.True(mp < SkillDef.All[FIREBALL].Cost(0));
+        // Not enough MP: the tap ends at the alert (RotaryButton.ClickHander), before anything is sent.
         int alerts = Alerts(NoMp);
         Do("send " + Wheel1 + " ClickHander");
         Until(() => Alerts(NoMp) > alerts);
+        Assert.Null(DisplayMap.mTarget.AttackTarget);
+        Assert.Equal(mp, mHero.Mp);
+        Assert.Equal(mMonsters - 1, mHost.World.Map.Monsters.Count);
+    }
 
-        // The attack mode: its answer comes after any cast the refused tap asked for.
+    [Fact]
+    public void The_attack_mode_button_changes_the_mode_shown_on_the_left_top()
+    {
+        EnterAmongMonsters();
         Do("send Main Camera/_LeftTopController modeButton 5.PeaceButton");
         Until("Main Camera/_LeftTopController/PeaceMode", "heping");
         Assert.Equal((int)AttackMode.ATTACKMODE_PEACE, mHero.AttackMode);
         Assert.Equal((int)AttackMode.ATTACKMODE_PEACE, Global.mInterClient.mMainCharacter.mAttackMode);
-        Assert.Null(DisplayMap.mTarget.AttackTarget);
-        Assert.Equal(mp, mHero.Mp);
-        Assert.Equal(mMonsters - 1, mHost.World.Map.Monsters.Count);
     }
 
     [Fact]
@@ -154,6 +169,12 @@ public class CombatJobsTests : PlayerScene
         Until(() => Ghosts(502).Count() == mMonsters);
         // Displayed too (the map's others come one a frame): the nearest three, that the attack button picks from.
         Until(() => DisplayMap.mLayerMid.mObjs.OfType<DisplayObjectPlayer>().Count(p => p.mObjectType == 502) >= 3);
+    }
+
+    private void KillOne()
+    {
+        Do("send " + Rotary + "/AttackButton OnClick");
+        Until(() => Ghosts(503).Count() == 1 && DisplayMap.mTarget.AttackTarget == null);
     }
 
     // The shortcut bar's skill button, the skill's 装备 button, then the wheel's first place.

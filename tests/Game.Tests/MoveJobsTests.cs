@@ -27,7 +27,7 @@ public class MoveJobsTests : PlayerScene
     }
 
     [Fact]
-    public void A_step_into_a_blocked_cell_is_refused_and_the_joystick_walks_and_runs_the_hero_and_the_mini_map_follows_and_another_player_appears_walks_and_leaves()
+    public void A_step_into_a_blocked_cell_is_refused_and_the_joystick_walks_and_runs_the_hero_and_the_mini_map_follows()
     {
         EnterWorld();
         Character chr = mHost.World.Find("c1w_tester", "行者");
@@ -66,7 +66,12 @@ public class MoveJobsTests : PlayerScene
         Until(() => DisplayMap.mTarget.mState == 0 && chr.Y < y);
         Assert.Equal((x + 1, y - 3), (chr.X, chr.Y));
         Until(Coordinate, "\"" + chr.X + "," + chr.Y + "\"");
+    }
 
+    [Fact]
+    public void Another_player_appears_walks_and_leaves()
+    {
+        EnterWorld();
         // Another player comes in at the town point, walks a step and goes.
         mHost.World.CreateCharacter("other", "旁人", 101, 201);
         MapData map = mHost.World.Map;
@@ -87,7 +92,7 @@ public class MoveJobsTests : PlayerScene
     }
 
     [Fact]
-    public void The_mini_map_folds_and_its_npc_map_lists_the_npcs_refuses_a_tap_on_a_blocked_cell_walks_the_hero_to_a_tapped_npc_and_talks_routes_him_around_a_wall_to_a_tapped_free_cell_starts_no_walk_to_a_map_no_connection_leads_to_and_goes_through_the_connection_to_the_second_map_whose_name_the_mini_map_shows()
+    public void The_mini_map_folds_and_its_npc_map_lists_the_npcs_and_a_tap_on_one_walks_the_hero_to_him_and_talks()
     {
         EnterWorld();
         Character chr = mHost.World.Find("c1w_tester", "行者");
@@ -106,15 +111,6 @@ public class MoveJobsTests : PlayerScene
         MapObject second = map.Npcs[1];
         Assert.Contains("mNpcName(Clone)#2\n    nameLab  UILabel: \"" + second.Name + "\"", list.Replace("\r", ""));
 
-        // A tap on a blocked cell of the map: refused there and then, no route.
-        Assert.False(map.Walkable(24, 7));
-        int alerts = Alerts(NoWalk);
-        Do("tap 587.0 290.4" + TapMap);
-        Until(() => Alerts(NoWalk) > alerts);
-        Assert.Equal((map.StartX, map.StartY), (chr.X, chr.Y));
-        Assert.Equal((chr.X, chr.Y), (DisplayMap.mTarget.mLogicPositionX, DisplayMap.mTarget.mLogicPositionY));
-        Assert.Equal(0, DisplayMap.mTarget.mState);
-
         // A tap on the second NPC's name.
         Do("send " + NpcMapPanel + " GotoFindTarget " + NpcMapPanel + "/mNpcNameList/mNpcName(Clone)#2");
         // Next to him (FindNpcPointHandle's free cell, within Goto's range), then the talk: NpcTalk(id, "100") clears the target.
@@ -123,10 +119,27 @@ public class MoveJobsTests : PlayerScene
         Until(Coordinate, "\"" + chr.X + "," + chr.Y + "\"");
         // His dialog (its opening closes the NPC map).
         Until("UI/_dialogController/mNameLabel", "\"" + second.Name + "\"");
+    }
 
-        // The NPC map again, a tap on the free cell 27,8: the wall stands between him and it.
-        Assert.False(map.Walkable(24, 8));
+    [Fact]
+    public void A_tap_on_a_blocked_cell_of_the_npc_map_starts_no_route_and_one_on_a_free_cell_routes_the_hero_around_a_wall_to_it()
+    {
+        EnterWorld();
+        Character chr = mHost.World.Find("c1w_tester", "行者");
+        MapData map = mHost.World.Map;
         OpenNpcMap();
+        // A tap on a blocked cell of the map: refused there and then, no route.
+        Assert.False(map.Walkable(24, 7));
+        int alerts = Alerts(NoWalk);
+        Do("tap 587.0 290.4" + TapMap);
+        Until(() => Alerts(NoWalk) > alerts);
+        Assert.Equal((map.StartX, map.StartY), (chr.X, chr.Y));
+        Assert.Equal((chr.X, chr.Y), (DisplayMap.mTarget.mLogicPositionX, DisplayMap.mTarget.mLogicPositionY));
+        Assert.Equal(0, DisplayMap.mTarget.mState);
+        Engine.Frame();     // the end of the frame lifts that tap's touch (the alert came within it)
+
+        // A tap on the free cell 27,8: the wall stands between him and it.
+        Assert.False(map.Walkable(24, 8));
         int refused = 0;
         Action<object> onRefused = p => refused++;
         InterClientEvent.INTER_WALK_RES += onRefused;
@@ -142,7 +155,15 @@ public class MoveJobsTests : PlayerScene
         {
             InterClientEvent.INTER_WALK_RES -= onRefused;
         }
+    }
 
+    [Fact]
+    public void A_route_to_a_map_no_connection_leads_to_starts_no_walk_and_one_to_the_second_map_goes_through_the_connection_and_the_mini_map_names_it()
+    {
+        EnterWorld();
+        Character chr = mHost.World.Find("c1w_tester", "行者");
+        MapData map = mHost.World.Map;
+        OpenNpcMap();
         // The world map: a route to a map no connection leads to is refused there and then, no walk.
         MapConn conn = map.Conns[0];
         MapData next = mHost.World.MapById(conn.DesMapId);
@@ -151,7 +172,7 @@ public class MoveJobsTests : PlayerScene
         Do("send " + NpcMapPanel + " ClickWorldMap");
         Do("send " + NpcMapPanel + " LoadMapFile " + NpcMapPanel + "/mWorldBoxColGo/" + Const.MAP_BQWC);
         Engine.RunFor(0.5f);
-        alerts = Alerts(NoRoute);
+        int alerts = Alerts(NoRoute);
         Do("tap 500 280" + TapMap);
         Until(() => Alerts(NoRoute) > alerts);
         Assert.Null(mHost.World.MapById(Const.MAP_BQWC));
