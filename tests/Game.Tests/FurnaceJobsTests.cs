@@ -228,13 +228,15 @@ public class FurnaceJobsTests : PlayerScene
         Until(() => mUI.smelterPanel != null);
     }
 
-    // The bag (shortcut "Equip"), the item's cell (the bag has no gap before it), then 装备.
+    // The bag (shortcut "Equip"), the cell that shows the item, then 装备.
     private void PutOn(int typeId)
     {
         Do("send UI/mShortcutBar/Items/EquipButton OnClick");
         Until(() => Shown(Bag + "/ItemPanel/Item0") && Commands.Show(Bag + "/mTitle").Contains("beibao"));
         Engine.RunFor(0.2f);
-        Do("send " + Bag + "/ItemPanel/Item" + FurnaceRulesTests.FirstPosition(mChr, typeId) + " OnClick");
+        int position = FurnaceRulesTests.FirstPosition(mChr, typeId);
+        Until(() => ItemsJobsTests.Cell(position) != null);
+        Do("send " + ItemsJobsTests.Cell(position) + " OnClick");
         Do("send " + Bag + " Use_Click");
     }
 }
@@ -253,7 +255,7 @@ public class FurnaceRulesTests
     }
 
     // What a player buys at the weapon shop for the furnace (10 强化石, 2 宝石碎片, 10 戒指碎片, 5 坐骑经验丹, a 二级羽毛 and
-    // a 羽灵), and a worn 青铜头盔 (a new character's needs level 5 to be put on).
+    // a 羽灵), and the new character's 青铜头盔 put on.
     internal static void Kit(GameWorld world, Character chr)
     {
         int[,] kit = { { GameWorld.STRENGTHEN_STONE, 10 }, { GameWorld.GEM_CHIP, 2 }, { GameWorld.RING_CHIP, 10 }, { GameWorld.MOUNT_EXP_PILL, 5 }, { 10847, 1 }, { GameWorld.WING_ESSENCE, 1 } };
@@ -261,7 +263,7 @@ public class FurnaceRulesTests
         {
             world.GiveItem(chr, kit[i, 0], kit[i, 1], 0);
         }
-        chr.Items[-8] = new GameServer.Item { Position = -8, TypeId = 40001 };
+        world.Use(chr, FirstPosition(chr, 40001), 40001, 1);
     }
 
     internal static int FirstPosition(Character chr, int typeId)

@@ -230,7 +230,7 @@ public class ItemsJobsTests : PlayerScene
     }
 
     // The bag panel's cell that shows the item at position (its cells are named in their list's order), null when none.
-    private static string Cell(int position)
+    internal static string Cell(int position)
     {
         GameObject panel = GameObject.Find("/" + Bag + "/ItemPanel");
         for (int i = 0; panel != null && i < panel.transform.childCount; i++)
