@@ -116,7 +116,14 @@ namespace GameServer
                 catch (Exception e)
                 {
                     Console.WriteLine("[web] " + context.Request.Url.AbsolutePath + ": " + e.Message);
-                    context.Response.StatusCode = 500;
+                    try
+                    {
+                        context.Response.StatusCode = 500;
+                    }
+                    catch (ObjectDisposedException)
+                    {
+                        return;     // stopped while answering: the response went with the listener
+                    }
                 }
                 context.Response.Close();
             }

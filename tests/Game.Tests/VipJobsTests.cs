@@ -36,6 +36,7 @@ public class VipJobsTests : PlayerScene
         {
             Do("send " + Login + "/GameCon/VipButton OnClick");
             Until(BG + "/VIPPanel(Clone)", "czButton");
+            Until(() => levels.Count > 0);
             Do("send " + BG + "/VIPPanel(Clone) gm_click");
             Until(BG + "/VIPPanel(Clone)", "TipPanel");
             Assert.True(UIMsgReceive.VIPTIME <= 0);
