@@ -50,7 +50,7 @@ public class ItemsJobsTests : PlayerScene
         // Sorted, the bag holds the starting items where they began: the bound 鹿血 (3) is not dropped.
         Tap(3);
         Do("send " + Bag + " Discard_Click");
-        Until("UI/_ChatMessage", "亲，绑定物品不能丢弃哦！");
+        Until(() => mUI._ChatMessage.AllRecieveMessage.Contains("亲，绑定物品不能丢弃哦！"));
         Assert.False(Shown(Bag + "/DiscardPanel"));
 
         // Asked anyway, the server keeps it; an unbound item goes. Destroying is allowed for a bound item too.
@@ -185,7 +185,7 @@ public class ItemsJobsTests : PlayerScene
         Until(() => Has(Character.DEPOT_BEGIN, 30001) && !mChr.Items.ContainsKey(6));
         Tap(0);
         Do("send " + Bag + " PutToDepot");
-        Until("UI/_ChatMessage", "仓库已满,无法存入");
+        Until(() => mUI._ChatMessage.AllRecieveMessage.Contains("仓库已满,无法存入"));
 
         Do("send " + Bag + " VIP_openDepot");
         Until(Bag + "/mTitle", "cankubt");
