@@ -10,7 +10,6 @@ using Xunit;
 public class FurnaceJobsTests : PlayerScene
 {
     private const string Smelter = "UI/_BGController/smelterBar(Clone)/SmelterPanel";
-    private const string Bag = "UI/_BGController/EquipPanel(Clone)";
     private readonly Character mChr;
 
     public FurnaceJobsTests()
@@ -231,12 +230,8 @@ public class FurnaceJobsTests : PlayerScene
     // The bag (shortcut "Equip"), the cell that shows the item, then 装备.
     private void PutOn(int typeId)
     {
-        Do("send UI/mShortcutBar/Items/EquipButton OnClick");
-        Until(() => Shown(Bag + "/ItemPanel/Item0") && Commands.Show(Bag + "/mTitle").Contains("beibao"));
-        Engine.RunFor(0.2f);
-        int position = FurnaceRulesTests.FirstPosition(mChr, typeId);
-        Until(() => ItemsJobsTests.Cell(position) != null);
-        Do("send " + ItemsJobsTests.Cell(position) + " OnClick");
+        OpenBag();
+        Tap(FurnaceRulesTests.FirstPosition(mChr, typeId));
         Do("send " + Bag + " Use_Click");
     }
 }

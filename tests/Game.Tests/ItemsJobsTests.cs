@@ -11,7 +11,6 @@ using Xunit;
 [Collection("InterClientEvent")]
 public class ItemsJobsTests : PlayerScene
 {
-    private const string Bag = "UI/_BGController/EquipPanel(Clone)";
     private const string Role = "UI/_BGController/AttributePanel(Clone)";
     private const string Rebirth = Role + "/RebirthPanel";
 
@@ -220,36 +219,6 @@ public class ItemsJobsTests : PlayerScene
         {
             mChr.Items[Character.DEPOT_BEGIN + i] = new GameServer.Item { Position = Character.DEPOT_BEGIN + i, TypeId = 19022 };
         }
-    }
-
-    private void OpenBag()
-    {
-        Do("send UI/mShortcutBar/Items/EquipButton OnClick");
-        Until(() => Shown(Bag + "/ItemPanel/Item0") && Commands.Show(Bag + "/mTitle").Contains("beibao"));
-        Engine.RunFor(0.2f);    // the cells' first frame (their Start)
-    }
-
-    // The bag panel's cell that shows the item at position (its cells are named in their list's order), null when none.
-    internal static string Cell(int position)
-    {
-        GameObject panel = GameObject.Find("/" + Bag + "/ItemPanel");
-        for (int i = 0; panel != null && i < panel.transform.childCount; i++)
-        {
-            Transform cell = panel.transform.GetChild(i);
-            EquipSpr spr = cell.gameObject.activeSelf ? cell.GetComponent<EquipSpr>() : null;
-            if (spr != null && spr.it != null && spr.it.mPosition == position)
-            {
-                return Bag + "/ItemPanel/" + cell.name;
-            }
-        }
-        return null;
-    }
-
-    // Taps the cell of the item at position, once it is shown.
-    private static void Tap(int position)
-    {
-        Until(() => Cell(position) != null);
-        Do("send " + Cell(position) + " OnClick");
     }
 
     private bool Has(int position, int typeId)

@@ -17,6 +17,7 @@ public abstract class PlayerScene : IDisposable
     protected const string Login = "UI/Camera/Login";
     protected const string Panel = Login + "/LoginPanel(Clone)";
     protected const string Select = Login + "/SelectCharacter(Clone)";
+    protected const string Bag = "UI/_BGController/EquipPanel(Clone)";
 
     private readonly string mDir = Path.Combine(Path.GetTempPath(), "player-scene-" + Guid.NewGuid().ToString("N"));
     protected readonly GameHost mHost = new GameHost(GameHost.DefaultDataFile);
@@ -119,6 +120,37 @@ public abstract class PlayerScene : IDisposable
         Do("send " + Login + "/LittleMap Activity");
         Until(() => mUI._activityController != null);
         Do("send UI/_BGController/ActivityPanel(Clone) " + method);
+    }
+
+    // The bag (shortcut "Equip"), its cells started.
+    protected void OpenBag()
+    {
+        Do("send UI/mShortcutBar/Items/EquipButton OnClick");
+        Until(() => Shown(Bag + "/ItemPanel/Item0") && Commands.Show(Bag + "/mTitle").Contains("beibao"));
+        Engine.RunFor(0.2f);    // the cells' first frame (their Start)
+    }
+
+    // The bag panel's cell that shows the item at position (its cells are named in their list's order), null when none.
+    protected static string Cell(int position)
+    {
+        GameObject panel = GameObject.Find("/" + Bag + "/ItemPanel");
+        for (int i = 0; panel != null && i < panel.transform.childCount; i++)
+        {
+            Transform cell = panel.transform.GetChild(i);
+            EquipSpr spr = cell.gameObject.activeSelf ? cell.GetComponent<EquipSpr>() : null;
+            if (spr != null && spr.it != null && spr.it.mPosition == position)
+            {
+                return Bag + "/ItemPanel/" + cell.name;
+            }
+        }
+        return null;
+    }
+
+    // Taps the cell of the item at position, once it is shown.
+    protected static void Tap(int position)
+    {
+        Until(() => Cell(position) != null);
+        Do("send " + Cell(position) + " OnClick");
     }
 
     // How many of typeId the client holds in the bag and on the body.
