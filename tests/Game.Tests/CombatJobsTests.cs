@@ -203,12 +203,6 @@ public class CombatJobsTests : PlayerScene
         }
     }
 
-    // How many of the client's messages (alerts among them) hold the text.
-    private int Alerts(string text)
-    {
-        return mUI._ChatMessage.AllRecieveMessage.Count(m => m.Contains(text));
-    }
-
     private static int BagCount(int typeId)
     {
         return BagItems().Where(i => i.mTypeID == typeId).Sum(i => i.mZipNum);

@@ -199,12 +199,6 @@ public class MoveJobsTests : PlayerScene
         Until(() => Shown(NpcMapPanel + "/mMapList/ItemPanel"));
     }
 
-    // How many of the client's messages (alerts among them) hold the text.
-    private int Alerts(string text)
-    {
-        return mUI._ChatMessage.AllRecieveMessage.Count(m => m.Contains(text));
-    }
-
     // Another player's game client, as bare as the server stand-in needs: frames as InterClient.SendMsg writes them.
     private sealed class OtherPlayer : IDisposable
     {

@@ -153,6 +153,12 @@ public abstract class PlayerScene : IDisposable
         Do("send " + Cell(position) + " OnClick");
     }
 
+    // How many of the client's messages (alerts among them) hold the text.
+    protected int Alerts(string text)
+    {
+        return mUI._ChatMessage.AllRecieveMessage.Count(m => m.Contains(text));
+    }
+
     // How many of typeId the client holds in the bag and on the body.
     protected static int ClientCount(int typeId)
     {
