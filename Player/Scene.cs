@@ -99,6 +99,9 @@ namespace Player
                 shortcut.mKey = key;
                 hub.mShortcutBar.ItemButton.Add(shortcut);
             }
+            // The chat's ChangPanel is its html object, where ChatMessage reads the labels each line is built into.
+            UnityEngine.Object.Destroy(hub._ChatMessage.ChangPanel);
+            hub._ChatMessage.ChangPanel = hub._ChatMessage.html.gameObject;
             game.AddComponent<GameMsgReceive>();
             // The skill wheel as the scene held it (RotaryContrillers.ButtonTrans): three buttons on each of its faces, the
             // special button, the attack button in the middle; their links set as the scene set them (off the
