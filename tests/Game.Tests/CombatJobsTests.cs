@@ -64,9 +64,8 @@ public class CombatJobsTests : PlayerScene
             }
         }
         Until(() => BagItems().Count() == Character.BAG_SIZE);
-        int alerts = Alerts(BagFull);
         Do("send " + PickUp + " ClickHander");
-        Until(() => Alerts(BagFull) > alerts);
+        Until(Alert, BagFull);
         // The client puts on the wooden sword, freeing its cell: that answer comes after any pick-up the refused tap asked for.
         Global.mInterClient.BagUseItem(sword.Position, sword.TypeId, 1);
         Until(() => BagItems().Count() == Character.BAG_SIZE - 1);
@@ -120,9 +119,8 @@ public class CombatJobsTests : PlayerScene
         int mp = Global.mInterClient.mMainCharacter.mMp;
         Assert.True(mp < SkillDef.All[FIREBALL].Cost(0));
         // Not enough MP: the tap ends at the alert (RotaryButton.ClickHander), before anything is sent.
-        int alerts = Alerts(NoMp);
         Do("send " + Wheel1 + " ClickHander");
-        Until(() => Alerts(NoMp) > alerts);
+        Until(Alert, NoMp);
         Assert.Null(DisplayMap.mTarget.AttackTarget);
         Assert.Equal(mp, mHero.Mp);
         Assert.Equal(mMonsters - 1, mHost.World.Map.Monsters.Count);

@@ -49,7 +49,7 @@ public class ItemsJobsTests : PlayerScene
         // Sorted, the bag holds the starting items where they began: the bound 鹿血 (3) is not dropped.
         Tap(3);
         Do("send " + Bag + " Discard_Click");
-        Until(() => mUI._ChatMessage.AllRecieveMessage.Contains("亲，绑定物品不能丢弃哦！"));
+        Until(Alert, "亲，绑定物品不能丢弃哦！");
         Assert.False(Shown(Bag + "/DiscardPanel"));
 
         // Asked anyway, the server keeps it; an unbound item goes. Destroying is allowed for a bound item too.

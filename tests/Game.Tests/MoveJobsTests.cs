@@ -130,9 +130,8 @@ public class MoveJobsTests : PlayerScene
         OpenNpcMap();
         // A tap on a blocked cell of the map: refused there and then, no route.
         Assert.False(map.Walkable(24, 7));
-        int alerts = Alerts(NoWalk);
         Do("tap 587.0 290.4" + TapMap);
-        Until(() => Alerts(NoWalk) > alerts);
+        Until(Alert, NoWalk);
         Assert.Equal((map.StartX, map.StartY), (chr.X, chr.Y));
         Assert.Equal((chr.X, chr.Y), (DisplayMap.mTarget.mLogicPositionX, DisplayMap.mTarget.mLogicPositionY));
         Assert.Equal(0, DisplayMap.mTarget.mState);
@@ -172,9 +171,8 @@ public class MoveJobsTests : PlayerScene
         Do("send " + NpcMapPanel + " ClickWorldMap");
         Do("send " + NpcMapPanel + " LoadMapFile " + NpcMapPanel + "/mWorldBoxColGo/" + Const.MAP_BQWC);
         Engine.RunFor(0.5f);
-        int alerts = Alerts(NoRoute);
         Do("tap 500 280" + TapMap);
-        Until(() => Alerts(NoRoute) > alerts);
+        Until(Alert, NoRoute);
         Assert.Null(mHost.World.MapById(Const.MAP_BQWC));
         Assert.Equal((null, x, y), (chr.MapId, chr.X, chr.Y));
         Assert.Equal(0, DisplayMap.mTarget.mState);

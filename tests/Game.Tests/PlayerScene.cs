@@ -18,6 +18,7 @@ public abstract class PlayerScene : IDisposable
     protected const string Panel = Login + "/LoginPanel(Clone)";
     protected const string Select = Login + "/SelectCharacter(Clone)";
     protected const string Bag = "UI/_BGController/EquipPanel(Clone)";
+    protected const string Alert = "UI/_ChatMessage/html";     // the main screen's line that shows each alert in turn
 
     private readonly string mDir = Path.Combine(Path.GetTempPath(), "player-scene-" + Guid.NewGuid().ToString("N"));
     protected readonly GameHost mHost = new GameHost(GameHost.DefaultDataFile);
@@ -151,12 +152,6 @@ public abstract class PlayerScene : IDisposable
     {
         Until(() => Cell(position) != null);
         Do("send " + Cell(position) + " OnClick");
-    }
-
-    // How many of the client's messages (alerts among them) hold the text.
-    protected int Alerts(string text)
-    {
-        return mUI._ChatMessage.AllRecieveMessage.Count(m => m.Contains(text));
     }
 
     // How many of typeId the client holds in the bag and on the body.
