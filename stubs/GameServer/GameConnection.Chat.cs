@@ -31,7 +31,7 @@ namespace GameServer
                 case WORLD_CHAT:
                     if (chr.Level < WORLD_CHAT_LEVEL)
                     {
-                        Send(Messages.SystemChat("等级达到" + WORLD_CHAT_LEVEL + "级才能在世界频道发言"));
+                        Send(Messages.Alert("等级达到" + WORLD_CHAT_LEVEL + "级才能在世界频道发言"));
                         return;
                     }
                     mHost.World.ToOthers(this, Messages.Chat(InterCommand.NOTIFY_WORLD_CHAT, chr, text));
@@ -41,7 +41,7 @@ namespace GameServer
                     GameConnection to = mHost.World.Connection(target);
                     if (to == null || to == this)
                     {
-                        Send(Messages.SystemChat(target + " 不在线"));
+                        Send(Messages.Alert(target + " 不在线"));
                         return;
                     }
                     to.Send(Messages.Chat(InterCommand.NOTIFY_PRIVATE_CHAT, chr, text));

@@ -22,7 +22,7 @@ namespace GameServer
             int result = mHost.World.ChangeFriend(chr, name, title);
             if (result != 100)
             {
-                Send(Messages.SystemChat(result == 101 ? "没有这个角色：" + name : "不能这样改变关系：" + name));
+                Send(Messages.Alert(result == 101 ? "没有这个角色：" + name : "不能这样改变关系：" + name));
                 return;
             }
             Send(Messages.FriendChange(name, title, mHost.World.Find(name), mHost.World.Online(name) != null));

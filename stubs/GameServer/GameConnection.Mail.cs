@@ -24,7 +24,7 @@ namespace GameServer
             Mail mail = mHost.World.FindMail(chr, req.readInt());
             if (mail == null)
             {
-                Send(Messages.SystemChat("没有这封邮件"));
+                Send(Messages.Alert("没有这封邮件"));
                 return;
             }
             switch (cmd)
@@ -44,7 +44,7 @@ namespace GameServer
                     }
                     else
                     {
-                        Send(Messages.SystemChat(result == 102 ? "背包空间不足" : "这封邮件没有可领的附件"));
+                        Send(Messages.Alert(result == 102 ? "背包空间不足" : "这封邮件没有可领的附件"));
                     }
                     break;
             }

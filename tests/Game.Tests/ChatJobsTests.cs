@@ -35,8 +35,11 @@ public class ChatJobsTests : PlayerScene
         ChatWithOther(1);
         SayOnWorld(null);
         Assert.Contains("Warning  UILabel: \"请输入任意文字！！\"", Commands.Show(ChatPanel + "/Warning"));
+        // Each refusal's reason shows in the open panel.
         SayOnWorld("世界你好");
+        Until(ChatPanel + "/uiMessagePanel", "[系统] 等级达到20级才能在世界频道发言");
         Global.mInterClient.PrivateChat("丙", "在吗", int.MaxValue);
+        Until(ChatPanel + "/uiMessagePanel", "[系统] 丙 不在线");
         Global.mInterClient.NormalChat(":附近的人好", int.MaxValue);
 
         // The normal line, sent after both, arrives and its acknowledgement shows: the two before it were refused.
@@ -44,7 +47,7 @@ public class ChatJobsTests : PlayerScene
         Assert.Equal(new[] { "[普通][甲]:附近的人好" }, Lines(mOther));
         string panel = Until(ChatPanel + "/uiMessagePanel", "附近的人好");
         Assert.DoesNotContain("[世界]", panel);
-        Assert.DoesNotContain("丙", panel);
+        Assert.DoesNotContain("在吗", panel);
 
         // At level 20 the world line goes out.
         mHost.World.SetLevel(Hero, GameConnection.WORLD_CHAT_LEVEL);
@@ -94,9 +97,13 @@ public class ChatJobsTests : PlayerScene
     {
         mHost.World.SetLevel(Hero, 20);
         EnterWorld();
+        // Each refusal's reason shows on the main screen, one after another.
         Global.mInterClient.FriendChange(Hero, 100);
+        Until(Alert, "没有这个角色：甲");
         Global.mInterClient.FriendChange("无名", 100);
+        Until(Alert, "没有这个角色：无名");
         Global.mInterClient.FriendChange(Other, -1);
+        Until(Alert, "不能这样改变关系：乙");
         Do("send UI/mShortcutBar/Items/RankingButton OnClick");
         Until(Ranking + "/rankItem", "2_乙");
         Do("send " + Ranking + "/rankItem/2_乙 OnClick");
@@ -136,16 +143,12 @@ public class ChatJobsTests : PlayerScene
         Until(Email + "/Label_Items", "金创药(中) x5");
         Assert.Contains("State  UISprite: yidu", Commands.Show(Email + "/EmailGrid/1"));
 
-        // The bag full: the server's refusal comes back and nothing was taken.
+        // The bag full: the server's refusal shows on the main screen and nothing was taken.
         while (mHost.World.GiveItem(hero, 20001, 1, 0))
         {
         }
-        List<string> systemLines = new List<string>();
-        Action<object> system = p => { lock (systemLines) { systemLines.Add((string)((Dictionary<object, object>)p)["msg"]); } };
-        InterClientEvent.INTER_SYSTEM_CHAT += system;
         Do("send " + Email + " Lingqu_Click");
-        Until(() => { lock (systemLines) { return systemLines.Contains("背包空间不足"); } });
-        InterClientEvent.INTER_SYSTEM_CHAT -= system;
+        Until(Alert, "背包空间不足");
         Assert.Equal(1, mHost.World.FindMail(hero, 1).State);
         Assert.Equal(before, mHost.World.CountItem(hero, GameWorld.WELCOME_ITEM[0]));
         Assert.Contains("金创药(中) x5", Commands.Show(Email + "/Label_Items"));
