@@ -21,15 +21,5 @@ namespace GameServer
             WriteString(ba, text);
             return ba;
         }
-
-        // 系统频道：类型、状态、内容
-        public static ByteArray SystemChat(string text)
-        {
-            ByteArray ba = New(InterCommand.NOTIFY_SYSTEM_CHAT);
-            ba.writeInt(0);
-            ba.writeInt(0);
-            WriteString(ba, text);
-            return ba;
-        }
     }
 }
