@@ -118,7 +118,7 @@ namespace GameServer
                 }
                 sendOthers(conn, Messages.UseSkill(chr.Id, skill, target.X, target.Y, target.Id));
                 sendAll(Messages.PlayEffect(chr.Id, skill, target.X, target.Y, target.Id));
-                int damage = Math.Max(1, chr.AttackMax);
+                int damage = Math.Max(1, Attack(chr, chr.EquipAttr(ItemTable), chr.Job, 1));   // 打中的是发给主角属性的攻击上限
                 target.Hp = Math.Max(0, target.Hp - damage);
                 wear(chr, InterItem.ITEM_WEAPON_POSITION);
                 if (target.Hp > 0)
@@ -141,6 +141,12 @@ namespace GameServer
                 }
                 return 0;
             }
+        }
+
+        // 攻击（job 100 DC、101 MC、102 SC）的下限（max 0）或上限（1）：本职业的加上身上装备的（attr：Character.EquipAttr）和转生加的点
+        public static int Attack(Character chr, int[] attr, int job, int max)
+        {
+            return (chr.Job == job ? (max == 0 ? chr.AttackMin : chr.AttackMax) : 0) + attr[4 + (job - 100) * 2 + max] + chr.Reb[job - 100];
         }
 
         // 怪物倒下的格子留下 drops.txt 里它的物品，归打死它的人

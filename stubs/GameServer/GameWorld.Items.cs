@@ -300,7 +300,7 @@ namespace GameServer
                     return false;
                 }
                 item.Count -= count;
-                chr.Items[free] = new Item { Position = free, TypeId = item.TypeId, Count = count, Flags = item.Flags };
+                chr.Items[free] = new Item { Position = free, TypeId = item.TypeId, Count = count, Flags = item.Flags, Dura = item.Dura, DuraMax = item.DuraMax };
                 sendItem(chr, position);
                 sendItem(chr, free);
                 return true;

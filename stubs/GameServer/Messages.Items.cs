@@ -15,8 +15,8 @@ namespace GameServer
             ba.writeInt(0);                 // 子类型
             ba.writeInt(item != null ? item.DuraMax : 0);
             ba.writeInt(item != null ? item.Dura : 0);
-            ba.writeInt(0);                 // 有效期、剩余时间
-            ba.writeInt(0);
+            ba.writeInt(1);                 // 生效、剩余时间（小于 0 永久）
+            ba.writeInt(-1);
             ba.writeInt(item != null ? item.Flags : 0);
             for (int i = 0; i < 20; i++)    // 等级、强化次数、附加和强化的属性、幸运、显示标志、保护、加 HP MP、洗炼、暴击
             {
@@ -45,8 +45,8 @@ namespace GameServer
             ba.writeInt(0);                 // 需要：等级
             ba.writeInt(def.NeedLevel);
             ba.writeInt(0);
-            ba.writeInt(0);                 // 颜色、资源
-            ba.writeInt(def.Icon);
+            ba.writeInt(0);                 // 颜色、资源：衣服的 1000 以下是男的，以上是女的（名字里的 (女)）
+            ba.writeInt(def.Id % 1000 + (def.Name.Contains("(女)") ? 1000 : 0));
             foreach (int v in def.Attr)
             {
                 ba.writeInt(v);
@@ -91,8 +91,8 @@ namespace GameServer
             ba.writeInt(attr[3] + chr.Reb[4]);
             for (int job = 100; job <= 102; job++)                      // DC MC SC
             {
-                ba.writeInt((chr.Job == job ? chr.AttackMin : 0) + attr[4 + (job - 100) * 2] + chr.Reb[job - 100]);
-                ba.writeInt((chr.Job == job ? chr.AttackMax : 0) + attr[5 + (job - 100) * 2] + chr.Reb[job - 100]);
+                ba.writeInt(GameWorld.Attack(chr, attr, job, 0));
+                ba.writeInt(GameWorld.Attack(chr, attr, job, 1));
             }
             ba.writeInt(5 + chr.Level + chr.Reb[5]);                    // 准确
             ba.writeInt(chr.Level + chr.Reb[6]);                        // 敏捷

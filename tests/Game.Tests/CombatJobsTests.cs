@@ -37,10 +37,17 @@ public class CombatJobsTests : PlayerScene
     [Fact]
     public void The_attack_button_fights_the_nearest_monster_until_it_dies_and_leaves_its_item()
     {
+        mHost.World.GiveItem(mHero, 50103, 1, 0);      // 嗜血戒指: MC 1-3
+        GameServer.Item ring = mHero.Items.Values.First(it => it.TypeId == 50103);
+        mHost.World.Use(mHero, ring.Position, ring.TypeId, 1);
         EnterAmongMonsters();
         Do("send " + Rotary + "/AttackButton OnClick");
-        // Hurt on the client (the HP it shows below the full), then dead: the server drops it, the client forgets it.
+        // Hurt on the client (the HP it shows below the full) by the top of the MC it shows, the worn ring's with his
+        // own; then dead: the server drops it, the client forgets it.
         Until(() => Ghosts(502).Any(g => g.mHp < g.mMaxHp));
+        int mc = Global.mInterClient.mMainCharacter.mMaxMC;
+        Assert.True(mc > mHero.AttackMax);
+        Assert.Contains(Ghosts(502), g => g.mHp == g.mMaxHp - mc);
         Until(() => mHost.World.Map.Monsters.Count == mMonsters - 1 && Ghosts(502).Count() == mMonsters - 1);
         Until(() => Ghosts(503).Count() == 1 && DisplayMap.mTarget.AttackTarget == null);
         Assert.True(mHero.Hp < mHero.MaxHp);

@@ -115,7 +115,13 @@ public class ItemsJobsTests : PlayerScene
         string tip = Until(Bag + "/ShowPanel/Label_name", "青铜剑");
         Assert.Contains("物攻", tip);
         Assert.Contains("需要等级: 5", tip);
+        Assert.DoesNotContain("尚未生效", tip);
         Assert.Contains("已装备的道具", Until(Bag + "/ShowPanel/mLabel_name", "木剑"));
+        // The cloth (6) asks for the hero's gender, male; the gem (9) is not broken.
+        Tap(6);
+        Assert.Contains("性别需求: 男", Until(Bag + "/ShowPanel/Label_name", "布衣"));
+        Tap(9);
+        Assert.DoesNotContain("已损坏", Until(Bag + "/ShowPanel/Label_name", "红宝石"));
     }
 
     [Fact]
