@@ -120,7 +120,7 @@ public class SocialJobsTests : PlayerScene
     {
         mOther = OtherEnters(Other);
         EnterWorld();
-        // His invitation: the hero agrees on the invite panel, then leaves.
+        // His invitation: the hero agrees on the invite panel.
         Do("send UI/mShortcutBar/Items/TeamButton OnClick");
         Until(() => mUI.teamPanel != null);
         mOther.CreateGroup(0);
@@ -135,13 +135,17 @@ public class SocialJobsTests : PlayerScene
         Assert.Equal(Other, Global.mInterClient.mMainCharacter.mGroupLeader);
         Until(() => mOther.mMainCharacter.mGroupMembers.Count == 2);
 
+        // He, the leader, leaves as Leave_Team does (the lead handed over, then the leave): one row, the hero's.
+        mOther.GroupSetLeader(Hero);
+        mOther.LeaveGroup();
+        Until(() => mOther.mMainCharacter.mGroupID == 0 && Global.mInterClient.mMainCharacter.mGroupMembers.Count == 1);
+        Until(() => !(team = Commands.Show("UI/_BGController/TeamPanel(Clone)/TeamItem")).Contains(Other) && team.Contains(Hero));
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(team, "NAME  UILabel"));
         Do("send UI/_BGController/TeamPanel(Clone) Leave_Team");
-        Until(() => Global.mInterClient.mMainCharacter.mGroupID == 0 && mOther.mMainCharacter.mGroupMembers.Count == 1);
+        Until(() => Global.mInterClient.mMainCharacter.mGroupID == 0);
         Until(() => !Commands.Show("UI/_BGController/TeamPanel(Clone)/TeamItem").Contains("NAME"));
 
-        // He leaves his team too; the hero forms one and invites him from his portrait panel.
-        mOther.LeaveGroup();
-        Until(() => mOther.mMainCharacter.mGroupID == 0);
+        // The hero forms a team and invites him from his portrait panel.
         Do("send UI/_BGController/TeamPanel(Clone) Creat_Team");
         Until(() => Global.mInterClient.mMainCharacter.mGroupID != 0);
         int group = Global.mInterClient.mMainCharacter.mGroupID;

@@ -35,6 +35,7 @@ public class Team : MonoBehaviour {
 	//初始化
 	public void setInfoData (){
 		clearData();
+		CancelInvoke("setrealInfoData");
 		Invoke("setrealInfoData",0.01f);
 	}
 	void setrealInfoData (){
