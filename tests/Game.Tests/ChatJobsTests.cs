@@ -69,15 +69,23 @@ public class ChatJobsTests : PlayerScene
     public void The_ranking_lists_the_characters_by_level_its_job_tab_only_that_job_and_a_row_leads_to_private_chat()
     {
         mHost.World.CreateCharacter("third", "丙", 100, 200);
-        mHost.World.SetLevel("丙", 30);
+        mHost.World.SetLevel("丙", 40);
         mHost.World.SetLevel(Other, 15);
-        mHost.World.SetLevel(Hero, 20);
+        mHost.World.SetLevel(Hero, 29);
         EnterWorld();
+        // Below level 30 the button only tells the level it needs; at 30 it opens the ranking.
+        const string refused = "达到30级即可开启排行榜功能";
+        int alerts = Alerts(refused);
+        Do("send UI/mShortcutBar/Items/RankingButton OnClick");
+        Until(() => Alerts(refused) > alerts);
+        Assert.Null(mUI.rankingPanel);
+        mHost.World.SetLevel(Hero, 30);
+        Until(() => Global.mInterClient.mMainCharacter.mLevel == 30);
         Do("send UI/mShortcutBar/Items/RankingButton OnClick");
 
         Until(Ranking + "/rankItem/3_乙", "label4  UILabel: \"15\"");
-        Assert.Contains("label4  UILabel: \"30\"", Commands.Show(Ranking + "/rankItem/1_丙"));
-        Assert.Contains("label4  UILabel: \"20\"", Commands.Show(Ranking + "/rankItem/2_甲"));
+        Assert.Contains("label4  UILabel: \"40\"", Commands.Show(Ranking + "/rankItem/1_丙"));
+        Assert.Contains("label4  UILabel: \"30\"", Commands.Show(Ranking + "/rankItem/2_甲"));
         Do("send " + Ranking + " FS_Click");
         Until(Ranking + "/rankItem/1_乙", "法师");
         Until(() => !Commands.Show(Ranking + "/rankItem").Contains("丙"));
@@ -92,7 +100,7 @@ public class ChatJobsTests : PlayerScene
     [Fact]
     public void A_friend_added_from_the_ranking_moves_to_the_black_list_and_oneself_a_name_no_one_has_or_a_stranger_is_no_change()
     {
-        mHost.World.SetLevel(Hero, 20);
+        mHost.World.SetLevel(Hero, 30);
         EnterWorld();
         Global.mInterClient.FriendChange(Hero, 100);
         Global.mInterClient.FriendChange("无名", 100);

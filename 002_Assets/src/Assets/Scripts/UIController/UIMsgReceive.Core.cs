@@ -16,7 +16,7 @@ public partial class UIMsgReceive : MonoBehaviour
 	//TRANSACTION 64, TRANSFER 65, EVERYDAY 67, KAIFU 73, PKCOUNT 85, UI_SETTING 90, OFFLINE 92；
 	//EQTIPS/CHONGZHI 又当等级门槛、GUILD 又当 talkid 和重试次数用。其余无处可定，取互不相同、
 	//这些文件里没有当数字出现过的值(1~9 是 UIPanelState 直接写的数字)
-	public const int EQTIPS = 13;
+	public const int EQTIPS = 29;
 	public const int CHONGZHI = 15;
 	public const int GUILD = 24;
 	public const int BGPANEL = 51;
