@@ -48,6 +48,7 @@ public class NpcJobsTests : PlayerScene
         string done = Until(Dialog, "完成任务：拜见村长");
         Assert.Contains("经验 +50  金币 +200", done);
         Assert.Contains("mRewardPref(Clone)", done);
+        Assert.Contains("RewardLab  UILabel: \"青铜剑\"", done);
         Assert.DoesNotContain("拜见", Commands.Show("Game/mLeftTaskHtml"));
         Character chr = mHost.World.Find("c1w_tester", "勇士");
         Assert.Equal(GameWorld.START_MONEY + 200, chr.GameMoney);

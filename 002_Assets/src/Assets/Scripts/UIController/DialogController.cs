@@ -91,7 +91,7 @@ public class DialogController : MonoBehaviour
 			item.transform.localScale = Vector3.one;
 			item.gameObject.SetActive(true);
 			string name = one_info.Length > 1 ? one_info[0] : string.Empty;
-			item.SetData("data/i/" + ToolsID2String.tran(type_id) + ".jpg", string.Empty, name, "1", 0);
+			item.SetData("data/i/" + ToolsID2String.tran(type_id) + ".jpg", name, name, "1", 0);
 		}
 	}
 
