@@ -180,6 +180,8 @@ namespace InterMsg
             { InterCommand.NOTIFY_RELIVE, (c, m) => c.netNotifyRelive(m) },
             { InterCommand.NOTIFY_FORCE_MOVE, (c, m) => c.netNotifyForceMove(m) },
             { InterCommand.RES_CHANGE_ATTACK_MODE, (c, m) => c.netResChangeAttackMode(m) },
+            { InterCommand.NOTIFY_EXP_CHANGE, (c, m) => c.netNotifyExpChange(m) },
+            { InterCommand.NOTIFY_MONEY_CHANGE, (c, m) => c.netNotifyMoneyChange(m) },
         };
 
         private readonly object mDispatchLock = new object();

@@ -46,6 +46,27 @@ namespace InterMsg
             InterClientEvent.Call_UPDATE_ATTRIBUTE(pDic);
         }
 
+        // 主角得到（或失去）的经验：主界面的经验条和头上的 +经验（TIPS_CHAT：ChatMessage.RecieveEXPMessage 读 ExperienceChangeValue）
+        private void netNotifyExpChange(ByteArray msg)
+        {
+            Dictionary<object, object> pDic = new Dictionary<object, object>();
+            pDic.Add("ExperienceChangeValue", msg.readInt());
+            InterClientEvent.Call_TIPS_CHAT(pDic);
+        }
+
+        // 金币、元宝、绑定金币、绑定元宝、寄售金币、寄售元宝的变化量，按 ChatMessage.GetMoneyMessage 读的顺序（MONEY_MESS）
+        private void netNotifyMoneyChange(ByteArray msg)
+        {
+            Dictionary<object, object> pDic = new Dictionary<object, object>();
+            pDic.Add("gm_change", msg.readInt());
+            pDic.Add("vc_change", msg.readInt());
+            pDic.Add("gmb_change", msg.readInt());
+            pDic.Add("vcb_change", msg.readInt());
+            pDic.Add("consign_gm_change", msg.readInt());
+            pDic.Add("consign_vc_change", msg.readInt());
+            InterClientEvent.Call_MONEY_MESS(pDic);
+        }
+
         // HP MP、经验、金币元宝、攻防、准确敏捷、战斗力：主角和属性改变的消息里同一段
         private void readAttributes(ByteArray msg, InterCharacter chr)
         {

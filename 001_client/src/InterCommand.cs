@@ -186,5 +186,8 @@ namespace InterMsg
         public const int NOTIFY_RELIVE = 0x5089;
         public const int NOTIFY_FORCE_MOVE = 0x5084;
         public const int RES_CHANGE_ATTACK_MODE = 0x4300;  // ChangeAttackMode
+        // 经验、金钱的变化（issue 27）
+        public const int NOTIFY_EXP_CHANGE = 0x5090;
+        public const int NOTIFY_MONEY_CHANGE = 0x5091;
     }
 }

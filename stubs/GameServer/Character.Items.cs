@@ -32,6 +32,12 @@ namespace GameServer
         public int GiftReborn;      // 买来的转生次数
         public readonly int[] Reb = new int[9];     // 转生加点：DC MC SC AC MAC 准确 敏捷 HP MP（RebornAttributeChange 的顺序）
         public readonly HashSet<int> DespSent = new HashSet<int>();    // 这次进入游戏已发过定义的物品
+        public int[] MoneyTold;     // 已告诉客户端的金币、元宝、绑定金币、绑定元宝
+
+        public int[] Money
+        {
+            get { return new[] { GameMoney, Vcoin, GameMoneyBind, VcoinBind }; }
+        }
 
         // 转生：需要的等级、掉的等级、给的属性点、花的金币
         public int RebornNeedLevel

@@ -170,9 +170,10 @@ namespace GameServer
             sendAll(Messages.MapItemOwner(item));
         }
 
-        // 经验够了就升级（升级时 HP、MP 满，放升级特效 602）
+        // 经验够了就升级（升级时 HP、MP 满）；属性先发，再发得到的经验和升级特效：客户端在它们上面显示新的经验和等级
         private void gainExp(Character chr, int exp)
         {
+            int level = chr.Level;
             chr.Exp += exp;
             while (chr.Exp >= chr.ExpNext)
             {
@@ -180,9 +181,26 @@ namespace GameServer
                 chr.Level++;
                 chr.Hp = chr.MaxHp;
                 chr.Mp = chr.MaxMp;
-                sendAll(Messages.PlayEffect(chr.Id, 602, chr.X, chr.Y, chr.Id));
             }
             SendAttributes(chr);
+            GameConnection conn = connOf(chr);
+            if (conn != null)
+            {
+                conn.Send(Messages.ExpChange(exp));
+            }
+            if (chr.Level > level)
+            {
+                levelEffect(chr);
+            }
+        }
+
+        // 升级特效 602（客户端在它上面把主角的新等级写到左上角），在游戏里的时候
+        private void levelEffect(Character chr)
+        {
+            if (connOf(chr) != null)
+            {
+                sendAll(Messages.PlayEffect(chr.Id, 602, chr.X, chr.Y, chr.Id));
+            }
         }
 
         // 拾取：0 成功；1 没有这件物品，2 不是自己的，3 不在脚下，4 背包满了

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using InterMsg;
 
 namespace GameServer
@@ -30,6 +31,7 @@ namespace GameServer
         private void enterItems(GameConnection conn, Character chr)
         {
             chr.DespSent.Clear();
+            chr.MoneyTold = chr.Money;
             foreach (Item item in chr.Items.Values)
             {
                 sendItem(conn, chr, item.Position);
@@ -458,6 +460,12 @@ namespace GameServer
                 if (conn != null)
                 {
                     conn.Send(Messages.Attributes(chr, chr.EquipAttr(ItemTable)));
+                    // 金币元宝和告诉过客户端的不一样了：再发变化量（主界面的得失提示）
+                    if (!chr.Money.SequenceEqual(chr.MoneyTold))
+                    {
+                        conn.Send(Messages.MoneyChange(chr.Money, chr.MoneyTold));
+                        chr.MoneyTold = chr.Money;
+                    }
                 }
             }
         }

@@ -202,7 +202,7 @@ namespace GameServer
         {
             chr.Tasks.Remove(task.Id);
             chr.TasksDone.Add(task.Id);
-            chr.Exp += task.Exp;
+            gainExp(chr, task.Exp);
             AddMoney(chr, task.Money);
             string reward = "";
             if (task.Item != 0 && GiveItem(chr, task.Item, 1, 0))

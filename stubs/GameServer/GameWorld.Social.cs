@@ -54,6 +54,7 @@ namespace GameServer
                 chr.Hp = chr.MaxHp;
                 chr.Mp = chr.MaxMp;
                 SendAttributes(chr);
+                levelEffect(chr);
                 return true;
             }
         }

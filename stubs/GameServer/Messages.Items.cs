@@ -1,5 +1,5 @@
 // Stand-in for the game server's message layouts of items and attributes: netNotifyItemChange, netNotifyItemDesp,
-// netNotifyAttributeChange, netNotifySlotAdd as the client reads them.
+// netNotifyAttributeChange, netNotifyExpChange, netNotifyMoneyChange, netNotifySlotAdd as the client reads them.
 using InterMsg;
 
 namespace GameServer
@@ -115,6 +115,28 @@ namespace GameServer
             {
                 ba.writeInt(v);
             }
+            return ba;
+        }
+
+        // 得到（或失去）的经验（netNotifyExpChange）
+        public static ByteArray ExpChange(int exp)
+        {
+            ByteArray ba = New(InterCommand.NOTIFY_EXP_CHANGE);
+            ba.writeInt(exp);
+            return ba;
+        }
+
+        // 金钱的变化量（netNotifyMoneyChange）：金币、元宝、绑定金币、绑定元宝（Character.Money 的顺序，也是 ChatMessage.GetMoneyMessage
+        // 读的顺序），再是寄售的金币、元宝：替身没有寄售，为 0
+        public static ByteArray MoneyChange(int[] now, int[] before)
+        {
+            ByteArray ba = New(InterCommand.NOTIFY_MONEY_CHANGE);
+            for (int i = 0; i < now.Length; i++)
+            {
+                ba.writeInt(now[i] - before[i]);
+            }
+            ba.writeInt(0);
+            ba.writeInt(0);
             return ba;
         }
 

@@ -49,6 +49,7 @@ public class ChatJobsTests : PlayerScene
         // At level 20 the world line goes out.
         mHost.World.SetLevel(Hero, GameConnection.WORLD_CHAT_LEVEL);
         Until(() => Global.mInterClient.mMainCharacter.mLevel == GameConnection.WORLD_CHAT_LEVEL);
+        Until(LeftTop + "/Level", "\"" + GameConnection.WORLD_CHAT_LEVEL + "\"");
         SayOnWorld("世界你好");
         Until(ChatPanel + "/uiMessagePanel", "[世界] [ 甲 ]  : 世界你好");
         Wait(() => Lines(mOther).Contains("[世界][甲]:世界你好"));

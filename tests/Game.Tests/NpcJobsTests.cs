@@ -78,6 +78,9 @@ public class NpcJobsTests : PlayerScene
         Do("send " + Dialog + "/mHtml/Link0 OnClick");
         Until(Dialog, "经验 +100");
         Assert.Equal(GameWorld.START_MONEY + 500, chr.GameMoney);
+        // 10 + 100 经验：升到 2 级，左上角和经验条显示
+        Until("Main Camera/_LeftTopController/Level", "\"2\"");
+        Until("Main Camera/EXP/ExpPoint", "\"10/200\"");
         Assert.DoesNotContain("清理小鸡", Commands.Show("Game/mLeftTaskHtml"));
     }
 
@@ -103,6 +106,7 @@ public class NpcJobsTests : PlayerScene
         Until(Mall + "/mNpcShopItemList", "金创药(小)");
         Buy("mNpcShopItemList/Item4", "3");       // 太阳水 100 金币一个
         Until(Mall + "/Coins", "GameMoney  UILabel: \"" + (GameWorld.START_MONEY - 300) + "\"");
+        Until("UI/_ChatMessage/TipPanel", "失去金币-300");
         Assert.Equal(3, mHost.World.CountItem(chr, 10048));
         lock (Global.mInterClient.mMainCharacter.mItems)
         {
