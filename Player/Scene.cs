@@ -130,6 +130,9 @@ namespace Player
             game.GetComponent<HookController>().mHookButtonSP.spriteName = "guaji";
             // The skill wheel's liveness button (RotaryContrillers.livenessButton) opens the liveness panel.
             rotary.livenessButton.AddComponent<ShortcutSendMsg>().mKey = "Liveness";
+            // The task part on the main screen (XmlDataParse.mLeftTaskPanel): its button opens the task list.
+            XmlDataParse xml = game.GetComponent<XmlDataParse>();
+            xml.mLeftTaskPanel.transform.Find("TaskButton").gameObject.AddComponent<ShortcutSendMsg>().mKey = "Task";
             Engine.MarkPrefabLike(login);
             LoginController loginController = login.AddComponent<LoginController>();
             // Hidden in the scene until the code shows them.

@@ -1,7 +1,9 @@
 // Stands in for Unity's UnityEngine.Resources and UnityEngine.AssetBundle: the game's art is missing, so each load
-// gives a blank placeholder named after the asset (see Placeholders).
+// gives a blank placeholder named after the asset (see Placeholders); a prefab's scripts and wiring, where the client's
+// data gives them, in StreamingAssets/Resources/PATH.assetbundle (a bundle's form).
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 namespace UnityEngine
 {
@@ -26,7 +28,8 @@ namespace UnityEngine
             Object asset = Cached(key);
             if (asset == null)
             {
-                asset = prefab ? Placeholders.Prefab(name) : Placeholders.Asset(type, name);
+                string wiring = Path.Combine(Application.streamingAssetsPath, "Resources", path + ".assetbundle");
+                asset = prefab ? Placeholders.Prefab(name, File.Exists(wiring) ? File.ReadAllText(wiring) : "") : Placeholders.Asset(type, name);
                 sLoaded[key] = new WeakReference<Object>(asset);
             }
             if (!typeof(Component).IsAssignableFrom(type))

@@ -14,6 +14,7 @@ public class NpcJobsTests : PlayerScene
     private const string Mall = "UI/Windows/MallPanel(Clone)";
     private const string Sell = "UI/_BGController/EquipPanel(Clone)";
     private const string NpcMap = "UI/_BGController/NpcMapPanel(Clone)";
+    private const string TaskPanel = "UI/_BGController/TaskPanel(Clone)";
 
     public NpcJobsTests()
     {
@@ -35,7 +36,7 @@ public class NpcJobsTests : PlayerScene
     }
 
     [Fact]
-    public void A_talk_task_is_taken_traced_and_rewarded_at_the_NPC_it_names()
+    public void A_talk_task_is_taken_traced_and_rewarded_at_the_NPC_it_names_and_the_task_list_cancels_the_next()
     {
         EnterWorld();
         // 新角色的任务：任务栏里的链接走到新手指导员跟前
@@ -54,6 +55,15 @@ public class NpcJobsTests : PlayerScene
         Assert.Equal(60, chr.Exp);
         Assert.Equal(2, mHost.World.CountItem(chr, 20002));
         Until(() => Global.mInterClient.mMainCharacter.mGameMoney == GameWorld.START_MONEY + 200);
+        // 村长的任务 "拜访药店"：主界面任务栏的按钮打开任务面板，列出它；放弃它，服务器的回答把它从面板和任务栏去掉
+        Do("send " + Dialog + "/mHtml/Link1 OnClick");
+        Do("send " + Dialog + " CloseDialog");
+        Until("Game/mLeftTaskHtml", "拜访药店");
+        Do("send Game/mLeftTaskPanel/TaskButton OnClick");
+        Until(TaskPanel, "mNameLabel  UILabel: \"拜访药店\"");
+        Do("send " + TaskPanel + " CancelTask");
+        Until(() => !Commands.Show(TaskPanel).Contains("拜访药店") && !Commands.Show("Game/mLeftTaskHtml").Contains("拜访药店"));
+        Assert.False(chr.Tasks.ContainsKey(4));
     }
 
     [Fact]

@@ -67,6 +67,9 @@ public class ShortcutSendMsg : MonoBehaviour
             case "Liveness":
                 Param.msgType = 13568;
                 break;
+            case "Task":
+                Param.msgType = 6400;
+                break;
             case "Mall":
 				if (mOpenMallTime > 0)
                 {
