@@ -133,6 +133,9 @@ namespace Player
             // The task part on the main screen (XmlDataParse.mLeftTaskPanel): its button opens the task list.
             XmlDataParse xml = game.GetComponent<XmlDataParse>();
             xml.mLeftTaskPanel.transform.Find("TaskButton").gameObject.AddComponent<ShortcutSendMsg>().mKey = "Task";
+            // The buy-VIP panel (XmlDataParse.mBuyVIPPanel) offers VIP for the fly shoe; BuyVIPPanel.Init puts the faces in its
+            // place (after the first five characters) when they are what was asked for.
+            xml.mBuyVIPPanel.GetComponent<BuyVIPPanel>().mVIPTipsLab.text = "VIP专享飞鞋特权，是否开通VIP？";
             Engine.MarkPrefabLike(login);
             LoginController loginController = login.AddComponent<LoginController>();
             // Hidden in the scene until the code shows them.
