@@ -164,9 +164,29 @@ namespace Player
                 button.functionName = click;
             }
 
+            // Links the code sets, empty in the scene: the other player's equipment panel (OtherPlayerStatus.ShowEquip), the
+            // NPC map panel (GameMsgReceive.mNpcMap, unused) and the map connection prefab's VIP ring (a VIP's,
+            // DisplayPixesObject.SetName).
+            hub.OplayerS.PropertyPanelSc = Unfill(hub.OplayerS.PropertyPanelSc);
+            GameMsgReceive gameMsg = game.GetComponent<GameMsgReceive>();
+            gameMsg.mNpcMap = Unfill(gameMsg.mNpcMap);
+            ground.mMapConnPrefab.VIPEffectRing = Unfill(ground.mMapConnPrefab.VIPEffectRing);
+
             foreach (GameObject root in sLoading)
                 root.SetActive(true);
             sLoading.Clear();
+        }
+
+        // The blank object filled in for a link the scene left empty goes before the scene wakes (none when a bundle's script
+        // type was left empty already).
+        static T Unfill<T>(T filled) where T : Component
+        {
+            if (filled != null)
+            {
+                filled.gameObject.SetActive(false);
+                UnityEngine.Object.Destroy(filled.gameObject);
+            }
+            return null;
         }
 
         // Roots wait inactive until the whole scene is in, so every Awake sees all of it.
