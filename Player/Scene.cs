@@ -133,6 +133,12 @@ namespace Player
             game.GetComponent<HookController>().mHookButtonSP.spriteName = "guaji";
             // The skill wheel's liveness button (RotaryContrillers.livenessButton) opens the liveness panel.
             rotary.livenessButton.AddComponent<ShortcutSendMsg>().mKey = "Liveness";
+            // The task part on the main screen (XmlDataParse.mLeftTaskPanel): its button opens the task list.
+            XmlDataParse xml = game.GetComponent<XmlDataParse>();
+            xml.mLeftTaskPanel.transform.Find("TaskButton").gameObject.AddComponent<ShortcutSendMsg>().mKey = "Task";
+            // The buy-VIP panel (XmlDataParse.mBuyVIPPanel) offers VIP for the fly shoe; BuyVIPPanel.Init puts the faces in its
+            // place (after the first five characters) when they are what was asked for.
+            xml.mBuyVIPPanel.GetComponent<BuyVIPPanel>().mVIPTipsLab.text = "VIP专享飞鞋特权，是否开通VIP？";
             Engine.MarkPrefabLike(login);
             LoginController loginController = login.AddComponent<LoginController>();
             // Hidden in the scene until the code shows them.
@@ -161,9 +167,29 @@ namespace Player
                 button.functionName = click;
             }
 
+            // Links the code sets, empty in the scene: the other player's equipment panel (OtherPlayerStatus.ShowEquip), the
+            // NPC map panel (GameMsgReceive.mNpcMap, unused) and the map connection prefab's VIP ring (a VIP's,
+            // DisplayPixesObject.SetName).
+            hub.OplayerS.PropertyPanelSc = Unfill(hub.OplayerS.PropertyPanelSc);
+            GameMsgReceive gameMsg = game.GetComponent<GameMsgReceive>();
+            gameMsg.mNpcMap = Unfill(gameMsg.mNpcMap);
+            ground.mMapConnPrefab.VIPEffectRing = Unfill(ground.mMapConnPrefab.VIPEffectRing);
+
             foreach (GameObject root in sLoading)
                 root.SetActive(true);
             sLoading.Clear();
+        }
+
+        // The blank object filled in for a link the scene left empty goes before the scene wakes (none when a bundle's script
+        // type was left empty already).
+        static T Unfill<T>(T filled) where T : Component
+        {
+            if (filled != null)
+            {
+                filled.gameObject.SetActive(false);
+                UnityEngine.Object.Destroy(filled.gameObject);
+            }
+            return null;
         }
 
         // Roots wait inactive until the whole scene is in, so every Awake sees all of it.
