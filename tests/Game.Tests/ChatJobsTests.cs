@@ -79,9 +79,8 @@ public class ChatJobsTests : PlayerScene
         EnterWorld();
         // Below level 30 the button only tells the level it needs; at 30 it opens the ranking.
         const string refused = "达到30级即可开启排行榜功能";
-        int alerts = Alerts(refused);
         Do("send UI/mShortcutBar/Items/RankingButton OnClick");
-        Until(() => Alerts(refused) > alerts);
+        Until(Alert, refused);
         Assert.Null(mUI.rankingPanel);
         mHost.World.SetLevel(Hero, 30);
         Until(() => Global.mInterClient.mMainCharacter.mLevel == 30);
