@@ -25,6 +25,29 @@ namespace InterMsg
             }
         }
 
+        // 技能开始可用（主角的等级到了，学会了它）：技能号和它的开关，记进主角的技能。ChatMessage.GetSkillActive 读
+        // skill_type、skill_isactive（为 0 时出激活提示），轮盘的 UpdateRotary 读 skill_type。skill_isactive 取最直白的
+        // 读法：技能的开关（InterSkill.mParam1），刚学会的技能开关关着（0）
+        private void netNotifySkillActive(ByteArray msg)
+        {
+            int type = msg.readInt();
+            int isactive = msg.readInt();
+            lock (mMainCharacter.mSkills)
+            {
+                if (!mMainCharacter.mSkills.ContainsKey(type))
+                {
+                    InterSkill skill = new InterSkill();
+                    skill.mTypeID = type;
+                    mMainCharacter.mSkills[type] = skill;
+                }
+                ((InterSkill)mMainCharacter.mSkills[type]).mParam1 = isactive;
+            }
+            Dictionary<object, object> pDic = new Dictionary<object, object>();
+            pDic.Add("skill_type", type);
+            pDic.Add("skill_isactive", isactive);
+            InterClientEvent.Call_SKILLACTIVE(pDic);
+        }
+
         // 别人使用技能
         private void netNotifyUseSkill(ByteArray msg)
         {

@@ -180,6 +180,12 @@ namespace InterMsg
             { InterCommand.NOTIFY_RELIVE, (c, m) => c.netNotifyRelive(m) },
             { InterCommand.NOTIFY_FORCE_MOVE, (c, m) => c.netNotifyForceMove(m) },
             { InterCommand.RES_CHANGE_ATTACK_MODE, (c, m) => c.netResChangeAttackMode(m) },
+            { InterCommand.NOTIFY_SKILL_ACTIVE, (c, m) => c.netNotifySkillActive(m) },
+            { InterCommand.NOTIFY_ZHUANSHENG_SUCCESS, (c, m) => c.netNotifyZhuanshengSuccess(m) },
+            { InterCommand.NOTIFY_GROUP_INFO_STATE, (c, m) => c.netNotifyGroupInfoState(m) },
+            { InterCommand.NOTIFY_NAME_ADD, (c, m) => c.netNotifyNameAdd(m) },
+            { InterCommand.NOTIFY_NPC_SHOW_FLAGS, (c, m) => c.netNotifyNpcShowFlags(m) },
+            { InterCommand.NOTIFY_PLAYER_TITLE, (c, m) => c.netNotifyPlayerTitle(m) },
         };
 
         private readonly object mDispatchLock = new object();

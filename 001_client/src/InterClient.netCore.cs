@@ -234,6 +234,48 @@ namespace InterMsg
             }
             InterClientEvent.Call_MAP_BYE(unid);
         }
+
+        // 名字的附加：对象编号、名字前的称号（mNamePre，html 的 font 颜色）、名字后的活动称号（mNamePro）。
+        // UIMsgReceive.processNameAdd 只读编号（uint）再由 DisplayMap.SetGhostName 画名字：附加取最直白的读法，即名字前后这两项
+        private void netNotifyNameAdd(ByteArray msg)
+        {
+            uint unid = msg.readUnsignedInt();
+            string pre = readString(msg);
+            string pro = readString(msg);
+            lock (mMap.mGhosts)
+            {
+                if (!mMap.mGhosts.ContainsKey(unid.ToString()))
+                {
+                    return;
+                }
+                mMap.mGhosts[unid.ToString()].mNamePre = pre;
+                mMap.mGhosts[unid.ToString()].mNamePro = pro;
+            }
+            InterClientEvent.Call_NAME_ADD(unid);
+        }
+
+        // 转生成功：角色编号和他的转生次数；UIMsgReceive 的 32776 读编号（int）：主角时左上角的名字和提示，别人时头顶的名字
+        private void netNotifyZhuanshengSuccess(ByteArray msg)
+        {
+            uint unid = msg.readUnsignedInt();
+            int rebornLevel = msg.readInt();
+            lock (mMap.mGhosts)
+            {
+                if (mMap.mGhosts.ContainsKey(unid.ToString()))
+                {
+                    mMap.mGhosts[unid.ToString()].mRebornLevel = rebornLevel;
+                }
+            }
+            InterClientEvent.Call_ZHUANSHENGSUCCESS((int)unid);
+        }
+
+        // 战神称号：拿着它的角色的名字（空：没有人）；GameMsgReceive.processPlayerTitle 读 name
+        private void netNotifyPlayerTitle(ByteArray msg)
+        {
+            Dictionary<object, object> pDic = new Dictionary<object, object>();
+            pDic.Add("name", readString(msg));
+            InterClientEvent.Call_PLAYER_TITLE(pDic);
+        }
         #endregion
 
         #region 移动、血蓝、心跳

@@ -16,6 +16,24 @@ namespace InterMsg
             InterClientEvent.Call_NPC_TALK(param);
         }
 
+        // NPC 头顶的标记（对主角而言）：NPC 编号和标记（NpcShowFlagMask：1 感叹号，2 问号，0 没有）；
+        // GameMsgReceive.processNpcShowFlags 读这个 NPC 对象的 mNpcShowFlags
+        private void netNotifyNpcShowFlags(ByteArray msg)
+        {
+            uint unid = msg.readUnsignedInt();
+            int flags = msg.readInt();
+            InterGhost ghost;
+            lock (mMap.mGhosts)
+            {
+                if (!mMap.mGhosts.TryGetValue(unid.ToString(), out ghost))
+                {
+                    return;
+                }
+                ghost.mNpcShowFlags = flags;
+            }
+            InterClientEvent.Call_NPC_SHOW_FLAGS(ghost);
+        }
+
         private void netNotifyNpcTalkWindow(ByteArray msg)
         {
             Dictionary<object, object> param = new Dictionary<object, object>();

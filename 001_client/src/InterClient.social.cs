@@ -121,6 +121,21 @@ namespace InterMsg
             mMainCharacter.mGroupMembers = members;
             InterClientEvent.Call_GROUP_INFO(null);
         }
+
+        // 一个队员的状态：名字和在线与否。Team.setStaData 读队员的 state，101 显示在线、别的都显示离线：取最直白的读法，101 在线、100 离线
+        private void netNotifyGroupInfoState(ByteArray msg)
+        {
+            string name = readString(msg);
+            int state = msg.readInt();
+            foreach (Dictionary<object, object> member in mMainCharacter.mGroupMembers)
+            {
+                if ((string)member["name"] == name)
+                {
+                    member["state"] = state;
+                }
+            }
+            InterClientEvent.Call_GROUP_INFO_STATE(name);
+        }
         #endregion
     }
 }

@@ -186,5 +186,12 @@ namespace InterMsg
         public const int NOTIFY_RELIVE = 0x5089;
         public const int NOTIFY_FORCE_MOVE = 0x5084;
         public const int RES_CHANGE_ATTACK_MODE = 0x4300;  // ChangeAttackMode
+        // 界面听着而没有来源的事件（issue 27）：技能可用、转生成功、队员状态、名字附加、NPC 头顶标记、战神称号
+        public const int NOTIFY_SKILL_ACTIVE = 0x5090;
+        public const int NOTIFY_ZHUANSHENG_SUCCESS = 0x5091;
+        public const int NOTIFY_GROUP_INFO_STATE = 0x5092;
+        public const int NOTIFY_NAME_ADD = 0x5093;
+        public const int NOTIFY_NPC_SHOW_FLAGS = 0x5094;
+        public const int NOTIFY_PLAYER_TITLE = 0x5095;
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the game server's character records: what fighting keeps (skills learnt, attack mode, death).
+// Stand-in for the game server's character records: what fighting keeps (skills learnt, at start and by level, attack mode, death).
 using System.Collections.Generic;
 
 namespace GameServer
@@ -27,6 +27,21 @@ namespace GameServer
                 }
                 return mSkills;
             }
+        }
+
+        // 等级到了的本职业技能学会（技能表的学会等级）；返回这次新学会的
+        public List<int> LearnSkills()
+        {
+            List<int> learnt = new List<int>();
+            foreach (SkillDef def in SkillDef.All.Values)
+            {
+                if (def.Job == Job && def.Level > 0 && def.Level <= Level && !Skills.ContainsKey(def.Id))
+                {
+                    Skills[def.Id] = 0;
+                    learnt.Add(def.Id);
+                }
+            }
+            return learnt;
         }
     }
 }

@@ -16,6 +16,7 @@ namespace GameServer
         public int Spell;
         public int SpellDef;
         public int[] Train = new int[3];
+        public int Level;           // 主角到了这一级就学会（0：不随等级学会）
         public bool Start;
 
         private static Dictionary<int, SkillDef> sAll;
@@ -30,7 +31,7 @@ namespace GameServer
                     foreach (string raw in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "data", "skills.txt")))
                     {
                         string[] f = raw.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-                        if (f.Length < 7 || f[0] != "skill")
+                        if (f.Length < 8 || f[0] != "skill")
                         {
                             continue;
                         }
@@ -40,7 +41,8 @@ namespace GameServer
                         {
                             def.Train[i] = int.Parse(f[4 + i]);
                         }
-                        def.Start = f.Length > 7 && f[7] == "start";
+                        def.Level = int.Parse(f[7]);
+                        def.Start = f.Length > 8 && f[8] == "start";
                         all[def.Id] = def;
                     }
                     sAll = all;

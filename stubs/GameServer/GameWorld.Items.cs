@@ -1,5 +1,6 @@
 // Stand-in for the game server's world state of items: the item table, each character's bag, equipment, depot and money,
-// and what others call to give or take items and money (each sends the messages the client reads).
+// and what others call to give or take items and money (each sends the messages the client reads); the titles that the
+// charts give (战神 over the first in power, 等级第一 before the first in level's name), sent as attributes change.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,6 +16,8 @@ namespace GameServer
         private static readonly int[,] START_ITEMS = { { 10042, 20, 0 }, { 10043, 10, 0 }, { 10044, 5, 0 }, { 10051, 3, 1 },
             { 20001, 1, 1 }, { 20002, 1, 0 }, { 30001, 1, 0 }, { 40001, 1, 0 }, { 19021, 10, 0 }, { 130001, 2, 0 } };
         public const int START_MONEY = 10000;
+        private string mTitle;      // 拿着战神称号的角色，还没告诉过谁时为 null
+        private Character mLevelFirst;  // 名字前有"等级第一"称号的角色
 
         private void startItems(Character chr)
         {
@@ -26,7 +29,7 @@ namespace GameServer
             }
         }
 
-        // 进入地图时：背包里每一格（先给物品定义），再给属性和金币
+        // 进入地图时：背包里每一格（先给物品定义），再给属性和金币，他名字的附加和现在的战神
         private void enterItems(GameConnection conn, Character chr)
         {
             chr.DespSent.Clear();
@@ -35,6 +38,8 @@ namespace GameServer
                 sendItem(conn, chr, item.Position);
             }
             conn.Send(Messages.Attributes(chr, chr.EquipAttr(ItemTable)));
+            conn.Send(Messages.NameAdd(chr, namePre(chr)));
+            conn.Send(Messages.PlayerTitle(titleHolder()));
         }
 
         // 把 count 个 typeId 放进背包：先叠到同样的物品上，再占空格。放不下时什么也不动，返回 false
@@ -445,11 +450,15 @@ namespace GameServer
                     return false;
                 }
                 SendAttributes(chr);
+                if (times == 0)
+                {
+                    sendAll(Messages.ZhuanshengSuccess(chr));
+                }
                 return true;
             }
         }
 
-        // 主角的属性、金币、转生（等级、HP、装备变了以后）
+        // 主角的属性、金币、转生（等级、HP、装备变了以后）；等级到了学会的技能；战神、等级第一换了人时告诉每个人
         public void SendAttributes(Character chr)
         {
             lock (mLock)
@@ -458,8 +467,41 @@ namespace GameServer
                 if (conn != null)
                 {
                     conn.Send(Messages.Attributes(chr, chr.EquipAttr(ItemTable)));
+                    foreach (int skill in chr.LearnSkills())
+                    {
+                        conn.Send(Messages.SkillActive(skill, 0));
+                    }
+                }
+                string title = titleHolder();
+                if (title != mTitle)
+                {
+                    mTitle = title;
+                    sendAll(Messages.PlayerTitle(title));
+                }
+                Character first = Chart(100, 0)[0];
+                if (first != mLevelFirst)
+                {
+                    if (mLevelFirst != null)
+                    {
+                        sendAll(Messages.NameAdd(mLevelFirst, ""));
+                    }
+                    mLevelFirst = first;
+                    sendAll(Messages.NameAdd(first, namePre(first)));
                 }
             }
+        }
+
+        // 战神称号（GameMsgReceive 的 ZhanShenTitle）：战力排行（106）的第一名
+        private string titleHolder()
+        {
+            List<Character> top = Chart(106, 0);
+            return top.Count > 0 ? top[0].Name : "";
+        }
+
+        // 名字前的称号（DisplayMap.SetGhostName 的称谓 mNamePre）：等级排行（100）的第一名是"等级第一"，别人没有
+        private string namePre(Character chr)
+        {
+            return Chart(100, 0)[0] == chr ? "<font color='#ffff00'>等级第一</font>" : "";
         }
 
         // 那一格现在的样子（空了也发）；物品的定义先发一次

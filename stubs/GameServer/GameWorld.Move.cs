@@ -72,6 +72,7 @@ namespace GameServer
             chr.X = x;
             chr.Y = y;
             sendMap(conn, map);
+            sendNpcFlags(conn, chr);
         }
 
         private void sendMap(GameConnection conn, MapData map)
@@ -101,7 +102,9 @@ namespace GameServer
                 if (other.Key != conn && other.Value.MapId == chr.MapId)
                 {
                     conn.Send(Messages.Meet(other.Value));
+                    conn.Send(Messages.NameAdd(other.Value, namePre(other.Value)));
                     other.Key.Send(Messages.Meet(chr));
+                    other.Key.Send(Messages.NameAdd(chr, namePre(chr)));
                 }
             }
         }

@@ -1,4 +1,5 @@
-// Stand-in for the game server's NPCs: their dialog pages and tasks (data/npc.txt), answered to NpcTalk.
+// Stand-in for the game server's NPCs: their dialog pages and tasks (data/npc.txt), answered to NpcTalk, and the marks
+// over them that the hero's tasks give.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -95,6 +96,7 @@ namespace GameServer
                 }
                 string html;
                 mTalks.TryGetValue(npc.Name + " " + key, out html);
+                int taken = chr.Tasks.Count, done = chr.TasksDone.Count;
                 foreach (NpcTask task in NpcTasks)
                 {
                     if (key == FIRST_PAGE && task.Kind == "talk" && task.Target == npc.Name && chr.Tasks.ContainsKey(task.Id))
@@ -128,6 +130,10 @@ namespace GameServer
                     }
                 }
                 conn.Send(Messages.NpcTalk(npc, html ?? ""));
+                if (chr.Tasks.Count != taken || chr.TasksDone.Count != done)
+                {
+                    sendNpcFlags(conn, chr);
+                }
             }
         }
 
@@ -148,6 +154,37 @@ namespace GameServer
                 }
             }
             chr.StartTasksGiven = true;
+            sendNpcFlags(conn, chr);
+        }
+
+        // NPC 头顶的标记（对这个主角而言）：有任务在这里交（打够了的打怪任务回给它的 NPC，对话任务找的 NPC）为 2 问号，
+        // 不然有他还没接过的任务为 1 感叹号，都没有为 0。NpcShowFlagMask 只说 MAIN 是感叹号、TASK 是问号：取感叹号接、问号交的读法
+        private int npcFlags(Character chr, string npc)
+        {
+            int flags = 0;
+            foreach (NpcTask task in NpcTasks)
+            {
+                int count;
+                if (chr.Tasks.TryGetValue(task.Id, out count) && (task.Kind == "talk" ? task.Target == npc : task.Npc == npc && count >= task.Count))
+                {
+                    return 2;
+                }
+                if (task.Npc == npc && !chr.Tasks.ContainsKey(task.Id) && !chr.TasksDone.Contains(task.Id))
+                {
+                    flags = 1;
+                }
+            }
+            return flags;
+        }
+
+        // 他所在地图上每个 NPC 的标记（进入地图、接受或完成任务、打怪任务打够了、放弃任务时）
+        private void sendNpcFlags(GameConnection conn, Character chr)
+        {
+            loadNpc();
+            foreach (MapObject npc in MapOf(chr).Npcs)
+            {
+                conn.Send(Messages.NpcShowFlags(npc.Id, npcFlags(chr, npc.Name)));
+            }
         }
 
         // 打怪任务：chr 打死了一只 monster（打怪的一方调用）
@@ -164,6 +201,10 @@ namespace GameServer
                     {
                         chr.Tasks[task.Id] = count + 1;
                         conn.Send(Messages.TaskChange(task, count + 1 >= task.Count ? 1 : 0, count + 1, taskTrace(task, count + 1)));
+                        if (count + 1 == task.Count)
+                        {
+                            sendNpcFlags(conn, chr);
+                        }
                     }
                 }
             }
@@ -180,6 +221,7 @@ namespace GameServer
                 if (task != null && mInGame.TryGetValue(conn, out chr) && chr.Tasks.Remove(id))
                 {
                     conn.Send(Messages.TaskChange(task, 0, 0, ""));
+                    sendNpcFlags(conn, chr);
                 }
             }
         }

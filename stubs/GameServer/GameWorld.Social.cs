@@ -82,7 +82,7 @@ namespace GameServer
             }
         }
 
-        // 进入游戏：他的行会职位和队伍；离开：队友看到他离线
+        // 进入游戏：他的行会职位和队伍，队友看到他在线；离开：队友看到他离线
         private void enterSocial(Character chr)
         {
             chr.LastLogin = (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds();
@@ -90,6 +90,7 @@ namespace GameServer
             if (chr.Group != null)
             {
                 sendGroupInfo(chr.Group);
+                sendGroupState(chr, 101);
             }
         }
 
@@ -98,6 +99,7 @@ namespace GameServer
             if (chr.Group != null)
             {
                 sendGroupInfo(chr.Group);
+                sendGroupState(chr, 100);
             }
             if (chr.Trade != null)
             {
@@ -466,6 +468,15 @@ namespace GameServer
             foreach (Character member in group.Members)
             {
                 sendTo(member, Messages.GroupInfo(group, mInGame));
+            }
+        }
+
+        // 他的上线（101）、离线（100）告诉在线的队友
+        private void sendGroupState(Character chr, int state)
+        {
+            foreach (Character member in chr.Group.Members)
+            {
+                sendTo(member, Messages.GroupInfoState(chr.Name, state));
             }
         }
 

@@ -35,6 +35,15 @@ namespace GameServer
             return ba;
         }
 
+        // 技能开始可用：技能号和它的开关（刚学会的关着）
+        public static ByteArray SkillActive(int skill, int isactive)
+        {
+            ByteArray ba = New(InterCommand.NOTIFY_SKILL_ACTIVE);
+            ba.writeInt(skill);
+            ba.writeInt(isactive);
+            return ba;
+        }
+
         public static ByteArray UseSkillResult(int result, int skill)
         {
             ByteArray ba = New(InterCommand.RES_USE_SKILL);

@@ -118,6 +118,32 @@ namespace GameServer
             return ba;
         }
 
+        // 名字的附加：名字前的称号（html，空为没有）；名字后的活动称号替身没有
+        public static ByteArray NameAdd(Character chr, string pre)
+        {
+            ByteArray ba = New(InterCommand.NOTIFY_NAME_ADD);
+            ba.writeUnsignedInt(chr.Id);
+            WriteString(ba, pre);
+            WriteString(ba, "");
+            return ba;
+        }
+
+        public static ByteArray ZhuanshengSuccess(Character chr)
+        {
+            ByteArray ba = New(InterCommand.NOTIFY_ZHUANSHENG_SUCCESS);
+            ba.writeUnsignedInt(chr.Id);
+            ba.writeInt(chr.RebornLevel);
+            return ba;
+        }
+
+        // 战神称号：拿着它的角色名，空为没有人
+        public static ByteArray PlayerTitle(string name)
+        {
+            ByteArray ba = New(InterCommand.NOTIFY_PLAYER_TITLE);
+            WriteString(ba, name);
+            return ba;
+        }
+
         public static ByteArray SlotAdd(Character chr)
         {
             ByteArray ba = New(InterCommand.NOTIFY_SLOT_ADD);

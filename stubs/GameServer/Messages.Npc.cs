@@ -43,6 +43,15 @@ namespace GameServer
             return ba;
         }
 
+        // NPC 头顶的标记：1 感叹号（有任务可接），2 问号（有任务在这里交），0 没有
+        public static ByteArray NpcShowFlags(uint npcId, int flags)
+        {
+            ByteArray ba = New(InterCommand.NOTIFY_NPC_SHOW_FLAGS);
+            ba.writeUnsignedInt(npcId);
+            ba.writeInt(flags);
+            return ba;
+        }
+
         // 商店的货物（NOTIFY_NPC_SHOP / RES_VCOIN_SHOP_LIST）：商店、页、每件货物
         public static ByteArray Shop(int cmd, uint shopId, int page, List<Goods> goods)
         {

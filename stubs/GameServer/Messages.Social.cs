@@ -107,6 +107,15 @@ namespace GameServer
             return ba;
         }
 
+        // 队员上线、离线：名字和状态（101 在线，100 离线）
+        public static ByteArray GroupInfoState(string name, int state)
+        {
+            ByteArray ba = New(InterCommand.NOTIFY_GROUP_INFO_STATE);
+            WriteString(ba, name);
+            ba.writeInt(state);
+            return ba;
+        }
+
         // 查看别的玩家：他的名字、行会、性别、金币、职业、血蓝上限、身上装备加起来的属性、等级、战斗力
         public static ByteArray InfoPlayer(Character chr, int[] attr)
         {

@@ -126,6 +126,11 @@ public class CombatJobsTests : PlayerScene
         Assert.Null(DisplayMap.mTarget.AttackTarget);
         Assert.Equal(mp, mHero.Mp);
         Assert.Equal(mMonsters - 1, mHost.World.Map.Monsters.Count);
+
+        // At level 11 驱邪阵 comes into use (SKILLACTIVE): its tip names it, and the hero knows it.
+        mHost.World.SetLevel(mHero.Name, 11);
+        Until("UI/Windows/ActivateTipsPanel(Clone)/Label_Name", "驱邪阵");
+        Assert.True(Global.mInterClient.mMainCharacter.mSkills.ContainsKey(402));
     }
 
     [Fact]

@@ -125,6 +125,10 @@ public class ItemsJobsTests : PlayerScene
         Do("send UI/mShortcutBar/Items/RoleButton OnClick");
         Until(Rebirth + "/Label_nextLevel", "\"1\"");
         Do("send " + Rebirth + " EnterReb");
+        // The rebirth done (ZHUANSHENGSUCCESS): the panel gives way to its tip, and the left-top name shows it.
+        Until(() => Shown("UI/Windows/ZhuanShengSuccessPrefab(Clone)"));
+        Assert.Contains("勇士[f1cc00][1转][-]", Commands.Show("Main Camera/_LeftTopController/Name"));
+        Do("send UI/mShortcutBar/Items/RoleButton OnClick");
         Until(Rebirth + "/Label_Surplus", "\"10\"");
         Assert.Contains("1L[1转]", Commands.Show(Role + "/Label_Level"));
         Assert.Equal(9000, mChr.GameMoney);

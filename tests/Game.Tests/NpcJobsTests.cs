@@ -73,6 +73,9 @@ public class NpcJobsTests : PlayerScene
         Assert.DoesNotContain("回复", Until("Game/mLeftTaskHtml", "(1/2)"));
         mHost.World.TaskKill(chr, "鸡");
         Until("Game/mLeftTaskHtml", "回复新手指导员");
+        // 新手指导员头上是问号的标记：任务在他那里交（NPC_SHOW_FLAGS）
+        DisplayObjectPlayer npc = DisplayMap.mLayerMid.mObjs.OfType<DisplayObjectPlayer>().First(p => p.mName == "新手指导员");
+        Until(() => Global.mInterClient.mMap.mGhosts[npc.mParam.ToString()].mNpcShowFlags == (int)NpcShowFlagMask.NPC_SHOW_FLAG_TASK && npc.Npc_flags.gameObject.activeSelf);
         Do("send Game/mLeftTaskHtml/Link0 OnClick");
         Until(Dialog, "完成任务：清理小鸡");
         Do("send " + Dialog + "/mHtml/Link0 OnClick");

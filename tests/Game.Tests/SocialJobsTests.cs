@@ -113,6 +113,12 @@ public class SocialJobsTests : PlayerScene
         Character other = mHost.World.Find("other", Other);
         Assert.Contains("Label_Power  UILabel: \"" + (other.MaxHp + other.MaxMp + other.AttackMax * 10 + other.EquipAttr(mHost.World.ItemTable)[10]) + "\"",
             Commands.Show("UI/_BGController/OtherPlayerProperty(Clone)"));
+
+        // At level 5 he is first on the level chart and the strongest: 等级第一 before his name (NAME_ADD), the 战神 title over him (PLAYER_TITLE).
+        mHost.World.SetLevel(Other, 5);
+        DisplayObjectPlayer him = (DisplayObjectPlayer)DisplayMap.mLayerMid.find_object(other.Id);
+        Until(() => him.headgearText.ContainsKey("title") && GameMsgReceive.ZhanShenTitle != null && GameMsgReceive.ZhanShenTitle.transform.parent == him.transform);
+        Assert.Contains("等级第一", him.headgearText["title"].GetComponent<UILabel>().text);
     }
 
     [Fact]
@@ -158,6 +164,11 @@ public class SocialJobsTests : PlayerScene
         Do("send UI/_BGController/TeamPanel(Clone)/TeamItem/" + Other + " OnClick");
         Do("send UI/_BGController/TeamPanel(Clone) Transfer_Captain");
         Until(() => Global.mInterClient.mMainCharacter.mGroupLeader == Other && mOther.mMainCharacter.mGroupLeader == Other);
+        // He drops out and comes back: the team shows him offline (101 online, 100 not: GROUP_INFO_STATE), then online.
+        mOther.DestroyTheEnd();
+        Until(() => MemberState(Other, 100) && Commands.Show("UI/_BGController/TeamPanel(Clone)/TeamItem/" + Other).Contains("离线"));
+        mOther = OtherEnters(Other);
+        Until(() => MemberState(Other, 101));
         mOther.GroupKickMember(Hero);
         Until(() => Global.mInterClient.mMainCharacter.mGroupID == 0 && mOther.mMainCharacter.mGroupMembers.Count == 1);
     }
@@ -210,6 +221,12 @@ public class SocialJobsTests : PlayerScene
         Do("send UI/OplayerS EnterRequest");
 
         Until(() => mUI.TransactionPanel != null && Shown(TradePanel + "/EquipItemPanel/Item5"));
+    }
+
+    // The hero's team holds that member's state (Team.setStaData's "state").
+    private static bool MemberState(string name, int state)
+    {
+        return Global.mInterClient.mMainCharacter.mGroupMembers.Exists(m => (string)m["name"] == name && m.ContainsKey("state") && (int)m["state"] == state);
     }
 
     // A tap on the bag item at that position, then the button that puts it in the trade.
