@@ -177,11 +177,14 @@ public class ItemsJobsTests : PlayerScene
         FillDepot();
         EnterWorld();
         // The depot's first cell is its only free one: the 布衣 (6) put in goes there; then the full depot refuses
-        // the next (the server's bag seen after the depot's two more cells are answered).
+        // the next (the server's bag seen after the depot's two more cells are answered). The next is tapped once the
+        // client holds the 布衣 there: PutToDepot looks for a free cell among the client's items, which the server's
+        // answer changes after the server's own.
         OpenBag();
         Tap(6);
         Do("send " + Bag + " PutToDepot");
-        Until(() => Has(Character.DEPOT_BEGIN, 30001) && !mChr.Items.ContainsKey(6));
+        Until(() => Global.mInterClient.mMainCharacter.mItems.ContainsKey(Character.DEPOT_BEGIN));
+        Assert.True(Has(Character.DEPOT_BEGIN, 30001) && !mChr.Items.ContainsKey(6));
         Tap(0);
         Do("send " + Bag + " PutToDepot");
         Until(() => mUI._ChatMessage.AllRecieveMessage.Contains("仓库已满,无法存入"));
