@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 namespace Player
@@ -53,6 +54,10 @@ namespace Player
             Application.temporaryCachePath = Path.Combine(dataPath, "cache");
             string web = "127.0.0.1:" + webPort;
             PlayerPrefs.SetString("best_ip", web);
+            // The settings' web addresses at that port too (a scene loaded before in this process may have moved them).
+            Initializer settings = Initializer.GetInstance();
+            foreach (string key in new[] { "ips", "web_ip", "global_url", "appstore_url" })
+                settings.SetValue(key, Regex.Replace(settings.GetValue(key), @"127\.0\.0\.1:\d+", web));
             AndroidSdk.Account = account;
             AndroidSdk.SignIn = a => SignIn(web, a);
 

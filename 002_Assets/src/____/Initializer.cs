@@ -51,6 +51,12 @@ public class Initializer
 		return mValues.TryGetValue(key, out value) ? value : string.Empty;
 	}
 
+	/// <summary>改写名为 key 的设置 (启动器把网址指向它的服务器)</summary>
+	public void SetValue(string key, string value)
+	{
+		mValues[key] = value;
+	}
+
 	public IpAddr[] GetAllIps()
 	{
 		List<IpAddr> ips = new List<IpAddr>();
