@@ -86,8 +86,10 @@ namespace UnityEngine
             foreach (Component c in holder.GetComponentsInChildren<Component>())
                 if (c.GetType().Name == target[0] && script == null)
                     script = c;
-            FieldInfo f = script == null || target.Length < 2 ? null
-                : script.GetType().GetField(target[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            // the field may be declared by a base class of the script (a widget's texture: UIWidget.mTex)
+            FieldInfo f = null;
+            for (Type t = script == null || target.Length < 2 ? null : script.GetType(); f == null && t != null; t = t.BaseType)
+                f = t.GetField(target[1], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             if (f != null && target.Length == 3)
             {
                 // "Script.field.member = value": a value the prefab saved on what the field holds

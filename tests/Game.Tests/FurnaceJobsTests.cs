@@ -68,6 +68,12 @@ public class FurnaceJobsTests : PlayerScene
         Assert.Equal(130001, mChr.Items[-8].Stones[0]);
         Assert.Equal(1, mHost.World.CountItem(mChr, 130001));
         Until(() => !Commands.Show(inlay + "/KeXiangqianBs").Contains("Num  UILabel: \"2\""));
+
+        // 碎片用完了：合成页的材料格空着，合成被面板拒绝（材料不足），不发
+        Do(bar + "ShowBsHcUI");
+        Until(Smelter + "/GemCompoundPanel(Clone)/GemListPanel/Gem0", "红宝石零级");
+        Do("send " + Smelter + "/GemCompoundPanel(Clone) GemCompound_Click");
+        Until(() => Alerts("材料不足,无法合成") == 1);
     }
 
     [Fact]
