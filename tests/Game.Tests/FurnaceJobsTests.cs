@@ -227,10 +227,12 @@ public class FurnaceJobsTests : PlayerScene
         }
     }
 
+    // The furnace open on its first tab (strengthening): before its Start a tab chosen is lost to its bookkeeping (Start
+    // sets the strengthening page without letting the chosen one go, so that one is never replaced).
     private void OpenFurnace()
     {
         Do("send UI/mShortcutBar/Items/FurnaceButton OnClick");
-        Until(() => mUI.smelterPanel != null);
+        Until(() => mUI.smelterPanel != null && Tabs().EquipIntensifyPanel != null);
     }
 
     // The bag (shortcut "Equip"), the cell that shows the item, then 装备.
