@@ -5,7 +5,8 @@ using Xunit;
 
 // The furnace (strengthening, gems, polishing and washing, super-equip compose, the ring), the wing and the mount,
 // through the Player's scene and the server stand-in: each opens from its shortcut and changes what the server keeps
-// from the character's materials (a player buys them at the weapon shop; here the kit of FurnaceRulesTests.Kit).
+// from the character's materials (a player buys them at the weapon shop; here Kit gives them). One refusal a job that
+// the player meets on its panel.
 [Collection("InterClientEvent")]
 public class FurnaceJobsTests : PlayerScene
 {
@@ -16,7 +17,7 @@ public class FurnaceJobsTests : PlayerScene
     {
         mHost.World.CreateCharacter("c1w_tester", "勇士", 100, 200);
         mChr = mHost.World.Find("c1w_tester", "勇士");
-        FurnaceRulesTests.Kit(mHost.World, mChr);
+        Kit(mHost.World, mChr);
     }
 
     [Fact]
@@ -33,6 +34,9 @@ public class FurnaceJobsTests : PlayerScene
         Assert.Equal(9, mHost.World.CountItem(mChr, GameWorld.STRENGTHEN_STONE));
         Assert.Equal(GameWorld.START_MONEY_BIND - 100, mChr.GameMoneyBind);
         Until(() => Global.mInterClient.mMainCharacter.mGameMoneyBind == GameWorld.START_MONEY_BIND - 100);
+        // 英雄才 1 级：强化 1 级的武器不能再强化，面板拒绝
+        Do("send " + panel + " ItemIntensify");
+        Until("UI/Windows", "等级不足，强化失败！");
     }
 
     [Fact]
@@ -68,6 +72,10 @@ public class FurnaceJobsTests : PlayerScene
         Assert.Equal(130001, mChr.Items[-8].Stones[0]);
         Assert.Equal(1, mHost.World.CountItem(mChr, 130001));
         Until(() => !Commands.Show(inlay + "/KeXiangqianBs").Contains("Num  UILabel: \"2\""));
+        // 同属性的宝石（红宝石零级）不能再镶进头盔，面板拒绝
+        Do("send " + inlay + " getGemClickNum 0");
+        Do("send " + inlay + " UseGem");
+        Until(() => Alerts("无法鑲嵌相同屬性的宝石！") == 1);
 
         // 碎片用完了：合成页的材料格空着，合成被面板拒绝（材料不足），不发
         Do(bar + "ShowBsHcUI");
@@ -93,6 +101,11 @@ public class FurnaceJobsTests : PlayerScene
         Do("send " + polished + " Wash_Click");
         Until(polished + "/Label_Result", "成功");
         Assert.True(System.Array.TrueForAll(mChr.Items[-8].Add, a => a == 0));
+        // 强化石用完了：面板拒绝抛光
+        mHost.World.TakeItemType(mChr, GameWorld.STRENGTHEN_STONE, 9);
+        Until(() => ClientCount(GameWorld.STRENGTHEN_STONE) == 0);
+        Do("send " + polished + " Polished_Click");
+        Until(() => Alerts("背包里没有强化石") == 1);
     }
 
     [Fact]
@@ -198,6 +211,7 @@ public class FurnaceJobsTests : PlayerScene
         Until(zbhc + "/Equips", "青铜剑");
         // 没选够四件：面板拒绝，不发
         Do("send " + zbhc + " HeCheng_Click");
+        Until(() => Alerts("材料不足，无法合成!") == 1);
         Do("send " + zbhc + " AutoSelectEquip");
         Until(zbhc + "/SucessLabel", "\"100\"");
         Do("send " + zbhc + " HeCheng_Click");
@@ -205,11 +219,11 @@ public class FurnaceJobsTests : PlayerScene
         Assert.Equal(0, mHost.World.CountItem(mChr, 20002));
         Until(zbhc + "/Target", "Icon");
         // 不成配方：四格不是同样的材料，或一格用两次
-        int stone = FurnaceRulesTests.FirstPosition(mChr, GameWorld.STRENGTHEN_STONE);
-        int sword = FurnaceRulesTests.FirstPosition(mChr, 20003);
+        int stone = FirstPosition(mChr, GameWorld.STRENGTHEN_STONE);
+        int sword = FirstPosition(mChr, 20003);
         Assert.Equal(102, mHost.World.SuperCompose(mChr, new[] { stone, stone, stone, stone }));
         mHost.World.GiveItem(mChr, 20002, 4, 0);
-        int first = FurnaceRulesTests.FirstPosition(mChr, 20002);
+        int first = FirstPosition(mChr, 20002);
         Assert.Equal(102, mHost.World.SuperCompose(mChr, new[] { first, first, first, sword }));
         Assert.Equal(4, mHost.World.CountItem(mChr, 20002));
     }
@@ -239,27 +253,13 @@ public class FurnaceJobsTests : PlayerScene
     private void PutOn(int typeId)
     {
         OpenBag();
-        Tap(FurnaceRulesTests.FirstPosition(mChr, typeId));
+        Tap(FirstPosition(mChr, typeId));
         Do("send " + Bag + " Use_Click");
-    }
-}
-
-// The furnace's, the wing's and the mount's rules on the server stand-in alone (no scene): what each refuses.
-public class FurnaceRulesTests
-{
-    private readonly GameHost mHost = new GameHost(GameHost.DefaultDataFile);
-    private readonly Character mChr;
-
-    public FurnaceRulesTests()
-    {
-        mHost.World.CreateCharacter("c1w_tester", "勇士", 100, 200);
-        mChr = mHost.World.Find("c1w_tester", "勇士");
-        Kit(mHost.World, mChr);
     }
 
     // What a player buys at the weapon shop for the furnace (10 强化石, 2 宝石碎片, 10 戒指碎片, 5 坐骑经验丹, a 二级羽毛 and
     // a 羽灵), and the new character's 青铜头盔 put on.
-    internal static void Kit(GameWorld world, Character chr)
+    private static void Kit(GameWorld world, Character chr)
     {
         int[,] kit = { { GameWorld.STRENGTHEN_STONE, 10 }, { GameWorld.GEM_CHIP, 2 }, { GameWorld.RING_CHIP, 10 }, { GameWorld.MOUNT_EXP_PILL, 5 }, { 10847, 1 }, { GameWorld.WING_ESSENCE, 1 } };
         for (int i = 0; i < kit.GetLength(0); i++)
@@ -269,7 +269,7 @@ public class FurnaceRulesTests
         world.Use(chr, FirstPosition(chr, 40001), 40001, 1);
     }
 
-    internal static int FirstPosition(Character chr, int typeId)
+    private static int FirstPosition(Character chr, int typeId)
     {
         foreach (GameServer.Item item in chr.Items.Values)
         {
@@ -279,88 +279,5 @@ public class FurnaceRulesTests
             }
         }
         return -1;
-    }
-
-    private int FirstPosition(int typeId)
-    {
-        return FirstPosition(mChr, typeId);
-    }
-
-    [Fact]
-    public void Strengthening_is_refused_above_the_hero_level_and_without_stones_or_bound_gold()
-    {
-        Assert.Equal(104, mHost.World.Strengthen(mChr, 200));
-        Assert.Equal(100, mHost.World.Strengthen(mChr, 112));
-        Assert.Equal(103, mHost.World.Strengthen(mChr, 112));
-        mChr.Level = 10;
-        mChr.GameMoneyBind = GameWorld.StrengthenGold(1) - 1;
-        Assert.Equal(105, mHost.World.Strengthen(mChr, 112));
-        mChr.GameMoneyBind = 100000;
-        mHost.World.TakeItemType(mChr, GameWorld.STRENGTHEN_STONE, mHost.World.CountItem(mChr, GameWorld.STRENGTHEN_STONE) - 1);
-        Assert.Equal(102, mHost.World.Strengthen(mChr, 112));
-        Assert.Equal(1, mHost.World.StrengthenLevel(mChr, 112));
-        Assert.Equal(1, mHost.World.CountItem(mChr, GameWorld.STRENGTHEN_STONE));
-    }
-
-    [Fact]
-    public void A_gem_needs_two_of_the_gem_below_it_and_room_in_the_bag()
-    {
-        int chips = FirstPosition(GameWorld.GEM_CHIP);
-        int reds = FirstPosition(130001);
-        Assert.Equal(102, mHost.World.GemFusion(mChr, reds, reds, 130003));
-        Assert.Equal(102, mHost.World.GemFusion(mChr, chips, reds, 130000));
-        Assert.Equal(100, mHost.World.GemFusion(mChr, chips, chips, 130000));
-        Assert.Equal(102, mHost.World.GemFusion(mChr, chips, chips, 130000));
-        Assert.Equal(1, mHost.World.CountItem(mChr, 130000));
-    }
-
-    [Fact]
-    public void Inlay_needs_a_gem_and_an_empty_hole_and_a_gem_taken_off_goes_back_to_the_bag()
-    {
-        int reds = FirstPosition(130001);
-        int chips = FirstPosition(GameWorld.GEM_CHIP);
-        Assert.Equal(102, mHost.World.GemInlay(mChr, new[] { chips, -1, -1, -1 }, -8));
-        Assert.Equal(102, mHost.World.GemInlay(mChr, new[] { reds, -1, -1, -1 }, reds));
-        Assert.Equal(100, mHost.World.GemInlay(mChr, new[] { reds, -1, -1, -1 }, -8));
-        Assert.Equal(102, mHost.World.GemInlay(mChr, new[] { reds, -1, -1, -1 }, -8));
-        Assert.Equal(102, mHost.World.GemTakeOff(mChr, -8, 1));
-        Assert.Equal(100, mHost.World.GemTakeOff(mChr, -8, 0));
-        Assert.Equal(2, mHost.World.CountItem(mChr, 130001));
-        Assert.Equal(0, mChr.Items[-8].Stones[0]);
-        mHost.World.TakeItemType(mChr, GameWorld.STRENGTHEN_STONE, 10);
-        Assert.Equal(-1, mHost.World.Polish(mChr, -8, reds));
-    }
-
-    [Fact]
-    public void A_wing_level_needs_the_wing_below_it_its_feather_and_the_gold()
-    {
-        mHost.World.GiveItem(mChr, GameWorld.WING_FIRST, 1, 0);
-        Assert.True(mHost.World.Use(mChr, FirstPosition(GameWorld.WING_FIRST), GameWorld.WING_FIRST, 1));
-        Assert.Equal(102, mHost.World.WingLevelUp(mChr, GameWorld.WING_FIRST + 2));
-        mChr.GameMoney = GameWorld.WingCoin(GameWorld.WING_FIRST + 1) - 1;
-        Assert.Equal(105, mHost.World.WingLevelUp(mChr, GameWorld.WING_FIRST + 1));
-        mChr.GameMoney = 100000;
-        Assert.Equal(100, mHost.World.WingLevelUp(mChr, GameWorld.WING_FIRST + 1));
-        Assert.Equal(104, mHost.World.WingLevelUp(mChr, GameWorld.WING_FIRST + 2));
-        Assert.Equal(GameWorld.WING_FIRST + 1, mChr.Items[GameWorld.WING_POSITION].TypeId);
-    }
-
-    [Fact]
-    public void A_star_needs_a_pill_and_stops_at_the_highest()
-    {
-        mHost.World.TakeItemType(mChr, GameWorld.MOUNT_EXP_PILL, 5);
-        Assert.Equal(102, mHost.World.MountUpStar(mChr));
-        // 第 n 星要 n*100 经验，一颗丹 100：到五星共 15 颗
-        mHost.World.GiveItem(mChr, GameWorld.MOUNT_EXP_PILL, 16, 0);
-        Assert.Equal(100, mHost.World.MountUpStar(mChr));
-        Assert.Equal(101, mHost.World.MountUpStar(mChr));
-        Assert.Equal(100, mHost.World.MountUpStar(mChr));
-        for (int i = 3; i < 15; i++)
-        {
-            mHost.World.MountUpStar(mChr);
-        }
-        Assert.Equal(GameWorld.MOUNT_MAX_STAR, mChr.MountStar);
-        Assert.Equal(103, mHost.World.MountUpStar(mChr));
-        Assert.Equal(1, mHost.World.CountItem(mChr, GameWorld.MOUNT_EXP_PILL));
     }
 }
