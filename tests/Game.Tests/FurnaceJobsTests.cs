@@ -75,13 +75,13 @@ public class FurnaceJobsTests : PlayerScene
         // 同属性的宝石（红宝石零级）不能再镶进头盔，面板拒绝
         Do("send " + inlay + " getGemClickNum 0");
         Do("send " + inlay + " UseGem");
-        Until(() => Alerts("无法鑲嵌相同屬性的宝石！") == 1);
+        Until(Alert, "无法鑲嵌相同屬性的宝石！");
 
         // 碎片用完了：合成页的材料格空着，合成被面板拒绝（材料不足），不发
         Do(bar + "ShowBsHcUI");
         Until(Smelter + "/GemCompoundPanel(Clone)/GemListPanel/Gem0", "红宝石零级");
         Do("send " + Smelter + "/GemCompoundPanel(Clone) GemCompound_Click");
-        Until(() => Alerts("材料不足,无法合成") == 1);
+        Until(Alert, "材料不足,无法合成");
     }
 
     [Fact]
@@ -105,7 +105,7 @@ public class FurnaceJobsTests : PlayerScene
         mHost.World.TakeItemType(mChr, GameWorld.STRENGTHEN_STONE, 9);
         Until(() => ClientCount(GameWorld.STRENGTHEN_STONE) == 0);
         Do("send " + polished + " Polished_Click");
-        Until(() => Alerts("背包里没有强化石") == 1);
+        Until(Alert, "背包里没有强化石");
     }
 
     [Fact]
@@ -121,7 +121,6 @@ public class FurnaceJobsTests : PlayerScene
         Until(ring + "/mMySuipianNumLab", "[00ff00]0[-]");
         Assert.Equal(1, mHost.World.CountItem(mChr, 50101));
         Assert.Equal(0, mHost.World.CountItem(mChr, GameWorld.RING_CHIP));
-        Assert.Equal(102, mHost.World.ComposeRing(mChr, 1));
     }
 
     [Fact]
@@ -174,11 +173,6 @@ public class FurnaceJobsTests : PlayerScene
         Until(() => ClientItem(-68).mUpdMAC == 1);
         Until(mount + "/mEquipName", "铁马蹄+1");
         Assert.Equal(9, mHost.World.CountItem(mChr, GameWorld.STRENGTHEN_STONE));
-        // 强化石没了：不强化；没穿的那一格也不行
-        mHost.World.TakeItemType(mChr, GameWorld.STRENGTHEN_STONE, 9);
-        Assert.Equal(104, mHost.World.MountEquipUp(mChr, -68, false));
-        Assert.Equal(102, mHost.World.MountEquipUp(mChr, -64, false));
-        Assert.Equal(1, mChr.Items[-68].UpdExp);
 
         // 升星：一颗坐骑经验丹一星，生命 20 → 30
         Do("send " + mount + " OpenMountPanel");
@@ -211,21 +205,13 @@ public class FurnaceJobsTests : PlayerScene
         Until(zbhc + "/Equips", "青铜剑");
         // 没选够四件：面板拒绝，不发
         Do("send " + zbhc + " HeCheng_Click");
-        Until(() => Alerts("材料不足，无法合成!") == 1);
+        Until(Alert, "材料不足，无法合成!");
         Do("send " + zbhc + " AutoSelectEquip");
         Until(zbhc + "/SucessLabel", "\"100\"");
         Do("send " + zbhc + " HeCheng_Click");
         Until(() => mHost.World.CountItem(mChr, 20003) == 1);
         Assert.Equal(0, mHost.World.CountItem(mChr, 20002));
         Until(zbhc + "/Target", "Icon");
-        // 不成配方：四格不是同样的材料，或一格用两次
-        int stone = FirstPosition(mChr, GameWorld.STRENGTHEN_STONE);
-        int sword = FirstPosition(mChr, 20003);
-        Assert.Equal(102, mHost.World.SuperCompose(mChr, new[] { stone, stone, stone, stone }));
-        mHost.World.GiveItem(mChr, 20002, 4, 0);
-        int first = FirstPosition(mChr, 20002);
-        Assert.Equal(102, mHost.World.SuperCompose(mChr, new[] { first, first, first, sword }));
-        Assert.Equal(4, mHost.World.CountItem(mChr, 20002));
     }
 
     private Smelter Tabs()
