@@ -172,13 +172,11 @@ namespace Player
                 button.functionName = click;
             }
 
-            // Links the code sets, empty in the scene: the other player's equipment panel (OtherPlayerStatus.ShowEquip), the
-            // NPC map panel (GameMsgReceive.mNpcMap, unused) and the map connection prefab's VIP ring (a VIP's,
-            // DisplayPixesObject.SetName).
+            // Links the code sets, empty in the scene: the other player's equipment panel (OtherPlayerStatus.ShowEquip) and the
+            // NPC map panel (GameMsgReceive.mNpcMap, unused).
             hub.OplayerS.PropertyPanelSc = Unfill(hub.OplayerS.PropertyPanelSc);
             GameMsgReceive gameMsg = game.GetComponent<GameMsgReceive>();
             gameMsg.mNpcMap = Unfill(gameMsg.mNpcMap);
-            ground.mMapConnPrefab.VIPEffectRing = Unfill(ground.mMapConnPrefab.VIPEffectRing);
 
             foreach (GameObject root in sLoading)
                 root.SetActive(true);

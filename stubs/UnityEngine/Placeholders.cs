@@ -200,7 +200,7 @@ namespace UnityEngine
                 {
                     if (!typeof(Object).IsAssignableFrom(f.FieldType) || f.GetValue(c) != null)
                         continue;
-                    Object value = Make(c, f.FieldType, f.Name);
+                    Object value = Make(c, f.FieldType, f.Name, f.DeclaringType);
                     if (value != null)
                         f.SetValue(c, value);
                 }
@@ -212,7 +212,7 @@ namespace UnityEngine
         }
 
         // The owner is in a placeholder tree, so Find makes the child when it is not there.
-        static Object Make(Component owner, Type type, string name)
+        static Object Make(Component owner, Type type, string name, Type declaring)
         {
             if (type == typeof(GameObject))
                 return owner.transform.Find(name).gameObject;
@@ -223,6 +223,11 @@ namespace UnityEngine
             // A field of the owner's own kind links to another such object met at run time (a target): never a part.
             if (type.IsInstanceOfType(owner))
                 return null;
+            // A script whose own link goes back to another kind of the field's declaring class than the owner (a VIP's ring on
+            // an item or a map connection, VIPEffect.Target a player): the code sets both, where the owner is of that kind.
+            foreach (FieldInfo back in Cloner.SerializedFields(type))
+                if (declaring.IsAssignableFrom(back.FieldType) && !back.FieldType.IsInstanceOfType(owner))
+                    return null;
             if (typeof(Component).IsAssignableFrom(type))
             {
                 // The prefab's own script of that type, on the object or above it (project scripts only).
