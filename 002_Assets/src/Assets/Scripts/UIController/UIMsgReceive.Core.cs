@@ -584,6 +584,8 @@ public partial class UIMsgReceive : MonoBehaviour
 	{
 		StopCoroutine("CheckOffLine");
 		StopCoroutine("GetSiHuo");
+		//左上角的金钱刷新读客户端数据，离开游戏后客户端不在了
+		_DisplayGround._LeftTopController.StopCoroutine("UpdateMoney");
 		DisplayMap.mIsAutoLogin = false;
 		//回到登录界面时的连接状态(已取服务器列表)，之后再来的断线消息不会触发重连
 		DisplayMap.mConnectState = 2;
