@@ -177,6 +177,8 @@ namespace Player
             hub.OplayerS.PropertyPanelSc = Unfill(hub.OplayerS.PropertyPanelSc);
             GameMsgReceive gameMsg = game.GetComponent<GameMsgReceive>();
             gameMsg.mNpcMap = Unfill(gameMsg.mNpcMap);
+            // The scene's item collection holds the blank sprite "default" that the client puts on the sprites it empties.
+            gameMsg.GameItem.spriteDefinitions = new[] { new tk2dSpriteDefinition { name = "default" } };
 
             foreach (GameObject root in sLoading)
                 root.SetActive(true);
