@@ -177,12 +177,20 @@ namespace Player
             hub.OplayerS.PropertyPanelSc = Unfill(hub.OplayerS.PropertyPanelSc);
             GameMsgReceive gameMsg = game.GetComponent<GameMsgReceive>();
             gameMsg.mNpcMap = Unfill(gameMsg.mNpcMap);
-            // The scene's item collection holds the blank sprite "default" that the client puts on the sprites it empties.
-            gameMsg.GameItem.spriteDefinitions = new[] { new tk2dSpriteDefinition { name = "default" } };
+            // Blank sprites of the scene's collections, named as the client asks for them: the item collection's "default"
+            // that it puts on the sprites it empties, a dropped item's flash frames "0" to "9" (each frame), an NPC's task marks.
+            BlankSprites(gameMsg.GameItem, "default");
+            BlankSprites(gameMsg.MapItemTK2D.GetComponent<DisplayObjectItem>().ItemEffect.Collection, "0", "1", "2", "3", "4", "5", "6", "7", "8", "9");
+            BlankSprites(gameMsg.otherPlayerPrefab.GetComponent<DisplayObjectPlayer>().Npc_flags.Collection, "tanhao", "wenhao");
 
             foreach (GameObject root in sLoading)
                 root.SetActive(true);
             sLoading.Clear();
+        }
+
+        static void BlankSprites(tk2dSpriteCollectionData collection, params string[] names)
+        {
+            collection.spriteDefinitions = Array.ConvertAll(names, name => new tk2dSpriteDefinition { name = name });
         }
 
         // The blank object filled in for a link the scene left empty goes before the scene wakes (none when a bundle's script
