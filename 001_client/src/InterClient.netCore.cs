@@ -242,14 +242,15 @@ namespace InterMsg
             uint unid = msg.readUnsignedInt();
             string pre = readString(msg);
             string pro = readString(msg);
+            InterGhost ghost;
             lock (mMap.mGhosts)
             {
-                if (!mMap.mGhosts.ContainsKey(unid.ToString()))
+                if (!mMap.mGhosts.TryGetValue(unid.ToString(), out ghost))
                 {
                     return;
                 }
-                mMap.mGhosts[unid.ToString()].mNamePre = pre;
-                mMap.mGhosts[unid.ToString()].mNamePro = pro;
+                ghost.mNamePre = pre;
+                ghost.mNamePro = pro;
             }
             InterClientEvent.Call_NAME_ADD(unid);
         }

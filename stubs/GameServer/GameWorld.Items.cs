@@ -19,6 +19,7 @@ namespace GameServer
         public const int START_MONEY = 10000;
         private string mTitle;      // 拿着战神称号的角色，还没告诉过谁时为 null
         private Character mLevelFirst;  // 名字前有"等级第一"称号的角色
+        private const string LEVEL_FIRST = "<font color='#ffff00'>等级第一</font>";
 
         private void startItems(Character chr)
         {
@@ -494,7 +495,7 @@ namespace GameServer
                         sendAll(Messages.NameAdd(mLevelFirst, ""));
                     }
                     mLevelFirst = first;
-                    sendAll(Messages.NameAdd(first, namePre(first)));
+                    sendAll(Messages.NameAdd(first, LEVEL_FIRST));
                 }
             }
         }
@@ -509,7 +510,7 @@ namespace GameServer
         // 名字前的称号（DisplayMap.SetGhostName 的称谓 mNamePre）：等级排行（100）的第一名是"等级第一"，别人没有
         private string namePre(Character chr)
         {
-            return Chart(100, 0)[0] == chr ? "<font color='#ffff00'>等级第一</font>" : "";
+            return Chart(100, 0)[0] == chr ? LEVEL_FIRST : "";
         }
 
         // 那一格现在的样子（空了也发）；物品的定义先发一次
