@@ -130,7 +130,9 @@ namespace Player
             for (int j = i; j < parts.Length; j++)
             {
                 string[] name = string.Join("/", parts, i, j - i + 1).Split('#');
-                int nth = name.Length > 1 ? int.Parse(name[1]) : 1;
+                int nth = 1;
+                if (name.Length > 1 && !int.TryParse(name[1], out nth))
+                    break;      // "N/child": NAME#N was tried above with its child, a longer name holds no number
                 for (int c = 0; c < t.childCount; c++)
                     if (t.GetChild(c).name == name[0] && t.GetChild(c).gameObject.activeSelf && --nth == 0)
                     {

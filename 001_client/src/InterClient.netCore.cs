@@ -306,11 +306,7 @@ namespace InterMsg
             int x = msg.readInt();
             int y = msg.readInt();
             int dir = msg.readInt();
-            mMoveStepRes = step;
-            if (mMoveStepRes == mMoveStep)
-            {
-                mMoveCheckTimer.Stop();
-            }
+            mMoveStepRes = step;//只记下步数：定时器由 processMoveCheckTimer 在它自己的线程上停（跨线程停会和主线程的 Start 撞上）
             lock (mMap.mGhosts)
             {
                 mMainCharacter.mX = x;

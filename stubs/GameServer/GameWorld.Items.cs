@@ -487,16 +487,22 @@ namespace GameServer
                     mTitle = title;
                     sendAll(Messages.PlayerTitle(title));
                 }
-                Character first = Chart(100, 0)[0];
-                if (first != mLevelFirst)
+                levelFirst();
+            }
+        }
+
+        // 等级排行（100）的第一名换了人：记下他，告诉每个人（原来的没有了称号）
+        private void levelFirst()
+        {
+            Character first = Chart(100, 0)[0];
+            if (first != mLevelFirst)
+            {
+                if (mLevelFirst != null)
                 {
-                    if (mLevelFirst != null)
-                    {
-                        sendAll(Messages.NameAdd(mLevelFirst, ""));
-                    }
-                    mLevelFirst = first;
-                    sendAll(Messages.NameAdd(first, LEVEL_FIRST));
+                    sendAll(Messages.NameAdd(mLevelFirst, ""));
                 }
+                mLevelFirst = first;
+                sendAll(Messages.NameAdd(first, LEVEL_FIRST));
             }
         }
 
@@ -510,7 +516,8 @@ namespace GameServer
         // 名字前的称号（DisplayMap.SetGhostName 的称谓 mNamePre）：等级排行（100）的第一名是"等级第一"，别人没有
         private string namePre(Character chr)
         {
-            return Chart(100, 0)[0] == chr ? LEVEL_FIRST : "";
+            levelFirst();
+            return chr == mLevelFirst ? LEVEL_FIRST : "";
         }
 
         // 那一格现在的样子（空了也发）；物品的定义先发一次

@@ -61,11 +61,18 @@ public class MoveJobsTests : PlayerScene
         Assert.Equal((x + 1, y), (chr.X, chr.Y));
         Until(Coordinate, "\"" + chr.X + "," + chr.Y + "\"");
 
-        // Pushed up to the rim: a run, three cells.
+        // Pushed up to the rim: a run, three cells. Two seconds after the step the client's move check runs out on its own
+        // timer thread (MOVE_RES_TIME_OUT): the answer, on the dispatch thread, only records the step (its Stop of that timer
+        // there raced the main thread's next step arming it: System.Timers.Timer threw, the frame's world update cut short).
+        int checks = 0;
+        Action<object> onCheck = p => checks++;
+        InterClientEvent.INTER_MOVE_RES_TIME_OUT += onCheck;
         Do("drag UI/Joystick 0 100 0.2");
         Until(() => DisplayMap.mTarget.mState == 0 && chr.Y < y);
         Assert.Equal((x + 1, y - 3), (chr.X, chr.Y));
         Until(Coordinate, "\"" + chr.X + "," + chr.Y + "\"");
+        Until(() => checks > 0);
+        InterClientEvent.INTER_MOVE_RES_TIME_OUT -= onCheck;
     }
 
     [Fact]

@@ -114,11 +114,15 @@ public class SocialJobsTests : PlayerScene
         Assert.Contains("Label_Power  UILabel: \"" + (other.MaxHp + other.MaxMp + other.AttackMax * 10 + other.EquipAttr(mHost.World.ItemTable)[10]) + "\"",
             Commands.Show("UI/_BGController/OtherPlayerProperty(Clone)"));
 
-        // At level 5 he is first on the level chart and the strongest: 等级第一 before his name (NAME_ADD), the 战神 title over him (PLAYER_TITLE).
+        // At level 5 he is first on the level chart and the strongest: 等级第一 before his name (NAME_ADD), the 战神 title over him
+        // (PLAYER_TITLE); the hero, first until then (the older of two at level 1), loses 等级第一 in both views.
+        Func<string> heroTitle = () => DisplayMap.mTarget.headgearText.ContainsKey("title") ? DisplayMap.mTarget.headgearText["title"].GetComponent<UILabel>().text : "";
+        Until(() => heroTitle().Contains("等级第一"));
         mHost.World.SetLevel(Other, 5);
         DisplayObjectPlayer him = (DisplayObjectPlayer)DisplayMap.mLayerMid.find_object(other.Id);
         Until(() => him.headgearText.ContainsKey("title") && GameMsgReceive.ZhanShenTitle != null && GameMsgReceive.ZhanShenTitle.transform.parent == him.transform);
         Assert.Contains("等级第一", him.headgearText["title"].GetComponent<UILabel>().text);
+        Until(() => !heroTitle().Contains("等级第一") && mOther.mMap.mGhosts[mHost.World.Find("c1w_tester", Hero).Id.ToString()].mNamePre == "");
     }
 
     [Fact]
