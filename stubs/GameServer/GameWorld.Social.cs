@@ -55,11 +55,7 @@ namespace GameServer
                 chr.Mp = chr.MaxMp;
                 SendAttributes(chr);
                 // 经验没变，新等级的升级经验变了：像升级时一样发经验（0），主界面的经验条写上新的数
-                GameConnection conn = connOf(chr);
-                if (conn != null)
-                {
-                    conn.Send(Messages.ExpChange(0));
-                }
+                sendTo(chr, Messages.ExpChange(0));
                 levelEffect(chr);
                 return true;
             }
