@@ -51,7 +51,7 @@ public class CombatJobsTests : PlayerScene
         Until(() => mHost.World.Map.Monsters.Count == mMonsters - 1 && Ghosts(502).Count() == mMonsters - 1);
         Until(() => Ghosts(503).Count() == 1 && DisplayMap.mTarget.AttackTarget == null);
         // The exp it gave moves the main screen's exp bar.
-        Assert.True(mHero.Exp > 0);
+        Until(() => mHero.Exp > 0);
         Until("Main Camera/EXP/ExpPoint", "\"" + mHero.Exp + "/" + mHero.ExpNext + "\"");
         Assert.True(mHero.Hp < mHero.MaxHp);
         Until(() => Global.mInterClient.mMainCharacter.mHp == mHero.Hp);

@@ -122,10 +122,10 @@ public class MoveJobsTests : PlayerScene
         Do("send " + NpcMapPanel + " GotoFindTarget " + NpcMapPanel + "/mNpcNameList/mNpcName(Clone)#2");
         // Next to him (FindNpcPointHandle's free cell, within Goto's range), then the talk: NpcTalk(id, "100") clears the target.
         Until(() => DisplayMap.mLastFindTargetName == string.Empty && DisplayMap.mTarget.mState == 0);
-        Assert.True(Math.Abs(chr.X - second.X) <= 3 && Math.Abs(chr.Y - second.Y) <= 3);
-        Until(Coordinate, "\"" + chr.X + "," + chr.Y + "\"");
         // His dialog (its opening closes the NPC map).
         Until("UI/_dialogController/mNameLabel", "\"" + second.Name + "\"");
+        Assert.True(Math.Abs(chr.X - second.X) <= 3 && Math.Abs(chr.Y - second.Y) <= 3);
+        Until(Coordinate, "\"" + chr.X + "," + chr.Y + "\"");
     }
 
     [Fact]

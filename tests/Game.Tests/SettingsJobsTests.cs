@@ -123,9 +123,9 @@ public class SettingsJobsTests : PlayerScene
         chr.X = map.Walkable(map.StartX + 1, map.StartY) ? map.StartX + 1 : map.StartX - 1;
         Assert.True(mHost.World.Drop(Hero, null));
         Until(() => UI.connectAgainTipsPanel != null);
-        Until(() => UI.connectAgainTipsPanel == null && Global.mInterClient != before && UI.loadingPanel == null && DisplayMap.mTarget != null);
+        Until(() => UI.connectAgainTipsPanel == null && Global.mInterClient != before && UI.loadingPanel == null && DisplayMap.mTarget != null
+            && DisplayMap.mTarget.mLogicPositionX == chr.X);
         Assert.Equal(0, DisplayMap.mConnectState);
-        Assert.Equal(chr.X, DisplayMap.mTarget.mLogicPositionX);
         Assert.Contains("mTextName  UILabel: \"" + Hero + "\"", Commands.Show("Game/Hero(Clone)/mTextName"));
 
         // The game server gone: the no-network tips, whose reconnect button, the server back, reconnects into the
@@ -162,7 +162,7 @@ public class SettingsJobsTests : PlayerScene
         Assert.Equal("服务器维护", UI._LoginController.tipsText.text);
         Assert.Null(DisplayMap.mTarget);
         Assert.Null(UI.connectAgainTipsPanel);
-        Assert.False(mHost.World.Drop(Hero, null));
+        Until(() => mHost.World.Online(Hero) == null);
     }
 
     // The game server stops while the hero is in the world: the automatic reconnect fails into the no-network tips.

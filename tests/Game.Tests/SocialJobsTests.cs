@@ -111,8 +111,8 @@ public class SocialJobsTests : PlayerScene
         Do("send UI/OplayerS CheckEquip");
         Until("UI/_BGController/OtherPlayerProperty(Clone)/Label_Name", Other);
         Character other = mHost.World.Find("other", Other);
-        Assert.Contains("Label_Power  UILabel: \"" + (other.MaxHp + other.MaxMp + other.AttackMax * 10 + other.EquipAttr(mHost.World.ItemTable)[10]) + "\"",
-            Commands.Show("UI/_BGController/OtherPlayerProperty(Clone)"));
+        Until("UI/_BGController/OtherPlayerProperty(Clone)",
+            "Label_Power  UILabel: \"" + (other.MaxHp + other.MaxMp + other.AttackMax * 10 + other.EquipAttr(mHost.World.ItemTable)[10]) + "\"");
 
         // At level 5 he is first on the level chart and the strongest: 等级第一 before his name (NAME_ADD), the 战神 title over him
         // (PLAYER_TITLE); the hero, first until then (the older of two at level 1), loses 等级第一 in both views.

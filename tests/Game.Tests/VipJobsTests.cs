@@ -51,7 +51,7 @@ public class VipJobsTests : PlayerScene
             Do("send " + BG + "/VIPPanel(Clone) gm_click");
             Until(() => UIMsgReceive.VIPTIME > 0);
             Do("send " + BG + "/VIPPanel(Clone) ri_click");
-            Until(() => mChr.DrawFlags == 3 && levels.Count >= 2);
+            Until(() => mChr.DrawFlags == 3 && levels.Count >= 2 && levels[levels.Count - 1] == 2);
         }
         finally
         {
@@ -70,7 +70,8 @@ public class VipJobsTests : PlayerScene
     {
         EnterWorld();
         Do("send " + Login + "/GameCon/ChongZhiButton OnClick");
-        string panel = Until(BG + "/BMPPanel(Clone)", "rmb  UILabel: \"648\"");
+        Until(BG + "/BMPPanel(Clone)", "rmb  UILabel: \"648\"");
+        string panel = Until(BG + "/BMPPanel(Clone)", "LeiJi  UILabel: \"0\"");      // 累计充值礼包（窗口37）在档位之后才来
         foreach (int[] amount in mHost.World.Recharge.Amounts)
         {
             Assert.Contains("yuanbao  UILabel: \"" + amount[0] + "\"", panel);
@@ -134,7 +135,7 @@ public class VipJobsTests : PlayerScene
         mHost.World.SetRecharge(mChr, 18, 180);
         Do("send " + zgbq + " LQ");
         Until(() => ClientCount(10048) == 1 && ClientCount(19016) == stones + 1);
-        Assert.Contains("zgbq 2", mChr.Claimed);
+        Until(() => mChr.Claimed.Contains("zgbq 2"));
     }
 
     [Fact]
@@ -258,7 +259,7 @@ public class VipJobsTests : PlayerScene
         Until(sq + "/Right", "BuyButton");
         Do("send " + sq + "/Right/WidgetPrefab(Clone) OnClick");
         Until(() => ClientCount(20003) == 1 && ClientCount(30002) == 1);
-        Assert.Contains("hjwq 1", mChr.Claimed);
+        Until(() => mChr.Claimed.Contains("hjwq 1"));
         Assert.DoesNotContain("hjwq 2", mChr.Claimed);
         // 领过的不能再领
         Global.mInterClient.IconTalk("hjwq", string.Empty, "lq1");

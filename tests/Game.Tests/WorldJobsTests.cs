@@ -25,7 +25,7 @@ public class WorldJobsTests : PlayerScene
         Assert.Equal(map.Blocked, DisplayMap.mBlockData);
         string leftTop = Until("Main Camera/_LeftTopController", "Name  UILabel: \"勇士\"");
         Assert.Contains("Level  UILabel: \"1\"", leftTop);
-        Assert.Contains("Label_Coordinate  UILabel: \"" + map.StartX + "," + map.StartY + "\"", Commands.Show(Login + "/LittleMap"));
+        Until(Login + "/LittleMap", "Label_Coordinate  UILabel: \"" + map.StartX + "," + map.StartY + "\"");
         Assert.Contains("Label_MapName  UILabel: \"" + map.Name + "\"", Commands.Show(Login + "/LittleMap"));
 
         InterClient before = Global.mInterClient;
