@@ -595,9 +595,10 @@ namespace InterMsg
 			{
 				if (mMap.mMiniGhosts.ContainsKey((uint)id))
 				{
+					InterMount oldMount = mMap.mMiniGhosts[(uint)id].mInfoMounts;
 					mMap.mMiniGhosts[(uint)id].mInfoMounts = mount;
 
-					if (mMap.mMiniGhosts[(uint)id].mInfoMounts.mTypeId / 10000000 != mount.mTypeId / 10000000)
+					if (oldMount != null && oldMount.mTypeId / 10000000 != mount.mTypeId / 10000000)
 					{
 						InterClientEvent.Call_PLAYER_CHANGE((uint)id);
 					}
