@@ -544,9 +544,9 @@ namespace InterMsg
 
                     temp = tip_make_equip_base_base(PromptString.cItemTipMC,
                                             item_define.mMC,
-                                            item_define.mMC,
+                                            item.mAddMC,
                                             item_define.mMCMax,
-                                            item.mAddMC + item.mAddMCMax,
+                                            item.mAddMCMax,
                                             get_equip_plus_attr(item, item_define, "mMCMax"));
                     if (temp.Length > 0)
                     {
@@ -559,9 +559,9 @@ namespace InterMsg
 
                     temp = tip_make_equip_base_base(PromptString.cItemTipSC,
                                            item_define.mSC,
-                                           item_define.mSC,
+                                           item.mAddSC,
                                            item_define.mSCMax,
-                                           item.mAddSC + item.mAddSCMax,
+                                           item.mAddSCMax,
                                            get_equip_plus_attr(item, item_define, "mSCMax"));
                     if (temp.Length > 0)
                     {
