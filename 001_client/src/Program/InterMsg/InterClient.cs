@@ -432,12 +432,14 @@ namespace InterMsg
             }
         }
 
+        private readonly object mMainCharacterSync = new object();
+
         public InterCharacter mMainCharacter
         {
             get
             {
                 InterCharacter temp;
-                lock (_mMainCharacter)
+                lock (mMainCharacterSync)
                 {
                     temp = _mMainCharacter;
                 }
@@ -445,7 +447,7 @@ namespace InterMsg
             }
             set
             {
-                lock (_mMainCharacter)
+                lock (mMainCharacterSync)
                 {
                     _mMainCharacter = value;
                 }
