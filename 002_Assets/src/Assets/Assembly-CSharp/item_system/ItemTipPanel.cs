@@ -74,7 +74,15 @@ public class ItemTipPanel : MonoBehaviour
     IEnumerator WaitItemDesp()
     {
         yield return new WaitForSeconds(0.5f);
+        GameObject target = mTarget;
+        List<GameObject> buttons = new List<GameObject>(mButtons);
         Init(mItem, mTypeID, mName, mTargetJob, mTargetID);
+        mTarget = target;
+        for (int i = 0; i < buttons.Count; i++)
+        {
+            buttons[i].SetActive(true);
+            mButtons.Add(buttons[i]);
+        }
     }
 
     /// <summary>
