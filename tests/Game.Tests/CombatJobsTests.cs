@@ -145,6 +145,11 @@ public class CombatJobsTests : PlayerScene
     public void The_attack_mode_button_changes_the_mode_shown_on_the_left_top()
     {
         EnterAmongMonsters();
+        // Entering sets the peace mode by itself.
+        Until(() => mHero.AttackMode == (int)AttackMode.ATTACKMODE_PEACE);
+        Until("Main Camera/_LeftTopController/PeaceMode", "heping");
+        Do("send Main Camera/_LeftTopController modeButton 0.AllButton");
+        Until("Main Camera/_LeftTopController/PeaceMode", "quanti");
         Do("send Main Camera/_LeftTopController modeButton 5.PeaceButton");
         Until("Main Camera/_LeftTopController/PeaceMode", "heping");
         Assert.Equal((int)AttackMode.ATTACKMODE_PEACE, mHero.AttackMode);

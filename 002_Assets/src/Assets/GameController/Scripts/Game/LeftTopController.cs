@@ -130,7 +130,7 @@ public class LeftTopController : MonoBehaviour
 
         VipStatusChange();
         SetPortrait();
-        modeButton("PeaceButton");
+        modeButton("5.PeaceButton");
         Level.text = Global.mInterClient.mMainCharacter.mLevel.ToString();
         SetMainPlayerName();
     }
