@@ -183,6 +183,7 @@ public class GuildList : MonoBehaviour {
 	public void ReGrid(){
 		index = arr.Count/pagenum;
 		PullCount = 0;
+		IsSearch = false;
 		isLastPage = true;
 		//显示所有
 		if(index==0)
