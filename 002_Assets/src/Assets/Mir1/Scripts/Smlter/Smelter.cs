@@ -145,7 +145,14 @@ public class Smelter : MonoBehaviour
         if (cbfunc != null)
         {
             Object panelBundle = asset == null ? null : asset.mainAsset;
-            cbfunc(panelBundle);
+            if (panelBundle != null)
+            {
+                cbfunc(panelBundle);
+            }
+            else
+            {
+                mUIMsgReceive.JiaZai.SetActive(false);
+            }
         }
         AssetManager.UnloadAssetBundle(asset);
     }
