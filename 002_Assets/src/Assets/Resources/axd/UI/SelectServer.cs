@@ -473,6 +473,7 @@ public class SelectServer : MonoBehaviour {
 				_uiMsgRec._LoginController.tipsText.text = "读取服务器失败，请检查网络!";
 				_uiMsgRec._LoginController.mAuthenTips.SetActive(true);
 				_uiMsgRec.JiaZai.SetActive(false);
+				Invoke("ResetLoadFlag", 0.2f);
 			} else {
 				XmlDocument xmlDoc = new XmlDocument();
 				xmlDoc.XmlResolver = null;
