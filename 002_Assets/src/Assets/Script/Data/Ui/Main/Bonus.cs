@@ -656,7 +656,7 @@ public class Bonus:MonoBehaviour {
 			string path;
 			lock(Global.mInterClient.mItemDesp2) {
 				if(EquipArr[i] == null)
-					break;
+					continue;
 				
 				path = "data/i/" + ToolsID2String.tran(Global.mInterClient.mItemDesp2[EquipArr[i].GetComponent<SevenDayItem>().Pos].mIconID) + ".jpg";
 			}
