@@ -98,7 +98,8 @@ public class Ranking : MonoBehaviour
 				
 				if(type != ShowStat)
 				{
-					clearData();
+					type = ShowStat;
+					page = curpage;
 					return;
 				}
 				
