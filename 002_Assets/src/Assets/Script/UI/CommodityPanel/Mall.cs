@@ -1198,7 +1198,7 @@ public class Mall : MonoBehaviour
                         || mItem.mPosition == (int)HelmetPosition.HP_ClothArmor || mItem.mPosition == (int)HelmetPosition.HP_belt
                         || mItem.mPosition == (int)HelmetPosition.HP_shoes || mItem.mPosition == (int)HelmetPosition.HP_Weapon
                         || mItem.mPosition == (int)HelmetPosition.HP_Wing || mItem.mPosition == (int)HelmetPosition.HP_Fashion
-                        || (mItem.mPosition >= (int)ContextPosition.CP_BAG_BEGIN &&
+                        || mItem.mPosition == (int)HelmetPosition.HP_SecondWin || (mItem.mPosition >= (int)ContextPosition.CP_BAG_BEGIN &&
                         mItem.mPosition < (int)ContextPosition.CP_BAG_END))
                     {
                         Global.mInterClient.NpcRepair((uint)_uiMsgRec._xmlDataParse.mCurNpcID, mItem.mPosition, mItem.mTypeID, 0);
