@@ -235,6 +235,13 @@ public class VipJobsTests : PlayerScene
         OpenFromActivityPanel("czhd 134");
         Until(ra + "/TagsItemGrid", "mTitle  UILabel: \"已达成\"");
         Assert.Contains("ButtonName  UILabel: \"累计充值98元\"", Commands.Show(ra + "/ButtonItemsGrid"));
+        // 点了第二档，回复到之前又点回第一档：第一档照旧，回复记在第二档下
+        Do("send " + ra + " Click_TagButton 2");
+        Do("send " + ra + " Click_TagButton 1");
+        RechargeActivity panel = GameObject.Find(ra).GetComponent<RechargeActivity>();
+        System.Reflection.FieldInfo waiting = typeof(RechargeActivity).GetField("WaitDataNum", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        Until(() => (int)waiting.GetValue(panel) == 0);
+        Assert.DoesNotContain("未达成", Commands.Show(ra + "/TagsItemGrid"));
         Do("send " + ra + " Click_TagButton 2");
         Until(ra + "/TagsItemGrid", "mTitle  UILabel: \"未达成\"");
     }

@@ -26,6 +26,7 @@ public class RechargeActivity : MonoBehaviour {
     int NowTag = 0;
     bool InitData = false;
     int WaitDataNum = 0;
+    int WaitTag = 0;
     Dictionary<int, string> TagData = new Dictionary<int,string>();
     List<GameObject> TagItemsPoor = new List<GameObject>();
     List<GameObject> ItemsPoor = new List<GameObject>();
@@ -118,12 +119,15 @@ public class RechargeActivity : MonoBehaviour {
                     return;
                 }
 
-                if (TagData.ContainsKey(NowTag)) {
-                    TagData[NowTag] = msg;
+                if (TagData.ContainsKey(WaitTag)) {
+                    TagData[WaitTag] = msg;
                 }
                 else {
-                    TagData.Add(NowTag, msg);
+                    TagData.Add(WaitTag, msg);
                 }       
+                if (WaitTag != NowTag) {
+                    return;
+                }
                 InitTagData(msg);
                 break;
             default:
@@ -243,6 +247,9 @@ public class RechargeActivity : MonoBehaviour {
                             rai.mItem_Texture.material = mat;
                             des = null;
                         }
+                    }
+                    else {
+                        UpdataIconArr.Add(rai);
                     }
                 }
                 else {
@@ -394,6 +401,7 @@ public class RechargeActivity : MonoBehaviour {
         TagButtonBgChange(NowTag);
         if (!TagData.ContainsKey(NowTag)) {
             WaitDataNum++;
+            WaitTag = id;
             Global.mInterClient.IconTalk("czhd", string.Empty, id.ToString());
         }
         else {
