@@ -41,7 +41,7 @@ namespace GarteRel
 				return;
 			}
 			int count = data.readInt();
-			if(count > 32767)
+			if(count < 0 || count > 32767 || count > (data.length - 12) / 12)
 			{
 				return;
 			}
@@ -217,6 +217,10 @@ namespace GarteRel
 			{
 				for(int i=0;i<imgArray.Length;i++)
 				{
+					if(imgArray[i] != null)
+					{
+						UnityEngine.Object.Destroy(imgArray[i]);
+					}
 					imgArray[i] = null;
 				}
 			}
