@@ -1672,16 +1672,21 @@ public class Equip : MonoBehaviour
                 {
                     if (y > this.transform.localPosition.y - scaley / 2)
                     {
-                        int emptyPos = 0;
-                        for (int i = 0; i < Equip2V3.GetLength(0); i++)
+                        int emptyPos = -1;
+                        lock (Global.mInterClient.mMainCharacter.mItems)
                         {
-                            if (Equip2V3[i, 0] == -1)
+                            for (int i = 0; i < MaxEquipNum; i++)
                             {
-                                emptyPos = i;
-                                break;
-                            }
+                                if (!Global.mInterClient.mMainCharacter.mItems.ContainsKey(i + Offset))
+                                {
+                                    emptyPos = i + Offset;
+                                    break;
+                                }
 
+                            }
                         }
+                        if (emptyPos == -1)
+                            return;
                         Global.mInterClient.ItemPositionExchange(pos, emptyPos);
                     }
                 }
