@@ -1098,6 +1098,7 @@ public class EquipIntensify : MonoBehaviour
     /// </summary>
     void OneKey()
     {
+        QHTimes = 10;
         int StoneCount = 0;
         bool CountPro = false;
         lock (Global.mInterClient.mMainCharacter.mItems)
