@@ -389,7 +389,7 @@ public class LocalDepotController : MonoBehaviour
         {
 
             int endNum = tempY * column + i + tempX;
-            if (endNum < 0 || endNum > Equip2V3.GetLength(0) || endNum == MaxEquipNum)
+            if (Equip2V3[i, 0] == num && (endNum < 0 || endNum > Equip2V3.GetLength(0) || endNum == MaxEquipNum))
             {
                 Vector3 Vold = Pos - new Vector3(_arr[1], _arr[2], 0);
                 iTween.MoveTo(EquipArr[num].gameObject, iTween.Hash("position", Vold, "time", 0.2f, "EaseType", iTween.EaseType.linear, "islocal", true));
