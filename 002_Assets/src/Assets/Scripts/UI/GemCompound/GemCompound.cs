@@ -88,6 +88,7 @@ public class GemCompound : MonoBehaviour
         luckyTex.material = null;
         luckyID = -1;
         luckyPos = -1;
+        currentAddLuck = 0;
     }
 
     void Update()
