@@ -548,7 +548,7 @@ public class NpcShopController : MonoBehaviour
 					if (ig.limit_param > 0)
 					{
 						nsi.Label_Price.text = "可购买:" + ig.limit_param + "个";
-						nsi.IsBuy = true;
+						nsi.IsBuy = ig.need_param <= Global.mInterClient.mMainCharacter.GuildDonation;
 					}
 					else
 					{
@@ -560,7 +560,7 @@ public class NpcShopController : MonoBehaviour
 				else
 				{
 					nsi.Label_Price.text = "不限购买数";
-					nsi.IsBuy = true;
+					nsi.IsBuy = ig.need_param <= Global.mInterClient.mMainCharacter.GuildDonation;
 				}
 				nsi.Label_Price.gameObject.SetActive(true);
 
@@ -587,7 +587,7 @@ public class NpcShopController : MonoBehaviour
                         if (ItemArr[i].Ig.limit_param > 0)
                         {
                             ItemArr[i].Label_Price.text = "可购买:" + ItemArr[i].Ig.limit_param + "个";
-                            ItemArr[i].IsBuy = true;
+                            ItemArr[i].IsBuy = ItemArr[i].Ig.need_param <= Global.mInterClient.mMainCharacter.GuildDonation;
                         }
                         else
                         {
@@ -599,7 +599,7 @@ public class NpcShopController : MonoBehaviour
                     else
                     {
                         ItemArr[i].Label_Price.text = "不限购买数";
-                        ItemArr[i].IsBuy = true;
+                        ItemArr[i].IsBuy = ItemArr[i].Ig.need_param <= Global.mInterClient.mMainCharacter.GuildDonation;
                     }
                     break;
                 }
@@ -739,6 +739,10 @@ public class NpcShopController : MonoBehaviour
                         (it.mPosition >= 0 && it.mPosition < 100))
                     {
                         InterItemDef itDef = Global.mInterClient.mItemDesp2[it.mTypeID];
+                        if (it.mDuraMax <= 0)
+                        {
+                            continue;
+                        }
                         int num = itDef.mPrice / 3 * it.mDuration / it.mDuraMax;
                         if (num <= 0)
                         {
