@@ -217,7 +217,8 @@ public class ShortcutBarController : MonoBehaviour
 
         ShowNewFunctionEffect = false;
 
-        NewFunctionParticle.transform.position = NewFunctionEffectIcon.transform.position;
+        if (NewFunctionEffectIcon != null)
+            NewFunctionParticle.transform.position = NewFunctionEffectIcon.transform.position;
         NewFunctionParticle.SetActive(true);
         StartCoroutine(ParticleTime());
         Destroy(NewFunctionEffectIcon);
