@@ -29,7 +29,9 @@ public class TaskController : MonoBehaviour
 		}
 		for (int i = mTaskGrid.transform.childCount - 1; i >= 0; i--)
 		{
-			Destroy(mTaskGrid.transform.GetChild(i).gameObject);
+			GameObject child = mTaskGrid.transform.GetChild(i).gameObject;
+			child.transform.parent = null;
+			Destroy(child);
 		}
 		foreach (TaskData data in mXmlDataParse.mTaskList.Values)
 		{
