@@ -122,6 +122,10 @@ public class GemStoneInlay : MonoBehaviour {
 	/// 标识是否是第一次装载装备
 	/// </summary>
 	private bool FirstLoadEquip = true;
+	/// <summary>
+	/// 标识要镶嵌的宝石是否与已镶嵌的宝石同类型
+	/// </summary>
+	private bool gemTypeConflict = false;
 
 	private Dictionary<int,UITexture> ItemArr = new Dictionary<int,UITexture> ();
 	
@@ -1101,6 +1105,7 @@ public class GemStoneInlay : MonoBehaviour {
 			            msgParams.msgType = (int)Global.ChatMessage.ShowInfo;
 			            msgParams.param = tempstr;
 			            Global.mUIReceive.SendMessage ("uiToui", msgParams);
+			            gemTypeConflict = true;
                         return;
 			        }
 
@@ -1124,9 +1129,13 @@ public class GemStoneInlay : MonoBehaviour {
 			(EWGtex[1].material != null && gemStone2[currentEquipCount] == 0) ||
 			(EWGtex[2].material != null && gemStone3[currentEquipCount] == 0) ||
 			(EWGtex[3].material != null && gemStone4[currentEquipCount] == 0)){ 
+			gemTypeConflict = false;
 			for(int iLoop1=0; iLoop1<currentInlayPos.Length; ++iLoop1)
 			{
 				CheckGemType(currentInlayPos[iLoop1]);
+			}
+			if (gemTypeConflict) {
+				return;
 			}
 			Global.mInterClient.DoGemStoneInlay (currentInlayPos [0], currentInlayPos [1], currentInlayPos [2], currentInlayPos [3], allEquipPos [currentEquipCount]);	
 		}else{
