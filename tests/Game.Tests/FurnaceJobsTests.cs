@@ -150,6 +150,9 @@ public class FurnaceJobsTests : PlayerScene
         Do("send " + wing + " YuanBaoLevelUp");
         Until(wing + "/TargetName", "四级翅膀");
         Assert.Equal(0, mChr.Vcoin);
+        // 翅膀列表移到新的翅膀上就停下，不在那里来回抖
+        Transform items = GameObject.Find(wing).GetComponent<Wing>().WingItemPanel;
+        Until(() => { float y = items.localPosition.y; Engine.Frame(); return items.localPosition.y == y; });
     }
 
     [Fact]

@@ -1263,7 +1263,7 @@ public class Wing : MonoBehaviour {
 				WingItemPanel.transform.localPosition+=new Vector3(0,15,0);
 				WingItemPanelobj.clipRange-=new Vector4(0,15,0,0);
 			}
-			if((WingItemPanel.transform.localPosition.y<(target+10) && WingItemPanel.transform.localPosition.y>target) 
+			if((WingItemPanel.transform.localPosition.y<(target+10) && WingItemPanel.transform.localPosition.y>=target) 
 			   || (WingItemPanel.transform.localPosition.y>(target-10) && WingItemPanel.transform.localPosition.y<target))
 			{
 				MoveOver=false;
@@ -1607,7 +1607,7 @@ public class Wing : MonoBehaviour {
 				FeatherItemPanel.transform.localPosition+=new Vector3(0,15,0);
 				FeatherItemPanelObj.clipRange-=new Vector4(0,15,0,0);
 			}
-			if((FeatherItemPanel.transform.localPosition.y<(target+10) && FeatherItemPanel.transform.localPosition.y>target) 
+			if((FeatherItemPanel.transform.localPosition.y<(target+10) && FeatherItemPanel.transform.localPosition.y>=target) 
 			   || (FeatherItemPanel.transform.localPosition.y>(target-10) && FeatherItemPanel.transform.localPosition.y<target))
 			{
 				MoveOver=false;
