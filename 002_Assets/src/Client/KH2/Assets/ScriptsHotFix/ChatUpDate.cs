@@ -241,7 +241,7 @@ public class Chat : MonoBehaviour
         }
         else
         { 
-            if (TargetName == Global.mInterClient.mMainCharacter.mName) {
+            if (Name == Global.mInterClient.mMainCharacter.mName) {
                 return;
             }
             TargetName = Name;
@@ -305,7 +305,7 @@ public class Chat : MonoBehaviour
             isabc = false; 
             if(messObj.Count < maxMessageCount)
             {
-                for(int i = chatMessage.AllRecieveMessage.Count - messObj.Count;  i>=0; i--)
+                for(int i = chatMessage.AllRecieveMessage.Count - messObj.Count - 1;  i>=0; i--)
                 {
                      AddChatMessage(chatMessage.AllRecieveMessage[i],i,true);
                 }
