@@ -586,7 +586,7 @@ public class Login : MonoBehaviour
               PlayerPrefs.SetString("server_id", data.id);
               mTips.SetActive(false);
             }
-            else
+            else if (areaID != "0")
             {
               StartCoroutine(PostServerData("0"));
             }
@@ -594,7 +594,10 @@ public class Login : MonoBehaviour
         }
         catch
         {
-          StartCoroutine(PostServerData("0"));
+          if (areaID != "0")
+          {
+            StartCoroutine(PostServerData("0"));
+          }
         }
 
         if (_uiMsgRec != null)
