@@ -132,8 +132,8 @@ public class EquipShowPanel : MonoBehaviour {
 	}
 	public void InitPos(int linCon, Texture2D ePanelIcon, Texture2D mPanelIcon = null, Texture2D mPanelIcon2 = null)
 	{
-		if(mPanelBG!=null && ePanelIcon==null) mPanelBG.ItemIcon.material = null;
-		if(ePanelBG!=null && mPanelIcon==null) ePanelBG.ItemIcon.material = null;
+		if(mPanelBG!=null && mPanelIcon==null) mPanelBG.ItemIcon.material = null;
+		if(ePanelBG!=null && ePanelIcon==null) ePanelBG.ItemIcon.material = null;
 		if(mPanelBG2!=null && mPanelIcon2==null) mPanelBG2.ItemIcon.material = null;
 		int panel_Height = Mathf.Abs((int)(TopAnchor.localPosition.y-DownAnchor.localPosition.y));
 		if(littlePanel!=null) littlePanel.transform.localPosition = Vector3.zero;
