@@ -24,6 +24,8 @@ public partial class UIMsgReceive : MonoBehaviour {
                 msgPara = (GarteRel.Msgparam)queue.Peek();
             }
 
+            try
+            {
             switch (msgPara.msgType)
             {
                 case 7:
@@ -1931,12 +1933,16 @@ public partial class UIMsgReceive : MonoBehaviour {
                     break;
             }
 
-            lock (queue)
+            }
+            finally
             {
-                if (queue.Count > 0)
+                lock (queue)
                 {
-                    queue.Dequeue();
-                    count = queue.Count;
+                    if (queue.Count > 0)
+                    {
+                        queue.Dequeue();
+                        count = queue.Count;
+                    }
                 }
             }
         }        

@@ -323,6 +323,8 @@ public class GameMsgReceive : MonoBehaviour
 				msg = (Msgparam)queue.Peek();
 			}
 
+			try
+			{
 			switch(msg.msgType)
 			{
 			case ModeCommand.GAME_SEAMLESS_ENTERGAME:
@@ -742,12 +744,16 @@ public class GameMsgReceive : MonoBehaviour
 				break;
 			}
 			
-			lock(queue)
+			}
+			finally
 			{
-				if(queue.Count > 0)
+				lock(queue)
 				{
-					queue.Dequeue();
-					queuelength = queue.Count;
+					if(queue.Count > 0)
+					{
+						queue.Dequeue();
+						queuelength = queue.Count;
+					}
 				}
 			}
 		}
