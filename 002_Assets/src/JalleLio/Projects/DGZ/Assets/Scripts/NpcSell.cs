@@ -261,6 +261,7 @@ public class NpcSell : MonoBehaviour
 					num2 += num4 * SellItemItArr[i].Num;
 				}
 			}
+			SellPriceLabel.text = string.Empty;
 			if (num2 > 0)
 			{
 				SellPriceLabel.text = SellPriceLabel.text + num2 + " 金币";
