@@ -1029,7 +1029,7 @@ public void ShowSystemMessage(object msg)//首页，系统公告
             AllMessageType.Add(6);
         }
     }
-    if ((((t % 1000) * 0.01) == 1))
+    if (t % 1000 / 100 == 1)
     {
 
         //界面左下角小聊天栏
@@ -1041,7 +1041,7 @@ public void ShowSystemMessage(object msg)//首页，系统公告
         if (DisplayMap.mGround != null && DisplayMap.mGround.initflag == 2)
             tipMess.Add(messageTip);
     }
-    if ((t % 100000 * 0.0001) == 1)
+    if (t % 100000 / 10000 == 1)
     {
         if (flag == 10)
         { return; }
