@@ -466,7 +466,7 @@ public class RotaryContrillers : MonoBehaviour {
 				break;
 			}else{
 				//旋转中技能替换 & 不能拖拽自动战斗的按钮
-				if(_id == 103 || _id == 104)
+				if((_id == 103 || _id == 104) && i == ButtonTrans.Count - 1)
 				{
 					lock(Global.mInterClient.mMainCharacter.mSkills)
 					{
