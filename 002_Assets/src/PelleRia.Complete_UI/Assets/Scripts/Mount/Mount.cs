@@ -830,7 +830,7 @@ public class Mount : MonoBehaviour
                     selectMountData.mMountDefenseMax = mountDef.mAdd_acmax + mountDef.mAdd_acmax_up * Global.mInterClient.mMainCharacter.mMounts.mSubLevelNum;
                     selectMountData.mMountMagicDefense = mountDef.mAdd_mac + mountDef.mAdd_mac_up * Global.mInterClient.mMainCharacter.mMounts.mSubLevelNum;
                     selectMountData.mMountMagicDefenseMax = mountDef.mAdd_macmax + mountDef.mAdd_macmax_up * Global.mInterClient.mMainCharacter.mMounts.mSubLevelNum;
-                    selectMountData.mMountPower = nowMountData.mMountPower + mountDef.mAdd_comat_effectiveness_up * Global.mInterClient.mMainCharacter.mMounts.mSubLevelNum;
+                    selectMountData.mMountPower = mMountData[GetMainPlayerMountID()].mMountPower + mountDef.mAdd_comat_effectiveness_up * Global.mInterClient.mMainCharacter.mMounts.mSubLevelNum;
                     switch (Global.mInterClient.mMainCharacter.mJob)
                     {
                         case InterJob.Warrior:
@@ -1573,7 +1573,8 @@ public class Mount : MonoBehaviour
             }
         }
         mEquipItemPanel.Reposition();
-        EquipItemClick(initPostion, false);   // 初始化 - 选中第一个装备
+        if (initPostion != 0)
+            EquipItemClick(initPostion, false);   // 初始化 - 选中第一个装备
     }
     private void CreateEquipItem(int typeId, int position)
     {
@@ -1787,7 +1788,14 @@ public class Mount : MonoBehaviour
         // - 设置装备品质显示
         mEquipIcon.SetItemEffect(item.mQuality);
 
-        mEquipItemTargetEffect.parent = mEquipItemArr[item.mTypeID].transform;
+        foreach (var mountEquipItem in mEquipItemArr.Values)
+        {
+            if (mountEquipItem.mItemPosition == item.mPosition)
+            {
+                mEquipItemTargetEffect.parent = mountEquipItem.transform;
+                break;
+            }
+        }
         mEquipItemTargetEffect.localPosition = new Vector3(0, 0, -4);
     }
 
