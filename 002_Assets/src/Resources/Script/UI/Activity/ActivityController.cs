@@ -279,12 +279,16 @@ public class ActivityController : MonoBehaviour
 		{
 			if(windowid[i] == winId)
 			{
-				activityIcon[i].SetActive( false );
-				activityIcon.RemoveAt(i);
+				if(ItemButton.ContainsKey(winId))
+				{
+					ItemButton[winId].SetActive( false );
+					activityIcon.Remove(ItemButton[winId]);
+				}
 				windowid.RemoveAt(i);
 				RefreshIcon();
 			}
 		}
+		isRemove = false;
 	}
 
 	private int addId;
