@@ -212,7 +212,7 @@ public class MyGuild : MonoBehaviour {
 			{
 				Global.Alert("会长无法退出公会");
 			}
-			else if(Global.mInterClient.mMainCharacter.mGuildTitle==101)
+			else if(Global.mInterClient.mMainCharacter.mGuildTitle==200)
 			{
 				Global.Alert("长老无法直接退出公会");
 			}
