@@ -57,7 +57,7 @@ public class DisplayAnim
 				mVDD = mLoader.LoadAF(mUrl);
 			}
 		}
-		if(mVDD != null && mVDD.loaded)
+		if(mVDD != null && mVDD.loaded && mFrameData != null)
 		{
 			if(dir < 0) dir = 0;
 			if(dir >= mDirCount) dir = mDirCount - 1;
