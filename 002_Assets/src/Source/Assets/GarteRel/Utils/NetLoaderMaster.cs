@@ -80,7 +80,7 @@ public class NetLoaderMaster
 	void loadok()
 	{
 		mCur++;
-		if(mCur >=4)
+		if(mCur >=5)
 		{
 			GarteRelEvent.call_EnterGame(null);
 			mCur = 0;
