@@ -82,6 +82,7 @@ public class Friends : MonoBehaviour
 					item = listEnemy[i];
 					newData(item);
 				}
+				Enemy_Click();
 				break;
 			case BLACKLIST://黑名单
 				
@@ -90,6 +91,7 @@ public class Friends : MonoBehaviour
 					item = listBlack[i];
 					newData(item);
 				}
+				BlackList_Click();
 				break;
 		}
 	}
