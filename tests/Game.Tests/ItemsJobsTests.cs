@@ -139,15 +139,23 @@ public class ItemsJobsTests : PlayerScene
         Assert.Contains("1L[1转]", Commands.Show(Role + "/Label_Level"));
         Assert.Equal(9000, mChr.GameMoney);
 
+        // Spent in two goes: the first go's points are not sent again, and the top offered counts those put in.
         Do("send " + Rebirth + "/HP/Add OnClick");
         Do("type " + Rebirth + "/Label_AddsInput 4");
         Do("send " + Rebirth + " EnterAddPanel");
-        Do("send " + Rebirth + "/DC/Add OnClick");
-        Do("type " + Rebirth + "/Label_AddsInput 6");
-        Do("send " + Rebirth + " EnterAddPanel");
         Do("send " + Rebirth + " EnterPoint");
         Until(Role + "/Label_HP", "44/48");
-        Assert.Contains("Label_DC  UILabel: \"6 - 8\"", Commands.Show(Role));
+        Until(Rebirth + "/Label_Surplus", "\"6\"");
+        Do("send " + Rebirth + "/DC/Add OnClick");
+        Do("type " + Rebirth + "/Label_AddsInput 4");
+        Do("send " + Rebirth + " EnterAddPanel");
+        Do("send " + Rebirth + "/DC/Add OnClick");
+        Assert.Contains("\"2\"", Commands.Show(Rebirth + "/Label_AddsMax"));
+        Do("type " + Rebirth + "/Label_AddsInput 2");
+        Do("send " + Rebirth + " EnterAddPanel");
+        Do("send " + Rebirth + " EnterPoint");
+        Until(Role + "/Label_DC", "\"6 - 8\"");
+        Assert.Contains("Label_HP  UILabel: \"44/48\"", Commands.Show(Role));
         Assert.Contains("Label_Surplus  UILabel: \"0\"", Commands.Show(Rebirth));
 
         // The next rebirth needs level 11: refused on the panel, and by the server when asked anyway (seen after the

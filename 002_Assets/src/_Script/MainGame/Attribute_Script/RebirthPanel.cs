@@ -119,35 +119,40 @@ public class RebirthPanel : MonoBehaviour
         this.TargetID = id;
         AddsPanel.SetActive(true);
         int Max = 0;
+        var c = Global.mInterClient.mMainCharacter;
+        int remain = c.mRebornPropsPoint - (addDc * c.IncrDCPoint + addMc * c.IncrMCPoint + addSc * c.IncrSCPoint
+            + addAc * c.IncrACPoint + addMAc * c.IncrMACPoint + addDodge * c.IncrDodgePoint
+            + addAccuracy * c.IncrAccuracyPoint + addMaxHP * c.IncrHPMAXPoint + addMaxMP * c.IncrMPMAXPoint);
+        if (remain < 0) remain = 0;
         //计算做大值
         switch (id)
         {
             case 0://DC
-                Max = Global.mInterClient.mMainCharacter.mRebornPropsPoint / Global.mInterClient.mMainCharacter.IncrDCPoint;
+                Max = remain / Global.mInterClient.mMainCharacter.IncrDCPoint;
                 break;
             case 1:
-                Max = Global.mInterClient.mMainCharacter.mRebornPropsPoint / Global.mInterClient.mMainCharacter.IncrMCPoint;
+                Max = remain / Global.mInterClient.mMainCharacter.IncrMCPoint;
                 break;
             case 2:
-                Max = Global.mInterClient.mMainCharacter.mRebornPropsPoint / Global.mInterClient.mMainCharacter.IncrSCPoint;
+                Max = remain / Global.mInterClient.mMainCharacter.IncrSCPoint;
                 break;
             case 3:
-                Max = Global.mInterClient.mMainCharacter.mRebornPropsPoint / Global.mInterClient.mMainCharacter.IncrACPoint;
+                Max = remain / Global.mInterClient.mMainCharacter.IncrACPoint;
                 break;
             case 4:
-                Max = Global.mInterClient.mMainCharacter.mRebornPropsPoint / Global.mInterClient.mMainCharacter.IncrMACPoint;
+                Max = remain / Global.mInterClient.mMainCharacter.IncrMACPoint;
                 break;
             case 5:
-                Max = Global.mInterClient.mMainCharacter.mRebornPropsPoint / Global.mInterClient.mMainCharacter.IncrDodgePoint;
+                Max = remain / Global.mInterClient.mMainCharacter.IncrDodgePoint;
                 break;
             case 6:
-                Max = Global.mInterClient.mMainCharacter.mRebornPropsPoint / Global.mInterClient.mMainCharacter.IncrAccuracyPoint;
+                Max = remain / Global.mInterClient.mMainCharacter.IncrAccuracyPoint;
                 break;
             case 7:
-                Max = Global.mInterClient.mMainCharacter.mRebornPropsPoint / Global.mInterClient.mMainCharacter.IncrHPMAXPoint;
+                Max = remain / Global.mInterClient.mMainCharacter.IncrHPMAXPoint;
                 break;
             case 8:
-                Max = Global.mInterClient.mMainCharacter.mRebornPropsPoint / Global.mInterClient.mMainCharacter.IncrMPMAXPoint;
+                Max = remain / Global.mInterClient.mMainCharacter.IncrMPMAXPoint;
                 break;
         }
 
@@ -183,6 +188,8 @@ public class RebirthPanel : MonoBehaviour
     void EnterPoint()
     {
         Global.mInterClient.RebornAttributeChange(101, addDc, addMc, addSc, addAc, addMAc, addAccuracy, addDodge, addMaxHP, addMaxMP);
+        addDc = addMc = addSc = addAc = addMAc = addDodge = addAccuracy = addMaxHP = addMaxMP = 0;
+        Update_Label_NowNum();
     }
 
     void ClearPoint()
