@@ -317,7 +317,7 @@ public class LoginController : MonoBehaviour
                                         if (!PlayerPrefs.HasKey("ggid_" + data.ggID) || PlayerPrefs.GetString("ggid_" + data.ggID) == "0")
                                         {
                                             mBullentinDataList.Add(data);
-                                            PlayerPrefs.SetString("ggid_" + data.ggID, "0");
+                                            PlayerPrefs.SetString("ggid_" + data.ggID, "1");
                                         }
                                     }
                                     else if (data.showFlag == "1")
@@ -567,6 +567,11 @@ public class LoginController : MonoBehaviour
         yield return getData;
         if (getData.error != null)
         {
+            tipsText.text = "网络异常！";
+            mAuthenTips.SetActive(true);
+            GarteRel.Msgparam errMsg = new GarteRel.Msgparam();
+            errMsg.msgType = 5120;
+            Global.mUIReceive.SendMessage("uiToui", errMsg);
         }
         else
         {
