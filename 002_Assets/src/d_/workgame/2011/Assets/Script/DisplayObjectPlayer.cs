@@ -542,7 +542,7 @@ public class DisplayObjectPlayer : DisplayPixesObject
 			}
 			if (SuitTitleSprite != null)
 			{
-				UnityEngine.Object.Destroy(SuitTitleSprite);
+				UnityEngine.Object.Destroy(SuitTitleSprite.gameObject);
 			}
 			if (mTextHp != null)
 			{
@@ -783,7 +783,7 @@ public class DisplayObjectPlayer : DisplayPixesObject
 		{
 			mPlayer.next();
 		}
-		if (mPlayer.mEnd)
+		if (mPlayer != null && mPlayer.mEnd)
 		{
 			DoAction();
 		}
@@ -1751,7 +1751,7 @@ public class DisplayObjectPlayer : DisplayPixesObject
 		}
 		else if (SuitTitleSprite != null)
 		{
-			UnityEngine.Object.Destroy(SuitTitleSprite);
+			UnityEngine.Object.Destroy(SuitTitleSprite.gameObject);
 			headgearPos();
 		}
 	}
