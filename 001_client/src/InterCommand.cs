@@ -158,15 +158,15 @@ namespace InterMsg
         public const int NOTIFY_PKSTATE_CHANGE = 0x5074;
         public const int NOTIFY_MAP_ITEM_OWNER = 0x5075;
         public const int NOTIFY_ITEM_CHANGE = 0x5076;
-        // 物品、属性（issue 15）
+        // 物品、属性
         public const int NOTIFY_ATTRIBUTE_CHANGE = 0x5077;
-        // NPC: 对话、脚本窗口、任务、商店与商城 (issue 16)
+        // NPC: 对话、脚本窗口、任务、商店与商城
         public const int RES_VCOIN_SHOP_LIST = 0x4390;  // VcoinShopList
         public const int NOTIFY_NPC_TALK = 0x5078;
         public const int NOTIFY_NPC_TALKWINDOW = 0x5079;
         public const int NOTIFY_TASK_CHANGE = 0x507A;
         public const int NOTIFY_NPC_SHOP = 0x507B;   // NpcShop 和 NPC 对话里的商店链接
-        // 设置、公告、断线重连（issue 22）
+        // 设置、公告、断线重连
         public const int NOTIFY_ALERT = 0x507C;
         // 行会、组队、交易
         public const int NOTIFY_GUILD_INFO = 0x507D;
@@ -177,8 +177,8 @@ namespace InterMsg
         public const int NOTIFY_GUILD_CHAT = 0x5081;
         public const int NOTIFY_HORN_CHAT = 0x5082;
         public const int NOTIFY_SYSTEM_CHAT = 0x5083;
-        // VIP、充值与礼包面板：脚本窗口 (issue 20)
-        // 战斗（issue 14）：技能定义、别人的技能、受伤、死亡、复活、强制移动，攻击模式的回应
+        // VIP、充值与礼包面板：脚本窗口
+        // 战斗：技能定义、别人的技能、受伤、死亡、复活、强制移动，攻击模式的回应
         public const int NOTIFY_SKILL_DESP = 0x5085;
         public const int NOTIFY_USE_SKILL = 0x5086;
         public const int NOTIFY_INJURY = 0x5087;
