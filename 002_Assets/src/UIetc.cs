@@ -436,7 +436,7 @@ public class friendsData : MonoBehaviour
 		mtarget.SendMessage("FriendsName_Click",dofriend);
 	}
 }
-#if UNUSED_DUPLICATE // Getnameandpos is built from Assets/Script/Guild/4_GuildList.cs (the fuller copy)
+#if UNUSED_DUPLICATE // Getnameandpos is built from Assets/Script/Guild/Guild.cs (the fuller copy)
 public class Getnameandpos
 {
 	public string name;

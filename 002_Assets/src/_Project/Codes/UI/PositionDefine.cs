@@ -1,6 +1,6 @@
 using InterMsg;
 
-// Item positions (InterItem.mPosition, InterGhost.mInfoItems keys) of the worn slots, as gemStoneInlay.cs.cs:381-523 names them;
+// Item positions (InterItem.mPosition, InterGhost.mInfoItems keys) of the worn slots, as GemStoneInlay.cs:381-523 names them;
 // the wing sits at -62 (Wing.cs) and the four mount slots at Global.Q_Mount_Position_* (Mount.cs shows them as saddle/helmet/hoof/pendant).
 // *Position: the strengthen-window slot, keyed by the same item position (InterClient.ItemTip reads mEquipWindow[position]).
 // The last block (per-job window slots, skins, tally, top) is fixed by nothing: values free, distinct from every slot.
