@@ -1,4 +1,6 @@
 // Stand-in for the game server's character records.
+using InterMsg;
+
 namespace GameServer
 {
     public partial class Character
@@ -19,12 +21,12 @@ namespace GameServer
 
         public int MaxHp
         {
-            get { return 30 + Level * (Job == 100 ? 14 : Job == 101 ? 6 : 9) + Reb[7]; }
+            get { return 30 + Level * (Job == InterJob.Warrior ? 14 : Job == InterJob.Magic ? 6 : 9) + Reb[7]; }
         }
 
         public int MaxMp
         {
-            get { return 10 + Level * (Job == 101 ? 12 : Job == 102 ? 9 : 4) + Reb[8]; }
+            get { return 10 + Level * (Job == InterJob.Magic ? 12 : Job == InterJob.Assacin ? 9 : 4) + Reb[8]; }
         }
 
         public int ExpNext

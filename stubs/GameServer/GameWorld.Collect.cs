@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using InterMsg;
 
 namespace GameServer
 {
@@ -28,7 +29,7 @@ namespace GameServer
                     string[] f = raw.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
                     if (f.Length == 6 && f[0] == "plant")
                     {
-                        mPlants.Add(new Plant { Id = id++, Type = 505, MapId = f[1], Name = f[2], X = int.Parse(f[3]), Y = int.Parse(f[4]), Item = int.Parse(f[5]) });
+                        mPlants.Add(new Plant { Id = id++, Type = ModeCommand.INTER_OBJECT_TYPE_COLLECT, MapId = f[1], Name = f[2], X = int.Parse(f[3]), Y = int.Parse(f[4]), Item = int.Parse(f[5]) });
                     }
                 }
             }

@@ -36,7 +36,7 @@ namespace GameServer
                             continue;
                         }
                         SkillDef def = new SkillDef { Id = int.Parse(f[1]), Spell = int.Parse(f[2]), SpellDef = int.Parse(f[3]) };
-                        def.Job = def.Id < 400 ? 100 : def.Id < 500 ? 101 : 102;
+                        def.Job = def.Id < 400 ? InterJob.Warrior : def.Id < 500 ? InterJob.Magic : InterJob.Assacin;
                         for (int i = 0; i < 3; i++)
                         {
                             def.Train[i] = int.Parse(f[4 + i]);

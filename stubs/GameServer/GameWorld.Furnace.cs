@@ -214,7 +214,7 @@ namespace GameServer
             {
                 Item equip, stone;
                 if (equipPos >= -1 || !chr.Items.TryGetValue(equipPos, out equip) || stonePos < 0 || stonePos >= Character.BAG_SIZE
-                    || !chr.Items.TryGetValue(stonePos, out stone) || stone.TypeId < 19016 || stone.TypeId > 19020)
+                    || !chr.Items.TryGetValue(stonePos, out stone) || stone.TypeId < InterItemDef.ITEM_UPGRADE_STONE_BEGIN || stone.TypeId > InterItemDef.ITEM_UPGRADE_STONE_END)
                 {
                     return -1;
                 }

@@ -201,7 +201,7 @@ namespace GameServer
         {
             ItemDef def = ItemTable.Find(item.TypeId);
             return def != null && def.Slot != 0 && def.NeedLevel <= (def.Slot <= -30 ? chr.SpiritLevel : chr.Level)
-                && (slot == def.Slot || ((def.Slot == -10 || def.Slot == -12) && slot == def.Slot - 1));
+                && (slot == def.Slot || ((def.Slot == InterItem.ITEM_RING1_POSITION || def.Slot == InterItem.ITEM_GLOVE1_POSITION) && slot == def.Slot - 1));
         }
 
         // 整理 begin 那一段：同样的物品叠满，按编号排在前面
@@ -256,7 +256,7 @@ namespace GameServer
             lock (mLock)
             {
                 Item item;
-                if (!chr.Items.TryGetValue(position, out item) || item.TypeId != typeId || position < 0 || (!destroy && (item.Flags & 1) != 0))
+                if (!chr.Items.TryGetValue(position, out item) || item.TypeId != typeId || position < 0 || (!destroy && (item.Flags & InterItem.ITEM_FLAG_BIND) != 0))
                 {
                     return false;
                 }
@@ -277,7 +277,7 @@ namespace GameServer
                 }
                 if (def.Slot != 0)
                 {
-                    int slot = chr.Items.ContainsKey(def.Slot) && (def.Slot == -10 || def.Slot == -12) && !chr.Items.ContainsKey(def.Slot - 1) ? def.Slot - 1 : def.Slot;
+                    int slot = chr.Items.ContainsKey(def.Slot) && (def.Slot == InterItem.ITEM_RING1_POSITION || def.Slot == InterItem.ITEM_GLOVE1_POSITION) && !chr.Items.ContainsKey(def.Slot - 1) ? def.Slot - 1 : def.Slot;
                     return Exchange(chr, position, slot);
                 }
                 if ((def.Hp == 0 && def.Mp == 0) || count <= 0 || !TakeItem(chr, position, count))

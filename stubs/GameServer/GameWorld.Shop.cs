@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using InterMsg;
 
 namespace GameServer
 {
@@ -134,7 +135,7 @@ namespace GameServer
                 }
                 value = Math.Max(1, value);
                 TakeItem(chr, pos, 1);
-                if ((item.Flags & 1) != 0)
+                if ((item.Flags & InterItem.ITEM_FLAG_BIND) != 0)
                 {
                     chr.GameMoneyBind += value;
                     SendAttributes(chr);

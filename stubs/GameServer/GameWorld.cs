@@ -37,7 +37,7 @@ namespace GameServer
             {
                 return 101;
             }
-            if (job < 100 || job > 102 || (gender != 200 && gender != 201))
+            if (job < InterJob.Warrior || job > InterJob.Assacin || (gender != 200 && gender != 201))
             {
                 return 104;
             }

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using InterMsg;
 
 namespace GameServer
 {
@@ -87,7 +88,7 @@ namespace GameServer
                     case "npc":
                         map.Npcs.Add(new MapObject
                         {
-                            Id = nextId++, Type = 500, Name = f[1], X = int.Parse(f[2]), Y = int.Parse(f[3]), Dir = int.Parse(f[4])
+                            Id = nextId++, Type = ModeCommand.INTER_OBJECT_TYPE_NPC, Name = f[1], X = int.Parse(f[2]), Y = int.Parse(f[3]), Dir = int.Parse(f[4])
                         });
                         break;
                     case "monster":

@@ -130,7 +130,7 @@ namespace GameServer
         // 地上的物品：类型 503，衣服一栏是物品编号；谁的（别人捡不了）和编号由 NOTIFY_MAP_ITEM_OWNER 给出
         public static ByteArray GroundItem(GroundItem item)
         {
-            return Meet(item.Id, 503, item.Name, item.X, item.Y, 0, 0, 0, 0, 0, 0, 0, 0, item.TypeId);
+            return Meet(item.Id, ModeCommand.INTER_OBJECT_TYPE_ITEM, item.Name, item.X, item.Y, 0, 0, 0, 0, 0, 0, 0, 0, item.TypeId);
         }
 
         public static ByteArray MapItemOwner(GroundItem item)

@@ -89,7 +89,7 @@ namespace GameServer
             ba.writeInt(attr[1] + chr.Reb[3]);
             ba.writeInt(attr[2] + chr.Reb[4]);                          // MAC
             ba.writeInt(attr[3] + chr.Reb[4]);
-            for (int job = 100; job <= 102; job++)                      // DC MC SC
+            for (int job = InterJob.Warrior; job <= InterJob.Assacin; job++)                      // DC MC SC
             {
                 ba.writeInt(GameWorld.Attack(chr, attr, job, 0));
                 ba.writeInt(GameWorld.Attack(chr, attr, job, 1));

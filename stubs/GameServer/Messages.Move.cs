@@ -21,7 +21,7 @@ namespace GameServer
             ba.writeInt(0);
             ba.writeInt(0);                 // MAC
             ba.writeInt(0);
-            for (int job = 100; job <= 102; job++)  // DC MC SC
+            for (int job = InterJob.Warrior; job <= InterJob.Assacin; job++)  // DC MC SC
             {
                 ba.writeInt(chr.Job == job ? chr.AttackMin : 0);
                 ba.writeInt(chr.Job == job ? chr.AttackMax : 0);

@@ -1,4 +1,4 @@
-// Stands in for the game's web servers (notes/flow.md A.2) and the phone SDK's account server: the server list and
+// Stands in for the game's web servers and the phone SDK's account server: the server list and
 // notice (server/getserver.php), the resource and minimum versions, the SDK sign-in and session check (c1wan/), the
 // login token, role reports, gift codes, and the client's data files (res/). HTTP on 127.0.0.1, one request at a time.
 using System;
