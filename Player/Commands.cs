@@ -2,7 +2,6 @@
 //   send PATH METHOD [ARG]  a button wired to METHOD on the object at PATH (ARG: the path of the button's object, or text)
 //   type PATH TEXT          TEXT into the UIInput (or label) at PATH
 //   wait SECONDS            run frames for that long
-//   drag PATH DX DY         press the object at PATH, hold it half a second, move it by (DX, DY) and let go
 //   show [PATH]             the active objects under PATH (all roots if none), with their texts and sprites
 //   drag PATH DX DY SECONDS a finger pressed on the object at PATH, dragged by (DX, DY) pixels, held SECONDS, released
 //   tap X Y PATH METHOD [ARG]  a finger at screen point (X, Y), then what send does: the touched object's message
@@ -165,7 +164,7 @@ namespace Player
             {
                 GameObject button = Find(parts[1], true);
                 int id;
-                value = button != null ? (object)button : int.TryParse(parts[1], out id) ? (object)id : parts[1];
+                value = button != null ? button : int.TryParse(parts[1], out id) ? (object)id : parts[1];
             }
             target.SendMessage(parts[0], value, SendMessageOptions.DontRequireReceiver);
         }

@@ -17,7 +17,7 @@ namespace Player
                 lock (Global.mInterClient.mMap.mGhosts)
                 {
                     foreach (InterGhost ghost in Global.mInterClient.mMap.mGhosts.Values)
-                        if (ghost.mName == name && ghost.mType == 501 && ghost.mID != Global.mInterClient.mMainCharacter.mID)
+                        if (ghost.mName == name && ghost.mType == DisplayObject.ObjectType.OBJECT_PLAYER && ghost.mID != Global.mInterClient.mMainCharacter.mID)
                             target = DisplayMap.mLayerMid.find_object(ghost.mID);
                 }
             }

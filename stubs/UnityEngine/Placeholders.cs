@@ -36,30 +36,30 @@ namespace UnityEngine
             GameObject go = Prefab(name);
             foreach (string line in scripts.Split('\n'))
             {
-                string script = line.Trim();
-                if (script.Length == 0 || script.StartsWith("#"))
+                string entry = line.Trim();
+                if (entry.Length == 0 || entry.StartsWith("#"))
                     continue;
-                if (script.Contains("="))
+                if (entry.Contains("="))
                 {
-                    Wire(go, script);
+                    Wire(go, entry);
                     continue;
                 }
-                if (script.StartsWith("!"))
+                if (entry.StartsWith("!"))
                 {
-                    go.transform.Find(script.Substring(1).Trim()).gameObject.SetActive(false);
+                    go.transform.Find(entry.Substring(1).Trim()).gameObject.SetActive(false);
                     continue;
                 }
-                int at = script.IndexOf('@');
+                int at = entry.IndexOf('@');
                 if (at > 0)
                 {
-                    string[] xyz = script.Substring(at + 1).Split(',');
-                    go.transform.Find(script.Substring(0, at).Trim()).localPosition = new Vector3(float.Parse(xyz[0], CultureInfo.InvariantCulture),
+                    string[] xyz = entry.Substring(at + 1).Split(',');
+                    go.transform.Find(entry.Substring(0, at).Trim()).localPosition = new Vector3(float.Parse(xyz[0], CultureInfo.InvariantCulture),
                         float.Parse(xyz[1], CultureInfo.InvariantCulture), float.Parse(xyz[2], CultureInfo.InvariantCulture));
                     continue;
                 }
-                int colon = script.IndexOf(':');
-                GameObject holder = colon < 0 ? go : go.transform.Find(script.Substring(0, colon).Trim()).gameObject;
-                foreach (string each in script.Substring(colon + 1).Split(','))
+                int colon = entry.IndexOf(':');
+                GameObject holder = colon < 0 ? go : go.transform.Find(entry.Substring(0, colon).Trim()).gameObject;
+                foreach (string each in entry.Substring(colon + 1).Split(','))
                 {
                     Type type = ScriptType(each.Trim());
                     if (type != null)
@@ -137,7 +137,7 @@ namespace UnityEngine
                 return;
             }
             Type element = array ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
-            IList values = array ? (IList)Array.CreateInstance(element, paths.Length) : (IList)Activator.CreateInstance(f.FieldType);
+            IList values = array ? Array.CreateInstance(element, paths.Length) : (IList)Activator.CreateInstance(f.FieldType);
             for (int i = 0; i < paths.Length; i++)
             {
                 // a list of numbers holds the values the prefab saved

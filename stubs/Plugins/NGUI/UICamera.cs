@@ -56,8 +56,7 @@ public class UICamera : MonoBehaviour
 		{
 			for (int i = 0; i < Input.touchCount; ++i)
 			{
-				Touch input = Input.GetTouch(i);
-				Track(GetTouch(i), input.position);
+				Track(GetTouch(i), Input.GetTouch(i).position);
 			}
 		}
 		else Track(GetTouch(-1), Input.mousePosition);
