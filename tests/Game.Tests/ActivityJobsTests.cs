@@ -287,7 +287,7 @@ public class ActivityJobsTests : PlayerScene
         Refused("今天已经领过这份奖励了");
         Global.mInterClient.IconTalk("huoyuedu", string.Empty, "hyd3");
         Refused("活跃度不够");
-        Assert.Equal(1, mHost.World.CountItem(mChr, 19016));
+        Assert.Equal(1, mHost.World.CountItem(mChr, GameWorld.STRENGTHEN_STONE));
         Assert.Equal(0, mHost.World.LivelyRewardState(mChr, mHost.World.Activity.GiftsOf("huoyuedu")[2]));
     }
 
@@ -320,7 +320,7 @@ public class ActivityJobsTests : PlayerScene
     {
         lock (Global.mInterClient.mMainCharacter.mItems)
         {
-            return Global.mInterClient.mMainCharacter.mItems.Values.Cast<InterItem>().Where(i => i.mPosition >= 2000 && i.mPosition < 2360).ToList();
+            return Global.mInterClient.mMainCharacter.mItems.Values.Cast<InterItem>().Where(i => i.mPosition >= Character.TREASURE_BEGIN && i.mPosition < Character.TREASURE_BEGIN + Character.TREASURE_SIZE).ToList();
         }
     }
 

@@ -49,7 +49,7 @@ public class CombatJobsTests : PlayerScene
         Assert.True(mc > mHero.AttackMax);
         Assert.Contains(Ghosts(502), g => g.mHp == g.mMaxHp - mc);
         Until(() => mHost.World.Map.Monsters.Count == mMonsters - 1 && Ghosts(502).Count() == mMonsters - 1);
-        Until(() => Ghosts(503).Count() == 1 && DisplayMap.mTarget.AttackTarget == null);
+        Until(() => Ghosts(ModeCommand.INTER_OBJECT_TYPE_ITEM).Count() == 1 && DisplayMap.mTarget.AttackTarget == null);
         // The exp it gave moves the main screen's exp bar.
         Until(() => mHero.Exp > 0);
         Until("Main Camera/EXP/ExpPoint", "\"" + mHero.Exp + "/" + mHero.ExpNext + "\"");
@@ -63,7 +63,7 @@ public class CombatJobsTests : PlayerScene
         EnterAmongMonsters();
         KillOne();
         // A full bag: the pick-up button refuses.
-        InterGhost item = Ghosts(503).Single();
+        InterGhost item = Ghosts(ModeCommand.INTER_OBJECT_TYPE_ITEM).Single();
         int before = BagCount(item.mCloth);
         GameServer.Item sword = mHero.Items.Values.First(it => it.TypeId == 20001);
         for (int pos = 0; pos < Character.BAG_SIZE; pos++)
@@ -81,11 +81,11 @@ public class CombatJobsTests : PlayerScene
         Until(() => BagItems().Count() == Character.BAG_SIZE - 1);
         Assert.False(XmlDataParse.BeginPickUp);
         Assert.Single(mHost.World.GroundItems);
-        Assert.Single(Ghosts(503));
+        Assert.Single(Ghosts(ModeCommand.INTER_OBJECT_TYPE_ITEM));
 
         // With a free cell the pick-up button brings it into the bag.
         Do("send " + PickUp + " ClickHander");
-        Until(() => Ghosts(503).Count() == 0 && BagCount(item.mCloth) == before + 1);
+        Until(() => Ghosts(ModeCommand.INTER_OBJECT_TYPE_ITEM).Count() == 0 && BagCount(item.mCloth) == before + 1);
         Assert.Empty(mHost.World.GroundItems);
         Assert.Equal(before + 1, mHost.World.CountItem(mHero, item.mCloth));
     }
@@ -192,7 +192,7 @@ public class CombatJobsTests : PlayerScene
     private void KillOne()
     {
         Do("send " + Rotary + "/AttackButton OnClick");
-        Until(() => Ghosts(503).Count() == 1 && DisplayMap.mTarget.AttackTarget == null);
+        Until(() => Ghosts(ModeCommand.INTER_OBJECT_TYPE_ITEM).Count() == 1 && DisplayMap.mTarget.AttackTarget == null);
     }
 
     // The shortcut bar's skill button, the skill's 装备 button, then the wheel's first place.

@@ -68,8 +68,8 @@ public class FurnaceJobsTests : PlayerScene
         Do("send " + inlay + " getGemClickNum 0");
         Do("send " + inlay + " UseGem");
         Do("send " + inlay + " GemStoneInlay_Click");
-        Until(() => ClientItem(-8) != null && ClientItem(-8).mStone1 == 130001);
-        Assert.Equal(130001, mChr.Items[-8].Stones[0]);
+        Until(() => ClientItem(InterMsg.InterItem.ITEM_HAT_POSITION) != null && ClientItem(InterMsg.InterItem.ITEM_HAT_POSITION).mStone1 == 130001);
+        Assert.Equal(130001, mChr.Items[InterMsg.InterItem.ITEM_HAT_POSITION].Stones[0]);
         Assert.Equal(1, mHost.World.CountItem(mChr, 130001));
         Until(() => !Commands.Show(inlay + "/KeXiangqianBs").Contains("Num  UILabel: \"2\""));
         // 同属性的宝石（红宝石零级）不能再镶进头盔，面板拒绝
@@ -95,12 +95,12 @@ public class FurnaceJobsTests : PlayerScene
         Until(polished + "/Label_Equip", "青铜头盔");
         Do("send " + polished + " Polished_Click");
         string result = Until(polished + "/Label_Result", " +");
-        int attr = System.Array.FindIndex(mChr.Items[-8].Add, a => a > 0);
-        Assert.Contains(GameWorld.ADD_NAMES[attr] + " +" + mChr.Items[-8].Add[attr], result);
+        int attr = System.Array.FindIndex(mChr.Items[InterMsg.InterItem.ITEM_HAT_POSITION].Add, a => a > 0);
+        Assert.Contains(GameWorld.ADD_NAMES[attr] + " +" + mChr.Items[InterMsg.InterItem.ITEM_HAT_POSITION].Add[attr], result);
         Assert.Equal(9, mHost.World.CountItem(mChr, GameWorld.STRENGTHEN_STONE));
         Do("send " + polished + " Wash_Click");
         Until(polished + "/Label_Result", "成功");
-        Assert.True(System.Array.TrueForAll(mChr.Items[-8].Add, a => a == 0));
+        Assert.True(System.Array.TrueForAll(mChr.Items[InterMsg.InterItem.ITEM_HAT_POSITION].Add, a => a == 0));
         // 强化石用完了：面板拒绝抛光
         mHost.World.TakeItemType(mChr, GameWorld.STRENGTHEN_STONE, 9);
         Until(() => ClientCount(GameWorld.STRENGTHEN_STONE) == 0);
@@ -162,7 +162,7 @@ public class FurnaceJobsTests : PlayerScene
         string mount = "UI/_BGController/MountPanel(Clone)";
         EnterWorld();
         PutOn(602001);
-        Until(() => ClientItem(-68) != null);
+        Until(() => ClientItem(Global.Q_Mount_Position_Hoof) != null);
         // 坐骑面板：马蹄加在坐骑的防御上，装备页列出它（防御 1-2，强化一步要一块强化石）
         Do("send UI/mShortcutBar/Items/MountButton OnClick");
         Until(mount + "/mNowLife", "\"20\"");
@@ -173,7 +173,7 @@ public class FurnaceJobsTests : PlayerScene
         Until(() => (int)selected.GetValue(mUI.mount) != 0);
         Do("send " + mount + " OpenEquipPanel");
         Do("send " + mount + " AddStrong");
-        Until(() => ClientItem(-68).mUpdMAC == 1);
+        Until(() => ClientItem(Global.Q_Mount_Position_Hoof).mUpdMAC == 1);
         Until(mount + "/mEquipName", "铁马蹄+1");
         Assert.Equal(9, mHost.World.CountItem(mChr, GameWorld.STRENGTHEN_STONE));
 

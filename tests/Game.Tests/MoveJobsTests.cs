@@ -40,7 +40,7 @@ public class MoveJobsTests : PlayerScene
             Do("drag UI/Joystick -30 0 0.1");
             Until(() => refused > 0);
             // Straight to the server, a step onto the wall cell itself: refused as well.
-            Global.mInterClient.SlowWalk(6, chr.X - 1, chr.Y);
+            Global.mInterClient.SlowWalk(ToolsDirHelper.DIR_LEFT, chr.X - 1, chr.Y);
             Until(() => refused > 1);
         }
         finally
@@ -92,7 +92,7 @@ public class MoveJobsTests : PlayerScene
             Until(() => Global.mInterClient.mMap.mMiniGhosts.ContainsKey(his.Id));
             Assert.Equal(("旁人", 101), (Global.mInterClient.mMap.mMiniGhosts[his.Id].mName, Global.mInterClient.mMap.mMiniGhosts[his.Id].mGhostJob));
 
-            other.SlowWalk(2, map.StartX + 1, map.StartY);
+            other.SlowWalk(ToolsDirHelper.DIR_RIGHT, map.StartX + 1, map.StartY);
             Until(() => shown.mLogicPositionX == map.StartX + 1 && shown.mLogicPositionY == map.StartY);
         }
         Until(() => !Commands.Show("Game/otherPlayerParent").Contains("\"旁人\""));

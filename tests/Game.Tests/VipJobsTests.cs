@@ -131,10 +131,10 @@ public class VipJobsTests : PlayerScene
         Handled();
         Assert.Equal(0, mHost.World.CountItem(mChr, 10048));
 
-        int stones = ClientCount(19016);            // 新角色带着强化石（熔炉）
+        int stones = ClientCount(GameWorld.STRENGTHEN_STONE);            // 新角色带着强化石（熔炉）
         mHost.World.SetRecharge(mChr, 18, 180);
         Do("send " + zgbq + " LQ");
-        Until(() => ClientCount(10048) == 1 && ClientCount(19016) == stones + 1);
+        Until(() => ClientCount(10048) == 1 && ClientCount(GameWorld.STRENGTHEN_STONE) == stones + 1);
         Until(() => mChr.Claimed.Contains("zgbq 2"));
     }
 
