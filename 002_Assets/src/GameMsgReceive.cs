@@ -2298,36 +2298,36 @@ public class GameMsgReceive : MonoBehaviour
 					break;
 			case 19:
 					if(isMain){
-						string sss =PromptString.cStatusQiseshendan;
-						sss = sss 	+ "\n" + PromptString.cStatusQiseshendanAC   
+						string tips =PromptString.cStatusQiseshendan;
+						tips = tips 	+ "\n" + PromptString.cStatusQiseshendanAC   
 								+ (Global.mInterClient.mStatusQiseshendanAC * ns.param).ToString()+"-"+(Global.mInterClient.mStatusQiseshendanACMax * ns.param).ToString();
 
-						sss = sss 	+ "\n" + PromptString.cStatusQiseshendanMAC
+						tips = tips 	+ "\n" + PromptString.cStatusQiseshendanMAC
 								+ (Global.mInterClient.mStatusQiseshendanMAC * ns.param).ToString()+"-"+(Global.mInterClient.mStatusQiseshendanMACMax * ns.param).ToString();
 
-						sss = sss 	+ "\n" + PromptString.cStatusQiseshendanDC
+						tips = tips 	+ "\n" + PromptString.cStatusQiseshendanDC
 								+ (Global.mInterClient.mStatusQiseshendanDC * ns.param).ToString()+"-"+(Global.mInterClient.mStatusQiseshendanDCMax * ns.param).ToString();
 
-						sss = sss 	+ "\n" + PromptString.cStatusQiseshendanMC
+						tips = tips 	+ "\n" + PromptString.cStatusQiseshendanMC
 								+ (Global.mInterClient.mStatusQiseshendanMC * ns.param).ToString()+"-"+(Global.mInterClient.mStatusQiseshendanMCMax * ns.param).ToString();
 
-						sss = sss 	+ "\n" + PromptString.cStatusQiseshendanSC
+						tips = tips 	+ "\n" + PromptString.cStatusQiseshendanSC
 								+ (Global.mInterClient.mStatusQiseshendanSC * ns.param).ToString()+"-"+(Global.mInterClient.mStatusQiseshendanSCMax * ns.param).ToString();
 						
 
 
 						int HPad = Global.mInterClient.mStatusQiseshendanHpmaxBase + Global.mInterClient.mStatusQiseshendanHpmaxGap * ns.param;
-						sss = sss 	+ "\n" + PromptString.cStatusQiseshendanHPMax
+						tips = tips 	+ "\n" + PromptString.cStatusQiseshendanHPMax
 								+ HPad.ToString() + "%";
 
 						int MPad = Global.mInterClient.mStatusQiseshendanMpmaxBase + Global.mInterClient.mStatusQiseshendanMpmaxGap * ns.param;
-						sss = sss 	+ "\n" + PromptString.cStatusQiseshendanMPMax
+						tips = tips 	+ "\n" + PromptString.cStatusQiseshendanMPMax
 								+ MPad.ToString() + "%";
 		
 						if(ChangeBuff)
-							Buff.BuffItemChange("buff20",i,sss,ns.dura);
+							Buff.BuffItemChange("buff20",i,tips,ns.dura);
 						else
-							Buff.CreateBuffItem("buff20",i,sss,ns.dura);
+							Buff.CreateBuffItem("buff20",i,tips,ns.dura);
 					}
 					break;
 			case 20:
@@ -2343,51 +2343,51 @@ public class GameMsgReceive : MonoBehaviour
 					if(isMain)//元神护体
 					{
 
-					string sss=PromptString.cStatusYuanshenhuti;
-					sss = sss 	+ "\n" + PromptString.cStatusQiseshendanAC   
+					string tips=PromptString.cStatusYuanshenhuti;
+					tips = tips 	+ "\n" + PromptString.cStatusQiseshendanAC   
 							+ (Global.mInterClient.mStatusYuanshenhutiAC * ns.param).ToString()+"-"+(Global.mInterClient.mStatusYuanshenhutiACMax * ns.param).ToString();
 
-						sss = sss 	+ "\n" + PromptString.cStatusQiseshendanMAC
+						tips = tips 	+ "\n" + PromptString.cStatusQiseshendanMAC
 								+ (Global.mInterClient.mStatusYuanshenhutiMAC * ns.param).ToString()+"-"+(Global.mInterClient.mStatusYuanshenhutiMACMax * ns.param).ToString();
 
-						sss = sss 	+ "\n" + PromptString.cStatusQiseshendanDC
+						tips = tips 	+ "\n" + PromptString.cStatusQiseshendanDC
 								+ (Global.mInterClient.mStatusYuanshenhutiDC * ns.param).ToString()+"-"+(Global.mInterClient.mStatusYuanshenhutiDCMax * ns.param).ToString();
 
-						sss = sss 	+ "\n" + PromptString.cStatusQiseshendanMC
+						tips = tips 	+ "\n" + PromptString.cStatusQiseshendanMC
 								+ (Global.mInterClient.mStatusYuanshenhutiMC * ns.param).ToString()+"-"+(Global.mInterClient.mStatusYuanshenhutiMCMax * ns.param).ToString();
 
-						sss = sss 	+ "\n" + PromptString.cStatusQiseshendanSC
+						tips = tips 	+ "\n" + PromptString.cStatusQiseshendanSC
 								+ (Global.mInterClient.mStatusYuanshenhutiSC * ns.param).ToString()+"-"+(Global.mInterClient.mStatusYuanshenhutiSCMax * ns.param).ToString();
 
 						if(ChangeBuff)
-							Buff.BuffItemChange("buff3",i,sss,ns.dura);
+							Buff.BuffItemChange("buff3",i,tips,ns.dura);
 						else
-							Buff.CreateBuffItem("buff3",i,sss,ns.dura);
+							Buff.CreateBuffItem("buff3",i,tips,ns.dura);
 					}
 					break;
 			case 22:
 					if(isMain)//霸气护体
 					{
-						string sss="霸气护体";
-						sss = sss 	+ "\n" + PromptString.cStatusQiseshendanAC   
+						string tips="霸气护体";
+						tips = tips 	+ "\n" + PromptString.cStatusQiseshendanAC   
 								+ (Global.mInterClient.mStatusBaqihutiAC * ns.param).ToString()+"-"+(Global.mInterClient.mStatusBaqihutiACMax * ns.param).ToString();
 
-						sss = sss 	+ "\n" + PromptString.cStatusQiseshendanMAC
+						tips = tips 	+ "\n" + PromptString.cStatusQiseshendanMAC
 								+ (Global.mInterClient.mStatusBaqihutiMAC * ns.param).ToString()+"-"+(Global.mInterClient.mStatusBaqihutiMACMax * ns.param).ToString();
 
-						sss = sss 	+ "\n" + PromptString.cStatusQiseshendanDC
+						tips = tips 	+ "\n" + PromptString.cStatusQiseshendanDC
 								+ (Global.mInterClient.mStatusBaqihutiDC * ns.param).ToString()+"-"+(Global.mInterClient.mStatusBaqihutiDCMax * ns.param).ToString();
 
-						sss = sss 	+ "\n" + PromptString.cStatusQiseshendanMC
+						tips = tips 	+ "\n" + PromptString.cStatusQiseshendanMC
 								+ (Global.mInterClient.mStatusBaqihutiMC * ns.param).ToString()+"-"+(Global.mInterClient.mStatusBaqihutiMCMax * ns.param).ToString();
 
-						sss = sss 	+ "\n" + PromptString.cStatusQiseshendanSC
+						tips = tips 	+ "\n" + PromptString.cStatusQiseshendanSC
 								+ (Global.mInterClient.mStatusBaqihutiSC * ns.param).ToString()+"-"+(Global.mInterClient.mStatusBaqihutiSCMax * ns.param).ToString();
 
 						if(ChangeBuff)
-							Buff.BuffItemChange("buff3",i,sss,ns.dura);
+							Buff.BuffItemChange("buff3",i,tips,ns.dura);
 						else
-							Buff.CreateBuffItem("buff3",i,sss,ns.dura);
+							Buff.CreateBuffItem("buff3",i,tips,ns.dura);
 					}
 					break;
 			case 23:
@@ -2409,26 +2409,26 @@ public class GameMsgReceive : MonoBehaviour
 			case 25:
 					if(isMain){//会员
 						
-						string sss="会员护体";
-						sss = sss 	+ "\n" + PromptString.cStatusQiseshendanAC   
+						string tips="会员护体";
+						tips = tips 	+ "\n" + PromptString.cStatusQiseshendanAC   
 								+ (Global.mInterClient.mStatusVipAC * ns.param).ToString()+"-"+(Global.mInterClient.mStatusVipACMax * ns.param).ToString();
 
-						sss = sss 	+ "\n" + PromptString.cStatusQiseshendanMAC
+						tips = tips 	+ "\n" + PromptString.cStatusQiseshendanMAC
 								+ (Global.mInterClient.mStatusVipMAC * ns.param).ToString()+"-"+(Global.mInterClient.mStatusVipMACMax * ns.param).ToString();
 
-						sss = sss 	+ "\n" + PromptString.cStatusQiseshendanDC
+						tips = tips 	+ "\n" + PromptString.cStatusQiseshendanDC
 								+ (Global.mInterClient.mStatusVipDC * ns.param).ToString()+"-"+(Global.mInterClient.mStatusVipDCMax * ns.param).ToString();
 
-						sss = sss 	+ "\n" + PromptString.cStatusQiseshendanMC
+						tips = tips 	+ "\n" + PromptString.cStatusQiseshendanMC
 								+ (Global.mInterClient.mStatusVipMC * ns.param).ToString()+"-"+(Global.mInterClient.mStatusVipMCMax * ns.param).ToString();
 
-						sss = sss 	+ "\n" + PromptString.cStatusQiseshendanSC
+						tips = tips 	+ "\n" + PromptString.cStatusQiseshendanSC
 								+ (Global.mInterClient.mStatusVipSC * ns.param).ToString()+"-"+(Global.mInterClient.mStatusVipSCMax * ns.param).ToString();
-						sss = sss + "\n增加生命值:" + (Global.mInterClient.mStatusVipHp *ns.param).ToString();
+						tips = tips + "\n增加生命值:" + (Global.mInterClient.mStatusVipHp *ns.param).ToString();
 						if(ChangeBuff)
-							Buff.BuffItemChange("buff3",i,sss,ns.dura);
+							Buff.BuffItemChange("buff3",i,tips,ns.dura);
 						else
-							Buff.CreateBuffItem("buff3",i,sss,ns.dura);
+							Buff.CreateBuffItem("buff3",i,tips,ns.dura);
 					}
 					break;
 			case 27:
