@@ -133,15 +133,13 @@ namespace InterMsg
         // 服务器把对象放到别处（复活回城等）
         private void netNotifyForceMove(ByteArray msg)
         {
-            Dictionary<object, object> pDic = readGhostMove(msg);
-            InterClientEvent.Call_FORCE_MOVE(pDic);
+            InterClientEvent.Call_FORCE_MOVE(readGhostMove(msg));
         }
 
         private void netResChangeAttackMode(ByteArray msg)
         {
             int result = msg.readInt();//0 成功
-            int attack_mode = msg.readInt();
-            mMainCharacter.mAttackMode = attack_mode;
+            mMainCharacter.mAttackMode = msg.readInt();
             InterClientEvent.Call_CHANGE_ATTACK_MODE_RES(result);
         }
         #endregion

@@ -121,7 +121,7 @@ public class ChongZhi : MonoBehaviour
 
     void RefreshIcons()
     {
-        if (IconLoader.LoadItems(mItems, 1056, Item_Shader))
+        if (IconLoader.LoadItems(mItems, UIMsgType.CHONGZHI_ICONLOAD, Item_Shader))
         {
             CancelInvoke("RefreshIcons");
             Invoke("RefreshIcons", 0.5f);
@@ -130,7 +130,7 @@ public class ChongZhi : MonoBehaviour
 
     public void Update_Icon(string url)
     {
-        IconLoader.UpdateItems(mItems, url, 1056, Item_Shader);
+        IconLoader.UpdateItems(mItems, url, UIMsgType.CHONGZHI_ICONLOAD, Item_Shader);
     }
 
     void Item_Click(int pos)

@@ -17,7 +17,7 @@ public class CreateCharacter : MonoBehaviour
     public UILabel mTipsLabel;
     public BoxCollider mCreateBox;
 
-    private int mJob = 100;                 //100战士 101法师 102道士
+    private int mJob = InterMsg.InterJob.Warrior;                 //100战士 101法师 102道士
     private int mGender = 200;              //200男 201女
     private string mName = string.Empty;
     private LoginController _loginController;
@@ -31,19 +31,19 @@ public class CreateCharacter : MonoBehaviour
 
     void SelectZhanShi()
     {
-        mJob = 100;
+        mJob = InterMsg.InterJob.Warrior;
         ShowRole();
     }
 
     void SelectFaShi()
     {
-        mJob = 101;
+        mJob = InterMsg.InterJob.Magic;
         ShowRole();
     }
 
     void SelectDaoShi()
     {
-        mJob = 102;
+        mJob = InterMsg.InterJob.Assacin;
         ShowRole();
     }
 
@@ -64,9 +64,9 @@ public class CreateCharacter : MonoBehaviour
     /// </summary>
     void ShowRole()
     {
-        mZhanShiSprite.spriteName = mJob == 100 ? JOBNAME[0] : JOBNAME[0] + "_1";
-        mFaShiSprite.spriteName = mJob == 101 ? JOBNAME[1] : JOBNAME[1] + "_1";
-        mDaoShiSprite.spriteName = mJob == 102 ? JOBNAME[2] : JOBNAME[2] + "_1";
+        mZhanShiSprite.spriteName = mJob == InterMsg.InterJob.Warrior ? JOBNAME[0] : JOBNAME[0] + "_1";
+        mFaShiSprite.spriteName = mJob == InterMsg.InterJob.Magic ? JOBNAME[1] : JOBNAME[1] + "_1";
+        mDaoShiSprite.spriteName = mJob == InterMsg.InterJob.Assacin ? JOBNAME[2] : JOBNAME[2] + "_1";
         mManSprite.spriteName = mGender == 200 ? "nan" : "nan_1";
         mWomanSprite.spriteName = mGender == 200 ? "nv_1" : "nv";
         mRoleImage.spriteName = (mGender == 200 ? "nan" : "nv") + JOBNAME[mJob - 100] + "_s";

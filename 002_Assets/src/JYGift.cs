@@ -84,7 +84,7 @@ public class JYGift : MonoBehaviour
 
     void RefreshIcons()
     {
-        if (IconLoader.LoadItems(mItems, 1058, Item_Shader))
+        if (IconLoader.LoadItems(mItems, UIMsgType.JYGIFT_ICONLOAD, Item_Shader))
         {
             CancelInvoke("RefreshIcons");
             Invoke("RefreshIcons", 0.5f);
@@ -93,7 +93,7 @@ public class JYGift : MonoBehaviour
 
     public void Update_Icon(string url)
     {
-        IconLoader.UpdateItems(mItems, url, 1058, Item_Shader);
+        IconLoader.UpdateItems(mItems, url, UIMsgType.JYGIFT_ICONLOAD, Item_Shader);
     }
 
     void Item_Click(int pos)

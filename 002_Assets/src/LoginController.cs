@@ -570,7 +570,7 @@ public class LoginController : MonoBehaviour
             tipsText.text = "网络异常！";
             mAuthenTips.SetActive(true);
             GarteRel.Msgparam errMsg = new GarteRel.Msgparam();
-            errMsg.msgType = 5120;
+            errMsg.msgType = UIMsg.m_UI_MESSAGE_CREATE_LOGIN;
             Global.mUIReceive.SendMessage("uiToui", errMsg);
         }
         else

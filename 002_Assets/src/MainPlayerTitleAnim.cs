@@ -14,7 +14,7 @@ public class MainPlayerTitleAnim : MonoBehaviour
 	void Update()
 	{
 		DisplayGameObjectMain main = DisplayMap.mTarget;
-		bool fight = main != null && (DisplayMap.mAutoFightState != 0 || main.mShowAutoFight);
+		bool fight = main != null && (DisplayMap.mAutoFightState != AutoFightState.AUTO_NONE || main.mShowAutoFight);
 		bool find = main != null && !fight && main.mShowAutoFind;
 		mAutoFight.SetActive(fight);
 		mAutoFind.SetActive(find);

@@ -3,8 +3,8 @@ public partial class SourceConfig
 {
 	public enum JOB
 	{
-		JOB_SOLDIER = 100,
-		JOB_MAGICIAN = 101,
-		JOB_TAOIST = 102
+		JOB_SOLDIER = InterMsg.InterJob.Warrior,
+		JOB_MAGICIAN = InterMsg.InterJob.Magic,
+		JOB_TAOIST = InterMsg.InterJob.Assacin
 	}
 }

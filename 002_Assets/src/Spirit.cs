@@ -142,7 +142,7 @@ public class Spirit : MonoBehaviour
                 return;
             }
             spiritEquip.Label_Name.text = Global.mInterClient.mItemDesp2[item.mTypeID].mName;
-            IconLoader.Load(spiritEquip.ItemTexture, IconLoader.ItemUrl(item.mTypeID), 3586, Item_Shader);
+            IconLoader.Load(spiritEquip.ItemTexture, IconLoader.ItemUrl(item.mTypeID), UIMsgType.SPIRITPANEL_ICONLOAD, Item_Shader);
         }
     }
 
@@ -154,7 +154,7 @@ public class Spirit : MonoBehaviour
             {
                 if (mEquips.ContainsKey(item.mPosition) && IconLoader.ItemUrl(item.mTypeID) == url)
                 {
-                    IconLoader.Load(mEquips[item.mPosition].ItemTexture, url, 3586, Item_Shader);
+                    IconLoader.Load(mEquips[item.mPosition].ItemTexture, url, UIMsgType.SPIRITPANEL_ICONLOAD, Item_Shader);
                 }
             }
         }

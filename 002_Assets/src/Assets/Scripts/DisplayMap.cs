@@ -1230,7 +1230,7 @@ public class DisplayMap
                             find_map[map_id] = map_id;
                             if (Global.mInterClient.mMiniMapConn[map_id] != null)
                             {
-                                foreach (String next_map_id in (Global.mInterClient.mMiniMapConn[map_id]).ToArray())
+                                foreach (String next_map_id in Global.mInterClient.mMiniMapConn[map_id].ToArray())
                                 {
                                     if (next_map_id == map_name)
                                     {

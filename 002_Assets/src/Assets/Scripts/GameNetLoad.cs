@@ -3,6 +3,6 @@ public class GameNetLoad
 {
 	public enum LoadDataType
 	{
-		S_LoadDataFrom = 1026	// 道具图标: 下载完成后刷新装备面板
+		S_LoadDataFrom = UIMsgType.EQUIPPANEL_ICONLOAD	// 道具图标: 下载完成后刷新装备面板
 	}
 }

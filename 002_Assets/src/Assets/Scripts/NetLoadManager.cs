@@ -3,7 +3,7 @@ public class NetLoadManager
 {
 	public enum LoadType
 	{
-		GUILD_PORTRAIT = 1026,	// 道具图标: 刷新装备、出售、仓库的格子
-		NPC = 2818				// NPC 商店图标
+		GUILD_PORTRAIT = UIMsgType.EQUIPPANEL_ICONLOAD,	// 道具图标: 刷新装备、出售、仓库的格子
+		NPC = UIMsgType.NPCSHOP_ICONLOAD				// NPC 商店图标
 	}
 }

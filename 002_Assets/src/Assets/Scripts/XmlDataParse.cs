@@ -428,7 +428,7 @@ public class XmlDataParse : MonoBehaviour
 		if (stopFight)
 		{
 			DisplayMap.mStartAutoFight = false;
-			DisplayMap.mAutoFightState = 0;
+			DisplayMap.mAutoFightState = AutoFightState.AUTO_NONE;
 		}
 	}
 

@@ -2,5 +2,5 @@
 // answer is shown only when it is of that chart, so the chart the panel asks for on opening is that one.
 public class GameType
 {
-	public const int GAMETYPE_CHART_PK_RANK = 100;
+	public const int GAMETYPE_CHART_PK_RANK = Ranking.QYRANK;
 }

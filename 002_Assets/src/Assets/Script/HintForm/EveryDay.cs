@@ -95,7 +95,7 @@ public class EveryDay : MonoBehaviour
                 }
                 obj.EffectColor = IconLoader.EffectColor(Global.mInterClient.mItemDesp2[obj.Pos].mQuality);
                 obj.OpenEffect = obj.EffectColor != string.Empty;
-                IconLoader.Load(obj.ItemTex, IconLoader.ItemUrl(obj.Pos), 1057, Item_Shader);
+                IconLoader.Load(obj.ItemTex, IconLoader.ItemUrl(obj.Pos), UIMsgType.SIGNIN_ICONLOAD, Item_Shader);
             }
         }
         if (waiting)
@@ -111,7 +111,7 @@ public class EveryDay : MonoBehaviour
         {
             if (IconLoader.ItemUrl(mObjList[i].Pos) == url)
             {
-                IconLoader.Load(mObjList[i].ItemTex, url, 1057, Item_Shader);
+                IconLoader.Load(mObjList[i].ItemTex, url, UIMsgType.SIGNIN_ICONLOAD, Item_Shader);
             }
         }
     }

@@ -49,6 +49,6 @@ public class SevenDayCz : MonoBehaviour {
     }
 
     void ChongzhiNow() {
-        Global.mUIReceive.SendMessage("uiToui", new GarteRel.Msgparam() { msgType = (int)UIMsgType.VIPCZ });
+        Global.mUIReceive.SendMessage("uiToui", new GarteRel.Msgparam() { msgType = UIMsgType.VIPCZ });
     }
 }

@@ -41,7 +41,7 @@ public class ActivateTips : MonoBehaviour
 
     void LoadIcon()
     {
-        IconLoader.Load(SkillIcon, mIconUrl, 1033, Item_Shader);
+        IconLoader.Load(SkillIcon, mIconUrl, UIMsgType.ACTIVATESKILL, Item_Shader);
     }
 
     void Close()

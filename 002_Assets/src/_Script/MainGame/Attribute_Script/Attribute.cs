@@ -143,7 +143,7 @@ public class Attribute : MonoBehaviour
             }
             equip.EffectColor = IconLoader.EffectColor(Global.mInterClient.mItemDesp2[item.mTypeID].mQuality);
             equip.OpenEffect = equip.EffectColor != string.Empty;
-            IconLoader.Load(equip.BuiTexture, IconLoader.ItemUrl(item.mTypeID), 770, Item_Shader);
+            IconLoader.Load(equip.BuiTexture, IconLoader.ItemUrl(item.mTypeID), UIMsgType.ROLEPANEL_ICONLOAD, Item_Shader);
         }
     }
 
@@ -206,7 +206,7 @@ public class Attribute : MonoBehaviour
             {
                 if (Global.mInterClient.mItemDesp2.ContainsKey(medal.mTypeId))
                 {
-                    IconLoader.Load(medal.BTexture, IconLoader.ItemUrl(medal.mTypeId), 771, Item_Shader);
+                    IconLoader.Load(medal.BTexture, IconLoader.ItemUrl(medal.mTypeId), UIMsgType.MEDALPANEL_ICONLOAD, Item_Shader);
                 }
                 else
                 {
@@ -260,7 +260,7 @@ public class Attribute : MonoBehaviour
             {
                 if (mEquipButtons.ContainsKey(item.mPosition) && IconLoader.ItemUrl(item.mTypeID) == url)
                 {
-                    IconLoader.Load(mEquipButtons[item.mPosition].BuiTexture, url, 770, Item_Shader);
+                    IconLoader.Load(mEquipButtons[item.mPosition].BuiTexture, url, UIMsgType.ROLEPANEL_ICONLOAD, Item_Shader);
                 }
             }
         }
@@ -272,7 +272,7 @@ public class Attribute : MonoBehaviour
         {
             if (IconLoader.ItemUrl(mMedals[i].mTypeId) == url)
             {
-                IconLoader.Load(mMedals[i].BTexture, url, 771, Item_Shader);
+                IconLoader.Load(mMedals[i].BTexture, url, UIMsgType.MEDALPANEL_ICONLOAD, Item_Shader);
             }
         }
     }

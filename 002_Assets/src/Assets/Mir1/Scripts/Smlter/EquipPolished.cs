@@ -157,6 +157,6 @@ public class EquipPolished : MonoBehaviour
         {
             return;
         }
-        IconLoader.Load(EquipIcon, url, 288, Item_Shader);
+        IconLoader.Load(EquipIcon, url, UIMsgType.INTENSIFY_ICONLOAD, Item_Shader);
     }
 }

@@ -65,10 +65,10 @@ public class ShortcutSendMsg : MonoBehaviour
                 Param.msgType = 3584;
                 break;
             case "Liveness":
-                Param.msgType = 13568;
+                Param.msgType = UIMsgType.SHOWLIVENESSPANEL;
                 break;
             case "Task":
-                Param.msgType = 6400;
+                Param.msgType = UIMsgType.SHOWTASKPANEL;
                 break;
             case "Mall":
 				if (mOpenMallTime > 0)
