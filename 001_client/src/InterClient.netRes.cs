@@ -638,7 +638,6 @@ namespace InterMsg
 		public void netNotifyPlayerChange(ByteArray msg)
 		{
 			uint srcid=mMsg.readUnsignedInt();
-			mBeautySrcId=srcid;
 			int cloth=mMsg.readInt();
 			int cloth1=mMsg.readInt();
 			int oldver=mMsg.readInt();
@@ -648,6 +647,7 @@ namespace InterMsg
 			int equip=mMsg.readInt();			
 			if(oldver>0)
 			{
+				mBeautySrcId=srcid;
 				mBeautyTimer.Interval = oldver*100;
 				mBeautyFlag = 1;
 				mOldCloth = cloth;
