@@ -258,6 +258,11 @@ public class VipJobsTests : PlayerScene
         Global.mInterClient.IconTalk("hjwq", string.Empty, "lq1");
         Handled();
         Assert.Equal(0, mHost.World.CountItem(mChr, 20003));
+        // 预先下载的图没下成：版本号不留下，下次再下
+        ShenQiShenJia sqsj = GameObject.Find(sq).GetComponent<ShenQiShenJia>();
+        string img = "2_http://127.0.0.1:8080/sqsj/none.png";
+        Do("send " + sq + " LoadAllTex " + img + "*" + img + "*" + img + "?");
+        Until(() => !System.IO.File.Exists(sqsj.LocalSavePath + "data/sqsj/tab/" + sqsj.CharacterName + ".txt"));
 
         // 测试给的累计充值：第一档有了领取按钮，第二档还没有
         mHost.World.SetRecharge(mChr, 68, 680);

@@ -110,7 +110,7 @@ public class ShenQiShenJia : MonoBehaviour
                             {
                                 if (urlTemp[j] != string.Empty && !urlTemp[j].Contains("local"))
                                 {
-                                    StartCoroutine(DownloadImg(urlTemp[j]));
+                                    StartCoroutine(DownloadImg(urlTemp[j], LocalSavePath + "data/sqsj/tab/" + CharacterName + ".txt"));
                                 }
                             }
                             byte[] TopTemp = System.Text.Encoding.UTF8.GetBytes(version);
@@ -123,7 +123,7 @@ public class ShenQiShenJia : MonoBehaviour
                         {
                             if (urlTemp[j] != string.Empty && !urlTemp[j].Contains("local"))
                             {
-                                StartCoroutine(DownloadImg(urlTemp[j]));
+                                StartCoroutine(DownloadImg(urlTemp[j], LocalSavePath + "data/sqsj/tab/" + CharacterName + ".txt"));
                             }
                         }
                         byte[] TopTemp = System.Text.Encoding.UTF8.GetBytes(version);
@@ -146,7 +146,7 @@ public class ShenQiShenJia : MonoBehaviour
                             {
                                 if (urlTemp[j] != string.Empty && !urlTemp[j].Contains("local"))
                                 {
-                                    StartCoroutine(DownloadImg(urlTemp[j]));
+                                    StartCoroutine(DownloadImg(urlTemp[j], LocalSavePath + "data/sqsj/left/" + CharacterName + ".txt"));
                                 }
                             }
                             byte[] LeftTemp = System.Text.Encoding.UTF8.GetBytes(version2);
@@ -159,7 +159,7 @@ public class ShenQiShenJia : MonoBehaviour
                         {
                             if (urlTemp[j] != string.Empty && !urlTemp[j].Contains("local"))
                             {
-                                StartCoroutine(DownloadImg(urlTemp[j]));
+                                StartCoroutine(DownloadImg(urlTemp[j], LocalSavePath + "data/sqsj/left/" + CharacterName + ".txt"));
                             }
                         }
                         byte[] LeftTemp = System.Text.Encoding.UTF8.GetBytes(version2);
@@ -182,7 +182,7 @@ public class ShenQiShenJia : MonoBehaviour
                             {
                                 if (urlTemp[j] != string.Empty && !urlTemp[j].Contains("local"))
                                 {
-                                    StartCoroutine(DownloadImg(urlTemp[j]));
+                                    StartCoroutine(DownloadImg(urlTemp[j], LocalSavePath + "data/sqsj/right/" + CharacterName + ".txt"));
                                 }
                             }
                             byte[] RightTemp = System.Text.Encoding.UTF8.GetBytes(version3);
@@ -195,7 +195,7 @@ public class ShenQiShenJia : MonoBehaviour
                         {
                             if (urlTemp[j] != string.Empty && !urlTemp[j].Contains("local"))
                             {
-                                StartCoroutine(DownloadImg(urlTemp[j]));
+                                StartCoroutine(DownloadImg(urlTemp[j], LocalSavePath + "data/sqsj/right/" + CharacterName + ".txt"));
                             }
                         }
                         byte[] RightTemp = System.Text.Encoding.UTF8.GetBytes(version3);
@@ -211,7 +211,8 @@ public class ShenQiShenJia : MonoBehaviour
     /// </summary>
     /// <returns>The image.</returns>
     /// <param name="url">File URL.</param>
-    IEnumerator DownloadImg(string url)
+    /// <param name="versionPath">这部分的版本文件，下载失败就删掉，下次再下</param>
+    IEnumerator DownloadImg(string url, string versionPath)
     {
         string savePath = LocalSavePath + GetLastPath(url);
         if (!IsUnderSavePath(savePath))
@@ -224,6 +225,7 @@ public class ShenQiShenJia : MonoBehaviour
         if (ImgData.error != null)
         {
             Debug.Log("DownloadImgError:" + ImgData.error);
+            System.IO.File.Delete(versionPath);
             yield break;
         }
         Global.WriteBytes(savePath, ImgData.bytes);
