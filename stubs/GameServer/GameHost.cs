@@ -82,6 +82,10 @@ namespace GameServer
                 {
                     return;
                 }
+                catch (InvalidOperationException)
+                {
+                    return;     // 刚接下一个连接，监听就停了
+                }
                 GameConnection conn = new GameConnection(this, sock);
                 lock (mConnections)
                 {
